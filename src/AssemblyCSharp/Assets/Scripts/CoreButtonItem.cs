@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CoreButtonItem : MonoBehaviour
+{
+    public void OnClickCoreButton()
+    {
+        PanelManager.inst.PushPanel(PanelType.Core);
+    }
+}

@@ -1,0 +1,6 @@
+public class _GiantCoreStatChangeInfo : GiantNetElement
+{
+    public int cnt;
+
+    public int idx = -1;
+}

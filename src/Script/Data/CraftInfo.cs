@@ -1,0 +1,5 @@
+public class CraftItemData
+{
+    public int idItem;
+    public int count;
+}

@@ -1,0 +1,5 @@
+public class MainQuestStageData
+{
+    public int idMainQuest;
+    public int idStage;
+}

@@ -1,0 +1,5 @@
+public class PlantLostRewardData
+{
+    public int count;
+    public bool lost;
+}

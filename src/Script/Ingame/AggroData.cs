@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AggroData
+{
+    public CharacterBase character;
+    public long aggroValue;
+
+    public AggroData()
+    {
+    }
+
+}

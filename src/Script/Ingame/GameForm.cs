@@ -1,0 +1,5 @@
+public class GameFormData
+{
+    public int[] idHeroes;
+    public bool[] isAutoSkillEnables;
+}

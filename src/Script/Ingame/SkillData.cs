@@ -1,0 +1,6 @@
+public class ConditionSkillData
+{
+    public int skillIndex;
+    public float lastTime;
+    public int count;
+}

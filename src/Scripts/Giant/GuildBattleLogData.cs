@@ -1,0 +1,26 @@
+using UnityEngine;
+using Giant;
+using Giant.Manager;
+using Giant.Util;
+using Giant.Mgr;
+
+using Giant.Tool;
+public class GuildBattleLogData : GiantNameElement {
+	public string _id;
+	public long uidUser;
+	public int level;
+	public string gid;
+	public string guildName;
+	public int guildLevel;
+	public string enemyGuildName;
+	public int enemyGuildLevel;
+	public int idGiant;
+	public int giantLevel;
+	public int idSlot;
+	public long maxHp;
+	public long nowHp;
+	public int broken;
+	public int coin;
+	public int damage;
+	public long actionTime;
+}

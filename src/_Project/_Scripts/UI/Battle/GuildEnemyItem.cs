@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GuildEnemyItem : MonoBehaviour
+{
+	public void SetData()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GuildPastBattleLogListItem : STScrollRectItem
+{
+	public void SetData()
+	{
+	}
+}
