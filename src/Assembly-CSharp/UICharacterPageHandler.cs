@@ -1,4 +1,3 @@
-using Lean.Pool;
 using UnityEngine;
 
 public class UICharacterPageHandler<T> : MonoBehaviour where T : CharListItem

@@ -1,4 +1,3 @@
-using Lean.Pool;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

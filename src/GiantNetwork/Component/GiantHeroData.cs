@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using Giant;
-using Giant.Manager;
-using Giant.Util;
-using Giant.Mgr;
 
-using Giant.Tool;
 
 public class _GiantHeroData : GiantNetElement {
 	public int idHero;

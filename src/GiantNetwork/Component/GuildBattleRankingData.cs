@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Giant;
-using Giant.Manager;
-using Giant.Util;
-using Giant.Mgr;
 
-using Giant.Tool;
 public class _GuildBattleRankingData : GiantNetElement
 {
     public int completed;

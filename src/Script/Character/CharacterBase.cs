@@ -1,12 +1,9 @@
-using LibPGELocal;
-using Framework;
 using DG.Tweening;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 
 public partial class CharacterBase : MonoBehaviour
 {

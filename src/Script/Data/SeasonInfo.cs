@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Giant;
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 
 

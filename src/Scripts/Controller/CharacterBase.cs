@@ -1,12 +1,7 @@
 using DG.Tweening;
-using DG.Tweening.Core.Surrogates;
-using ObjectAnimation.DigitFont;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using static ArenaHandler;
-using static FontHandler;
-using static GameModeEnum;
 using static PreGameHandler;
 
 /// <summary>

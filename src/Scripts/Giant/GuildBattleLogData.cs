@@ -1,10 +1,6 @@
 using UnityEngine;
 using Giant;
-using Giant.Manager;
-using Giant.Util;
-using Giant.Mgr;
 
-using Giant.Tool;
 public class GuildBattleLogData : GiantNameElement {
 	public string _id;
 	public long uidUser;

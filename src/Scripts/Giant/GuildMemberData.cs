@@ -1,10 +1,6 @@
 using UnityEngine;
 using Giant;
-using Giant.Manager;
-using Giant.Util;
-using Giant.Mgr;
 
-using Giant.Tool;
 public class _GuildMemberData : GiantNameElement {
 	public long uidUser;
 	public int authority;

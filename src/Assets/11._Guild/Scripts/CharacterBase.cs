@@ -4,7 +4,6 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using System.Linq;
 using System;
-using UnityEngine.Profiling;
 using DG.Tweening;
 
 public partial class CharacterBase : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Melvezo;
 using UnityEngine;
 
 public class GameHandler : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RootData;
 using Giant;
 
 public class UICoreEvolutionSubPage : UICharacterSubPageHandler

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RootData;
 
 public class UICoreInfoSubPageHandler : UICharacterSubPageHandler
 {

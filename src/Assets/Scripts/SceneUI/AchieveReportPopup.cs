@@ -1,4 +1,3 @@
-using Doozy.Runtime.UIManager.Containers;
 using UnityEngine;
 
 public class AchieveReportPopup : PopupUI

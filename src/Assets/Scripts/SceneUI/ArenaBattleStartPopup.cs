@@ -1,4 +1,3 @@
-using Doozy.Runtime.UIManager.Containers;
 using System.Collections;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Doozy.Runtime.UIManager.Components;
-using Doozy.Runtime.UIManager.Containers;
 using UnityEngine.UI;
 using System.Linq;
 

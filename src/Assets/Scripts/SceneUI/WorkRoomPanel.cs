@@ -1,5 +1,3 @@
-using Doozy.Runtime.UIManager.Components;
-using Doozy.Runtime.UIManager.Containers;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

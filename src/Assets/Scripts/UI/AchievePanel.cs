@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using WELTEREX_SERVER;
 using UnityEngine;
 using UnityEngine.UI;
 

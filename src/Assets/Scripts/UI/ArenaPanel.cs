@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using WELTEREX_SERVER;
-using Architecture;
 
 public class ArenaPanel : Panel
 {

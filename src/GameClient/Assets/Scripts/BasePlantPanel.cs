@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using STDOTweenExtensions;
-using Platform;
 using UnityEngine;
 using UnityEngine.UI;
 

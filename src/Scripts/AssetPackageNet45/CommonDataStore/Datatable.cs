@@ -1,53 +1,7 @@
 using System.Collections.Generic;
-using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
 
 public partial class Datatable
 {
-	public Dictionary<int, BaseBuilding>				dtBaseBuilding;
-	public Dictionary<int, BaseResourceCost>			dtBaseResourceCost;
-	public Dictionary<int, Core>						dtCore;
-	public Dictionary<int, CoreCost>					dtCoreCost;
-	public Dictionary<int, CoreDesc>					dtCoreDesc;
-	public Dictionary<int, CoreEnchantRate>				dtCoreEnchantRate;
-	public Dictionary<int, CoreInven>					dtCoreInven;
-	public Dictionary<int, DuelSeason>					dtDuelSeason;
-	public Dictionary<int, GBSeason>					dtGBSeason;
-	public Dictionary<int, GuildBuilding>				dtGuildBuilding;
-	public Dictionary<int, Hall>						dtHall;
-	public Dictionary<int, PvpSeason>					dtPvpSeason;
-	public Dictionary<int, Search_Region>				dtSearch_Region;
-	public Dictionary<int, WebEvent>					dtWebEvent;
-	public Dictionary<int, WorldBoss>					dtWorldBoss;
-	public Dictionary<int, WorldBossSeason>				dtWorldBossSeason;
-	public SettingData									settingData;
-
-	// Reverse Dict
-	private Dictionary<RESOURCE, int>					dtResourceToIDBuilding;
-	private Dictionary<int, RESOURCE>					dtIDBuildingToResource;
-	public Dictionary<WorldBoss, List<WorldBossOption>>	dtWorldBossOptions;
-
-
-
-	public Dictionary<int, Dictionary<int, Search_Region>>			dtReverseSearchRegion;
-	public Dictionary<int, Dictionary<int, List<int>>>				dtReverseSearchRegionAreaList;
-	public Dictionary<int, List<int>>								dtRegionSerchAreaList;
-	public Dictionary<int, List<int>>								dtSearchRegionSearchAreaList;
-
-	//-------------------------------
-	private static Datatable inst = null;
-	public static Datatable Inst
-	{
-		get
-		{
-			if (inst == null)
-			{
-				inst = new Datatable();
-			}
-
-			return inst;
-		}
-	}
 
 	// Season
 

@@ -1,5 +1,3 @@
-using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
 
 public partial class Datatable
 {

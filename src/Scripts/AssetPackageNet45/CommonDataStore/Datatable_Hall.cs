@@ -1,6 +1,3 @@
-using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
-using DarkTonic.MasterAudio;
 using STExtensions;
 using DG.Tweening;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
 using STExtensions;
 
 public partial class Datatable

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
 
 public partial class Datatable
 {

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using BestHTTP;
-using LitJson;
-using Luna.CSJson;
-using Giant.SDK;
 
 public class NPCPanel : Panel
 {

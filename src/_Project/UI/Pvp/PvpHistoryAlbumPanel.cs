@@ -1,4 +1,3 @@
-using Deploader;
 using UnityEngine;
 
 public class PvpHistoryListItem : STScrollRectItem

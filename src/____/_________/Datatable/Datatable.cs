@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Obfuscator;
-using AppUtil;
 using UnityEngine;
 using System.Linq;
 

@@ -4,29 +4,6 @@ using System.Linq;
 
 public partial class Datatable
 {
-	public Dictionary<int, CPWeightRate> dtCPWeightRate;
-	public Dictionary<int, CRMPopupDetail> dtCRMPopupDetail;
-	public Dictionary<int, DuelSeason> dtDuelSeason;
-	public Dictionary<int, EquipTree> dtEquipTree;
-	public Dictionary<int, Goods> dtGoods;
-	public Dictionary<int, GoodsGoal> dtGoodsGoal;
-	public Dictionary<int, HeroEvoUp> dtHeroEvoUp;
-	public Dictionary<int, MainQuest> dtMainQuest;
-	public Dictionary<int, PurchaseHitCategory> dtPurchaseHitCategory;
-	public Dictionary<int, PurchaseSubCategory> dtPurchaseSubCategory;
-	public Dictionary<int, PvpSeason> dtPvpSeason;
-	public Dictionary<string, ServerErrorText> dtServerErrorText;
-	public Dictionary<int, StageData> dtStageData;
-	public Dictionary<int, SummonShop> dtSummonShop;
-	public Dictionary<int, UIText> dtUIText;
-	public Dictionary<int, WorldBossSeason> dtWorldBossSeason;
-	public SettingData settingData;
-
-	public Dictionary<int, Dictionary<int, int>> dtEquipTreeIDs = new Dictionary<int, Dictionary<int, int>>();
-	public Dictionary<int, List<GoodsDesc>> dtGoodsDescGroup = new Dictionary<int, List<GoodsDesc>>();
-	public Dictionary<int, List<MainQuestStageData>> mainQuestStageIDGroup = new Dictionary<int, List<MainQuestStageData>>();
-
-	public static Datatable Inst => AssetDataManager.Inst.datatable;
 
 	public int GetCoreSlotOpenEvo(int slotIndex)
 	{
@@ -746,7 +723,6 @@ public partial class Datatable
 		return returnValue;
     }
 
-	static Type TypeOfListInt = typeof(List<int>);
 
 	public static bool isRateStat(STAT_TYPE statType, int id)
 	{

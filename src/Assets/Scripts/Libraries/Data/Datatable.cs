@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BD3.Util;
 
 public partial class Datatable
 {

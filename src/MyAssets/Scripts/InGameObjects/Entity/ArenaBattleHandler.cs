@@ -1,4 +1,3 @@
-using AL.Network.Protocols;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,5 @@
-using AndroidLink;
 using System.Collections.Generic;
 using UnityEngine;
-using STUI;
 
 public class GuildEnemyInfoSubPage : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using AndroidLink;
 using UnityEngine;
 
 public class GuildEnemyUserItem : MonoBehaviour

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using STUI;
-using STUI.FilterEffect;
 
 public class GuildFormEditGiantListItem : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AndroidLink;
-using STUI;
 
 public class GuildRankingPopup : PopupUI
 {

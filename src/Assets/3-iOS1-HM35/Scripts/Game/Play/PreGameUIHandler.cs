@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Giant;
-using Spine.Unity;
 using STExtensions;
 using System;
 using System.Collections;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using SpellCircus;
-using SRDebugger.Internal;
 
 public class CoreList : MonoBehaviour
 {

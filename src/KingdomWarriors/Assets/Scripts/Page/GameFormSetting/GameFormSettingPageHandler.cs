@@ -1,5 +1,5 @@
 using EnumExtensions;
-using Datatable;
+using static Datatable;
 using System;
 using UnityEngine;
 

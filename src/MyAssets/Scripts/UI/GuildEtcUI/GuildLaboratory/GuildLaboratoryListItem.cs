@@ -1,4 +1,3 @@
-using AL.Network.Protocols;
 using UnityEngine;
 
 public class GuildLaboratoryListItem : STScrollRectItem

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Datatable;
+using static Datatable;
 using AL;
 
     public class SummonShopPageHandler : MonoBehaviour

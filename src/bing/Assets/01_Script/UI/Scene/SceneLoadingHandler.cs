@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Datatable;
+using static Datatable;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

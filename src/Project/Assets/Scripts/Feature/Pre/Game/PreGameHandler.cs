@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 
-using Network;
-using GameData;
 using EnumExtensions;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using Code.GameEngine.GMHandlers.DataHandlers;
 using UnityEngine;
 
 public class ClearAreaPopup : PopupUI
