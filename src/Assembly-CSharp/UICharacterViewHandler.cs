@@ -5,7 +5,14 @@ public enum CHARACTER_TYPE
 {
     HERO = 0,
     GIANT,
-    TOWER
+    TOWER,
+    MONSTER,
+    BOSS,
+    SUMMON,
+    GROUP_HERO,
+    NPC,
+    COSTUME,
+    ENDINDEX
 }
 
 public class UICharacterViewHandler : UICharacterSubPageHandler

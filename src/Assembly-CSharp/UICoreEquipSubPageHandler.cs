@@ -91,7 +91,7 @@ public class UICoreEquipSubPageHandler : UICharacterSubPageHandler
 		GiantHeroData heroData = item.GetHeroData();
 		if (m_HeroItem == null)
 		{
-			m_HeroItem = GameObjectPool.Pop(m_HeroListItemPrefab, isLocal: false, m_HeroListItemParentTransform).GetComponent<HeroListItem>();
+			m_HeroItem = GameObjectPool.Pop(m_HeroListItemPrefab, false, m_HeroListItemParentTransform).GetComponent<HeroListItem>();
 		}
 		m_HeroItem.SetHeroData(heroData);
 		m_IDHero = item.GetID();
@@ -100,7 +100,7 @@ public class UICoreEquipSubPageHandler : UICharacterSubPageHandler
 			m_SlotItems = new CoreSlotItem[m_CoreSlotItemParentTransform.Length];
 			for (int i = 0; i < m_CoreSlotItemParentTransform.Length; i++)
 			{
-				m_SlotItems[i] = GameObjectPool.Pop(m_CoreSlotItemPrefab, isLocal: false, m_CoreSlotItemParentTransform[i]).GetComponent<CoreSlotItem>();
+				m_SlotItems[i] = GameObjectPool.Pop(m_CoreSlotItemPrefab, false, m_CoreSlotItemParentTransform[i]).GetComponent<CoreSlotItem>();
 				m_SlotItems[i].SetButtonMarker(1701 + i);
 			}
 		}

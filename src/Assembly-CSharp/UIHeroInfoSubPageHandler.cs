@@ -92,7 +92,7 @@ public class UIHeroInfoSubPageHandler : UIHeroSubPageHandler
         for (int i = 0; i < statArray.Count; i++)
         {
             int statType = (int)statArray[i];
-            int statColorType = Giant.Util.GetStatColorType(statArray[i]);
+            int statColorType = (int)Giant.Util.GetStatColorType(statArray[i]);
 
             stringBuilder.AppendFormat("{0} : {1}", Datatable.GetStatNameString(STAT_TYPE.CHILD_STAT, statType), m_StatCalculator.GetStatValueString(STAT_TYPE.CHILD_STAT, statType));
 

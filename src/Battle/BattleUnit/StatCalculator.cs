@@ -299,7 +299,7 @@ public class StatCalculator
             0, giantDatatable.CharID, giantDatatable.StatDataID, giantDatatable.BonusStatGroupID, giantExpDatatable.BattleRank,
             prevEquipTree: giantDatatable.PrevEquipTree(giantExpDatatable.BattleRank));
     }
-    public void SetData(GiantTowerData towerData, Dictionary<int, List<BuffElementData>> buffElementDatas)
+    public void SetData(GiantTowerData towerData, Dictionary<int, List<BuffElementData>> buffElementDatas = null)
     {
         Datatable.TowerData towerDatatable = Datatable.Inst.dtTowerData[towerData.idTower];
         Datatable.TowerUpCost towerCostDatatable = towerData.towerUpCost;
@@ -320,7 +320,7 @@ public class StatCalculator
             buffElementDatas: buffElementDatas);
     }
     public void SetData(Datatable.StageEnemiesInfo stageEnemiesInfo, Datatable.MonsterData monsterData, int idMonsterStatBonus,
-        Dictionary<int, List<BuffElementData>> buffElementDatas)
+        Dictionary<int, List<BuffElementData>> buffElementDatas = null)
     {
         stageEnemiesInfo.LevelEvoRank(out int lv, out int evo, out int rank, out Datatable.EquipTree equipTree);
         int skillLv = Math.Max((int)(monsterData.SkillRankRate * rank), 1);
@@ -544,7 +544,7 @@ public class StatCalculator
         SetEvo(currentEvo, idHeroData);
     }
 
-    public double GetCombatPoint(bool isCalcStat)
+    public double GetCombatPoint(bool isCalcStat = false)
     {
         if (isCalcStat)
             CalculateStat(true);
@@ -611,7 +611,7 @@ public class StatCalculator
     }
 
     // stat 계산
-    public void CalculateStat(bool isCalcIndependentStat)
+    public void CalculateStat(bool isCalcIndependentStat = true)
     {
         for (PARENT_STAT stat = PARENT_STAT.STR; stat < PARENT_STAT.ENDINDEX; stat++)
         {
@@ -1196,7 +1196,7 @@ public class StatCalculator
         return 0;
     }
 
-    public string GetStatValueString(STAT_TYPE statType, int stat, bool withPlusMark)
+    public string GetStatValueString(STAT_TYPE statType, int stat, bool withPlusMark = false)
     {
         return GetStatValueString(statType, stat, withPlusMark, out double _);
     }

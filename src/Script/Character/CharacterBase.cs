@@ -208,7 +208,7 @@ public partial class CharacterBase : MonoBehaviour
     }
 
     //! 캐릭터 조작(스킬 사용)이 가능한 상태인지 체크(스킬 인덱스)
-    private bool IsCanControl(int skillIndex, bool isCheckSkill)
+    private bool IsCanControl(int skillIndex, bool isCheckSkill = false)
     {
         if (!isPlayingGame)
             return false;
@@ -1065,7 +1065,7 @@ public partial class CharacterBase : MonoBehaviour
         return index;
     }
 
-    private void ResetSkill(int skillIndex, bool isResetInput)
+    private void ResetSkill(int skillIndex, bool isResetInput = true)
     {
         if (isResetInput)
         {

@@ -83,7 +83,7 @@ public partial class CharacterBase : MonoBehaviour
     private BuffElementData buffElementDataForSummon = null;
 
     // 정예 집중 타격 스킬 데이터
-    private FocusTouchSkillData focusTouchSkillData = null;
+    private FocusTouchSkillData focusTouchSkillData = new FocusTouchSkillData();
 
     // --------------------------------------------[ SKILL OBJECTIVE ]--------------------------------------------
     public System.Action<CharacterBase> checkSkillObjectiveAction = null;

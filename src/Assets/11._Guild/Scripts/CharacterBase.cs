@@ -269,7 +269,7 @@ public partial class CharacterBase : MonoBehaviour
 
         for (int i = 0; i < arenaBuffData.buffElementDatas.Count; i++)
         {
-            EndBuffElement(arenaBuffData.buffElementDatas[i], isByEndTime: true);
+            EndBuffElement(arenaBuffData.buffElementDatas[i], isStopCoroutine: true);
             PushData(buffElementDataPool, arenaBuffData.buffElementDatas[i]);
         }
         arenaBuffData.buffElementDatas.Clear();

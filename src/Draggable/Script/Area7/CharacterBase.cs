@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using STAT = CHILD_STAT;
 
 public partial class CharacterBase : MonoBehaviour {
     #region Focus Touch Skill
@@ -128,7 +129,7 @@ public partial class CharacterBase : MonoBehaviour {
     #endregion
 
     #region Simulate
-    private void SimulateSkill(int skillIndex, CharacterBase objective, bool isAnimation) {
+    private void SimulateSkill(int skillIndex, CharacterBase objective, bool isAnimation = true) {
         if (PreGameHandler.Inst.gameState != GameState.Play) {
             return;
         }

@@ -1,4 +1,3 @@
-using SpriteType = SpriteSet.Type;
 using AL;
 using UnityEngine;
 

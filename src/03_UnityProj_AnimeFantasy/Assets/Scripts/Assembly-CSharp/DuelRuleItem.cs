@@ -32,7 +32,7 @@ public class DuelRuleItem : MonoBehaviour
 	{
 		int groupBuffIndex = seasonInfo.GetGroupBuff();
 		m_GroupBuffText.text = Datatable.Inst.GetUIText(UITextEnum.ROLE_TENDENCY_ATTACK + groupBuffIndex);
-		m_GroupBuffIcon.sprite = m_GroupSpriteSet.GetSprite(SpriteSet.Type.BtnIconTendency + groupBuffIndex);
+		m_GroupBuffIcon.sprite = m_GroupSpriteSet.GetSprite(SpriteType.BtnIconTendency + groupBuffIndex);
 		ShowGroupBuffTooltip(false);
 		m_GroupBuffDescText.text = Datatable.Inst.GetUIText(UITextEnum.DUEL_GROUP_BUFF_TOOLTIP, m_GroupBuffText.text);
 

@@ -50,13 +50,13 @@ public class ExplorationButtonItem : MonoBehaviour
 			m_NormalObject.SetActive(false);
 			m_FeverObject.SetActive(true);
 			m_RemainFeverCountText.ChangeNumberAnimation(feverData.count, 0.4f);
-			m_ButtonImage.sprite = m_ExplorationButtonSpriteSet.GetSprite(SpriteSet.Type.ExplorationButton_Fever);
+			m_ButtonImage.sprite = m_ExplorationButtonSpriteSet.GetSprite(SpriteType.ExplorationButton_Fever);
 		}
 		else
 		{
 			m_NormalObject.SetActive(true);
 			m_FeverObject.SetActive(false);
-			m_ButtonImage.sprite = m_ExplorationButtonSpriteSet.GetSprite(SpriteSet.Type.ExplorationButton_Normal);
+			m_ButtonImage.sprite = m_ExplorationButtonSpriteSet.GetSprite(SpriteType.ExplorationButton_Normal);
 		}
 
 		m_ExplorationCost.SetEnoughCostType(costItemID, Datatable.Inst.GetAreaCost(idSearch));

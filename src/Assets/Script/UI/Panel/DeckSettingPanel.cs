@@ -322,13 +322,13 @@ public class DeckSettingPanel : Panel
 	{
 		for (int i = 0; i < m_MaxEliteHeroNum; i++)
 		{
-			GameFormEditCharListItem component = GameObjectPool.Pop(m_GameFormEditCharListItemPrefab, active: false, m_EliteParent).GetComponent<GameFormEditCharListItem>();
+			GameFormEditCharListItem component = GameObjectPool.Pop(m_GameFormEditCharListItemPrefab, false, m_EliteParent).GetComponent<GameFormEditCharListItem>();
 			component.Init(isElite: true, i, SelectFormMemberSlot);
 			m_EliteListItems.Add(component);
 		}
 		for (int j = 0; j < m_MaxSupportHeroNum; j++)
 		{
-			GameFormEditCharListItem component2 = GameObjectPool.Pop(m_GameFormEditCharListItemPrefab, active: false, m_SupportParent).GetComponent<GameFormEditCharListItem>();
+			GameFormEditCharListItem component2 = GameObjectPool.Pop(m_GameFormEditCharListItemPrefab, false, m_SupportParent).GetComponent<GameFormEditCharListItem>();
 			component2.Init(isElite: false, j + 5, SelectFormMemberSlot);
 			m_SupportListItems.Add(component2);
 		}
@@ -577,7 +577,7 @@ public class DeckSettingPanel : Panel
 	{
 		if (!(m_HeroList != null))
 		{
-			m_HeroList = GameObjectPool.Pop(m_HeroListPrefab, active: false, m_HeroListParent).GetComponent<HeroList>();
+			m_HeroList = GameObjectPool.Pop(m_HeroListPrefab, false, m_HeroListParent).GetComponent<HeroList>();
 			m_HeroList.rectTransformRef.SetAsFirstSibling();
 		}
 	}

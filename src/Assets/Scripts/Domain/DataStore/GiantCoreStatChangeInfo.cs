@@ -4,3 +4,4 @@ public class _GiantCoreStatChangeInfo : GiantNetElement
 
     public int idx = -1;
 }
+public class GiantCoreStatChangeInfo : _GiantCoreStatChangeInfo {}

@@ -312,7 +312,7 @@ public class GuildBattleDefenseSettingPanel : Panel
             {
                 return;
             }
-            OnClickSelectGiantButton(m_ScrollRect[m_ShowInfoPopupListIndex]);
+            OnClickSelectGiantButton((CharListItem)m_ScrollRect[m_ShowInfoPopupListIndex]);
             m_TabButtonGroup.OnTouchTabButton((int)TabType.Tower);
         }
         else
@@ -327,7 +327,7 @@ public class GuildBattleDefenseSettingPanel : Panel
             {
                 m_IDSelectTowers[brokenRemoveIndex] = 0;
             }
-            OnClickSelectTowerButton(m_ScrollRect[m_ShowInfoPopupListIndex]);
+            OnClickSelectTowerButton((CharListItem)m_ScrollRect[m_ShowInfoPopupListIndex]);
 
             if (m_SelectedUITowerSlotIndex + 1 < m_IDSelectTowers.Count)
             {

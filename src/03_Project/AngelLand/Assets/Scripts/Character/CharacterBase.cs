@@ -81,7 +81,7 @@ public partial class CharacterBase : MonoBehaviour
         return false;
     }
 
-    private int GetBuffCount (bool isBuff, bool isIncludeAura, bool isIncludeStackCount)
+    private int GetBuffCount (bool isBuff, bool isIncludeAura, bool isIncludeStackCount = false)
     {
         var count = 0;
         if (PreGameHandler.Inst.isArenaRealBattle) {
@@ -762,7 +762,7 @@ public partial class CharacterBase : MonoBehaviour
         }
     }
 
-    private void ShowBuffIcon (int idBuff, bool isBuff, int number)
+    private void ShowBuffIcon (int idBuff, bool isBuff, int number = 0)
     {
         var index = GetBuffIndex (idBuff, isBuff);
         var count = GetBuffCount (isBuff, true, false);

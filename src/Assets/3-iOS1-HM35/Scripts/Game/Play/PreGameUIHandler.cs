@@ -365,7 +365,7 @@ public class PreGameUIHandler : MonoBehaviour
 		{
 			UpdateTrisectionsObject();
 		}
-		if (touchSkillEffectItem.CheckCompleteItem() == STEffectItem.FadeState.Active)
+		if (touchSkillEffectItem.CheckCompleteItem() == STEffectItem.State.Active)
 		{
 			Update3DPos(isToWorldPos: false, touchSkillEffectItem.gameObject, myCharacterObjs[touchSkillCharacterIndex], isCheckHeight: true, 0f);
 		}
@@ -515,7 +515,7 @@ public class PreGameUIHandler : MonoBehaviour
 		bool isSelectable = bossCharacter != null && !isWorldBossBattle;
 		for (int i = 0; i < num; i++)
 		{
-			formEliteSlots[i].SetSelectable(isSelectable, isSelected: true);
+			formEliteSlots[i].SetSelectable(isSelectable, isAnimation: true);
 		}
 		autoInputBtnObj.SetActive(isSelectable && num > 0);
 		SetFatalSkillPoint(fatalSkillPoint);
@@ -598,7 +598,7 @@ public class PreGameUIHandler : MonoBehaviour
 		bool flag = handler.IsFatalSkillFull();
 		for (int i = 0; i < myEliteCount; i++)
 		{
-			formEliteSlots[i].SetSelectable(isSelectable: false, isSelected: false);
+			formEliteSlots[i].SetSelectable(isSelectable: false, isAnimation: false);
 			if (flag)
 			{
 				formEliteSlots[i].CheckAndChangeMode(GameFormEliteList.Mode.Fatal);
@@ -980,7 +980,7 @@ public class PreGameUIHandler : MonoBehaviour
 		formEliteSlots[slotIndex].SetSelected(isSelected: true);
 		for (int i = 0; i < myEliteCount; i++)
 		{
-			formEliteSlots[i].SetSelectAnimation(isAnim: false);
+			formEliteSlots[i].SetSelectAnimation(isAnimation: false);
 		}
 		selectedSlotIndex = slotIndex;
 		if (handler.isArenaBattle)
@@ -1000,7 +1000,7 @@ public class PreGameUIHandler : MonoBehaviour
 			formEliteSlots[selectedSlotIndex].SetSelected(isSelected: false);
 			for (int i = 0; i < myEliteCount; i++)
 			{
-				formEliteSlots[i].SetSelectAnimation(isAnim: true);
+				formEliteSlots[i].SetSelectAnimation(isAnimation: true);
 			}
 			selectedSlotIndex = -1;
 			if (handler.isArenaBattle)
@@ -1032,12 +1032,12 @@ public class PreGameUIHandler : MonoBehaviour
 
 	private void Click3DTouchObject()
 	{
-		if (!handler.cameraController.GetGroundPosition(Input.mousePosition, checkWorldBoundary: true, omitOnError: false, out var position))
+		if (!handler.cameraController.GetGroundPosition(Input.mousePosition, isScreenPos: true, isCheckOnly: false, out var position))
 		{
 			GlobalSystemRewardMsgHandler.instance.ShowMessage(UITextEnum.BATTLE_PLAY_CANNOT_DEPLOY);
 			return;
 		}
-		CharacterBase character = (!((UnityEngine.Object)bossCharacter != (UnityEngine.Object)null)) ? handler.GetCharacter(isMyTeam: false, 0) : bossCharacter;
+		CharacterBase character = (!((UnityEngine.Object)bossCharacter != (UnityEngine.Object)null)) ? handler.GetCharacter(isMyCharacter: false, 0) : bossCharacter;
 		if ((UnityEngine.Object)character != (UnityEngine.Object)null)
 		{
 			NavMeshPath navMeshPath = new NavMeshPath();
@@ -1052,7 +1052,7 @@ public class PreGameUIHandler : MonoBehaviour
 			}
 		}
 		handler.PlayGameMyEliteCharacter(selectedSlotIndex, position);
-		formEliteSlots[selectedSlotIndex].SetSelectable(isSelectable: false, isSelected: false);
+		formEliteSlots[selectedSlotIndex].SetSelectable(isSelectable: false, isAnimation: false);
 		if (handler.IsFatalSkillFull())
 		{
 			formEliteSlots[selectedSlotIndex].CheckAndChangeMode(GameFormEliteList.Mode.Fatal);
@@ -1221,7 +1221,7 @@ public class PreGameUIHandler : MonoBehaviour
 	{
 		Matrix4x4 localToWorldMatrix = supportIndicatorRectTransform.localToWorldMatrix;
 		Vector3 point = localToWorldMatrix.MultiplyPoint3x4(new Vector3(supportIndicatorOffset.x, supportIndicatorOffset.y));
-		handler.cameraController.GetGroundPosition(uiCamera.WorldToViewportPoint(point), checkWorldBoundary: false, omitOnError: false, out var position);
+		handler.cameraController.GetGroundPosition(uiCamera.WorldToViewportPoint(point), isScreenPos: false, isCheckOnly: false, out var position);
 		return position;
 	}
 
@@ -1247,7 +1247,7 @@ public class PreGameUIHandler : MonoBehaviour
 		{
 			return;
 		}
-		handler.PauseGame(isPause: true);
+		handler.PauseGame(value: true);
 		SystemPopupManager.Inst.ShowTwoButtonPopup((!handler.isDuelBattle) ? UITextEnum.GAME_STOP_BATTLE_MSG : UITextEnum.GAME_STOP_DUEL_MSG).SetClickOKButtonAction(QuitBattle).SetClickCancelButtonAction(DontQuitBattle)
 			.SetHidePopupAction(delegate
 			{
@@ -1264,18 +1264,18 @@ public class PreGameUIHandler : MonoBehaviour
 
 	private void QuitBattle()
 	{
-		handler.PauseGame(isPause: false);
+		handler.PauseGame(value: false);
 		handler.QuitGame();
 	}
 
 	private void DontQuitBattle()
 	{
-		handler.PauseGame(isPause: false);
+		handler.PauseGame(value: false);
 	}
 
 	public void SetFatalSkillFull(bool isFull)
 	{
-		GameFormEliteList.Mode mode = (isFull ? GameFormEliteList.Mode.Fatal : GameFormEliteList.Mode.Normal);
+		GameFormEliteList.Mode mode = (isFull ? GameFormEliteList.Mode.Fatal : GameFormEliteList.Mode.Touch);
 		for (int i = 0; i < myEliteCount; i++)
 		{
 			formEliteSlots[i].CheckAndChangeMode(mode);

@@ -36,7 +36,7 @@ public class SearchBuffMainItem : MonoBehaviour
         AccountDataStore.instance.searchBuff.updateDelegate -= UpdateSearchBuff;
     }
 
-    public SearchBuffMainItem ShowSearchBuff(SEARCH_BUFF_TYPE[] types, bool isEditBuff)
+    public SearchBuffMainItem ShowSearchBuff(SEARCH_BUFF_TYPE[] types, bool isEditBuff = false)
     {
         gameObject.SetActive(true);
 

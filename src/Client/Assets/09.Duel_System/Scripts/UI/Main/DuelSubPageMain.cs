@@ -292,7 +292,7 @@ public class DuelSubPageMain : DuelSubPageBase {
                     m_GameFormData.isAutoSkillEnables[i] = true;
                 }
 
-                DeviceSaveManager.Inst.SaveGameFormData(battleType, GameFormType.Normal, m_GameFormData, m_GameFormIndex);
+                DeviceSaveManager.Inst.SaveGameFormData(battleType, (int)GameFormType.Normal, m_GameFormData, m_GameFormIndex);
             }
 
             m_IsValidForm = IsValidGameFormation();

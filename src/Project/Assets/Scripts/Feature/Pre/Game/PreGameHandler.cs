@@ -2764,7 +2764,7 @@ public class PreGameHandler : MonoBehaviour
         BaseOperatorUnit.instance.LoadLevel_Async(BaseOperatorUnit.instance.prevSceneType);
     }
 
-    public void UpdateGameStat(int fromCharIndex, GameStatType type, long addValue)
+    public void UpdateGameStat(int fromCharIndex, GameStatType type, long addValue = 1)
     {
         if (addValue <= 0 || isArenaRealBattle)
             return;

@@ -1,0 +1,7 @@
+public partial class CharacterBase
+{
+	public float GetHpRatio()
+	{
+		return hpPercent;
+	}
+}

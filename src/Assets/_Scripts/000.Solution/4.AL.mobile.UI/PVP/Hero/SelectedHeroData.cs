@@ -1,0 +1,6 @@
+// 덱 설정에서 고른 영웅
+public class SelectedHeroData
+{
+	public int idHero;
+	public HeroSelectType selectType;
+}

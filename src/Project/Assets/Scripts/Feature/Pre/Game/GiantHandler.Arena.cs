@@ -1,0 +1,188 @@
+using System;
+using System.Collections;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+// 아레나 실시간 대전 소켓 (게임 서버 주소의 /arena, 웹소켓)
+// 보내기 : {"type":"req","cmd":..,"param":{..}}, 받기 : {"type":"evt","cmd":..,"param":{..}} -> onReceiveSocketMessageDelegate(cmd, param)
+public partial class GiantHandler
+{
+	public Action<string, IDictionary> onReceiveSocketMessageDelegate;
+	public Action<bool> onDisconnectedSocketDelegate;
+
+	public string recvArenaResult = string.Empty;
+	public bool isArenaResultByDisconnected;
+
+	private ClientWebSocket m_ArenaSocket;
+	private bool m_IsCalledByCloseArenaSocket;
+	private SemaphoreSlim m_ArenaSendLock = new SemaphoreSlim(1, 1);
+
+	public bool IsConnectedArenaSocket()
+	{
+		return m_ArenaSocket != null && m_ArenaSocket.State == WebSocketState.Open;
+	}
+
+	public bool IsCalledByCloseArenaSocket()
+	{
+		return m_IsCalledByCloseArenaSocket;
+	}
+
+	public void CloseArenaSocket()
+	{
+		if (m_ArenaSocket == null)
+			return;
+
+		m_IsCalledByCloseArenaSocket = true;
+		m_ArenaSocket.Abort();
+	}
+
+	// 매칭 시작 : 소켓 연결 후 arenaJoin. 연결에 실패하면 실패 액션
+	public GiantWebRequest doMatchingArena(int[] idHeroes, DECK_TYPE deckType, int deckCount)
+	{
+		var req = new GiantWebRequest();
+
+		CloseArenaSocket();
+
+		recvArenaResult = string.Empty;
+		isArenaResultByDisconnected = false;
+		m_IsCalledByCloseArenaSocket = false;
+
+		string packet = requestJsonString(ArenaCmd.arenaJoin, "idHeroes", idHeroes, "formation", DeckParam(deckType, idHeroes, deckCount));
+		var uri = new UriBuilder(Global.cfg.GetString("serverURL", ""));
+		uri.Scheme = uri.Scheme == "https" ? "wss" : "ws";
+		uri.Path = uri.Path.TrimEnd('/') + "/arena";
+
+		m_ArenaSocket = new ClientWebSocket();
+		ConnectArenaSocket(m_ArenaSocket, uri.Uri, packet, req);
+		return req;
+	}
+
+	public void doArenaReady()
+	{
+		SendArenaSocket(ArenaCmd.arenaReady);
+	}
+
+	public void doArenaBattlePlacement(GiantArenaBattlePlacementReq req)
+	{
+		SendArenaSocket(ArenaCmd.arenaBattleInfo, "type", (int)ArenaBattleInfoType.Placement, "info", req);
+	}
+
+	public void doArenaBattleMove(GiantArenaBattleMoveReq req)
+	{
+		SendArenaSocket(ArenaCmd.arenaBattleInfo, "type", (int)ArenaBattleInfoType.Move, "info", req);
+	}
+
+	public void doArenaBattleSkill(GiantArenaBattleSkillReq req)
+	{
+		SendArenaSocket(ArenaCmd.arenaBattleInfo, "type", (int)ArenaBattleInfoType.Skill, "info", req);
+	}
+
+	public void doArenaBattleDie(GiantArenaBattleDieReq req)
+	{
+		SendArenaSocket(ArenaCmd.arenaBattleInfo, "type", (int)ArenaBattleInfoType.Die, "info", req);
+	}
+
+	public void doArenaBattleStat(GiantArenaBattleStatReq req)
+	{
+		SendArenaSocket("arenaBattleStat", "info", req);
+	}
+
+	public void doArenaFinish(string result)
+	{
+		SendArenaSocket(ArenaCmd.arenaFinish, "result", result);
+	}
+
+	private void SendArenaSocket(string cmd, params object[] param)
+	{
+		if (!IsConnectedArenaSocket())
+			return;
+
+		SendArenaPacket(m_ArenaSocket, requestJsonString(cmd, param));
+	}
+
+	private async void ConnectArenaSocket(ClientWebSocket socket, Uri uri, string joinPacket, GiantWebRequest req)
+	{
+		try
+		{
+			await socket.ConnectAsync(uri, CancellationToken.None).ConfigureAwait(false);
+		}
+		catch (Exception e)
+		{
+			Global.Inst.PushTask(() => req.OnResponse(e.Message));
+			return;
+		}
+
+		Global.Inst.PushTask(() => req.OnResponse(null));
+		SendArenaPacket(socket, joinPacket);
+
+		var buffer = new byte[8192];
+		var message = new StringBuilder();
+		try
+		{
+			while (socket.State == WebSocketState.Open)
+			{
+				WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).ConfigureAwait(false);
+				if (result.MessageType == WebSocketMessageType.Close)
+					break;
+
+				message.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
+				if (!result.EndOfMessage)
+					continue;
+
+				string text = message.ToString();
+				message.Clear();
+				Global.Inst.PushTask(() => OnReceiveArenaSocket(text));
+			}
+		}
+		catch (Exception)
+		{
+		}
+
+		Global.Inst.PushTask(() =>
+		{
+			if (socket != m_ArenaSocket)
+				return;
+
+			m_ArenaSocket = null;
+			if (onDisconnectedSocketDelegate != null)
+				onDisconnectedSocketDelegate(m_IsCalledByCloseArenaSocket);
+		});
+	}
+
+	private async void SendArenaPacket(ClientWebSocket socket, string packet)
+	{
+		await m_ArenaSendLock.WaitAsync().ConfigureAwait(false);
+		try
+		{
+			await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(packet)), WebSocketMessageType.Text, true, CancellationToken.None).ConfigureAwait(false);
+		}
+		catch (Exception)
+		{
+		}
+		finally
+		{
+			m_ArenaSendLock.Release();
+		}
+	}
+
+	private void OnReceiveArenaSocket(string text)
+	{
+		var packet = AL.Util.JsonDecode(text) as IDictionary;
+		if (packet == null)
+			return;
+
+		string cmd = packet["cmd"].ToString();
+		var param = packet.Contains("param") ? packet["param"] as IDictionary : null;
+
+		if (cmd == ArenaCmd.arenaResult)
+		{
+			recvArenaResult = param["result"].ToString();
+			isArenaResultByDisconnected = param.Contains("isDisconnected") && Convert.ToBoolean(param["isDisconnected"]);
+		}
+
+		if (onReceiveSocketMessageDelegate != null)
+			onReceiveSocketMessageDelegate(cmd, param);
+	}
+}

@@ -1,0 +1,41 @@
+// 전투 편집기(스킬, 상태이상) 값
+public static class Defines
+{
+	public enum ABNORMAL_STATE
+	{
+		MESMERIZE = global::ABNORMAL_STATE.STUN,
+		AMNESIA = global::ABNORMAL_STATE.BLANK,
+		SKILLABLE = global::ABNORMAL_STATE.UNABLE_SKILL,
+		SILENCE = global::ABNORMAL_STATE.UNABLE_SPELL,
+		MANA_WASTE = global::ABNORMAL_STATE.UNABLE_NONSPELL,
+		PACIFICATION = global::ABNORMAL_STATE.PROVOKED,
+	}
+
+	// activeSkillDatas 의 순서 (SKILL_TYPE - 1)
+	public enum SKILL_INDEX
+	{
+		FATAL_SKILL = SKILL_TYPE.FATAL_SKILL - 1,
+		TOUCH_SKILL = SKILL_TYPE.TOUCH_SKILL - 1,
+		BASIC = SKILL_TYPE.NORMAL_SKILL - 1,
+	}
+
+	public enum EDITOR_BOOL
+	{
+		FALSE = 0,
+		TRUE = 1,
+	}
+
+	public enum EDITOR_GAMEEVENT_ACTIVESKILL_USE_TYPE
+	{
+		FATAL = SKILL_USE.FATAL,
+		COOL = SKILL_USE.COOL,
+	}
+
+	// 아레나 이동 패킷의 moveType (0 은 보통 이동)
+	public enum MOVE_TYPE
+	{
+		RUSH = SKILL_MOVE_TYPE.RUSH,
+		MOVE_BACK = 2,
+		MOVE_FINISH = 3,
+	}
+}

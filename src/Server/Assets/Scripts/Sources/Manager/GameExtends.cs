@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+// 게임 데이터에서 자주 찾는 것들
+public static class GameExtends
+{
+	// 승리 목소리가 있는 첫 영웅의 캐릭터 데이터
+	public static Datatable.CharData GetCharData_Exist_VoiceWin(GiantHeroData[] heroDatas)
+	{
+		for (int i = 0; i < heroDatas.Length; i++)
+		{
+			var charData = heroDatas[i] == null ? null : heroDatas[i].charData;
+			if (charData != null && !string.IsNullOrEmpty(charData.Voice_Win))
+			{
+				return charData;
+			}
+		}
+		return null;
+	}
+
+	// 패배 목소리가 있는 첫 영웅의 캐릭터 데이터
+	public static Datatable.CharData GetCharData_Exist_VoiceLose(GiantHeroData[] heroDatas)
+	{
+		for (int i = 0; i < heroDatas.Length; i++)
+		{
+			var charData = heroDatas[i] == null ? null : heroDatas[i].charData;
+			if (charData != null && !string.IsNullOrEmpty(charData.Voice_Lose))
+			{
+				return charData;
+			}
+		}
+		return null;
+	}
+
+	// 지역의 첫 탐색 구역
+	public static int GetFirst_SearchArea(Datatable.Search_Region regionData)
+	{
+		List<int> areaList = new List<int>();
+		Datatable.Inst.GetIDAreaListWithIDSearchRegion(regionData.ID, ref areaList);
+		return areaList.Count > 0 ? areaList[0] : 0;
+	}
+}

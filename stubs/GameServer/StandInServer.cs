@@ -1,0 +1,266 @@
+// Stands in for the game's server and the "Sing" platform server: a plain HTTP listener on
+// 127.0.0.1 (port given by the host; 0 picks a free one). It holds one account (account.json,
+// shipped beside it) and answers the game's packets {"type":"req","cmd":..,"param":{..}} with
+// {"type":"res","cmd":..,"err":null|"<code>","evt":[{"cmd":..,"param":{..}}, ..]}:
+// the platform login and the game login with the account, every other request with success and
+// the account parts it concerns (no game rules are computed). Purchase verification (iapPurchase)
+// is always refused. A test may set the reply to a request with SetReply.
+// The arena socket (/arena) and chat (/chat) are WebSocket channels on the same listener.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+	public partial class StandInServer : IDisposable
+	{
+		private readonly HttpListener m_Listener = new HttpListener();
+		private readonly ConcurrentDictionary<string, string> m_Replies = new ConcurrentDictionary<string, string>();
+		private readonly object m_Lock = new object();
+		private readonly JsonObject m_Document;
+
+		public int Port { get; }
+		public string Url => "http://127.0.0.1:" + Port + "/";
+
+		public StandInServer(int port, string accountPath = null)
+		{
+			Port = port != 0 ? port : FreePort();
+			accountPath = accountPath ?? Path.Combine(AppContext.BaseDirectory, "account.json");
+			m_Document = JsonNode.Parse(File.ReadAllText(accountPath)).AsObject();
+			m_Listener.Prefixes.Add(Url);
+			m_Listener.Prefixes.Add("http://localhost:" + Port + "/");
+		}
+
+		// The account as the game sees it (AccountDataStore field name -> value).
+		public JsonObject Account => m_Document["account"].AsObject();
+
+		// Replaces the reply to a command with the given response body (a JSON text).
+		public void SetReply(string cmd, string json)
+		{
+			m_Replies[cmd] = json;
+		}
+
+		public void ClearReply(string cmd)
+		{
+			m_Replies.TryRemove(cmd, out _);
+		}
+
+		public void Start()
+		{
+			m_Listener.Start();
+			Task.Run(AcceptLoop);
+		}
+
+		public void Stop()
+		{
+			if (m_Listener.IsListening)
+				m_Listener.Stop();
+		}
+
+		public void Dispose()
+		{
+			Stop();
+			m_Listener.Close();
+		}
+
+		private static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		private async Task AcceptLoop()
+		{
+			while (m_Listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = await m_Listener.GetContextAsync();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				_ = Task.Run(() => Handle(context));
+			}
+		}
+
+		private async Task Handle(HttpListenerContext context)
+		{
+			try
+			{
+				if (context.Request.IsWebSocketRequest)
+				{
+					await HandleSocket(context);
+					return;
+				}
+
+				string body;
+				using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+					body = await reader.ReadToEndAsync();
+
+				string reply = Answer(body);
+				byte[] bytes = Encoding.UTF8.GetBytes(reply);
+				context.Response.ContentType = "application/json";
+				context.Response.ContentLength64 = bytes.Length;
+				await context.Response.OutputStream.WriteAsync(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception)
+			{
+				try { context.Response.Abort(); } catch (Exception) { }
+			}
+		}
+
+		// One packet in, one response body out.
+		public string Answer(string body)
+		{
+			JsonObject packet;
+			try
+			{
+				packet = JsonNode.Parse(body).AsObject();
+			}
+			catch (Exception)
+			{
+				return Response("", "invalid packet", new JsonArray());
+			}
+
+			string cmd = (string)packet["cmd"] ?? "";
+			JsonObject param = packet["param"] as JsonObject ?? new JsonObject();
+
+			if (m_Replies.TryGetValue(cmd, out string custom))
+				return custom;
+
+			lock (m_Lock)
+			{
+				switch (cmd)
+				{
+					// platform ("Sing") server
+					case "singLogin": return SingLogin(param);
+					case "setAlarm": return SetAlarm(param);
+					case "iapList": return Response(cmd, null, new JsonArray(Evt("iapList", new JsonObject { ["list"] = new JsonArray() })));
+					case "iapPurchase": return Response(cmd, "Error: Invalid Receipt", new JsonArray());
+					case "iapFinish": return Response(cmd, null, new JsonArray());
+
+					// game server
+					case "login": return Login();
+					case "clientData":
+						Account["clientData"] = param["clientData"]?.DeepClone() ?? new JsonObject();
+						return Update(cmd, new[] { "clientData" });
+				}
+				return Update(cmd, Parts(cmd));
+			}
+		}
+
+		private static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+		private static JsonObject Evt(string cmd, JsonObject param)
+		{
+			return new JsonObject { ["cmd"] = cmd, ["param"] = param };
+		}
+
+		private static string Response(string cmd, string err, JsonArray evts)
+		{
+			var res = new JsonObject { ["type"] = "res", ["cmd"] = cmd, ["err"] = err, ["evt"] = evts };
+			return res.ToJsonString();
+		}
+
+		private string SingLogin(JsonObject param)
+		{
+			JsonObject sing = m_Document["sing"].AsObject();
+			var evts = new JsonArray(
+				Evt("singLogin", new JsonObject
+				{
+					["type"] = (string)param["type"] ?? "guest",
+					["uidSing"] = sing["uidSing"].DeepClone(),
+					["passCode"] = sing["passCode"].DeepClone(),
+					["token"] = sing["token"].DeepClone(),
+				}),
+				Evt("alarm", Account["sing"].DeepClone().AsObject()),
+				Evt("noticeList", new JsonObject { ["list"] = new JsonArray() }));
+			return Response("singLogin", null, evts);
+		}
+
+		private string SetAlarm(JsonObject param)
+		{
+			JsonObject sing = Account["sing"].AsObject();
+			sing["alarm"] = param["alarm"]?.DeepClone();
+			sing["alarmNight"] = param["alarmNight"]?.DeepClone();
+			return Response("setAlarm", null, new JsonArray(Evt("alarm", sing.DeepClone().AsObject())));
+		}
+
+		private string Login()
+		{
+			var evts = new JsonArray(
+				Evt("time", new JsonObject { ["time"] = Now }),
+				Evt("login", new JsonObject
+				{
+					["uidUser"] = m_Document["uidUser"].DeepClone(),
+					["csCode"] = m_Document["csCode"].DeepClone(),
+					["isSignup"] = false,
+					["account"] = Account.DeepClone(),
+				}));
+			return Response("login", null, evts);
+		}
+
+		// Success with the account parts the request concerns, and the pushes some requests answer with.
+		private string Update(string cmd, string[] parts)
+		{
+			var update = new JsonObject();
+			foreach (string part in parts)
+			{
+				if (Account.TryGetPropertyValue(part, out JsonNode value))
+					update[part] = value?.DeepClone();
+			}
+
+			var evts = new JsonArray(Evt("time", new JsonObject { ["time"] = Now }));
+			if (update.Count > 0)
+				evts.Add(Evt("update", update));
+
+			switch (cmd)
+			{
+				case "pvpHeroDeckInfo":
+				case "arenaDeckInfo":
+				case "duelDeckInfo":
+					{
+						// deckType: the game's DECK_TYPE (PVP 4, ARENA 5, DUEL 8); a PVP deck comes as attack and defense decks
+						JsonObject deckInfo = m_Document["deckInfo"].DeepClone().AsObject();
+						deckInfo["deckType"] = cmd == "pvpHeroDeckInfo" ? 4 : cmd == "arenaDeckInfo" ? 5 : 8;
+						if (cmd == "pvpHeroDeckInfo")
+						{
+							deckInfo["attackDeck"] = deckInfo["deck"].DeepClone();
+							deckInfo["defenseDeck"] = deckInfo["deck"].DeepClone();
+						}
+						evts.Add(Evt("deckInfo", deckInfo));
+						break;
+					}
+				case "extraBossCountReset":
+					evts.Add(Evt("extraBossResetTime", new JsonObject { ["time"] = Now }));
+					break;
+				case "enchantCore":
+					evts.Add(Evt("coreEnchantResult", new JsonObject { ["list"] = new JsonArray() }));
+					break;
+				case "inscriptionEnchant":
+					evts.Add(Evt("inscriptionEnchantResult", new JsonObject { ["success"] = true }));
+					break;
+				case "requestRevengeRaid":
+					if (Account["baseData"]?["revengeRaid"] is JsonObject revengeRaid)
+						evts.Add(Evt("revengeRaid", revengeRaid.DeepClone().AsObject()));
+					break;
+			}
+
+			return Response(cmd, null, evts);
+		}
+	}
+}

@@ -1,0 +1,193 @@
+// Stands in for Unity's engine: the host side of the player (what Unity's runtime and editor do), for stubs/UnityPlayer and the tests.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class PlayerHost
+	{
+		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+		static readonly List<GameObject> s_Taps = new List<GameObject>();
+		static readonly Stopwatch s_Clock = new Stopwatch();
+
+		// Scene names in the order the game asked for them, loaded them, or asked for an unregistered one.
+		public static readonly List<string> requestedScenes = new List<string>();
+		public static readonly List<string> loadedScenes = new List<string>();
+		public static readonly List<string> missingScenes = new List<string>();
+		public static event Action<string> sceneRequested;
+
+		// Errors and exceptions logged (Debug.LogError, LogException, exceptions in scripts).
+		public static readonly List<string> errors = new List<string>();
+		public static readonly List<string> openedUrls = new List<string>();
+		public static bool logToConsole = true;
+		public static bool quitRequested { get; internal set; }
+
+		// Each frame advances the clock by this much; with realTime the loop also waits that long.
+		public static float frameTime = 1f / 30f;
+		public static bool realTime;
+
+		// Folders and device values the program reports; null paths mean folders beside the program.
+		public static string persistentDataPath;
+		public static string streamingAssetsPath;
+		public static string resourcesPath;
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static string version = "1.0.0";
+
+		public static void RegisterScene(string name, Action content) { s_Scenes[name] = content; }
+
+		public static bool IsSceneRegistered(string name) { return s_Scenes.ContainsKey(name); }
+
+		// Loads the scene now (as the player does with the first scene) and runs its Awake and OnEnable.
+		public static void LoadScene(string name)
+		{
+			if (OnSceneRequested(name))
+				PlayerLoop.LoadNow(name, LoadSceneMode.Single);
+		}
+
+		public static void RunFrame()
+		{
+			if (realTime)
+			{
+				double wait = frameTime * 1000.0 - s_Clock.Elapsed.TotalMilliseconds;
+				if (s_Clock.IsRunning && wait > 0)
+					Thread.Sleep((int)wait);
+				s_Clock.Restart();
+			}
+			PlayerLoop.RunFrame();
+		}
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count && !quitRequested; i++)
+				RunFrame();
+		}
+
+		// Runs frames until the condition holds (true) or the cap is reached or the game quits (false).
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames && !quitRequested; i++)
+			{
+				if (condition())
+					return true;
+				RunFrame();
+			}
+			return condition();
+		}
+
+		// A scene object whose serialized fields are filled as Unity deserializes a prefab with blank art.
+		public static T CreateSceneObject<T>(string name = null) where T : Component
+		{
+			return (T)CreateSceneObject(typeof(T), name);
+		}
+
+		public static Component CreateSceneObject(Type componentType, string name = null)
+		{
+			Component c = Serialization.CreateBlank(componentType, name, false);
+			PlayerLoop.Refresh(c.m_GameObject);
+			return c;
+		}
+
+		// The same as a prefab asset: it gets no messages until instantiated.
+		public static T CreatePrefab<T>(string name = null) where T : Component
+		{
+			return (T)Serialization.CreateBlank(typeof(T), name, true);
+		}
+
+		public static void PressKey(KeyCode key) { Input.Press(key); }
+
+		// A tap on the object (a Button, a toggle...): pointer down, up and click go to their handlers next frame.
+		public static void Tap(Component target) { Tap(target.gameObject); }
+
+		public static void Tap(GameObject target) { s_Taps.Add(target); }
+
+		// Drops every object, scene, pending call and record, for the next test.
+		public static void Reset()
+		{
+			PlayerLoop.Reset();
+			SceneManager.ClearHandlers();
+			Time.Reset();
+			Input.Reset();
+			PlayerPrefs.Reload();
+			s_Scenes.Clear();
+			s_Taps.Clear();
+			requestedScenes.Clear();
+			loadedScenes.Clear();
+			missingScenes.Clear();
+			errors.Clear();
+			openedUrls.Clear();
+			sceneRequested = null;
+			quitRequested = false;
+		}
+
+		internal static bool OnSceneRequested(string name)
+		{
+			requestedScenes.Add(name);
+			Action<string> handler = sceneRequested;
+			if (handler != null)
+				handler(name);
+			if (s_Scenes.ContainsKey(name))
+				return true;
+			missingScenes.Add(name);
+			Debug.LogWarning("Scene '" + name + "' couldn't be loaded: the host registered no content for it.");
+			return false;
+		}
+
+		internal static void RunSceneContent(string name) { s_Scenes[name](); }
+
+		internal static void OnSceneLoaded(string name) { loadedScenes.Add(name); }
+
+		internal static void ProcessTaps()
+		{
+			foreach (GameObject target in s_Taps.ToArray())
+			{
+				s_Taps.Remove(target);
+				if (!PlayerLoop.IsLive(target))
+					continue;
+				Vector3 p = target.transform.position;
+				Input.s_MousePosition = new Vector3(p.x, p.y, 0f);
+				PointerEventData data = new PointerEventData(EventSystem.current);
+				data.position = new Vector2(p.x, p.y);
+				ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+				ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+				ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+			}
+		}
+
+		// As the event system does: the nearest object, from the target up, that handles the event.
+		static void ExecuteHierarchy<T>(GameObject target, Action<T> execute)
+		{
+			for (Transform t = target.transform; (object)t != null; t = t.m_Parent)
+			{
+				T[] handlers = t.m_GameObject.GetComponents<T>();
+				bool handled = false;
+				foreach (T h in handlers)
+				{
+					if (h is Behaviour b && !b.isActiveAndEnabled)
+						continue;
+					handled = true;
+					try
+					{
+						execute(h);
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
+				}
+				if (handled)
+					return;
+			}
+		}
+
+		internal static void ReportError(string message)
+		{
+			errors.Add(message);
+			if (logToConsole)
+				Console.Error.WriteLine(message);
+		}
+	}
+}

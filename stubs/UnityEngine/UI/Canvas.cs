@@ -1,0 +1,38 @@
+// Stands in for uGUI: Canvas, CanvasGroup and CanvasScaler (nothing is drawn).
+namespace UnityEngine
+{
+	[RequireComponent(typeof(RectTransform))]
+	public sealed class Canvas : Behaviour
+	{
+		Camera m_WorldCamera;
+		float m_ScaleFactor = 1f;
+
+		public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
+		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
+
+		// Layout is applied when it is set here, so there is nothing pending to bring up to date.
+		public static void ForceUpdateCanvases() { }
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		float m_Alpha = 1f;
+		bool m_Interactable = true;
+		bool m_BlocksRaycasts = true;
+
+		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+		public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(Canvas))]
+	public class CanvasScaler : EventSystems.UIBehaviour
+	{
+		Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
+
+		public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
+	}
+}
