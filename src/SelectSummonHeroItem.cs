@@ -43,6 +43,6 @@ public class SelectSummonHeroItem : MonoBehaviour
 
     public void OnLongUpItem()
     {
-        TooltipManager.Inst.HideTooltip(TooltipType.Hero, -1);
+        TooltipManager.Inst.HideTooltip(TooltipType.Hero);
     }
 }

@@ -21,7 +21,7 @@ public class SkillIconItem : STScrollRectItem
 
     private Action<int> m_onClickAction;
 
-    public void SetData(Datatable.SkillSet skillSet, int skillLv, bool isShowPlus, Action<int> onClickAction)
+    public void SetData(Datatable.SkillSet skillSet, int skillLv, bool isShowPlus = false, Action<int> onClickAction = null)
     {
         this.m_Key = skillSet.FakeKey;
         this.m_onClickAction = onClickAction;

@@ -111,14 +111,13 @@ public enum RIKHTER_EFF
 	RESURRECT = (int)SKILL_FUNCTION.RESURRECT,
 }
 
-// Bits of the skill split type sent to the arena server.
-[System.Flags]
-public enum GiantSkillSplitType
+// Bits of the skill split type sent to the arena server (GiantSkillSplit.type is an int).
+public static class GiantSkillSplitType
 {
-	MISS = 1,
-	IMMUNE = 2,
-	IS_CRITICAL = 4,
-	IS_COUNTER = 8,
+	public const int MISS = 1;
+	public const int IMMUNE = 2;
+	public const int IS_CRITICAL = 4;
+	public const int IS_COUNTER = 8;
 }
 
 public enum SKILL_FUNCTION_DAMAGE_TYPE

@@ -10,14 +10,14 @@ public class STGrayScaleGroup : MonoBehaviour
 
 	public bool active { get { return m_IsActive; } }
 
-	public void SetActive(bool isActive)
+	public void SetActive(bool value)
 	{
-		m_IsActive = isActive;
+		m_IsActive = value;
 
 		Graphic[] graphics = GetComponentsInChildren<Graphic>(true);
 		for (int i = 0; i < graphics.Length; i++)
 		{
-			graphics[i].SetGrayScale(isActive);
+			graphics[i].SetGrayScale(value);
 		}
 	}
 }

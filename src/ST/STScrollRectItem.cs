@@ -36,6 +36,15 @@ public class STScrollRectItem : MonoBehaviour
 		set { rectTransformRef.SetWidth(value); }
 	}
 
+	/// <summary>
+	/// 렉트의 지금 크기를 레이아웃 요소에도 알린다 (크기를 바꾼 뒤 스크롤 레이아웃이 그 크기로 놓도록)
+	/// </summary>
+	public void UpdateSize()
+	{
+		m_layoutElement.minWidth = width;
+		m_layoutElement.minHeight = height;
+	}
+
 	protected virtual void Awake()
 	{
 		m_rectTransformRef = transform as RectTransform;

@@ -520,7 +520,7 @@ public class AccountDataStore : MonoBehaviour
 		return isEnough;
 	}
 
-	public bool IsEnableReceiveItemMaxValue(int idItem, int baseCount, int itemCount, bool isCheckCore = false, bool isShowMsg = false)
+	public bool IsEnableReceiveItemMaxValue(int idItem, int baseCount = 0, int itemCount = 1, bool isCheckCore = false, bool isShowMsg = false)
 	{
 		bool result = false;
 		switch (idItem)
@@ -736,7 +736,7 @@ public class AccountDataStore : MonoBehaviour
 		return clientData.areaClearFlags.ContainsKey(idSearch);
 	}
 
-	public bool IsFeverArea(int idSearch, bool isBySaveCount)
+	public bool IsFeverArea(int idSearch, bool isBySaveCount = false)
 	{
 		if (!areas.ContainsKey(idSearch) || areas[idSearch].fever == null)
 		{
@@ -1069,7 +1069,7 @@ public class AccountDataStore : MonoBehaviour
 		return areas[idSearch].fever;
 	}
 
-	public FeverState GetFeverState(int idSearch)
+	public FeverState GetFeverState(int idSearch = -1)
 	{
 		if (idSearch < 0)
 		{

@@ -738,7 +738,7 @@ public static class DatatableExtensions
 		return AL.Util.StringFormat(researchSkill.Desc, statValueString);
 	}
 
-	public static string StatValueString (this Datatable.ResearchSkill researchSkill, int level, bool isUnlock)
+	public static string StatValueString (this Datatable.ResearchSkill researchSkill, int level, bool isUnlock = false)
 	{
 		ColorType colorType = (researchSkill.StatDisplay == (int)STAT_DISPLAY.GEM) ? ColorType.ResearchExtend_15 : ColorType.ResearchExtend;
 		if (isUnlock) colorType = ColorType.Disable;
@@ -791,12 +791,13 @@ public static class DatatableExtensions
 		return AL.Util.StringFormat(gbResearchSkill.Desc, statValueString);
 	}
 
-	public static string StatValueString (this Datatable.GBResearchSkill gbResearchSkill, int level, bool isUnlock)
+	public static string StatValueString (this Datatable.GBResearchSkill gbResearchSkill, int level, bool isUnlock = false, bool useColor = true)
 	{
 		ColorType colorType = (gbResearchSkill.StatDisplay == (int)STAT_DISPLAY.GEM) ? ColorType.ResearchExtend_15 : ColorType.ResearchExtend;
 		if (isUnlock) colorType = ColorType.Disable;
 
 		string statString = Datatable.GetDisplayString((STAT_DISPLAY)gbResearchSkill.StatDisplay, gbResearchSkill.StatAdd * level);
+		if (useColor == false) return AL.Util.StringFormat((gbResearchSkill.StatCal == 1 || gbResearchSkill.StatCal == 2) ? "+{0}%" : "{0}%", statString);
 
 		return AL.Util.StringFormat(
 			(gbResearchSkill.StatCal == 1 || gbResearchSkill.StatCal == 2) ? "<color=#{0}>+{1}%</color>" : "<color=#{0}>{1}%</color>",
@@ -993,7 +994,7 @@ public static class DatatableExtensions
 		return Datatable.GetStatString((STAT_TYPE)inscriptionData.StatType, inscriptionData.StatID, value, "<color=#ffcc00ff>{0}</color> +{1}\n");
 	}
 
-	public static string GetMainStatStringDisable (this Datatable.InscriptionData inscriptionData, int level, int enchant)
+	public static string GetMainStatStringDisable (this Datatable.InscriptionData inscriptionData, int level, int enchant = 0)
 	{
 		float value = GetMainStatValue(inscriptionData, level, enchant);
 

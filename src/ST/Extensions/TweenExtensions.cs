@@ -64,6 +64,22 @@ namespace STDOTweenExtensions
 			return transform.DOLocalMove(new Vector3(x, y, transform.localPosition.z), duration);
 		}
 
+		// DG.Tweening 의 DOKill 을 이 네임스페이스만 쓰는 파일에도 내어 준다
+		public static int DOKill(this Transform target, bool complete = false)
+		{
+			return ShortcutExtensions.DOKill(target, complete);
+		}
+
+		// 상자가 부풀었다 돌아오고, 다 열리면 onOpen 을 부른다
+		public static Sequence DoBoxOpen(this Transform target, TweenCallback onOpen)
+		{
+			return DOTween.Sequence()
+				.Append(target.DOScale(1.2f, 0.15f))
+				.Append(target.DOScale(1f, 0.15f))
+				.OnComplete(onOpen)
+				.SetTarget(target);
+		}
+
 		/// <summary>
 		/// 흑백 머티리얼로 바꾸고 흑백 정도를 0 에서 1 로 올린다
 		/// </summary>

@@ -9,7 +9,7 @@ namespace AL
 {
 	public static class Util
 	{
-		public static string StringFormat(string format, params object[] args)
+		public static string StringFormat(this string format, params object[] args)
 		{
 			return string.Format(format, args);
 		}

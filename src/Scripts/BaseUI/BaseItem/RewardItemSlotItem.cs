@@ -156,7 +156,7 @@ public class RewardItemSlotItem : STScrollRectItem
         return this;
     }
 
-    public RewardItemSlotItem SetItem(int idItem, int count)
+    public RewardItemSlotItem SetItem(int idItem, int count = 0)
     {
         return SetItem(idItem, count, null);
     }

@@ -62,7 +62,7 @@ public class SoundManagerAudioSource : MonoBehaviour
     {
         Play(path_, volume_, isLoop_, 0f, null, isTemp_);
     }
-    public void Play(string path_, float volume_, bool isLoop_, float delay_, bool isTemp_)
+    public void Play(string path_, float volume_, bool isLoop_, float delay_, bool isTemp_ = false)
     {
         Play(path_, volume_, isLoop_, delay_, null, isTemp_);
     }

@@ -135,7 +135,7 @@ public class GiantAndTowerInfoItem : MonoBehaviour
         Datatable.Inst.GetSkillNameAndDesc(giantData.idCharData, giantData.skillLevel, true, out name, out desc);
 
         string brokenText = giantData.isGuildBattleBroken ? Datatable.Inst.GetUIText(UITextEnum.COMMON_BROKEN_COOLTIME) : string.Empty;
-        float combatPoint = m_StatCalculator.GetCombatPoint();
+        float combatPoint = (float)m_StatCalculator.GetCombatPoint();
 
         m_InfoText.text = AL.Util.StringFormat("<size=40>{0}</size>\n{1}"
             + "\n{2}"

@@ -71,7 +71,7 @@ namespace Giant
 			return new StringBuilder();
 		}
 
-		public static void SetCommonLevel(Text text, int level, int size = 35)
+		public static void SetCommonLevel(this Text text, int level, int size = 35)
 		{
 			text.text = size < 0
 				? Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL_NOSIZE, level)
@@ -162,7 +162,7 @@ namespace Giant
 
 		#region Format
 		// 큰 단위 두 개까지 (1d 2h, 3h 5m, 4m 10s, 30s); fontSize > 0 이면 단위 글자 크기를 그 크기로 둔다
-		public static string GetFormattedTime(int seconds, int fontSize = 0)
+		public static string GetFormattedTime(this int seconds, int fontSize = 0)
 		{
 			if (seconds < 0) seconds = 0;
 			int day = seconds / 86400;
@@ -256,6 +256,12 @@ namespace Giant
 			float stat0 = passiveSkill.Stat_0_Base + passiveSkill.Stat_0_Up * (level - 1);
 			float stat1 = passiveSkill.Stat_1_Base + passiveSkill.Stat_1_Up * (level - 1);
 			return AL.Util.StringFormat(passiveSkill.Desc, stat0, stat1);
+		}
+
+		// 튜토리얼 데이터가 쓰는 패널 이름 ("ExplorationMain" ...)
+		public static PanelType ConvertStringToPanelType(this string panelName)
+		{
+			return (PanelType)Enum.Parse(typeof(PanelType), panelName, true);
 		}
 		#endregion
 

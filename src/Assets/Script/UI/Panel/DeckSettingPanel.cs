@@ -279,25 +279,25 @@ public class DeckSettingPanel : Panel
 		switch (m_GameFormBattleType)
 		{
 		case GameFormBattleType.WorldBoss:
-			m_HeroList.OpenHeroList(HeroSelectMode.WorldBoss, 0, num, array, isSuddenDispatch: false, isSetOrder: true, m_EpData.worldBossData);
+			m_HeroList.OpenHeroList(HeroSelectMode.WorldBoss, 0, num, array, isCallAction: false, isAutoSelect: true, m_EpData.worldBossData);
 			break;
 		case GameFormBattleType.GuildBattle:
-			m_HeroList.OpenHeroList(HeroSelectMode.GuildBattle, 0, num, array, isSuddenDispatch: false);
+			m_HeroList.OpenHeroList(HeroSelectMode.GuildBattle, 0, num, array, isCallAction: false);
 			break;
 		case GameFormBattleType.GroupBattle:
-			m_HeroList.OpenHeroList(HeroSelectMode.GroupBattle, m_EpData.myGroup, num, array, isSuddenDispatch: false);
+			m_HeroList.OpenHeroList(HeroSelectMode.GroupBattle, m_EpData.myGroup, num, array, isCallAction: false);
 			break;
 		case GameFormBattleType.Duel:
-			m_HeroList.OpenHeroList(HeroSelectMode.Duel, AccountDataStore.instance.duelSeasonInfo.GetGroupBuff(), num, array, isSuddenDispatch: false, array != null);
+			m_HeroList.OpenHeroList(HeroSelectMode.Duel, AccountDataStore.instance.duelSeasonInfo.GetGroupBuff(), num, array, isCallAction: false, array != null);
 			break;
 		default:
 			if (m_GameFormType == GameFormType.PvpDefense)
 			{
-				m_HeroList.OpenHeroList(HeroSelectMode.PVP, 0, num, array, isSuddenDispatch: false);
+				m_HeroList.OpenHeroList(HeroSelectMode.PVP, 0, num, array, isCallAction: false);
 			}
 			else
 			{
-				m_HeroList.OpenHeroList(HeroSelectMode.Battle, 0, num, array, isSuddenDispatch: false, array != null);
+				m_HeroList.OpenHeroList(HeroSelectMode.Battle, 0, num, array, isCallAction: false, array != null);
 			}
 			break;
 		}
@@ -425,7 +425,7 @@ public class DeckSettingPanel : Panel
 			{
 				GiantHeroData heroData = AccountDataStore.instance.GetHeroData(m_EliteHeroIDs[i]);
 				bool isShow = i < m_GameFormData.isAutoSkillEnables.Length && m_GameFormData.isAutoSkillEnables[i];
-				m_EliteListItems[i].SetData(heroData).SetAutoSkillEnableSetting(isShow, updateAutoSkillEnableSetting: true);
+				m_EliteListItems[i].SetData(heroData).SetAutoSkillEnableSetting(isShow, isElite: true);
 				m_EliteListItems[i].SetGrayScale(IsNotUsableHero(heroData));
 				if (m_GameFormBattleType == GameFormBattleType.Duel)
 				{
@@ -450,7 +450,7 @@ public class DeckSettingPanel : Panel
 			{
 				GiantHeroData heroData2 = AccountDataStore.instance.GetHeroData(m_SupportHeroIDs[j]);
 				bool isShow2 = m_MaxEliteHeroNum + j < m_GameFormData.isAutoSkillEnables.Length && m_GameFormData.isAutoSkillEnables[m_MaxEliteHeroNum + j];
-				m_SupportListItems[j].SetData(heroData2).SetAutoSkillEnableSetting(isShow2, updateAutoSkillEnableSetting: true);
+				m_SupportListItems[j].SetData(heroData2).SetAutoSkillEnableSetting(isShow2, isElite: false);
 				m_SupportListItems[j].SetGrayScale(IsNotUsableHero(heroData2));
 				if (m_GameFormBattleType == GameFormBattleType.Duel)
 				{

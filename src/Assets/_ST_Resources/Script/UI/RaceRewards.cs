@@ -28,7 +28,7 @@ public class RaceRewardsItem : MonoBehaviour
 		int num = 1;
 		while (Datatable.Inst.dtGroupBattleReward.ContainsKey(num))
 		{
-			RaceRewardItem component = GameObjectPool.Pop(m_RaceRewardItemPrefab, isActiveTrue: false, m_TransformRef).GetComponent<RaceRewardItem>();
+			RaceRewardItem component = GameObjectPool.Pop(m_RaceRewardItemPrefab, false, m_TransformRef).GetComponent<RaceRewardItem>();
 			component.SetData(num);
 			m_RewardItemList.Add(component);
 			num++;

@@ -20,7 +20,7 @@ public class RaceRewardsPreviewItem : MonoBehaviour
 		int num = 1;
 		while (Datatable.Inst.dtGroupBattleReward.ContainsKey(num))
 		{
-			RaceRewardPreviewItem component = GameObjectPool.Pop(m_RaceRewardItemPrefab, isActiveTrue: false, m_TransformRef).GetComponent<RaceRewardPreviewItem>();
+			RaceRewardPreviewItem component = GameObjectPool.Pop(m_RaceRewardItemPrefab, false, m_TransformRef).GetComponent<RaceRewardPreviewItem>();
 			component.SetData(num);
 			m_RewardItemList.Add(component);
 			num++;

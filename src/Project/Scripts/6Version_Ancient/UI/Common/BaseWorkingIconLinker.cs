@@ -18,7 +18,7 @@ public class BaseWorkingIconLinker : MonoBehaviour
         }
     }
 
-    public void ShowWorkingIcon(Transform targetTransform, long endTime)
+    public void ShowWorkingIcon(Transform targetTransform, long endTime = 0)
     {
         BaseWorkingIconItem workingIconItem;
         if (workingIconDic.ContainsKey(targetTransform))

@@ -41,7 +41,7 @@ public class EquipItemLinker : MonoBehaviour
         m_RectTransform = transform as RectTransform;
     }    
 
-    public void SetData(GiantHeroData heroData, int slotIndex, bool isMyItem)
+    public void SetData(GiantHeroData heroData, int slotIndex, bool isMyItem = false)
     {
         m_HeroData = heroData;
         m_SlotIndex = slotIndex;

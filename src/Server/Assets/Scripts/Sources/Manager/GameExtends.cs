@@ -38,4 +38,10 @@ public static class GameExtends
 		Datatable.Inst.GetIDAreaListWithIDSearchRegion(regionData.ID, ref areaList);
 		return areaList.Count > 0 ? areaList[0] : 0;
 	}
+
+	// 키의 값에 더한다 (없으면 새로 둔다)
+	public static void AddValue(this Dictionary<int, int> dic, int key, int value)
+	{
+		dic[key] = dic.TryGetValue(key, out int current) ? current + value : value;
+	}
 }

@@ -190,6 +190,11 @@ public class HeroList : UICharacterListHandler<HeroListItem>
 		OpenHeroList(mode, modeValue, maxCount, datas, isCallAction, true, null);
 	}
 
+	public void OpenHeroList(HeroSelectMode mode, int modeValue = 0, int maxCount = 0)
+	{
+		OpenHeroList(mode, modeValue, maxCount, null, false, false, null);
+	}
+
 	public void OpenEquipSwapHeroList(ROLE role, HeroSelectMode mode, int filterHero, int targetHero)
 	{
 		m_RootObj.SetActive(true);

@@ -90,9 +90,9 @@ public class GameFormEditCharListItem : MonoBehaviour
 		m_EmptyText.text = string.Empty;
 	}
 
-	public void SetGrayScale(bool isActive)
+	public void SetGrayScale(bool isGrayScale)
 	{
-		m_GameCharListItem.SetGrayScale(isActive);
+		m_GameCharListItem.SetGrayScale(isGrayScale);
 	}
 
 	public void CheckUsableData(GiantHeroData heroData, bool isPenalty, GiantWorldBossData worldBossData, int minRank)
