@@ -145,13 +145,6 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 
-		if (PlatformManager.Inst.IsIAPInit() == false)
-		{
-			SystemPopupManager.Inst.ShowOneButtonPopup(UITextEnum.PURCHASE_ERROR_MARKET_DISCONNECTED_AOS);
-			resultCB(false);
-			return;
-		}
-
 		string productID = Datatable.Inst.dtInapp[goodsData.InappID].ItemIDGoogle;
 		SingPlatformHandler.Inst.DoIapPurchase(productID,
 			(purchase) => { requestPurchase(); },

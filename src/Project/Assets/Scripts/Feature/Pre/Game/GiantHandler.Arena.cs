@@ -3,7 +3,6 @@ using System.Collections;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 
 // 아레나 실시간 대전 소켓 (게임 서버 주소의 /arena, 웹소켓)
 // 보내기 : {"type":"req","cmd":..,"param":{..}}, 받기 : {"type":"evt","cmd":..,"param":{..}} -> onReceiveSocketMessageDelegate(cmd, param)
