@@ -1,5 +1,4 @@
 // Stands in for Unity's engine: UnityEngine.AssetBundle (the bundles hold no assets headless).
-using System;
 using System.IO;
 
 namespace UnityEngine

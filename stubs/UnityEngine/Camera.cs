@@ -1,5 +1,4 @@
 // Stands in for Unity's engine: UnityEngine.Camera (a perspective projection of plain values) and Renderer.
-using System;
 
 namespace UnityEngine
 {

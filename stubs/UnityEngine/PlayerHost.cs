@@ -104,9 +104,15 @@ namespace UnityEngine
 
 		public static void Tap(GameObject target) { s_Taps.Add(target); }
 
-		// Drops every object, scene, pending call and record, for the next test.
+		// Drops every object, scene, pending call and record, and puts the settings back, for the next test.
 		public static void Reset()
 		{
+			frameTime = 1f / 30f;
+			realTime = false;
+			logToConsole = true;
+			persistentDataPath = streamingAssetsPath = resourcesPath = null;
+			systemLanguage = SystemLanguage.English;
+			version = "1.0.0";
 			PlayerLoop.Reset();
 			SceneManager.ClearHandlers();
 			Time.Reset();
