@@ -83,6 +83,7 @@ public class UICoreDetailPageHandler : UICharacterPageHandler<HeroListItem>
         }
 
         m_CurrentTabIndex = tabIndex;
+        m_CurrentPageIndex = m_CurrentTabIndex + m_SubTabPageStartIndex;
         m_OrignIndex = tabIndex;
 
         CheckAndActiveSubPage(m_CurrentPageIndex, true);

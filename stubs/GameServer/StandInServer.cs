@@ -41,6 +41,9 @@ namespace GameServer
 		// The account as the game sees it (AccountDataStore field name -> value).
 		public JsonObject Account => m_Document["account"].AsObject();
 
+		// The packets received, in order (for a test to check what the game sent).
+		public readonly ConcurrentQueue<JsonObject> Received = new ConcurrentQueue<JsonObject>();
+
 		// Replaces the reply to a command with the given response body (a JSON text).
 		public void SetReply(string cmd, string json)
 		{
@@ -138,6 +141,7 @@ namespace GameServer
 
 			string cmd = (string)packet["cmd"] ?? "";
 			JsonObject param = packet["param"] as JsonObject ?? new JsonObject();
+			Received.Enqueue(packet);
 
 			if (m_Replies.TryGetValue(cmd, out string custom))
 				return custom;

@@ -11,6 +11,7 @@ namespace UnityEngine
 	public static class PlayerHost
 	{
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+		static readonly Dictionary<string, int> s_ArtLengths = new Dictionary<string, int>();
 		static readonly List<GameObject> s_Taps = new List<GameObject>();
 		static readonly Stopwatch s_Clock = new Stopwatch();
 
@@ -38,6 +39,16 @@ namespace UnityEngine
 		public static string version = "1.0.0";
 
 		public static void RegisterScene(string name, Action content) { s_Scenes[name] = content; }
+
+		// What the art holds in an array field of a script where the code indexes it (one object a tab, a state...):
+		// a blank object of that script gets that many blank elements there instead of none.
+		public static void SetArtLength(Type script, string field, int length) { s_ArtLengths[script.FullName + "." + field] = length; }
+
+		internal static int ArtLength(System.Reflection.FieldInfo f)
+		{
+			int length;
+			return s_ArtLengths.TryGetValue(f.DeclaringType.FullName + "." + f.Name, out length) ? length : 0;
+		}
 
 		public static bool IsSceneRegistered(string name) { return s_Scenes.ContainsKey(name); }
 
@@ -119,6 +130,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reload();
 			s_Scenes.Clear();
+			s_ArtLengths.Clear();
 			s_Taps.Clear();
 			requestedScenes.Clear();
 			loadedScenes.Clear();

@@ -149,12 +149,24 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
 				object current = f.GetValue(target);
-				object value = BlankValue(f.FieldType, current, owner, depth, nesting, f.Name);
+				object value = f.FieldType.IsArray && (current == null || ((Array)current).Length == 0) && PlayerHost.ArtLength(f) > 0
+					? ArtArray(f, owner, depth, nesting)
+					: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name);
 				if (!ReferenceEquals(value, current) || f.FieldType.IsValueType)
 					f.SetValue(target, value);
 			}
 			if (target is Component c)
 				c.OnBlankArt();
+		}
+
+		// An array that the art fills with a known number of elements (PlayerHost.SetArtLength), each blank.
+		static Array ArtArray(FieldInfo f, GameObject owner, int depth, int nesting)
+		{
+			Type e = f.FieldType.GetElementType();
+			Array array = Array.CreateInstance(e, PlayerHost.ArtLength(f));
+			for (int i = 0; i < array.Length; i++)
+				array.SetValue(BlankValue(e, null, owner, depth, nesting, f.Name + i), i);
+			return array;
 		}
 
 		static object BlankValue(Type t, object current, GameObject owner, int depth, int nesting, string fieldName)

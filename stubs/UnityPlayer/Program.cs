@@ -1,32 +1,36 @@
 // The host example: plays Unity's part (loads the first scene and runs frames) for the game's scripts.
 using System;
+using GameServer;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace UnityPlayer
 {
 	public static class Program
 	{
-		public const string FirstScene = "00_Splash";
-
-		// Ten minutes of frames at most.
-		const int MaxFrames = 30 * 60 * 10;
-
-		// The content of each scene in the build: its root objects, with blank art.
-		public static void RegisterScenes()
-		{
-			PlayerHost.RegisterScene(FirstScene, () => PlayerHost.CreateSceneObject<SplashSceneHandler>());
-		}
+		// Two minutes of frames at most.
+		const int MaxFrames = 30 * 60 * 2;
 
 		public static int Main(string[] args)
 		{
-			RegisterScenes();
-			PlayerHost.sceneRequested += name => Console.WriteLine("UnityPlayer: the game asks for scene " + name);
-			PlayerHost.realTime = true;
-			PlayerHost.LoadScene(FirstScene);
-			PlayerHost.RunUntil(() => PlayerHost.missingScenes.Count > 0, MaxFrames);
-			if (PlayerHost.missingScenes.Count > 0)
-				Console.WriteLine("UnityPlayer: scene " + PlayerHost.missingScenes[0] + " is not in this build yet; stopping.");
-			return PlayerHost.errors.Count == 0 ? 0 : 1;
+			using (StandInServer server = new StandInServer(0))
+			{
+				server.Start();
+				Console.WriteLine("UnityPlayer: stand-in server at " + server.Url);
+				Scenes.Register();
+				Scenes.PointConfigAt(server);
+				PlayerHost.realTime = true;
+				SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("UnityPlayer: scene " + scene.name + " loaded");
+
+				if (!Scenes.StartToLobby(MaxFrames))
+				{
+					Console.WriteLine("UnityPlayer: the start did not reach the lobby showing the account (scenes loaded: "
+						+ string.Join(", ", PlayerHost.loadedScenes) + "; errors logged: " + PlayerHost.errors.Count + ")");
+					return 1;
+				}
+				Console.WriteLine("UnityPlayer: lobby HUD: " + Scenes.DescribeHud());
+				return 0;
+			}
 		}
 	}
 }

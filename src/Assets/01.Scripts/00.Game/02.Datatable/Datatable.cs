@@ -954,7 +954,7 @@ public partial class Datatable
 			return 0;
 		}
 		// 원하는 시간 - 서버 시간 차이만큼 그 뺌
-		return Giant.Util.GetUnixTimeFromDateTime(DateTime.Parse(date).AddMilliseconds(-Inst.settingData.ServerTimeOffsetHour));
+		return Giant.Util.GetUnixTimeFromDateTime(DateTime.Parse(date).AddHours(-Inst.settingData.ServerTimeOffsetHour));
 	}
 
 	public static bool IsVisibleByDate(string startDate, string endDate)

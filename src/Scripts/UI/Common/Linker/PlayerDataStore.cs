@@ -20,6 +20,9 @@ public static class PlayerDataStore
 		{
 			fields.Add(field);
 		}
+
+		// 등록하면 지금 값을 바로 알려준다 (UICostButtonLinker.InitCostType 은 이 콜백으로 비용이 충분한지 정한다)
+		PlayerData.Refresh(type, field);
 	}
 
 	public static void UnregisterCallback(PlayerDataFieldType type, IPlayerDataField field)

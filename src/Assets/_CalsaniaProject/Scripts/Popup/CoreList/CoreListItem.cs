@@ -120,7 +120,7 @@ public class CoreListItem : STScrollRectItem
 			return false;
 		}
 
-		int flag = m_CoreData.GetEnableSelectLockEquipFlag(m_CoreListType);
+		int flag = m_CoreData.GetEnableSelectFlag(m_CoreListType, false, m_IDTarget);
 		if ((flag & (1 << 13)) != 0)
 		{
 			GlobalSystemRewardMsgHandler.instance.ShowMessage(UITextEnum.CORE_NOT_SELECT_REASON_13);

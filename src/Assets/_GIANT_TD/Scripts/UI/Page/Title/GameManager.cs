@@ -90,6 +90,11 @@ public class GameManager : MonoBehaviour
 			{
 				LoginManager.Inst.isLogined = true;
 
+				// 로그인 할 때마다 시즌 정보 갱신 (결전, 대결, 월드보스)
+				AccountDataStore.instance.pvpSeasonInfo.UpdateLogin(() => { });
+				AccountDataStore.instance.duelSeasonInfo.UpdateLogin(() => { });
+				AccountDataStore.instance.worldBossSeasonInfo.UpdateLogin(() => { });
+
 				if (Global.Inst.evtLoadingEnd != null)
 					Global.Inst.evtLoadingEnd();
 

@@ -1,0 +1,190 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup.
+	[Collection("Player")]
+	public class BaseTests
+	{
+		[Fact]
+		public void HallUpgradeStartsFromTheBaseReachedByTheLobbyButton()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Find<BaseButtonItem>().OnClickBaseButton();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel, 300);
+
+				long end = GiantHandler.Inst.serverTime + 600000;
+				world.Server.SetReply("upgradeHall", Replies.Update("upgradeHall", "{'hall':{'level':1,'upgradeTime':" + end + "}}"));
+				BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
+				world.RunFrames(10);
+				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, Upgrade
+				world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
+				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
+
+				Assert.Equal(SceneName.Base, PlayerHost.loadedScenes[PlayerHost.loadedScenes.Count - 1]);
+				Assert.False(AccountDataStore.instance.hall.IsComplete());
+			}
+		}
+	}
+
+	// A reply of the game server that carries account parts (AccountDataStore field names); ' for ".
+	internal static class Replies
+	{
+		public static string Update(string cmd, string parts)
+		{
+			return ("{'type':'res','cmd':'" + cmd + "','err':null,'evt':[{'cmd':'update','param':" + parts + "}]}").Replace('\'', '"');
+		}
+	}
+
+	// An AccountDataStore over the shipped data set, filled as server replies fill it.
+	internal static class Account
+	{
+		public static AccountDataStore New()
+		{
+			RulesData.Load();
+			AccountDataStore store = PlayerHost.CreateSceneObject<AccountDataStore>();
+			Assert.True(PlayerHost.RunUntil(() => AccountDataStore.instance == store, 10));
+			return store;
+		}
+
+		public static IDictionary J(string json) { return DataModelTests.J(json); }
+
+		public static long Now { get { return GiantHandler.Inst.serverTime; } }
+	}
+
+	// The base's rules: the hall's upgrade timer, plant production and storage, upgrades of plant
+	// slots, looting losses, the hall's unlock list, revenge raids, research and work room completion.
+	[Collection("Player")]
+	public class BaseRuleTests
+	{
+		readonly AccountDataStore ads = Account.New();
+
+		[Fact]
+		public void HallUpgradeTimeLeftAndCompletionFollowTheServerClock()
+		{
+			GiantHallData hall = ads.hall;
+			int updates = 0;
+			hall.m_UpdateDelegate = () => updates++;
+
+			hall.UpdateValues(Account.J("{'level':1,'upgradeTime':0}"), false);
+			Assert.Equal(1, updates);
+			Assert.Equal(0, hall.GetUpgradeTimeLeft());
+			Assert.False(hall.IsComplete());
+			Assert.Equal(Datatable.Inst.dtHall[2].BuildTime, hall.GetUpgradeTime());
+
+			hall.UpdateValues(Account.J("{'upgradeTime':" + (Account.Now + 60000) + "}"), false);
+			Assert.InRange(hall.GetUpgradeTimeLeft(), 1, 60000);
+			Assert.False(hall.IsComplete());
+
+			hall.UpdateValues(Account.J("{'upgradeTime':" + (Account.Now - 1000) + "}"), false);
+			Assert.True(hall.IsComplete());
+
+			hall.UpdateValues(Account.J("{'level':" + Datatable.Inst.GetLastHallLevel() + ",'upgradeTime':0}"), false);
+			Assert.Equal(0, hall.GetUpgradeTime());
+		}
+
+		[Fact]
+		public void PlantProductionGrowsPerHourUpToTheSlotCapacity()
+		{
+			long twoHoursAgo = Account.Now - 2 * 3600000L;
+			ads.baseData.UpdateValues(Account.J("{'darkether':100,'lumber':0,'cubic':0}"), false);
+			ads.plants.UpdateValues(Account.J("{'3':{'idPlant':3,'capacity':1000,'productSlot':{'0':{'level':1,'productTime':" + twoHoursAgo + "},'1':{'level':1,'productTime':0}},'storageSlot':{'0':{'level':1}}}}"), false);
+			GiantPlantData plant = ads.plants[3];
+			Datatable.PlantProduction level1 = Datatable.Inst.GetPlantProduction(BUILDING.REFINERY, 1);
+
+			Assert.Equal(2 * level1.ProductionPower, plant.curProduction);
+			Assert.Equal(2 * level1.Capacity, plant.productCapacity);
+			Assert.Equal(level1.ProductionPower, plant.activeProductPower);
+			Assert.Equal(1000, ads.baseData.maxDarkether);
+			Assert.Equal(0, ads.baseData.maxLumber);
+			Assert.False(plant.isStorageFull);
+
+			plant.productSlot[0].productTime = Account.Now - 10000 * 3600000L;
+			Assert.Equal(level1.Capacity, plant.curProduction);
+
+			ads.baseData.UpdateValues(Account.J("{'darkether':1000}"), false);
+			Assert.True(plant.isStorageFull);
+		}
+
+		[Fact]
+		public void PlantSlotUpgradeEndsAfterTheNextLevelsBuildTime()
+		{
+			long started = Account.Now - 3600000L;
+			ads.plants.UpdateValues(Account.J("{'4':{'idPlant':4,'capacity':1000,'productSlot':{'0':{'level':1,'upgradeTime':0}},'storageSlot':{'0':{'level':1,'upgradeTime':" + Account.Now + "}}}}"), false);
+			GiantPlantData plant = ads.plants[4];
+			long storageEnd = Account.Now + Datatable.Inst.GetPlantStorageBuildTime(BUILDING.LUMBERMILL, 2) * 1000L;
+
+			Assert.False(plant.isUpgradeComplete);
+			Assert.InRange(plant.upgradeEndTime, storageEnd - 1000, storageEnd);
+			Assert.True(ads.IsUpgradeToPlantSlotLevel(2));
+			Assert.False(ads.IsUpgradeToPlantSlotLevel(3));
+
+			plant.productSlot.UpdateValues(Account.J("{'1':{'level':1,'upgradeTime':" + started + "}}"), false);
+			Assert.Equal(started + Datatable.Inst.GetPlantProductionBuildTime(BUILDING.LUMBERMILL, 2) * 1000L, plant.upgradeEndTime);
+			Assert.True(plant.isUpgradeComplete);
+			Assert.Equal(PlantSlotType.Production, plant.curCompleteUpgradeInfo.plantSlotType);
+			Assert.Equal(1, plant.curCompleteUpgradeInfo.slotIndex);
+		}
+
+		[Fact]
+		public void LootingLossesAddUpPerResource()
+		{
+			ads.lootingLogs.UpdateValues(Account.J("{'11':{'idPlant':3,'reward':50},'12':{'idPlant':3,'reward':25},'13':{'idPlant':5,'reward':7}}"), true);
+
+			PlantLostRewardData[] lost;
+			ads.GetLootingReward(out lost);
+
+			Assert.Equal(3, lost.Length);
+			Assert.Equal(75, lost[(int)RESOURCE.DARKETHER - 1].count);
+			Assert.True(lost[(int)RESOURCE.DARKETHER - 1].lost);
+			Assert.Equal(0, lost[(int)RESOURCE.LUMBER - 1].count);
+			Assert.False(lost[(int)RESOURCE.LUMBER - 1].lost);
+			Assert.Equal(7, lost[(int)RESOURCE.CUBIC - 1].count);
+			Assert.True(lost[(int)RESOURCE.CUBIC - 1].lost);
+		}
+
+		[Fact]
+		public void HallUnlockListHoldsTheRowsOfThatLevel()
+		{
+			Assert.Equal(new[] { 1, 2 }, ads.GetBaseUnlockList(2).ConvertAll(row => row.ID).ToArray());
+			Assert.Equal(new[] { 3 }, ads.GetBaseUnlockList(3).ConvertAll(row => row.ID).ToArray());
+			Assert.Empty(ads.GetBaseUnlockList(4));
+		}
+
+		[Fact]
+		public void RevengeRaidIsValidOnlyForARaidInTheLogs()
+		{
+			Assert.False(ads.IsVaildRevengeRaidInfo());
+
+			ads.plantLogs.UpdateValues(Account.J("{'77':{'uidBaseRaid':77,'idPlant':3,'reward':10}}"), true);
+			ads.baseData.UpdateValues(Account.J("{'revengeRaid':{'uidBaseRaid':77}}"), false);
+			Assert.True(ads.IsVaildRevengeRaidInfo());
+
+			ads.baseData.UpdateValues(Account.J("{'revengeRaid':{'uidBaseRaid':78}}"), false);
+			Assert.False(ads.IsVaildRevengeRaidInfo());
+		}
+
+		[Fact]
+		public void ResearchAndWorkRoomCompleteByStateOrEndTime()
+		{
+			Assert.False(ads.CheckCompleteResarch());
+			ads.baseData.UpdateValues(Account.J("{'researchUpgrade':{'idResearchSkill':1,'level':1,'time':" + (Account.Now + 60000) + "}}"), false);
+			Assert.False(ads.CheckCompleteResarch());
+			ads.baseData.UpdateValues(Account.J("{'researchUpgrade':{'time':" + (Account.Now - 1) + "}}"), false);
+			Assert.True(ads.CheckCompleteResarch());
+			ads.baseData.UpdateValues(Account.J("{'researchUpgrade':{'idResearchSkill':0}}"), false);
+			Assert.False(ads.CheckCompleteResarch());
+
+			ads.baseData.UpdateValues(Account.J("{'workRoom':{'1':{'status':2,'endTime':" + (Account.Now + 60000) + "}}}"), false);
+			Assert.False(ads.CheckCompleteWorkRoom());
+			Assert.False(ads.CheckNavigationNoti(BUILDING.WORKSHOP, BaseNavigationButtonType.Craft));
+			ads.baseData.UpdateValues(Account.J("{'workRoom':{'2':{'status':3,'endTime':0}}}"), false);
+			Assert.True(ads.CheckCompleteWorkRoom());
+			Assert.True(ads.CheckNavigationNoti(BUILDING.WORKSHOP, BaseNavigationButtonType.Craft));
+			Assert.False(ads.CheckNavigationNoti(BUILDING.RESEARCH, BaseNavigationButtonType.Craft));
+		}
+	}
+}

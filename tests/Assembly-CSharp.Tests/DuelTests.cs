@@ -1,0 +1,54 @@
+using EnumExtensions;
+using UnityEngine;
+using Xunit;
+using static GameTests.PrefabWiring;
+
+namespace GameTests
+{
+	// J17 duel: the duel page's start (daily count, hero bans) and the matching popup that leads to the battle.
+	[Collection("Player")]
+	public class DuelTests
+	{
+		// The duel panel's main page as its prefab holds it, shown with the player's saved duel deck.
+		static DuelSubPageMain ShowMainPage(params int[] idHeroes)
+		{
+			GameFormData form = GameFormBattleType.Duel.GetNewGameFormData();
+			idHeroes.CopyTo(form.idHeroes, 0);
+			DeviceSaveManager.Inst.SaveGameFormData(GameFormBattleType.Duel, (int)GameFormType.Normal, form, 0);
+
+			DuelSubPageMain prefab = PlayerHost.CreatePrefab<DuelSubPageMain>();
+			Prefab<GameFormEditCharListItem>(prefab, "m_GameFormEditCharSlotPrefab");
+			Set(Child<STPrefabGenerator>(prefab, "m_DuelRulePrefabGenerator"), "m_Prefab", RuleItemPrefab().gameObject);
+			DuelMatchingPopup popup = Get<DuelMatchingPopup>(prefab, "m_DuelMatchingPopup");
+			Items<ArenaHeroInfoItem>(popup, "m_MyElites", 5);
+			Items<ArenaHeroInfoItem>(popup, "m_EnemyElites", 5);
+			return Object.Instantiate(prefab);
+		}
+
+		static DuelRuleItem RuleItemPrefab()
+		{
+			DuelRuleItem rule = PlayerHost.CreatePrefab<DuelRuleItem>();
+			Items<STPrefabGenerator>(rule, "m_HeroBanItemPrefabGenerator", 3);
+			foreach (STPrefabGenerator generator in Get<STPrefabGenerator[]>(rule, "m_HeroBanItemPrefabGenerator"))
+				Prefab<HeroBanListItem>(generator, "m_Prefab");
+			return rule;
+		}
+
+		[Fact]
+		public void StartShowsTheMatchedOpponentThenLoadsTheBattle()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				DuelSubPageMain page = ShowMainPage(1, 2);
+				Assert.Equal("3 / 5", Text(page, "m_StartButtonRemainText"));
+
+				page.OnClickStartButton();
+				world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));
+
+				DuelMatchingPopup popup = GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true);
+				Assert.Equal("Duelist", Text(popup, "m_EnemyName"));
+				Assert.Equal("6", Text(popup, "m_EnemyLevel"));
+			}
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+namespace GameTests
+{
+	// The whole game started as the program starts it (stubs/UnityPlayer): the stand-in server on a
+	// free loopback port, the scenes of UnityPlayer.Scenes, splash -> title -> login -> lobby.
+	// Tests that use it belong to the xunit collection "Player" (the engine's state is static).
+	public sealed class GameWorld : IDisposable
+	{
+		const int MaxStartFrames = 3000;
+
+		readonly string m_PersistentDataPath;
+
+		public readonly StandInServer Server;
+
+		GameWorld()
+		{
+			PlayerHost.Reset();
+			m_PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameWorld-" + Guid.NewGuid().ToString("N"));
+			PlayerHost.persistentDataPath = m_PersistentDataPath;
+			PlayerHost.realTime = true;
+
+			Server = new StandInServer(0);
+			Server.Start();
+			Scenes.Register();
+			Scenes.PointConfigAt(Server);
+		}
+
+		public static GameWorld StartToLobby()
+		{
+			GameWorld world = new GameWorld();
+			if (!Scenes.StartToLobby(MaxStartFrames))
+			{
+				string message = "The start did not reach the lobby showing the account (scenes loaded: "
+					+ string.Join(", ", PlayerHost.loadedScenes) + "; HUD: " + Scenes.DescribeHud() + ")"
+					+ Errors();
+				world.Dispose();
+				Assert.Fail(message);
+			}
+			return world;
+		}
+
+		// Runs frames until the condition holds; fails if it doesn't within maxFrames or scripts log errors.
+		public void RunUntil(Func<bool> condition, int maxFrames = 3000)
+		{
+			bool met = PlayerHost.RunUntil(condition, maxFrames);
+			if (PlayerHost.errors.Count > 0)
+				throw new InvalidOperationException("Scripts logged errors while running frames." + Errors());
+			if (!met)
+				throw new TimeoutException("The condition was not met within " + maxFrames + " frames.");
+		}
+
+		public void RunFrames(int n)
+		{
+			PlayerHost.RunFrames(n);
+		}
+
+		// The live object of that type (active, in a loaded scene), or null.
+		public T Find<T>() where T : UnityEngine.Object
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		public void Dispose()
+		{
+			Server.Dispose();
+			// The objects go as when the player quits (OnDisable, OnDestroy run), so that no static
+			// registration of this game (popup managers, HUD callbacks...) outlives the test.
+			PlayerHost.logToConsole = false;
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			{
+				if (t != null && t.parent == null)
+					UnityEngine.Object.DestroyImmediate(t.gameObject);
+			}
+			PlayerHost.Reset();
+			if (Directory.Exists(m_PersistentDataPath))
+				Directory.Delete(m_PersistentDataPath, true);
+		}
+
+		static string Errors()
+		{
+			return PlayerHost.errors.Count == 0 ? "" : "\n" + string.Join("\n", PlayerHost.errors);
+		}
+	}
+}

@@ -1,0 +1,89 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	// J13 the guild: the lobby's guild button loads the guild base, the guild hall is upgraded from its panel.
+	[Collection("Player")]
+	public class GuildTests
+	{
+		[Fact]
+		public void GuildHallUpgradeSpendsTheStoredResources()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Find<GuildButtonItem>().OnClickBtn();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
+				GuildBaseBuildingItem hall = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_HALL);
+				GuildBaseWorldMapHandler.inst.OnClickTypeButton(hall);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildHall) && !PanelManager.inst.isShowingPanel, 300);
+
+				world.Server.SetReply("upgradeGuildBuilding", Replies.Update("upgradeGuildBuilding", "{'guildData':{'level':2,'building':{'2':{'point':3000},'3':{'point':3000},'4':{'point':3000}}}}"));
+				world.Find<GuildHallPanel>().OnClickUpgrade();
+				world.RunUntil(() => AccountDataStore.instance.guildData.level == 2, 300);
+				world.RunFrames(15);
+
+				Assert.Equal("3,000 K", UnityPlayer.Scenes.HudText(PlayerDataFieldType.GuildDarkEther));
+			}
+		}
+	}
+
+	// The guild's rules: building levels, points and storage capacity, the player's own member data,
+	// leaving a guild, the research skills that count in a guild battle.
+	[Collection("Player")]
+	public class GuildRuleTests
+	{
+		readonly AccountDataStore ads = Account.New();
+
+		[Fact]
+		public void BuildingLevelsPointsAndStorageCapacityComeFromTheGuildsBuildings()
+		{
+			ads.guildData.UpdateValues(Account.J("{'_id':'g7','level':4,'building':{'1':{'level':3,'point':0},'2':{'level':2,'point':1500}}}"), false);
+			GuildData guild = ads.guildData;
+
+			Assert.Equal(3, guild.GetGuildBuildingLevel(GUILD_BUILDING.GUILD_HALL));
+			Assert.Equal(0, guild.GetGuildBuildingLevel(GUILD_BUILDING.GUILD_SHOP));
+			Assert.Equal(1500, guild.GetGuildBuildingPoint(GUILD_BUILDING.STORAGE_DARK));
+			Assert.Equal(Datatable.Inst.dtGuildUpgrade[2].StorageCapacity, guild.GetStorageCapacity(GUILD_BUILDING.STORAGE_DARK));
+			Assert.Equal(0, guild.GetStorageCapacity(GUILD_BUILDING.STORAGE_LUMBER));
+
+			// the hall (1) is the guild's own level; the others are their buildings' levels
+			Assert.Equal(4, ads.GetGuildBuildingLevel((int)GUILD_BUILDING.GUILD_HALL));
+			Assert.Equal(2, ads.GetGuildBuildingLevel((int)GUILD_BUILDING.STORAGE_DARK));
+
+			// each reply passes the storages on to the guild resources the HUD shows
+			Assert.Equal(1500, PlayerDataStore.PlayerData.GuildDarkEther);
+			Assert.Equal(Datatable.Inst.dtGuildUpgrade[2].StorageCapacity, PlayerDataStore.PlayerData.MaxGuildDarkEther);
+		}
+
+		[Fact]
+		public void MembershipEndsWhenTheGuildIsCleared()
+		{
+			long me = GiantHandler.Inst.GetUidUser();
+			ads.guildData.UpdateValues(Account.J("{'_id':'g7','member':{'" + me + "':{'uidUser':" + me + ",'authority':1},'" + (me + 1) + "':{'uidUser':" + (me + 1) + ",'authority':3}},'building':{'2':{'level':1,'point':500}}}"), false);
+
+			Assert.True(ads.IsOnGuildMembership());
+			Assert.Equal(1, ads.guildData.GetGuildMyMemberData().authority);
+			Assert.Equal(3, ads.guildData.GetGuildMemberData(me + 1).authority);
+			Assert.Null(ads.guildData.GetGuildMemberData(me + 2));
+
+			ads.guildData.ClearData();
+
+			Assert.False(ads.IsOnGuildMembership());
+			Assert.Null(ads.guildData.GetGuildMyMemberData());
+			Assert.Equal(0, PlayerDataStore.PlayerData.GuildDarkEther);
+		}
+
+		[Fact]
+		public void AnAttackerUsesTheBattlesResearchSkills()
+		{
+			ads.guildData.UpdateValues(Account.J("{'_id':'g7','guildResearchSkill':{'1':2}}"), false);
+			ads.guildBattleData.UpdateValues(Account.J("{'placement':0,'guildResearchSkill':{'1':5}}"), false);
+			Assert.Equal(2, ads.GetMyGuildResearchSkill()[1]);
+
+			ads.guildBattleData.UpdateValues(Account.J("{'placement':1}"), false);
+			Assert.Equal(5, ads.GetMyGuildResearchSkill()[1]);
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace GameTests
+{
+	// What a prefab file holds and blank art leaves out, for the panels and popups the PvP, arena,
+	// duel, world boss and group battle tests open: a prefab reference typed GameObject gets a prefab
+	// carrying the component the code looks for, a fixed-size array of items gets its items.
+	internal static class PrefabWiring
+	{
+		static FieldInfo Field(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null)
+					return f;
+			}
+			throw new MissingFieldException(target.GetType().Name, name);
+		}
+
+		public static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
+
+		public static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+
+		public static string Text(object target, string field) { return Get<STText>(target, field).text; }
+
+		// The GameObject prefab field of target: a prefab whose root carries T.
+		public static void Prefab<T>(object target, string field) where T : Component
+		{
+			Set(target, field, PlayerHost.CreatePrefab<T>().gameObject);
+		}
+
+		// The field of target: a whole object of its own (blank art fills references only to a small depth).
+		public static T Whole<T>(object target, string field) where T : Component
+		{
+			T whole = PlayerHost.CreatePrefab<T>(field);
+			Set(target, field, whole);
+			return whole;
+		}
+
+		// The field of owner: a child object of owner.
+		public static T Child<T>(Component owner, string field) where T : Component
+		{
+			T child = PlayerHost.CreatePrefab<T>(field);
+			child.transform.SetParent(owner.transform, false);
+			Set(owner, field, child);
+			return child;
+		}
+
+		// The array field of owner: count items, children of owner.
+		public static void Items<T>(Component owner, string field, int count) where T : Component
+		{
+			T[] items = new T[count];
+			for (int i = 0; i < count; i++)
+			{
+				items[i] = PlayerHost.CreatePrefab<T>(field + i);
+				items[i].transform.SetParent(owner.transform, false);
+			}
+			Set(owner, field, items);
+		}
+
+		public static T Panel<T>() where T : Panel
+		{
+			return PanelManager.inst.GetComponentsInChildren<T>(true)[0];
+		}
+	}
+}
