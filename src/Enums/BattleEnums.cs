@@ -179,15 +179,15 @@ public enum StageGrade
 	Mythology = 5,
 }
 
-// InStageInfo.Type
+// InStageInfo.Type (arena 4 and duel 6: the values ArenaSubPageMain and DuelSubPageMain save)
 public enum InStageInfoType
 {
 	Default = 0,
 	BaseRevenge = 1,
 	HeroRevenge = 2,
-	Arena = 3,
-	GuildBattle = 4,
-	Duel = 5,
+	Arena = 4,
+	GuildBattle = 5,
+	Duel = 6,
 }
 
 public enum PveCheckType

@@ -319,10 +319,11 @@ public enum GameFormType
 	PvpGroupBattle = 9,
 }
 
+// None (no battle: the formation list, the PvP defence deck) is the one DeckSettingPanel saves as Normal.
 public enum GameFormBattleType
 {
 	None = 0,
-	Normal = 1,
+	Normal = None,
 	Stage5 = 2,
 	Stage10 = 3,
 	BaseRaid = 4,

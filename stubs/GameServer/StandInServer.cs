@@ -2,7 +2,7 @@
 // 127.0.0.1 (port given by the host; 0 picks a free one). It holds one account (account.json,
 // shipped beside it) and answers the game's packets {"type":"req","cmd":..,"param":{..}} with
 // {"type":"res","cmd":..,"err":null|"<code>","evt":[{"cmd":..,"param":{..}}, ..]}:
-// the platform login and the game login with the account, every other request with success and
+// the platform login (with the account's notices) and the game login with the account, every other request with success and
 // the account parts it concerns (no game rules are computed). Purchase verification (iapPurchase)
 // is always refused. A test may set the reply to a request with SetReply.
 // The arena socket (/arena) and chat (/chat) are WebSocket channels on the same listener.
@@ -192,7 +192,7 @@ namespace GameServer
 					["token"] = sing["token"].DeepClone(),
 				}),
 				Evt("alarm", Account["sing"].DeepClone().AsObject()),
-				Evt("noticeList", new JsonObject { ["list"] = new JsonArray() }));
+				Evt("noticeList", new JsonObject { ["list"] = m_Document["notices"]?.DeepClone() ?? new JsonArray() }));
 			return Response("singLogin", null, evts);
 		}
 

@@ -190,7 +190,8 @@ namespace UnityEngine
 			return value;
 		}
 
-		// Components and GameObjects become blank children (prefab references a blank prefab); assets a blank asset.
+		// Components and GameObjects become blank children (prefab references a blank prefab, but not the
+		// scene's "...PrefabGenerator" components that make them); assets a blank asset.
 		static Object BlankReference(Type t, GameObject owner, int depth, string fieldName)
 		{
 			if (t.IsAbstract || t.IsInterface || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
@@ -200,7 +201,7 @@ namespace UnityEngine
 				if (depth >= MaxBlankDepth)
 					return null;
 				GameObject go;
-				if (fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
+				if (fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !fieldName.EndsWith("Generator", StringComparison.Ordinal))
 					go = new GameObject(fieldName, true, PlayerLoop.s_Assets);
 				else
 				{

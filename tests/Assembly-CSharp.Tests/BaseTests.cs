@@ -112,13 +112,13 @@ namespace GameTests
 		[Fact]
 		public void PlantSlotUpgradeEndsAfterTheNextLevelsBuildTime()
 		{
-			long started = Account.Now - 3600000L;
-			ads.plants.UpdateValues(Account.J("{'4':{'idPlant':4,'capacity':1000,'productSlot':{'0':{'level':1,'upgradeTime':0}},'storageSlot':{'0':{'level':1,'upgradeTime':" + Account.Now + "}}}}"), false);
+			long now = Account.Now;
+			long started = now - 3600000L;
+			ads.plants.UpdateValues(Account.J("{'4':{'idPlant':4,'capacity':1000,'productSlot':{'0':{'level':1,'upgradeTime':0}},'storageSlot':{'0':{'level':1,'upgradeTime':" + now + "}}}}"), false);
 			GiantPlantData plant = ads.plants[4];
-			long storageEnd = Account.Now + Datatable.Inst.GetPlantStorageBuildTime(BUILDING.LUMBERMILL, 2) * 1000L;
 
 			Assert.False(plant.isUpgradeComplete);
-			Assert.InRange(plant.upgradeEndTime, storageEnd - 1000, storageEnd);
+			Assert.Equal(now + Datatable.Inst.GetPlantStorageBuildTime(BUILDING.LUMBERMILL, 2) * 1000L, plant.upgradeEndTime);
 			Assert.True(ads.IsUpgradeToPlantSlotLevel(2));
 			Assert.False(ads.IsUpgradeToPlantSlotLevel(3));
 

@@ -172,6 +172,9 @@ namespace GameTests
 			var ticket = new Field();
 			PlayerDataStore.RegisterCallback(PlayerDataFieldType.Gold, gold);
 			PlayerDataStore.RegisterCallback(PlayerDataFieldType.NormalTicket, ticket);
+			Assert.Single(gold.calls);                     // registering reports the value now held
+			gold.calls.Clear();
+			ticket.calls.Clear();
 			try
 			{
 				int newGold = PlayerDataStore.PlayerData.Gold + 123;

@@ -16,8 +16,10 @@ namespace GameTests
 			{
 				PlayerHost.Reset();
 				PlayerHost.realTime = true;                 // the tables are read on worker threads
-				PlayerHost.CreateSceneObject<Global>();
-				bool loaded = PlayerHost.RunUntil(() => Datatable.Inst.isLoaded, 300);
+				bool loaded = false;
+				// isLoaded may still hold from a game run before: wait for this load (Global.Start) to end.
+				PlayerHost.CreateSceneObject<Global>().evtGlobalInitialized += () => loaded = true;
+				PlayerHost.RunUntil(() => loaded, 300);
 				PlayerHost.realTime = false;
 				Assert.True(loaded, "the shipped data set did not load");
 			}

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using EnumExtensions;
 using UnityEngine;
 using Xunit;
@@ -34,6 +36,8 @@ namespace GameTests
 			return rule;
 		}
 
+		// Nothing in the lobby opens DuelPanel (no PanelType, the portal's click goes nowhere): the test
+		// joins at the panel's main page. The stand-in server answers with the account's duel opponent.
 		[Fact]
 		public void StartShowsTheMatchedOpponentThenLoadsTheBattle()
 		{
@@ -45,9 +49,29 @@ namespace GameTests
 				page.OnClickStartButton();
 				world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));
 
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "duelRequest");
+				Assert.False((bool)sent["param"]["isCash"]);
+				Assert.Equal(new[] { 1, 2, 0, 0, 0 }, sent["param"]["idHeroes"].AsArray().Select(n => (int)n));
 				DuelMatchingPopup popup = GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true);
 				Assert.Equal("Duelist", Text(popup, "m_EnemyName"));
 				Assert.Equal("6", Text(popup, "m_EnemyLevel"));
+			}
+		}
+
+		// Shipped duel season 1 bans hero 3 (DuelHeroBan group 1): a deck with it can't start.
+		[Fact]
+		public void ADeckWithABannedHeroCannotStart()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				DuelSubPageMain page = ShowMainPage(1, 3);
+				page.OnClickStartButton();
+				world.RunFrames(5);
+
+				SlideMessageItem message = Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject");
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), Text(message, "m_Text"));
+				Assert.Null(GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true));
+				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "duelRequest");
 			}
 		}
 	}

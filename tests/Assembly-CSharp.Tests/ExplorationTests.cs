@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,12 +13,16 @@ namespace GameTests
 	public class ExplorationTests
 	{
 		// What the exploration panel's prefab holds and blank art leaves out: the card layout for one
-		// card, the stage card prefab, and the extra-boss gauge's image (deeper than blank art goes).
+		// card, the stage card prefab (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
 		static void ExplorationArt(ExplorationMainPanel panel)
 		{
 			ExplorationCardsItem cards = Get<ExplorationCardsItem>(panel, "m_ExplorationCardsItem");
-			Prefab<ExplorationStageCardItem>(cards, "m_ExplorationStageCardPrefab");
-			Get<List<RectTransform>>(cards, "m_LayoutGroupList").Add(PlayerHost.CreatePrefab<RectTransform>("Row0"));
+			ExplorationStageCardItem card = PlayerHost.CreatePrefab<ExplorationStageCardItem>();
+			card.gameObject.AddComponent<RectTransform>();
+			Set(cards, "m_ExplorationStageCardPrefab", card.gameObject);
+			RectTransform row = PlayerHost.CreateSceneObject<RectTransform>("Row0");
+			row.SetParent(cards.transform, false);
+			Get<List<RectTransform>>(cards, "m_LayoutGroupList").Add(row);
 			Get<List<IntVector2>>(cards, "m_GridCountList").Add(new IntVector2(1, 1));
 			STGauge gauge = Get<STGauge>(Get<ExtraBossGaugeItem>(Get<ExtraBossSearchInfoItem>(panel, "m_ExtraBossSearchInfoItem"), "m_ExtraBossGauge"), "m_Gauge");
 			Set(gauge, "m_GaugeImage", PlayerHost.CreatePrefab<Image>("Gauge"));
@@ -45,6 +48,69 @@ namespace GameTests
 				Assert.IsType<ExplorationStageCardItem>(panel.explorationCardItems[0]);
 				Assert.Equal(101, panel.explorationCardItems[0].epData.value);
 			}
+		}
+	}
+
+	// AccountDataStore's area rules over the shipped data set: region 1 holds areas 1-3 (each unlocked
+	// by clearing the one before), area 1 has the stages 101 and 102 (grade 1) and the boss stage 103.
+	[Collection("Player")]
+	public class AreaRulesTests : System.IDisposable
+	{
+		readonly AccountDataStore ads;
+
+		public AreaRulesTests()
+		{
+			RulesData.Load();
+			ads = PlayerHost.CreateSceneObject<AccountDataStore>();
+		}
+
+		public void Dispose()
+		{
+			Object.DestroyImmediate(ads.gameObject);
+		}
+
+		void Account(string json)
+		{
+			var parts = (System.Collections.IDictionary)AL.Util.JsonDecode(json);
+			foreach (System.Collections.DictionaryEntry part in parts)
+				((IGiantCollection)typeof(AccountDataStore).GetField((string)part.Key).GetValue(ads)).UpdateValues(part.Value, false);
+		}
+
+		[Fact]
+		public void AnAreaUnlocksOnceTheAreaBeforeItIsClearedAndUntilItIsOpen()
+		{
+			Assert.False(ads.IsPossibleUnlockArea(2));
+			ads.clientData.areaClearFlags[1] = new GiantNetElement();
+			Assert.True(ads.IsPossibleUnlockArea(2));
+			Assert.False(ads.IsPossibleUnlockArea(3));
+			Account("{\"areas\":{\"2\":{\"count\":0}}}");
+			Assert.False(ads.IsPossibleUnlockArea(2));
+			Assert.False(ads.IsPossibleUnlockArea(99));
+		}
+
+		[Fact]
+		public void StageStarsAddUpByGradeWithTheBossUnderGradeZero()
+		{
+			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"101\":{\"stageStar\":3},\"103\":{\"stageStar\":2}}}}}");
+
+			Assert.Equal(3, ads.GetStageStar(1, 101));
+			Assert.Equal(-1, ads.GetStageStar(1, 102));
+			Assert.Equal(new Dictionary<int, int> { { -1, 5 }, { 1, 3 }, { 0, 2 } }, ads.GetStageStarByGrade(1));
+			Assert.Equal(new Dictionary<int, int> { { -1, 9 }, { 1, 6 }, { 0, 3 } }, ads.GetMaxStageStarByGrade(1));
+			Assert.Equal(5, ads.GetGainStageStar(1));
+			Assert.Equal(9, ads.GetMaxStageStar(1));
+			Assert.Equal(0, ads.GetGainStageStar(2));
+		}
+
+		[Fact]
+		public void AnAreaIsNewlyClearedWhenItsBossStageHasAStarAndNoClearFlag()
+		{
+			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"101\":{\"stageStar\":3},\"103\":{\"stageStar\":0}}}}}");
+			Assert.False(ads.IsClearArea(1));
+			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"103\":{\"stageStar\":1}}}}}");
+			Assert.True(ads.IsClearArea(1));
+			ads.clientData.areaClearFlags[1] = new GiantNetElement();
+			Assert.False(ads.IsClearArea(1));
 		}
 	}
 }

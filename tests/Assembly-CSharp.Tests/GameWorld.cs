@@ -68,6 +68,9 @@ namespace GameTests
 
 		public void Dispose()
 		{
+			// Replies still on their way are taken in first: GiantHandler (a plain singleton) counts
+			// the requests in flight, and the next world's game would wait on them forever.
+			PlayerHost.RunUntil(() => !GiantHandler.Inst.isRequesting, 300);
 			Server.Dispose();
 			// The objects go as when the player quits (OnDisable, OnDestroy run), so that no static
 			// registration of this game (popup managers, HUD callbacks...) outlives the test.

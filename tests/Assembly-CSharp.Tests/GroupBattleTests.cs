@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,13 +16,15 @@ namespace GameTests
 		}
 
 		// The shop opened on the group-battle boxes as the formation's race-box button opens it; the
-		// player starts the graded box, the server starts its timer, the other boxes can't start now.
+		// player starts the graded box, the server starts its timer and no box can start while it runs.
 		[Fact]
-		public void StartingABoxStartsItsTimerAndLocksTheOthers()
+		public void StartingABoxStartsItsTimer()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				Prefab<PurchaseTabItem>(Panel<PurchasePanel>(), "m_TabItemPref");
+				PurchasePanel shop = Panel<PurchasePanel>();
+				Prefab<PurchaseTabItem>(shop, "m_TabItemPref");
+				Whole<PurchaseRaceBoxItem>(Get<PurchaseRaceBoxPageHandler>(shop, "m_PurchaseRaceBoxPageHandler"), "m_PurchaseRaceBoxItemPrefab");
 				PanelManager.inst.PushPanel(PanelType.Purchase, false, PURCHASE_GROUP.SPECIAL, Datatable.Inst.settingData.PurchaseSubCategoryGroupBattle);
 				world.RunUntil(() => Object.FindObjectsOfType<PurchaseRaceBoxItem>().Length == 2);
 				Assert.True(Get<STButton>(Box(0), "m_StartButton").gameObject.activeSelf);
@@ -32,10 +35,59 @@ namespace GameTests
 				Box(0).OnClickBtn_Start();
 				world.RunUntil(() => AccountDataStore.instance.groupBattleChest[0].startTime == start);
 
+				Assert.Equal(0, (int)world.Server.Received.Last(p => (string)p["cmd"] == "startGroupBattleChest")["param"]["idSlot"]);
 				Assert.True(Get<GameObject>(Box(0), "m_GaugeObject").activeSelf);
 				Assert.False(Get<GameObject>(Box(0), "m_NotStartObject").activeSelf);
 				Assert.False(Get<STButton>(Box(0), "m_StartButton").gameObject.activeSelf);
 			}
+		}
+	}
+
+	// When group-battle boxes can start, are still to open, or can be taken (the shop tab's red dot).
+	[Collection("Player")]
+	public class GroupBattleChestRuleTests
+	{
+		readonly AccountDataStore ads = Account.New();
+
+		void Chests(string json)
+		{
+			ads.groupBattleChest.UpdateValues(Account.J(json), true);
+		}
+
+		[Fact]
+		public void WithNoBoxRunningAGradedBoxWaitsToStart()
+		{
+			Chests("{'0':{'grade':0,'startTime':0,'endTime':0}}");
+			Assert.True(ads.IsEnableStartGroupBattleChest());
+			Assert.False(ads.IsNotiGroupBattleChest());
+
+			Chests("{'0':{'grade':0,'startTime':0,'endTime':0},'1':{'grade':2,'startTime':0,'endTime':0}}");
+			Assert.True(ads.IsNotYetOpenGroupBattleChest());
+			Assert.False(ads.IsEnableTakeGroupBattleChest());
+			Assert.True(ads.IsNotiGroupBattleChest());
+		}
+
+		[Fact]
+		public void ARunningBoxKeepsEveryBoxFromStarting()
+		{
+			long now = GiantHandler.Inst.serverTime;
+			Chests("{'0':{'grade':1,'startTime':" + (now - 1000) + ",'endTime':" + (now + 3600000) + "},'1':{'grade':2,'startTime':0,'endTime':0}}");
+
+			Assert.False(ads.IsEnableStartGroupBattleChest());
+			Assert.False(ads.IsNotYetOpenGroupBattleChest());
+			Assert.False(ads.IsEnableTakeGroupBattleChest());
+			Assert.False(ads.IsNotiGroupBattleChest());
+		}
+
+		[Fact]
+		public void ABoxWhoseTimeIsUpCanBeTaken()
+		{
+			long now = GiantHandler.Inst.serverTime;
+			Chests("{'0':{'grade':1,'startTime':" + (now - 3600000) + ",'endTime':" + (now - 1000) + "}}");
+
+			Assert.True(ads.groupBattleChest[0].isComplete);
+			Assert.True(ads.IsEnableTakeGroupBattleChest());
+			Assert.True(ads.IsNotiGroupBattleChest());
 		}
 	}
 }

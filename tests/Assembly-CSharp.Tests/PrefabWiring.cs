@@ -5,8 +5,9 @@ using UnityEngine;
 namespace GameTests
 {
 	// What a prefab file holds and blank art leaves out, for the panels and popups the PvP, arena,
-	// duel, world boss and group battle tests open: a prefab reference typed GameObject gets a prefab
-	// carrying the component the code looks for, a fixed-size array of items gets its items.
+	// duel and group battle tests open: a prefab reference typed GameObject gets a prefab carrying the
+	// component the code looks for, a fixed-size array of items gets its items, an object deeper than
+	// blank art reaches gets filled as a whole, a scene generator named "...PrefabGenerator" is a child.
 	internal static class PrefabWiring
 	{
 		static FieldInfo Field(object target, string name)

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -27,6 +28,109 @@ namespace GameTests
 				Assert.Equal("Rival", Text(Object.FindObjectOfType<PvpRankingHeroListItem>(), "m_TextNickname"));
 				Assert.Equal("1500", Text(myRanking, "m_TextPoint"));
 			}
+		}
+	}
+
+	// SeasonInfo's windows on the server clock, the season picked at login, the season reward
+	// asked for only when owed, and the PvP grade of this season's point.
+	[Collection("Player")]
+	public class SeasonRuleTests
+	{
+		readonly AccountDataStore ads = Account.New();
+
+		static long Now { get { return GiantHandler.Inst.serverTime; } }
+
+		static IDictionary J(string json) { return Account.J(json); }
+
+		static SeasonInfo Season(SeasonInfoType type, long start, long end, long rewardStart = 0, long rewardEnd = 0)
+		{
+			return new SeasonInfo(type) { startDate = start, endDate = end, rewardStartDate = rewardStart, rewardEndDate = rewardEnd };
+		}
+
+		[Fact]
+		public void SeasonRunsFromItsStartUntilJustBeforeItsEnd()
+		{
+			long t = Now;
+			Assert.True(Season(SeasonInfoType.Pvp, t, t + 60000).IsOnSeason());
+			Assert.False(Season(SeasonInfoType.Pvp, t + 60000, t + 120000).IsOnSeason());
+			Assert.False(Season(SeasonInfoType.Pvp, t - 60000, t).IsOnSeason());
+		}
+
+		[Fact]
+		public void AfterTheEndTheResultsAreCheckedThenTheRewardWindowOpens()
+		{
+			long t = Now;
+			SeasonInfo checking = Season(SeasonInfoType.Pvp, t - 120000, t - 60000, t + 60000, t + 120000);
+			Assert.True(checking.IsCheckingTime());
+			Assert.False(checking.IsSeasonRewardTime());
+
+			SeasonInfo rewarding = Season(SeasonInfoType.Pvp, t - 120000, t - 60000, t, t + 60000);
+			Assert.False(rewarding.IsCheckingTime());
+			Assert.True(rewarding.IsSeasonRewardTime());
+		}
+
+		// ArenaResetCalculateStart: 10 minutes in the shipped data set.
+		[Fact]
+		public void ArenaRewardTimeOutlastsTheSeasonByTheCalculationDelay()
+		{
+			long t = Now;
+			Assert.True(Season(SeasonInfoType.Arena, t - 3600000, t - 5 * 60000).IsRewardTime());
+			Assert.False(Season(SeasonInfoType.Arena, t - 3600000, t - 11 * 60000).IsRewardTime());
+			Assert.False(Season(SeasonInfoType.Pvp, t - 3600000, t - 5 * 60000).IsRewardTime());
+		}
+
+		[Fact]
+		public void ANewSeasonNeedsAKnownNextSeasonThatHasBegun()
+		{
+			SeasonInfo info = new SeasonInfo(SeasonInfoType.Pvp) { idSeasonNext = 0, startDateNext = Now - 1000 };
+			Assert.False(info.IsNewSeason());
+
+			info.idSeasonNext = 2;
+			Assert.True(info.IsNewSeason());
+
+			info.startDateNext = Now + 60000;
+			Assert.False(info.IsNewSeason());
+		}
+
+		// Shipped world boss seasons: 1 is over and in its reward window, 2 is on.
+		[Fact]
+		public void LoginPicksTheRunningSeasonAndTheOneStillGivingRewards()
+		{
+			SeasonInfo info = new SeasonInfo(SeasonInfoType.WorldBoss);
+			info.UpdateLogin(() => { });
+
+			Assert.Equal(2, info.idSeason);
+			Assert.Equal(Datatable.Inst.dtWorldBossSeason[2].StartTime, info.startDate);
+			Assert.Equal(Datatable.Inst.dtWorldBossSeason[2].EndTime, info.endDate);
+			Assert.Equal(1, info.idSeasonPrev);
+			Assert.Equal(0, info.idSeasonNext);
+		}
+
+		// Nothing owed: the callback comes at once (an asked reward calls back with the server's reply).
+		[Fact]
+		public void NoSeasonRewardIsAskedUnlessOneInItsRewardWindowIsUnclaimed()
+		{
+			ads.user.UpdateValues(J("{'worldBoss':{'1':{'reward':1},'2':{'reward':0}}}"), false);
+			bool called = false;
+			ads.worldBossSeasonInfo.ReceiveSeasonReward(() => called = true);
+
+			Assert.True(called);
+		}
+
+		// Shipped PvP grades: 1 from 0 points, 2 from 1000, 3 from 2000.
+		[Fact]
+		public void PvpGradeFollowsThisSeasonsPoint()
+		{
+			ads.pvpSeasonInfo.idSeason = 1;
+			ads.user.UpdateValues(J("{'pvpHero':{'1':{'point':1500}}}"), false);
+			Assert.Equal(2, ads.pvpSeasonInfo.grade);
+
+			ads.user.UpdateValues(J("{'pvpHero':{'1':{'point':2500}}}"), false);
+			Assert.Equal(3, ads.pvpSeasonInfo.grade);
+
+			ads.pvpSeasonInfo.idSeason = 2;
+			Assert.Equal(0, ads.pvpSeasonInfo.point);
+			Assert.Equal(1, ads.pvpSeasonInfo.grade);
 		}
 	}
 }

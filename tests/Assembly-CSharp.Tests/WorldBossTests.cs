@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +16,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Server.SetReply("worldBossSeasonReward", "{\"type\":\"res\",\"cmd\":\"worldBossSeasonReward\",\"err\":null,\"evt\":["
-					+ "{\"cmd\":\"update\",\"param\":{\"user\":{\"cash\":400,\"tCash\":400,\"worldBoss\":{\"1\":{\"reward\":1}}}}}]}");
+				world.Server.SetReply("worldBossSeasonReward", Replies.Update("worldBossSeasonReward", "{'user':{'cash':400,'tCash':400,'worldBoss':{'1':{'reward':1}}}}"));
 
 				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.Lobby);
 				world.RunUntil(() => AccountDataStore.instance.user.worldBoss[1].reward == 1);
@@ -25,6 +25,45 @@ namespace GameTests
 				Assert.Equal(2000, AccountDataStore.instance.user.worldBoss[1].damageMax);
 				Assert.Equal(2, AccountDataStore.instance.worldBossSeasonInfo.idSeason);
 			}
+		}
+	}
+
+	// The season boss: its hp runs down with its season, and its options ban heroes by role.
+	[Collection("Player")]
+	public class WorldBossRuleTests
+	{
+		readonly AccountDataStore ads = Account.New();
+
+		static IDictionary J(string json) { return Account.J(json); }
+
+		[Fact]
+		public void SeasonBossHpRunsDownWithItsSeason()
+		{
+			long now = GiantHandler.Inst.serverTime;
+			ads.worldBossSeasonInfo.idSeason = 2;
+			ads.worldBossSeasonInfo.startDate = now - 3600000;
+			ads.worldBossSeasonInfo.endDate = now + 3 * 3600000;
+
+			Assert.InRange(ads.GetWorldBossData(2).hp, 0.74f, 0.75f);
+			Assert.Null(ads.GetWorldBossData(1));
+
+			GiantWorldBossData lastSeasons = new GiantWorldBossData();
+			lastSeasons.SetSeason(1);
+			Assert.Equal(0f, lastSeasons.hp);
+		}
+
+		// Shipped bosses: boss 1 (season 1) bans no one, boss 2 (season 2) bans role 5, hero 3's role.
+		[Fact]
+		public void HeroesOfABannedRoleAreNotReadyForTheBoss()
+		{
+			ads.heroes.UpdateValues(J("{'1':{'idHero':1,'level':5,'rank':1,'evo':1},'2':{'idHero':2,'level':3,'rank':1,'evo':1},'3':{'idHero':3,'level':1,'rank':1,'evo':1}}"), true);
+			Assert.Equal(3, ads.GetEnableBattleHeroCount(null, false));
+
+			ads.worldBossSeasonInfo.idSeason = 2;
+			Assert.Equal(2, ads.GetEnableBattleHeroCount(ads.GetWorldBossData(2), false));
+
+			ads.worldBossSeasonInfo.idSeason = 1;
+			Assert.Equal(3, ads.GetEnableBattleHeroCount(ads.GetWorldBossData(1), false));
 		}
 	}
 }

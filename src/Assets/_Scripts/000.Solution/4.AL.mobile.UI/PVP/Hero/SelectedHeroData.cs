@@ -1,5 +1,5 @@
 // 덱 설정에서 고른 영웅
-public class SelectedHeroData
+public struct SelectedHeroData
 {
 	public int idHero;
 	public HeroSelectType selectType;

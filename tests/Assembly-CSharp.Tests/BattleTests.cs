@@ -1,0 +1,138 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using EnumExtensions;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+using static GameTests.PrefabWiring;
+
+namespace GameTests
+{
+	// A stage battle as the game starts it from an exploration card: the lobby saves the hero form and
+	// the stage to play (InStageInfoData) and loads the pre-game scene, which loads the battle map.
+	internal static class StageBattle
+	{
+		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
+		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
+		static void Characters()
+		{
+			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
+			{
+				CharacterBase character = PlayerHost.CreatePrefab<CharacterBase>(charData.PrefabName);
+				character.gameObject.AddComponent<NavMeshAgent>();
+				character.gameObject.AddComponent<Animator>().runtimeAnimatorController = new AnimatorOverrideController();
+				character.gameObject.AddComponent<CapsuleCollider>();
+				Transform master = new GameObject("Master").transform;
+				master.SetParent(character.transform, false);
+				new GameObject("Node_Shadow").transform.SetParent(master, false);
+				GameObjectPool.RegisterPrefab(charData.PrefabName, character.gameObject);
+			}
+		}
+
+		// Heroes 1 and 2 against the first card of area 1 (stage 101: monsters 1 and 2), started as the
+		// hero form panel (PanelType.GameFormEdit, not in the code) would start it; runs until the battle plays.
+		public static PreGameUIHandler Start(GameWorld world)
+		{
+			Characters();
+			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":101}}}");
+			bool searched = false;
+			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
+			world.RunUntil(() => searched);
+
+			GiantEPData ep = AccountDataStore.instance.GetAreaEP(1, 0);
+			GameFormData form = ep.gameFormBattleType.GetNewGameFormData();
+			form.idHeroes[0] = 1;
+			form.idHeroes[1] = 2;
+			DeviceSaveManager.Inst.SaveGameFormData(ep.gameFormBattleType, 0, form, 0);
+			GiantHandler.Inst.doStartBattle(ep.idSearch, ep.epNum).SetSuccessAction(() =>
+			{
+				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = ep.idSearch, epNum = ep.epNum }));
+				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
+			});
+			world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
+			PreGameUIHandler ui = Object.FindObjectOfType<PreGameUIHandler>();
+			// The result popup's prefab of a hero's experience slot.
+			Prefab<UIGameResultCharExpSlot>(Get<GameResultPopup>(ui, "gameResultPopupPrefab"), "m_ResultCharExpSlotPrefab");
+			return ui;
+		}
+
+		// The battle played in simulated frames until it ends, then until the result popup has shown it all.
+		public static GameResultPopup PlayToTheResult(GameWorld world)
+		{
+			PlayerHost.realTime = false;
+			world.RunUntil(() => PreGameHandler.Inst.gameState != GameState.Play, 4000);
+			PlayerHost.realTime = true;
+			world.RunUntil(() => PreGameHandler.Inst.gameState == GameState.Result);
+			GameResultPopup popup = world.Find<GameResultPopup>();
+			world.RunUntil(() => Get<GameObject>(popup, "m_ReturnButtonObj").activeSelf);
+			return popup;
+		}
+	}
+
+	// J05 battle: a stage battle from its start to the result the server is told.
+	[Collection("Player")]
+	public class BattleTests
+	{
+		// Blank art has no animation state machine, so no character strikes: the stage runs to its time limit.
+		[Fact]
+		public void AStageBattleLostOnTimeReportsTheDefeatWithTheForm()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				PreGameUIHandler ui = StageBattle.Start(world);
+				ui.OnClickAutoInputBtn();
+				GameResultPopup popup = StageBattle.PlayToTheResult(world);
+
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "failBattleEp");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.Equal(0, (int)sent["param"]["epNum"]);
+				Assert.Equal(new[] { 1, 2, 0, 0, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Select(n => (int)n));
+				Assert.True(AccountDataStore.instance.isShowBattleLoseMsg);
+				Assert.True(Get<Animator>(popup, "m_DefeatAnimator").gameObject.activeSelf);
+				Assert.False(Get<Animator>(popup, "m_VictoryAnimator").gameObject.activeSelf);
+			}
+		}
+
+		// GameResultPopup.RestartBattle: the retry asks the server to start the card again and replays it in place.
+		[Fact]
+		public void RetryingTheLostStagePlaysItAgain()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Start(world);
+				world.Server.Account["areas"]["1"]["eps"]["0"]["failBattleCount"] = 1;   // the server counts the lost battle
+				GameResultPopup popup = StageBattle.PlayToTheResult(world);
+
+				popup.OnClickRetryButton();
+				world.RunUntil(() => world.Find<SystemTwoButtonPopup>() != null);
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
+				world.RunUntil(() => PreGameHandler.Inst.gameState == GameState.Play);
+
+				Assert.Equal(2, world.Server.Received.Count(p => (string)p["cmd"] == "startBattle"));
+				Assert.Equal(4, Object.FindObjectsOfType<CharacterBase>().Length);
+				Assert.Equal("Game0001", PlayerHost.loadedScenes.Last());
+			}
+		}
+
+		// PreGameHandler.CheckEP: a card whose stage is not in the data cannot be played.
+		[Fact]
+		public void ACardOfAnUnknownStageShowsTheInvalidBattleAndGoesBack()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":999}}}");
+				bool searched = false;
+				GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
+				world.RunUntil(() => searched);
+				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = 1, epNum = 0 }));
+				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
+				world.RunUntil(() => world.Find<SystemOneButtonPopup>() != null && BaseOperatorUnit.instance.IsLoaded());
+
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.BATTLE_INVALID), Get<UnityEngine.UI.Text>(world.Find<SystemOneButtonPopup>(), "m_BodyTexts").text);
+				world.Find<SystemOneButtonPopup>().OnClickButton(0);
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.Lobby && BaseOperatorUnit.instance.IsLoaded());
+				Assert.DoesNotContain("Game0001", PlayerHost.loadedScenes);
+			}
+		}
+	}
+}

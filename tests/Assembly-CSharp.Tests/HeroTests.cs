@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static GameTests.PrefabWiring;
+
+namespace GameTests
+{
+	// J07 hero growth: the hero panel's list, a hero's detail and its sub pages.
+	[Collection("Player")]
+	public class HeroTests
+	{
+		// The panel's page as its prefab holds it: the hero list prefab, the base page in place and the
+		// info and level pages as prefabs (SubPageType order), one notification mark a sub tab.
+		static UIHeroDetailPageHandler HeroPage()
+		{
+			HeroDetailPanel panel = Panel<HeroDetailPanel>();
+			UIHeroDetailPageHandler page = Child<UIHeroDetailPageHandler>(panel, "m_HeroPageHandler");
+			Prefab<HeroList>(page, "m_HeroListPrefab");
+			UIHeroBaseSubPageHandler basePage = PlayerHost.CreatePrefab<UIHeroBaseSubPageHandler>("BasePage");
+			basePage.transform.SetParent(page.transform, false);
+			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[] { basePage, null, null, null, null, null });
+			Set(page, "m_SubPagePrefabs", new GameObject[] { null, PlayerHost.CreatePrefab<UIHeroInfoSubPageHandler>().gameObject,
+				PlayerHost.CreatePrefab<UIHeroLevelSubPageHandler>().gameObject, null, null, null });
+			Set(page, "m_SubTabNotiObjs", new GameObject[] { new GameObject("LevelNoti"), new GameObject("EvoNoti") });
+			return page;
+		}
+
+		static HeroListItem ListItem(int idHero)
+		{
+			return Array.Find(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), item => item.GetID() == idHero);
+		}
+
+		[Fact]
+		public void LevelUpOnTheLevelPage()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				UIHeroDetailPageHandler page = HeroPage();
+				PanelManager.inst.PushPanel(PanelType.DetailHero);
+				world.RunUntil(() => ListItem(1) != null);
+				ListItem(1).OnClickBtn_Touch();
+				world.RunUntil(() => page.currentPageIndex == (int)UIHeroDetailPageHandler.SubPageType.Info);
+				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Level);
+				UIHeroLevelSubPageHandler level = world.Find<UIHeroLevelSubPageHandler>();
+				Assert.EndsWith(" 5 / 20", Text(level, "m_LevelText"));
+
+				// The server's answer to one level for 500 ether (accumulated exp 1000 -> 1500).
+				world.Server.Account["heroes"]["1"]["level"] = 6;
+				world.Server.Account["heroes"]["1"]["exp"] = 1500;
+				world.Server.Account["user"]["ether"] = 500;
+				level.OnClickLevelUpBtn();
+
+				world.RunUntil(() => Text(level, "m_LevelText").EndsWith(" 6 / 20"));
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "etherLevelUpHero" && (int)p["param"]["idHero"] == 1 && (int)p["param"]["addLevel"] == 1);
+				Assert.Equal(6, AccountDataStore.instance.heroes[1].level);
+				Assert.Equal(500, AccountDataStore.instance.user.ether);
+			}
+		}
+
+		// ---- the hero list's order (GiantHeroData comparators) ----
+
+		static GiantHeroData Hero(int idHero, int level, int evo, int rank = 1, bool isLocked = false)
+		{
+			return new GiantHeroData { idHero = idHero, level = level, evo = evo, rank = rank, isLocked = isLocked };
+		}
+
+		static int[] Order(Comparison<GiantHeroData> comparison, params GiantHeroData[] heroes)
+		{
+			List<GiantHeroData> list = new List<GiantHeroData>(heroes);
+			list.Sort(comparison);
+			return list.ConvertAll(hero => hero.idHero).ToArray();
+		}
+
+		// Owned heroes before locked ones; the chosen value up or down, then level and evo downwards, then the id.
+		[Fact]
+		public void SortByChosenValueKeepsLockedHeroesLast()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GiantHeroData[] heroes = { Hero(1, 5, 1, 1, true), Hero(2, 7, 1), Hero(3, 7, 2), Hero(4, 3, 3), Hero(5, 7, 2) };
+				Assert.Equal(new[] { 3, 5, 2, 4, 1 }, Order(GiantHeroData.SortLevelDescending, heroes));
+				Assert.Equal(new[] { 4, 3, 5, 2, 1 }, Order(GiantHeroData.SortLevelAscending, heroes));
+				Assert.Equal(new[] { 4, 3, 5, 2, 1 }, Order(GiantHeroData.SortEvoDescending, heroes));
+				Assert.Equal(new[] { 2, 3, 5, 4, 1 }, Order(GiantHeroData.SortEvoAscending, heroes));
+			}
+		}
+
+		// The list's default order: level, rank, evo downwards, then (role and) the id;
+		// among locked heroes the one that can be summoned now comes first.
+		[Fact]
+		public void DefaultSortAndSummonableLockedHeroes()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				Assert.Equal(new[] { 3, 2, 1 }, Order(GiantHeroData.Sort, Hero(1, 5, 1), Hero(2, 5, 1, 2), Hero(3, 6, 1)));
+				Assert.Equal(new[] { 2, 1 }, Order(GiantHeroData.Sort, Hero(1, 5, 1), Hero(2, 5, 2)));
+				Assert.Equal(new[] { 1, 2 }, Order(GiantHeroData.Sort, Hero(2, 5, 1), Hero(1, 5, 1)));
+
+				// hero 3's pieces and the evo stone for a summon (HeroEvoUp 1: 30 pieces, one stone)
+				AccountDataStore.instance.items[3003] = 30;
+				AccountDataStore.instance.items[4001] = 1;
+				Assert.Equal(new[] { 3, 2 }, Order(GiantHeroData.SortLevelDescending, Hero(2, 1, 1, 1, true), Hero(3, 1, 1, 1, true)));
+				AccountDataStore.instance.items[3003] = 29;
+				Assert.Equal(new[] { 2, 3 }, Order(GiantHeroData.SortLevelDescending, Hero(2, 1, 1, 1, true), Hero(3, 1, 1, 1, true)));
+			}
+		}
+	}
+}

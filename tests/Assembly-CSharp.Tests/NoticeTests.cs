@@ -1,0 +1,74 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameTests.PrefabWiring;
+
+namespace GameTests
+{
+	// J24 notices and events: reading a notice the platform server sent at login, and the hot time
+	// events the server pushes (their daily window, stop, and the discount they give).
+	[Collection("Player")]
+	public class NoticeTests
+	{
+		[Fact]
+		public void ANoticeFromTheLoginOpensWithItsText()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				// The lobby's notice button (not in the code) opens the notice list through the popup manager.
+				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<NoticeMainPopup>());
+				world.RunFrames(2);
+				NoticeListItem item = Object.FindObjectOfType<NoticeListItem>();
+				Assert.Equal("Update 1.1", Get<Text>(item, "m_TitleText").text);
+
+				item.OnClickNotice();
+				world.RunFrames(2);
+
+				Popup_Notice notice = Object.FindObjectOfType<Popup_Notice>();
+				Assert.True(notice.isShow);
+				Assert.Equal("New heroes have arrived.", Get<Text>(notice, "m_Body").text);
+				Assert.False(Get<Button>(notice, "m_UrlBtn").gameObject.activeSelf);   // no link to open
+			}
+		}
+
+		[Fact]
+		public void AHotTimeGivesItsDiscountOnlyInsideItsDailyWindowUntilStopped()
+		{
+			AccountDataStore ads = Account.New();
+			Datatable.Inst.dtBuffEvent[1] = new Datatable.BuffEvent { ID = 1 };
+			const long day = 86400000L, hour = 3600000L, day0 = 19675 * day;
+			string hotTime = "{'_id':7,'startTime':'10:00:00','endTime':'12:00:00','startDate':" + day0 + ",'endDate':" + (day0 + 3 * day)
+				+ ",'stopActivation':0,'buff':[{'buff_key':1,'buff_value':0.3}]}";
+			long now = Account.Now;
+			try
+			{
+				GiantHandler.Inst.evtTime(Account.J("{'time':" + (day0 + day + 9 * hour + hour / 2) + "}"));   // day 2, 9:30
+				GiantHandler.Inst.evtGenerateBuffEvent(Account.J(hotTime));
+				GiantHandler.Inst.evtGenerateBuffEvent(Account.J(hotTime.Replace("'_id':7", "'_id':8").Replace("'buff_key':1", "'buff_key':99")));
+				Assert.Equal(new[] { 7 }, ads.m_BuffEventDic.Keys);                         // an unknown buff is left out
+				Assert.False(ads.IsExistBuff(BUFF_EVENT.SEARCH_COST));
+				Assert.Equal(7, ads.GetReservedBuff().Single()._id);                        // starts within the hour
+				Assert.Equal(1000, ads.GetCostValueByBuff(1000, BUFF_EVENT.SEARCH_COST));
+
+				GiantHandler.Inst.evtTime(Account.J("{'time':" + (day0 + day + 11 * hour) + "}"));          // day 2, 11:00
+				Assert.True(ads.IsExistBuff(BUFF_EVENT.SEARCH_COST));
+				Assert.Equal(700, ads.GetCostValueByBuff(1000, BUFF_EVENT.SEARCH_COST));
+				Assert.Equal(1000, ads.GetCostValueByBuff(1000, BUFF_EVENT.BUILDING_COST));
+
+				GiantHandler.Inst.evtStopBuffEvent(Account.J("{'_id':7}"));
+				Assert.False(ads.IsExistBuff(BUFF_EVENT.SEARCH_COST));
+				Assert.Equal(1000, ads.GetCostValueByBuff(1000, BUFF_EVENT.SEARCH_COST));
+
+				GiantHandler.Inst.evtTime(Account.J("{'time':" + (day0 + 3 * day) + "}"));                 // over: a late push is dropped
+				GiantHandler.Inst.evtGenerateBuffEvent(Account.J(hotTime.Replace("'_id':7", "'_id':9")));
+				Assert.False(ads.m_BuffEventDic.ContainsKey(9));
+			}
+			finally
+			{
+				Datatable.Inst.dtBuffEvent.Remove(1);
+				GiantHandler.Inst.evtTime(Account.J("{'time':" + now + "}"));
+			}
+		}
+	}
+}
