@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Net.WebSockets;
-using System.Text;
-using System.Threading;
 
 // 채팅 (게임 서버 주소의 /chat, 웹소켓)
 // 보내기 : {"type":"req","cmd":"join"|"leave"|"message","param":{..}}
@@ -27,8 +24,7 @@ public class ChatManager
 	public Action guildNotiAction;
 
 	private string m_CurrentChannel = "1";
-	private ClientWebSocket m_Socket;
-	private SemaphoreSlim m_SendLock = new SemaphoreSlim(1, 1);
+	private GameSocket m_Socket;
 
 	public int MaxChatCount
 	{
@@ -47,7 +43,7 @@ public class ChatManager
 
 	public bool IsConnected()
 	{
-		return m_Socket != null && m_Socket.State == WebSocketState.Open;
+		return m_Socket != null && m_Socket.IsOpen();
 	}
 
 	// 연결되면 일반 채널과 (길드원이면) 길드 채팅에 들어간다
@@ -56,12 +52,9 @@ public class ChatManager
 		if (m_Socket != null)
 			return;
 
-		var uri = new UriBuilder(Global.cfg.GetString("serverURL", ""));
-		uri.Scheme = uri.Scheme == "https" ? "wss" : "ws";
-		uri.Path = uri.Path.TrimEnd('/') + "/chat";
-
-		m_Socket = new ClientWebSocket();
-		Connect(m_Socket, uri.Uri);
+		GameSocket socket = new GameSocket();
+		m_Socket = socket;
+		socket.Connect("/chat", error => OnConnected(socket, error), OnReceive, () => OnDisconnected(socket));
 	}
 
 	public void JoinChat(CHAT_TYPE chatType, string channel)
@@ -120,74 +113,26 @@ public class ChatManager
 			{ "msg", msg },
 			{ "msgType", msgType } };
 		var packet = new Hashtable { { "type", "req" }, { "cmd", cmd }, { "param", param } };
-		SendPacket(m_Socket, AL.Util.JsonEncode2(packet));
+		m_Socket.Send(AL.Util.JsonEncode2(packet));
 	}
 
-	private async void Connect(ClientWebSocket socket, Uri uri)
+	private void OnConnected(GameSocket socket, string error)
 	{
-		try
+		if (error != null)
 		{
-			await socket.ConnectAsync(uri, CancellationToken.None).ConfigureAwait(false);
-		}
-		catch (Exception)
-		{
-			Global.Inst.PushTask(() => OnDisconnected(socket));
+			OnDisconnected(socket);
 			return;
 		}
 
-		Global.Inst.PushTask(() =>
-		{
-			JoinChat(CHAT_TYPE.NORMAL, m_CurrentChannel);
-			if (AccountDataStore.instance.IsOnGuildMembership())
-				JoinChat(CHAT_TYPE.GUILD, AccountDataStore.instance.guildData._id);
-		});
-
-		var buffer = new byte[8192];
-		var message = new StringBuilder();
-		try
-		{
-			while (socket.State == WebSocketState.Open)
-			{
-				WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).ConfigureAwait(false);
-				if (result.MessageType == WebSocketMessageType.Close)
-					break;
-
-				message.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
-				if (!result.EndOfMessage)
-					continue;
-
-				string text = message.ToString();
-				message.Clear();
-				Global.Inst.PushTask(() => OnReceive(text));
-			}
-		}
-		catch (Exception)
-		{
-		}
-
-		Global.Inst.PushTask(() => OnDisconnected(socket));
+		JoinChat(CHAT_TYPE.NORMAL, m_CurrentChannel);
+		if (AccountDataStore.instance.IsOnGuildMembership())
+			JoinChat(CHAT_TYPE.GUILD, AccountDataStore.instance.guildData._id);
 	}
 
-	private void OnDisconnected(ClientWebSocket socket)
+	private void OnDisconnected(GameSocket socket)
 	{
 		if (m_Socket == socket)
 			m_Socket = null;
-	}
-
-	private async void SendPacket(ClientWebSocket socket, string packet)
-	{
-		await m_SendLock.WaitAsync().ConfigureAwait(false);
-		try
-		{
-			await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(packet)), WebSocketMessageType.Text, true, CancellationToken.None).ConfigureAwait(false);
-		}
-		catch (Exception)
-		{
-		}
-		finally
-		{
-			m_SendLock.Release();
-		}
 	}
 
 	private void OnReceive(string text)

@@ -1,8 +1,5 @@
 using System;
 using System.Collections;
-using System.Net.WebSockets;
-using System.Text;
-using System.Threading;
 
 // 아레나 실시간 대전 소켓 (게임 서버 주소의 /arena, 웹소켓)
 // 보내기 : {"type":"req","cmd":..,"param":{..}}, 받기 : {"type":"evt","cmd":..,"param":{..}} -> onReceiveSocketMessageDelegate(cmd, param)
@@ -14,13 +11,12 @@ public partial class GiantHandler
 	public string recvArenaResult = string.Empty;
 	public bool isArenaResultByDisconnected;
 
-	private ClientWebSocket m_ArenaSocket;
+	private GameSocket m_ArenaSocket;
 	private bool m_IsCalledByCloseArenaSocket;
-	private SemaphoreSlim m_ArenaSendLock = new SemaphoreSlim(1, 1);
 
 	public bool IsConnectedArenaSocket()
 	{
-		return m_ArenaSocket != null && m_ArenaSocket.State == WebSocketState.Open;
+		return m_ArenaSocket != null && m_ArenaSocket.IsOpen();
 	}
 
 	public bool IsCalledByCloseArenaSocket()
@@ -49,12 +45,8 @@ public partial class GiantHandler
 		m_IsCalledByCloseArenaSocket = false;
 
 		string packet = requestJsonString(ArenaCmd.arenaJoin, "idHeroes", idHeroes, "formation", DeckParam(deckType, idHeroes, deckCount));
-		var uri = new UriBuilder(Global.cfg.GetString("serverURL", ""));
-		uri.Scheme = uri.Scheme == "https" ? "wss" : "ws";
-		uri.Path = uri.Path.TrimEnd('/') + "/arena";
-
-		m_ArenaSocket = new ClientWebSocket();
-		ConnectArenaSocket(m_ArenaSocket, uri.Uri, packet, req);
+		m_ArenaSocket = new GameSocket();
+		ConnectArenaSocket(m_ArenaSocket, packet, req);
 		return req;
 	}
 
@@ -98,48 +90,17 @@ public partial class GiantHandler
 		if (!IsConnectedArenaSocket())
 			return;
 
-		SendArenaPacket(m_ArenaSocket, requestJsonString(cmd, param));
+		m_ArenaSocket.Send(requestJsonString(cmd, param));
 	}
 
-	private async void ConnectArenaSocket(ClientWebSocket socket, Uri uri, string joinPacket, GiantWebRequest req)
+	private void ConnectArenaSocket(GameSocket socket, string joinPacket, GiantWebRequest req)
 	{
-		try
+		socket.Connect("/arena", error =>
 		{
-			await socket.ConnectAsync(uri, CancellationToken.None).ConfigureAwait(false);
-		}
-		catch (Exception e)
-		{
-			Global.Inst.PushTask(() => req.OnResponse(e.Message));
-			return;
-		}
-
-		Global.Inst.PushTask(() => req.OnResponse(null));
-		SendArenaPacket(socket, joinPacket);
-
-		var buffer = new byte[8192];
-		var message = new StringBuilder();
-		try
-		{
-			while (socket.State == WebSocketState.Open)
-			{
-				WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).ConfigureAwait(false);
-				if (result.MessageType == WebSocketMessageType.Close)
-					break;
-
-				message.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
-				if (!result.EndOfMessage)
-					continue;
-
-				string text = message.ToString();
-				message.Clear();
-				Global.Inst.PushTask(() => OnReceiveArenaSocket(text));
-			}
-		}
-		catch (Exception)
-		{
-		}
-
-		Global.Inst.PushTask(() =>
+			if (error == null)
+				socket.Send(joinPacket);
+			req.OnResponse(error);
+		}, OnReceiveArenaSocket, () =>
 		{
 			if (socket != m_ArenaSocket)
 				return;
@@ -148,22 +109,6 @@ public partial class GiantHandler
 			if (onDisconnectedSocketDelegate != null)
 				onDisconnectedSocketDelegate(m_IsCalledByCloseArenaSocket);
 		});
-	}
-
-	private async void SendArenaPacket(ClientWebSocket socket, string packet)
-	{
-		await m_ArenaSendLock.WaitAsync().ConfigureAwait(false);
-		try
-		{
-			await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(packet)), WebSocketMessageType.Text, true, CancellationToken.None).ConfigureAwait(false);
-		}
-		catch (Exception)
-		{
-		}
-		finally
-		{
-			m_ArenaSendLock.Release();
-		}
 	}
 
 	private void OnReceiveArenaSocket(string text)
