@@ -41,21 +41,11 @@ public class STButton : Button
 		RegisterMarkers();
 	}
 
-	public void SetMarker(Enum marker)
-	{
-		SetMarker(Convert.ToInt32(marker));
-	}
-
 	public void AddMarker(int marker)
 	{
 		UnregisterMarkers();
 		m_MarkerSet.Add(marker);
 		RegisterMarkers();
-	}
-
-	public void AddMarker(Enum marker)
-	{
-		AddMarker(Convert.ToInt32(marker));
 	}
 
 	public void RemoveMarker(int marker)

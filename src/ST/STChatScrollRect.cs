@@ -15,6 +15,6 @@ public class STChatScrollRect : STScrollRectBase
 		{
 			makeItemFunc(i);
 		}
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 }

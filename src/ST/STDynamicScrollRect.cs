@@ -34,7 +34,7 @@ public class STDynamicScrollRect : STScrollRectBase
 			else { m_ItemList.Add(madeItem); }
 		}
 
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	public override void Clear()
@@ -44,7 +44,7 @@ public class STDynamicScrollRect : STScrollRectBase
 			PushReuseItem(m_ItemList[i]);
 		}
 		m_ItemList.Clear();
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	public override void Remove(STScrollRectItem item)
@@ -52,7 +52,7 @@ public class STDynamicScrollRect : STScrollRectBase
 		if (m_ItemList.Remove(item) == false) { return; }
 
 		PushReuseItem(item);
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ public class STScrollRect : STScrollRectBase
 		{
 			makeItemFunc(i);
 		}
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	public void Remove(STScrollRectItem item, ItemAnimationType animationType)
@@ -56,7 +56,7 @@ public class STScrollRect : STScrollRectBase
 			return;
 		}
 
-		UpdateItemPositions();
+		CalculateContentSize();
 		content.DOKill();
 		content.DOAnchorPos(GetContentPosition(GetIndexScrollOffset(index)), SCROLL_ANIMATION_TIME);
 	}

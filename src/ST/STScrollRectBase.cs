@@ -60,7 +60,7 @@ public class STScrollRectBase : ScrollRect
 	{
 		m_AllItemList.Add(item);
 		m_ItemList.Add(item);
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	public virtual void Clear()
@@ -71,7 +71,7 @@ public class STScrollRectBase : ScrollRect
 		}
 		m_AllItemList.Clear();
 		m_ItemList.Clear();
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	public virtual void Remove(STScrollRectItem item)
@@ -80,7 +80,7 @@ public class STScrollRectBase : ScrollRect
 
 		m_ItemList.Remove(item);
 		PushReuseItem(item);
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	/// <summary>
@@ -96,7 +96,7 @@ public class STScrollRectBase : ScrollRect
 			item.gameObject.SetActive(isShow);
 			if (isShow) { m_ItemList.Add(item); }
 		}
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	protected void PushReuseItem(STScrollRectItem item)
@@ -126,7 +126,7 @@ public class STScrollRectBase : ScrollRect
 		{
 			m_ItemList[i].rectTransformRef.SetAsLastSibling();
 		}
-		UpdateItemPositions();
+		CalculateContentSize();
 	}
 
 	#region 위치
@@ -170,11 +170,6 @@ public class STScrollRectBase : ScrollRect
 	/// </summary>
 	public void CalculateContentSize()
 	{
-		UpdateItemPositions();
-	}
-
-	protected void UpdateItemPositions()
-	{
 		float offset = 0f;
 		for (int i = 0; i < m_ItemList.Count; i++)
 		{
@@ -200,7 +195,7 @@ public class STScrollRectBase : ScrollRect
 	/// </summary>
 	protected void MoveContentOffset(int index)
 	{
-		UpdateItemPositions();
+		CalculateContentSize();
 		SetScrollOffset(GetIndexScrollOffset(index));
 	}
 
@@ -233,13 +228,13 @@ public class STScrollRectBase : ScrollRect
 
 	public void ScrollToFirst()
 	{
-		UpdateItemPositions();
+		CalculateContentSize();
 		SetScrollOffset(0f);
 	}
 
 	public void ScrollToLast()
 	{
-		UpdateItemPositions();
+		CalculateContentSize();
 		SetScrollOffset(Mathf.Max(0f, GetContentSize() - GetViewSize()));
 	}
 	#endregion

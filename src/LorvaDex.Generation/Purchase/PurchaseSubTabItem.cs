@@ -12,8 +12,6 @@ public class PurchaseSubTabItem : STScrollRectItem
 	[SerializeField]
 	private GameObject m_UnselectObject = null;
 	[SerializeField]
-	private GameObject m_NotiObject = null;
-	[SerializeField]
 	private STImage m_ImageNoti = null;
 	[SerializeField]
 	private SpriteSet m_IconNotiSpriteSet = null;
@@ -41,19 +39,6 @@ public class PurchaseSubTabItem : STScrollRectItem
 
 	public void UpdateNoti()
 	{
-		switch (Datatable.Inst.GetPurchaseSubCategoryNoti(m_IdPurchaseSubCategory))
-		{
-			case NotiType.Red:
-				m_NotiObject.SetActive(true);
-				m_ImageNoti.sprite = m_IconNotiSpriteSet.GetSprite(SpriteType.IconNoti_Red);
-				break;
-			case NotiType.Purple:
-				m_NotiObject.SetActive(true);
-				m_ImageNoti.sprite = m_IconNotiSpriteSet.GetSprite(SpriteType.IconNoti_Purple);
-				break;
-			default:
-				m_NotiObject.SetActive(false);
-				break;
-		}
+		Giant.Util.SetNotiImage(Datatable.Inst.GetPurchaseSubCategoryNoti(m_IdPurchaseSubCategory), m_ImageNoti, m_IconNotiSpriteSet);
 	}
 }

@@ -31,12 +31,7 @@ public class HTTPClient
 		m_UseCustomTimeout = useCustomTimeout;
 	}
 
-	public void ALERequest(string packet, Action<object> cb)
-	{
-		Post(packet, cb);
-	}
-
-	private async void Post(string packet, Action<object> cb)
+	public async void ALERequest(string packet, Action<object> cb)
 	{
 		string response = null;
 		object error = null;

@@ -71,11 +71,6 @@ namespace AL.Security
 
 		private string Decrypt(string value)
 		{
-			if (string.IsNullOrEmpty(value))
-			{
-				return string.Empty;
-			}
-
 			using (Aes aes = Aes.Create())
 			{
 				aes.Key = m_Key;

@@ -222,6 +222,26 @@ namespace AL
 			return GetFields(Activator.CreateInstance(type), value);
 		}
 
+		// 이미 있는 서버 데이터 요소(GiantNetElement, GiantDictionary, GiantList)는 그 자리에서 갱신하고, 그 밖은 type 의 새 값으로 바꾼다
+		public static object UpdateValue(Type type, object current, object value, bool isClear)
+		{
+			GiantNetElement element = current as GiantNetElement;
+			if (element != null && value is IDictionary)
+			{
+				element.UpdateValues((IDictionary)value, isClear);
+				return element;
+			}
+
+			IGiantCollection collection = current as IGiantCollection;
+			if (collection != null && value != null)
+			{
+				collection.UpdateValues(value, isClear);
+				return collection;
+			}
+
+			return CastValue(type, value);
+		}
+
 		// data(사전)의 값을 obj 의 같은 이름의 public 필드에 넣는다
 		public static T GetFields<T>(T obj, object data)
 		{
@@ -251,7 +271,7 @@ namespace AL
 		public static void GetDictFields(IDictionary dict, object data)
 		{
 			IDictionary source = data as IDictionary;
-			if (dict == null || source == null)
+			if (source == null)
 			{
 				return;
 			}
@@ -267,7 +287,7 @@ namespace AL
 		public static void GetListFields(IList list, object data)
 		{
 			IList source = data as IList;
-			if (list == null || source == null)
+			if (source == null)
 			{
 				return;
 			}

@@ -8,8 +8,6 @@ public class PlatformManager
 	private static PlatformManager m_Inst = new PlatformManager();
 	public static PlatformManager Inst { get { return m_Inst; } }
 
-	private bool m_IsSignedIn;
-
 	// 게스트는 프로필 이미지가 없다.
 	public Texture2D ProfileTexture { get; set; }
 
@@ -21,13 +19,11 @@ public class PlatformManager
 	/// </summary>
 	public void SignIn(Action cb)
 	{
-		m_IsSignedIn = true;
 		cb();
 	}
 
 	public void SignOut(Action cb)
 	{
-		m_IsSignedIn = false;
 		ProfileTexture = null;
 		cb();
 	}

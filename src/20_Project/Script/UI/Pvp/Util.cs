@@ -567,9 +567,10 @@ namespace Giant
 			Application.OpenURL(Datatable.Inst.GetUIText(UITextEnum.SETTING_TERMS_URL));
 		}
 
+		// 확률 안내는 약관 페이지에 있다
 		public static void OpenLootBoxURL()
 		{
-			Application.OpenURL(Datatable.Inst.GetUIText(UITextEnum.SETTING_TERMS_URL));
+			OpenTermsURL();
 		}
 
 		public static void OpenDownloadLinkURL()

@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 // 서버 데이터 요소의 기반: 응답의 값을 같은 이름의 public 필드로 옮긴다
@@ -38,34 +36,7 @@ public class GiantNetElement
 				continue;
 			}
 
-			object data = value[field.Name];
-			Type fieldType = field.FieldType;
-
-			if (data != null && typeof(GiantNetElement).IsAssignableFrom(fieldType) && data is IDictionary)
-			{
-				var element = field.GetValue(this) as GiantNetElement;
-				if (element == null)
-				{
-					element = (GiantNetElement)Activator.CreateInstance(fieldType);
-					field.SetValue(this, element);
-				}
-				element.UpdateValues((IDictionary)data, isClear);
-			}
-			else if (data != null && typeof(IGiantCollection).IsAssignableFrom(fieldType))
-			{
-				var collection = field.GetValue(this) as IGiantCollection;
-				if (collection == null)
-				{
-					collection = (IGiantCollection)Activator.CreateInstance(fieldType);
-					field.SetValue(this, collection);
-				}
-				collection.UpdateValues(data, isClear);
-			}
-			else
-			{
-				field.SetValue(this, AL.Util.CastValue(fieldType, data));
-			}
-
+			field.SetValue(this, AL.Util.UpdateValue(field.FieldType, field.GetValue(this), value[field.Name], isClear));
 			isUpdated = true;
 		}
 

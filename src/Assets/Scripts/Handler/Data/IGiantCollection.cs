@@ -1,4 +1,4 @@
-// GiantDictionary, GiantList 가 응답을 받는 공통 입구 (GiantNetElement.UpdateValues 에서 사용)
+// GiantDictionary, GiantList 가 응답을 받는 공통 입구 (AL.Util.UpdateValue, CastValue 에서 사용)
 public interface IGiantCollection
 {
 	void UpdateValues(object value, bool isClear);

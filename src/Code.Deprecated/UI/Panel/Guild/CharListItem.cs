@@ -23,7 +23,6 @@ public class CharListItem : STScrollRectItem
 	public Action<CharListItem> onLongClick = null;
 
 	protected bool m_IsLocked = false;
-	protected bool m_IsSelected = false;
 
 	public virtual int GetID()
 	{
@@ -51,7 +50,7 @@ public class CharListItem : STScrollRectItem
 
 		m_IsLocked = isLocked;
 
-		Giant.Util.SetFaceSprite(m_FaceRawImage, AssetBundleManager.Inst.GetFaceSprite(faceImage), ImageFillOrigin.Top);
+		AssetBundleManager.Inst.SetFaceTexture(faceImage, m_FaceRawImage);
 
 		m_LevelText.gameObject.SetActive(isShowLevel);
 		if (isShowLevel)
@@ -74,7 +73,6 @@ public class CharListItem : STScrollRectItem
 
 	public void Selected(bool isSelected = true)
 	{
-		m_IsSelected = isSelected;
 		m_SelectObj.SetActive(isSelected);
 	}
 

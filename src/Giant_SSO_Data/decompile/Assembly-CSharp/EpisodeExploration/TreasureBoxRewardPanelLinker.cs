@@ -32,14 +32,6 @@ public class TreasureBoxRewardPanelLinker : MonoBehaviour
 		m_Inst = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (m_Inst == this)
-		{
-			m_Inst = null;
-		}
-	}
-
 	public void Show(TreasureBoxRewardData data)
 	{
 		gameObject.SetActive(true);

@@ -40,7 +40,7 @@ public class NPCAssignHeroInfoLinker : MonoBehaviour
 		if (m_IDHero != 0)
 		{
 			GiantHeroData heroData = AccountDataStore.instance.GetHeroData(m_IDHero);
-			Giant.Util.SetFaceSprite(m_HeroFaceRawImage, AssetBundleManager.Inst.GetFaceSprite(heroData.faceImage), ImageFillOrigin.Top);
+			AssetBundleManager.Inst.SetFaceTexture(heroData.faceImage, m_HeroFaceRawImage);
 
 			m_RemainTimeTextLinker.timeEndAction = UpdateComplete;
 			m_RemainTimeTextLinker.SetServerEndTime(heroData.assign.completeTime);

@@ -4,7 +4,7 @@ using UnityEngine;
 public class GuildBattleGiantListItem : STScrollRectItem
 {
 	[SerializeField]
-	private STText m_IndexText = null;
+	protected STText m_IndexText = null;
 	[SerializeField]
 	private GameObject m_EmptyObj = null;
 	[SerializeField]
@@ -23,20 +23,26 @@ public class GuildBattleGiantListItem : STScrollRectItem
 	public void SetData(GiantSlot giantSlot, int index)
 	{
 		m_IndexText.text = index.ToString();
+		ShowGiantSlot(giantSlot);
+	}
 
+	// 빈 슬롯이면 false
+	protected bool ShowGiantSlot(GiantSlot giantSlot)
+	{
 		GiantSlotStatus status = giantSlot.GetSlotStatus();
 		bool isEmpty = status == GiantSlotStatus.Empty;
 		m_EmptyObj.SetActive(isEmpty);
 		m_GiantObj.SetActive(!isEmpty);
 		if (isEmpty)
 		{
-			return;
+			return false;
 		}
 
-		Giant.Util.SetFaceSprite(m_FaceRawImage, AssetBundleManager.Inst.GetFaceSprite(giantSlot.faceImage), ImageFillOrigin.Top);
+		AssetBundleManager.Inst.SetFaceTexture(giantSlot.faceImage, m_FaceRawImage);
 		Giant.Util.SetCommonLevel(m_LevelText, giantSlot.level);
 		m_NicknameText.text = giantSlot.GetNickname();
 		m_HpGauge.SetImmediateValue(giantSlot.maxHp > 0 ? (float)giantSlot.hp / giantSlot.maxHp : 1f);
 		m_DefeatObj.SetActive(status == GiantSlotStatus.Defeat);
+		return true;
 	}
 }

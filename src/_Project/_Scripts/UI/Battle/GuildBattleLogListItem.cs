@@ -32,7 +32,7 @@ public class GuildBattleLogListItem : STScrollRectItem
 		m_GuildNameText.text = isAttack ? data.enemyGuildName : data.guildName;
 
 		Datatable.CharData charData = Datatable.Inst.GetCharData(CHARACTER_TYPE.GIANT, data.idGiant);
-		Giant.Util.SetFaceSprite(m_GiantFaceRawImage, AssetBundleManager.Inst.GetFaceSprite(charData.FaceImage), ImageFillOrigin.Top);
+		AssetBundleManager.Inst.SetFaceTexture(charData.FaceImage, m_GiantFaceRawImage);
 		Giant.Util.SetCommonLevel(m_GiantLevelText, data.giantLevel);
 
 		m_DamageText.text = data.damage.ToString("N0");

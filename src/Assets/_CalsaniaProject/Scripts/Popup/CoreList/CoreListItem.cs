@@ -101,12 +101,12 @@ public class CoreListItem : STScrollRectItem
 	{
 		m_ContentObj.SetActive(true);
 
-		Giant.Util.SetFaceSprite(m_FaceRawImage, AssetBundleManager.Inst.GetFaceSprite(faceImage), ImageFillOrigin.Top);
+		AssetBundleManager.Inst.SetFaceTexture(faceImage, m_FaceRawImage);
 		m_EvoStarItem.SetEvo(evo);
 
 		m_RankText.text = Datatable.Inst.GetUIText(UITextEnum.COMMON_RANK_00 + rank);
 		m_RankText.color = GlobalDataStore.Inst.GetGameColor(ColorType.Rank1 + rank - 1);
-		m_EnchantText.text = enchant > 0 ? Giant.Util.GetCoreEnchantString(enchant) : string.Empty;
+		m_EnchantText.text = Giant.Util.GetCoreEnchantString(enchant);
 
 		ShowRnakEffectObject(false);
 		ShowBonusEffectObject(false);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 // 게임 데이터에서 자주 찾는 것들
@@ -6,24 +7,21 @@ public static class GameExtends
 	// 승리 목소리가 있는 첫 영웅의 캐릭터 데이터
 	public static Datatable.CharData GetCharData_Exist_VoiceWin(GiantHeroData[] heroDatas)
 	{
-		for (int i = 0; i < heroDatas.Length; i++)
-		{
-			var charData = heroDatas[i] == null ? null : heroDatas[i].charData;
-			if (charData != null && !string.IsNullOrEmpty(charData.Voice_Win))
-			{
-				return charData;
-			}
-		}
-		return null;
+		return GetCharData_Exist_Voice(heroDatas, charData => charData.Voice_Win);
 	}
 
 	// 패배 목소리가 있는 첫 영웅의 캐릭터 데이터
 	public static Datatable.CharData GetCharData_Exist_VoiceLose(GiantHeroData[] heroDatas)
 	{
+		return GetCharData_Exist_Voice(heroDatas, charData => charData.Voice_Lose);
+	}
+
+	static Datatable.CharData GetCharData_Exist_Voice(GiantHeroData[] heroDatas, Func<Datatable.CharData, string> getVoice)
+	{
 		for (int i = 0; i < heroDatas.Length; i++)
 		{
 			var charData = heroDatas[i] == null ? null : heroDatas[i].charData;
-			if (charData != null && !string.IsNullOrEmpty(charData.Voice_Lose))
+			if (charData != null && !string.IsNullOrEmpty(getVoice(charData)))
 			{
 				return charData;
 			}

@@ -3,24 +3,8 @@ using DG.Tweening;
 using UnityEngine;
 
 // 길드전 방어 슬롯 : 등록한 자이언트와 주인, 체력 (편집 모드에서는 순서 바꾸기)
-public class GuildBattleGiantSlotListItem : STScrollRectItem
+public class GuildBattleGiantSlotListItem : GuildBattleGiantListItem
 {
-	[SerializeField]
-	private STText m_IndexText = null;
-	[SerializeField]
-	private GameObject m_EmptyObj = null;
-	[SerializeField]
-	private GameObject m_GiantObj = null;
-	[SerializeField]
-	private STRawImage m_FaceRawImage = null;
-	[SerializeField]
-	private STText m_LevelText = null;
-	[SerializeField]
-	private STText m_NicknameText = null;
-	[SerializeField]
-	private STGauge m_HpGauge = null;
-	[SerializeField]
-	private GameObject m_DefeatObj = null;
 	[SerializeField]
 	private GameObject m_MySlotObj = null;
 	[SerializeField]
@@ -51,19 +35,10 @@ public class GuildBattleGiantSlotListItem : STScrollRectItem
 		GuildBattleData guildBattleData = AccountDataStore.instance.guildBattleData;
 		long uidUser = guildBattleData.saveGiantSlotDic.ContainsKey(m_Index) ? guildBattleData.saveGiantSlotDic[m_Index] : 0;
 		GiantSlot giantSlot = guildBattleData.GetGiantSlotByUidUser(uidUser);
-		GiantSlotStatus status = giantSlot.GetSlotStatus();
 
-		bool isEmpty = status == GiantSlotStatus.Empty;
-		m_EmptyObj.SetActive(isEmpty);
-		m_GiantObj.SetActive(!isEmpty);
-
+		bool isEmpty = !ShowGiantSlot(giantSlot);
 		if (!isEmpty)
 		{
-			Giant.Util.SetFaceSprite(m_FaceRawImage, AssetBundleManager.Inst.GetFaceSprite(giantSlot.faceImage), ImageFillOrigin.Top);
-			Giant.Util.SetCommonLevel(m_LevelText, giantSlot.level);
-			m_NicknameText.text = giantSlot.GetNickname();
-			m_HpGauge.SetImmediateValue(giantSlot.maxHp > 0 ? (float)giantSlot.hp / giantSlot.maxHp : 1f);
-			m_DefeatObj.SetActive(status == GiantSlotStatus.Defeat);
 			m_MySlotObj.SetActive(giantSlot.IsMySlot());
 		}
 

@@ -32,7 +32,6 @@ public class HeroListItem : CharListItem
 	private GameObject m_BuffAnimationObj = null;
 
 	private GiantHeroData m_MyData = null;
-	private HeroSelectType m_SelectType = HeroSelectType.Default;
 
 	public GiantHeroData GetHeroData() { return m_MyData; }
 
@@ -67,14 +66,8 @@ public class HeroListItem : CharListItem
 		return m_MyData.idHero;
 	}
 
-	public override CHARACTER_TYPE GetCharType()
-	{
-		return CHARACTER_TYPE.HERO;
-	}
-
 	public void SetSelectType(HeroSelectType type)
 	{
-		m_SelectType = type;
 		m_EliteObj.SetActive(type == HeroSelectType.Elite);
 		m_SupporterObj.SetActive(type == HeroSelectType.Supporter);
 		Selected(type != HeroSelectType.Default);
@@ -82,7 +75,6 @@ public class HeroListItem : CharListItem
 
 	public override void Release()
 	{
-		m_SelectType = HeroSelectType.Default;
 		m_EliteObj.SetActive(false);
 		m_SupporterObj.SetActive(false);
 		base.Release();

@@ -21,19 +21,19 @@ public partial class GiantHandler
 	public void evtReward(IDictionary dic)
 	{
 		foreach (var item in (IList)dic["list"])
-			AccountDataStore.instance.AddReward((GiantRewardData)ToValue(typeof(GiantRewardData), null, item, true));
+			AccountDataStore.instance.AddReward((GiantRewardData)AL.Util.CastValue(typeof(GiantRewardData), item));
 	}
 
 	public void evtMaxOverReward(IDictionary dic)
 	{
 		foreach (var item in (IList)dic["list"])
-			AccountDataStore.instance.AddMaxOverReward((GiantRewardData)ToValue(typeof(GiantRewardData), null, item, true));
+			AccountDataStore.instance.AddMaxOverReward((GiantRewardData)AL.Util.CastValue(typeof(GiantRewardData), item));
 	}
 
 	public void evtLimitOverReward(IDictionary dic)
 	{
 		foreach (var item in (IList)dic["list"])
-			AccountDataStore.instance.AddLimitOverReward((GiantRewardData)ToValue(typeof(GiantRewardData), null, item, true));
+			AccountDataStore.instance.AddLimitOverReward((GiantRewardData)AL.Util.CastValue(typeof(GiantRewardData), item));
 	}
 	#endregion
 
@@ -76,13 +76,13 @@ public partial class GiantHandler
 		if (!AccountDataStore.instance.plantLogs.TryGetValue(Convert.ToInt64(dic["uidBaseRaid"]), out log))
 			return;
 
-		log.epData.baseRaid = (GiantEPBaseRaidData)ToValue(typeof(GiantEPBaseRaidData), log.epData.baseRaid, dic, true);
+		log.epData.baseRaid = (GiantEPBaseRaidData)AL.Util.UpdateValue(typeof(GiantEPBaseRaidData), log.epData.baseRaid, dic, true);
 	}
 
 	// doPvpHeroDeckInfo / doArenaDeckInfo / doDuelDeckInfo
 	public void evtDeckInfo(IDictionary dic)
 	{
-		var deckInfo = (DeckInfo)ToValue(typeof(DeckInfo), null, dic, true);
+		var deckInfo = (DeckInfo)AL.Util.CastValue(typeof(DeckInfo), dic);
 		if (deckInfoDelegate != null)
 			deckInfoDelegate(deckInfo);
 	}
@@ -96,7 +96,7 @@ public partial class GiantHandler
 
 	public void evtCoreEnchantResult(IDictionary dic)
 	{
-		var results = (List<GiantCoreEnchantResult>)ToValue(typeof(List<GiantCoreEnchantResult>), null, dic["list"], true);
+		var results = (List<GiantCoreEnchantResult>)AL.Util.CastValue(typeof(List<GiantCoreEnchantResult>), dic["list"]);
 		if (onCoreEnchantEndDelegate != null)
 			onCoreEnchantEndDelegate(results);
 	}

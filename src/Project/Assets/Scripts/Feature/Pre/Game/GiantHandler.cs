@@ -210,7 +210,7 @@ public partial class GiantHandler
 					FieldInfo field = typeof(AccountDataStore).GetField(key);
 					if (field == null)
 						continue;
-					field.SetValue(store, ToValue(field.FieldType, field.GetValue(store), entry.Value, isClear));
+					field.SetValue(store, AL.Util.UpdateValue(field.FieldType, field.GetValue(store), entry.Value, isClear));
 					break;
 			}
 
@@ -233,29 +233,6 @@ public partial class GiantHandler
 				return UserDataFlag.BaseStorage;
 		}
 		return 0;
-	}
-
-	// 서버 값을 type의 값으로 : 이미 있는 데이터 요소(GiantNetElement, GiantDictionary, GiantList)는 그 값을 갱신하고, 그 외는 새 값으로
-	private static object ToValue(Type type, object current, object value, bool isClear)
-	{
-		if (value == null)
-			return null;
-
-		var element = current as GiantNetElement;
-		if (element != null && value is IDictionary)
-		{
-			element.UpdateValues((IDictionary)value, isClear);
-			return element;
-		}
-
-		var collection = current as IGiantCollection;
-		if (collection != null)
-		{
-			collection.UpdateValues(value, isClear);
-			return collection;
-		}
-
-		return AL.Util.CastValue(type, value);
 	}
 	#endregion
 }
