@@ -4,12 +4,12 @@ namespace DG.Tweening
 {
 	public abstract class Tween
 	{
-		public object id;
-		public object target;
-		public TweenCallback onPlay;
-		public TweenCallback onStepComplete;
 		public TweenCallback onComplete;
-		public TweenCallback onKill;
+		public TweenCallback onKill;					// fired when killed (also after completing, as it is then killed)
+		internal object id;
+		internal object target;
+		internal TweenCallback onPlay;
+		internal TweenCallback onStepComplete;
 		internal TweenCallback onStart;
 
 		internal float delay;

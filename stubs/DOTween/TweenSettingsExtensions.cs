@@ -71,12 +71,5 @@ namespace DG.Tweening
 			t.onComplete = action;
 			return t;
 		}
-
-		// Fired when the tween is killed (also after it completes, as it is then killed).
-		public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-		{
-			t.onKill = action;
-			return t;
-		}
 	}
 }

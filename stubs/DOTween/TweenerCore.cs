@@ -64,7 +64,7 @@ namespace DG.Tweening
 			m_TotalLength = 0f;
 			for (int i = 0; i < m_Lengths.Length; ++i)
 			{
-				m_Lengths[i] = Lerps.Distance(m_Points[i], m_Points[i + 1]);
+				m_Lengths[i] = (m_Points[i + 1] - m_Points[i]).magnitude;
 				m_TotalLength += m_Lengths[i];
 			}
 		}
@@ -99,25 +99,17 @@ namespace DG.Tweening
 
 		internal static UnityEngine.Vector2 Vector2(UnityEngine.Vector2 a, UnityEngine.Vector2 b, float t)
 		{
-			return new UnityEngine.Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+			return a + (b - a) * t;
 		}
 
 		internal static UnityEngine.Vector3 Vector3(UnityEngine.Vector3 a, UnityEngine.Vector3 b, float t)
 		{
-			return new UnityEngine.Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+			return a + (b - a) * t;
 		}
 
 		internal static UnityEngine.Color Color(UnityEngine.Color a, UnityEngine.Color b, float t)
 		{
 			return new UnityEngine.Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		internal static float Distance(UnityEngine.Vector3 a, UnityEngine.Vector3 b)
-		{
-			float x = b.x - a.x;
-			float y = b.y - a.y;
-			float z = b.z - a.z;
-			return (float)System.Math.Sqrt(x * x + y * y + z * z);
 		}
 
 		internal static float Snap(float value, bool snapping)

@@ -8,13 +8,11 @@
 // The arena socket (/arena) and chat (/chat) are WebSocket channels on the same listener.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace GameServer
@@ -26,16 +24,14 @@ namespace GameServer
 		private readonly object m_Lock = new object();
 		private readonly JsonObject m_Document;
 
-		public int Port { get; }
-		public string Url => "http://127.0.0.1:" + Port + "/";
+		private readonly int m_Port;
+		public string Url => "http://127.0.0.1:" + m_Port + "/";
 
-		public StandInServer(int port, string accountPath = null)
+		public StandInServer(int port)
 		{
-			Port = port != 0 ? port : FreePort();
-			accountPath = accountPath ?? Path.Combine(AppContext.BaseDirectory, "account.json");
-			m_Document = JsonNode.Parse(File.ReadAllText(accountPath)).AsObject();
+			m_Port = port != 0 ? port : FreePort();
+			m_Document = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "account.json"))).AsObject();
 			m_Listener.Prefixes.Add(Url);
-			m_Listener.Prefixes.Add("http://localhost:" + Port + "/");
 		}
 
 		// The account as the game sees it (AccountDataStore field name -> value).
@@ -50,26 +46,14 @@ namespace GameServer
 			m_Replies[cmd] = json;
 		}
 
-		public void ClearReply(string cmd)
-		{
-			m_Replies.TryRemove(cmd, out _);
-		}
-
 		public void Start()
 		{
 			m_Listener.Start();
 			Task.Run(AcceptLoop);
 		}
 
-		public void Stop()
-		{
-			if (m_Listener.IsListening)
-				m_Listener.Stop();
-		}
-
 		public void Dispose()
 		{
-			Stop();
 			m_Listener.Close();
 		}
 
@@ -127,18 +111,9 @@ namespace GameServer
 		}
 
 		// One packet in, one response body out.
-		public string Answer(string body)
+		private string Answer(string body)
 		{
-			JsonObject packet;
-			try
-			{
-				packet = JsonNode.Parse(body).AsObject();
-			}
-			catch (Exception)
-			{
-				return Response("", "invalid packet", new JsonArray());
-			}
-
+			JsonObject packet = JsonNode.Parse(body).AsObject();
 			string cmd = (string)packet["cmd"] ?? "";
 			JsonObject param = packet["param"] as JsonObject ?? new JsonObject();
 			Received.Enqueue(packet);

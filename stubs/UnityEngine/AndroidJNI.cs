@@ -7,9 +7,7 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { throw NotAndroid(); }
 
-		internal AndroidJavaObject() { }
-
-		protected static Exception NotAndroid() { return new Exception("AndroidJavaObject: Java calls are only available on Android."); }
+		static Exception NotAndroid() { return new Exception("AndroidJavaObject: Java calls are only available on Android."); }
 
 		public void Call(string methodName, params object[] args) { throw NotAndroid(); }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { throw NotAndroid(); }
@@ -21,6 +19,6 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) { throw NotAndroid(); }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

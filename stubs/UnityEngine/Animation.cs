@@ -8,8 +8,6 @@ namespace UnityEngine
 	public enum AnimatorUpdateMode
 	{
 		Normal = 0,
-		AnimatePhysics = 1,
-		UnscaledTime = 2,
 	}
 
 	public class AnimationEvent
@@ -19,23 +17,12 @@ namespace UnityEngine
 		public string stringParameter { get; set; }
 	}
 
-	public class Motion : Object
+	// A blank clip: no length, no events.
+	public class AnimationClip : Object
 	{
-	}
-
-	public class AnimationClip : Motion
-	{
-		AnimationEvent[] m_Events = new AnimationEvent[0];
-
-		public AnimationClip() { }
-
 		public float length { get { return 0f; } }
 
-		public AnimationEvent[] events
-		{
-			get { return (AnimationEvent[])m_Events.Clone(); }
-			set { m_Events = value ?? new AnimationEvent[0]; }
-		}
+		public AnimationEvent[] events { get { return new AnimationEvent[0]; } }
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -47,8 +34,6 @@ namespace UnityEngine
 
 	public class AnimatorOverrideController : RuntimeAnimatorController
 	{
-		public AnimatorOverrideController() { }
-
 		public int overridesCount { get { return 0; } }
 
 		public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides) { overrides.Clear(); }

@@ -4,24 +4,10 @@ using System.IO;
 
 namespace UnityEngine
 {
+	// The device language: the game finds it by name in its LanguageSupport table.
 	public enum SystemLanguage
 	{
-		Chinese,
-		ChineseSimplified,
-		ChineseTraditional,
 		English,
-		French,
-		German,
-		Indonesian,
-		Italian,
-		Japanese,
-		Korean,
-		Portuguese,
-		Russian,
-		Spanish,
-		Thai,
-		Vietnamese,
-		Unknown,
 	}
 
 	public class Application
@@ -38,12 +24,12 @@ namespace UnityEngine
 
 		public static string streamingAssetsPath
 		{
-			get { return PlayerHost.streamingAssetsPath ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
 		}
 
-		public static string version { get { return PlayerHost.version; } }
+		public static string version { get { return "1.0.0"; } }
 
-		public static SystemLanguage systemLanguage { get { return PlayerHost.systemLanguage; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		public static bool isEditor { get { return false; } }
 
@@ -53,10 +39,9 @@ namespace UnityEngine
 		// A scene is in the build when the host registered its content.
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return PlayerHost.IsSceneRegistered(levelName); }
 
-		// Nothing opens: the address is printed and kept for the host.
+		// Nothing opens: the address is printed.
 		public static void OpenURL(string url)
 		{
-			PlayerHost.openedUrls.Add(url);
 			Debug.Log("OpenURL: " + url);
 		}
 

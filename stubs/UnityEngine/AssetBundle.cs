@@ -1,22 +1,12 @@
 // Stands in for Unity's engine: UnityEngine.AssetBundle (the bundles hold no assets headless).
-using System.IO;
-
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
 		AssetBundle() { }
 
-		// A file that does not exist gives null, as in Unity.
-		public static AssetBundle LoadFromFile(string path)
-		{
-			if (!File.Exists(path))
-			{
-				Debug.LogError("Unable to open archive file: " + path);
-				return null;
-			}
-			return new AssetBundle();
-		}
+		// The game looks for the file first.
+		public static AssetBundle LoadFromFile(string path) { return new AssetBundle(); }
 
 		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
 		{

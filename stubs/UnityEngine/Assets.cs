@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 
 	public class Texture : Object
@@ -64,7 +63,7 @@ namespace UnityEngine
 
 		Material() { }
 
-		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
+		public Shader shader { get { return m_Shader; } }
 
 		public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
 
@@ -102,8 +101,7 @@ namespace UnityEngine
 		// Text files beside the program (Resources/<path>.*) load as TextAssets; there is nothing else.
 		public static Object Load(string path)
 		{
-			string folder = PlayerHost.resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources");
-			string dir = Path.GetDirectoryName(Path.Combine(folder, path));
+			string dir = Path.GetDirectoryName(Path.Combine(AppContext.BaseDirectory, "Resources", path));
 			if (!Directory.Exists(dir))
 				return null;
 			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))

@@ -11,16 +11,9 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class PropertyAttribute : Attribute
+	public sealed class HeaderAttribute : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	// AddComponent adds the required components first.
@@ -32,7 +25,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }

@@ -1,17 +1,14 @@
-// Stands in for Unity's engine: UnityEngine.AudioSource and AudioClip (nothing is heard; a clip "plays" for its length).
+// Stands in for Unity's engine: UnityEngine.AudioSource and AudioClip (nothing is heard; a blank clip has no length).
 namespace UnityEngine
 {
 	public enum AudioReverbPreset
 	{
-		Off = 0,
 		Generic = 1,
 	}
 
 	public class AudioClip : Object
 	{
 		AudioClip() { }
-
-		public float length { get { return 0f; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -21,23 +18,16 @@ namespace UnityEngine
 		float m_Pitch = 1f;
 		bool m_Loop;
 		bool m_Playing;
-		float m_PlayTime;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
-		public bool isPlaying
-		{
-			get { return m_Playing && m_Clip != null && (m_Loop || Time.unscaledTime - m_PlayTime < m_Clip.length); }
-		}
+		// A clip of no length is over at once, unless it loops.
+		public bool isPlaying { get { return m_Playing && m_Clip != null && m_Loop; } }
 
-		public void Play()
-		{
-			m_Playing = true;
-			m_PlayTime = Time.unscaledTime;
-		}
+		public void Play() { m_Playing = true; }
 
 		public void Pause() { m_Playing = false; }
 

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		Skybox = 1,
 		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4,
 	}
 
 	public class Camera : Behaviour
@@ -22,13 +20,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject root in PlayerLoop.LoadedRoots())
+				foreach (Camera c in FindObjectsOfType<Camera>())
 				{
-					foreach (Camera c in root.GetComponentsInChildren<Camera>())
-					{
-						if (c.enabled && c.tag == "MainCamera")
-							return c;
-					}
+					if (c.enabled && c.tag == "MainCamera")
+						return c;
 				}
 				return null;
 			}

@@ -1,5 +1,4 @@
 // Stands in for Unity's engine: coroutines and the things they yield.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -52,49 +51,17 @@ namespace UnityEngine
 
 		public bool MoveNext() { return keepWaiting; }
 
-		public virtual void Reset() { }
+		public void Reset() { }
 	}
 
+	// The game makes one where it yields it: the wait counts from there.
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
-		float m_WaitUntilTime = -1f;
+		readonly float m_WaitUntilTime;
 
-		public float waitTime { get; set; }
+		public WaitForSecondsRealtime(float time) { m_WaitUntilTime = Time.realtimeSinceStartup + time; }
 
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_WaitUntilTime < 0f)
-					m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < m_WaitUntilTime)
-					return true;
-				m_WaitUntilTime = -1f;
-				return false;
-			}
-		}
-
-		public override void Reset() { m_WaitUntilTime = -1f; }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-
-		public override bool keepWaiting { get { return m_Predicate(); } }
+		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntilTime; } }
 	}
 
 	public class AsyncOperation : YieldInstruction

@@ -13,15 +13,7 @@ namespace UnityEngine
 		[NonSerialized] string m_Tag = "Untagged";
 		[NonSerialized] int m_Layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false, PlayerLoop.s_CreationScene) { }
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, bool rectTransform, SceneData scene)
 		{
@@ -94,11 +86,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				if (GetComponent(req.m_Type) == null)
-				{
-					Component added = AddComponentQuiet(req.m_Type);
-					if (added is MonoBehaviour addedMb)
-						PlayerLoop.RefreshBehaviour(addedMb);
-				}
+					AddComponent(req.m_Type);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
@@ -205,13 +193,10 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject root in PlayerLoop.LoadedRoots())
+			foreach (Transform t in FindObjectsOfType<Transform>())
 			{
-				foreach (Transform t in root.GetComponentsInChildren<Transform>())
-				{
-					if (t.m_GameObject.m_Tag == tag)
-						result.Add(t.m_GameObject);
-				}
+				if (t.m_GameObject.m_Tag == tag)
+					result.Add(t.m_GameObject);
 			}
 			return result.ToArray();
 		}

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public struct Rect
 	{
-		float m_X, m_Y, m_Width, m_Height;
+		readonly float m_X, m_Y, m_Width, m_Height;
 
 		public Rect(float x, float y, float width, float height)
 		{
@@ -18,28 +18,13 @@ namespace UnityEngine
 
 		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-		public float x { get { return m_X; } set { m_X = value; } }
-		public float y { get { return m_Y; } set { m_Y = value; } }
-		public float width { get { return m_Width; } set { m_Width = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
+		public float x { get { return m_X; } }
+		public float y { get { return m_Y; } }
+		public float width { get { return m_Width; } }
+		public float height { get { return m_Height; } }
 
-		public Vector2 position
-		{
-			get { return new Vector2(m_X, m_Y); }
-			set { m_X = value.x; m_Y = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(m_Width, m_Height); }
-			set { m_Width = value.x; m_Height = value.y; }
-		}
-
-		public Vector2 center
-		{
-			get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); }
-			set { m_X = value.x - m_Width / 2f; m_Y = value.y - m_Height / 2f; }
-		}
+		public Vector2 size { get { return new Vector2(m_Width, m_Height); } }
+		public Vector2 center { get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); } }
 
 		public Vector2 min { get { return new Vector2(xMin, yMin); } }
 		public Vector2 max { get { return new Vector2(xMax, yMax); } }
@@ -60,8 +45,6 @@ namespace UnityEngine
 	{
 		int m_Left, m_Right, m_Top, m_Bottom;
 
-		public RectOffset() { }
-
 		public int left { get { return m_Left; } set { m_Left = value; } }
 		public int right { get { return m_Right; } set { m_Right = value; } }
 		public int top { get { return m_Top; } set { m_Top = value; } }
@@ -79,7 +62,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 	}

@@ -27,29 +27,20 @@ namespace UnityEngine
 			return StartCoroutine(routine, null);
 		}
 
+		// The coroutine method of that name, without parameters.
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo method = PlayerLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+			MethodInfo method = PlayerLoop.FindMethod(GetType(), methodName, 0);
 			if (method == null)
-				method = PlayerLoop.FindMethod(GetType(), methodName, 1);
-			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
-			return StartCoroutine((IEnumerator)method.Invoke(this, args), methodName);
+			return StartCoroutine((IEnumerator)method.Invoke(this, null), methodName);
 		}
 
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
-			if (routine == null)
-				throw new NullReferenceException("routine is null");
 			if (!PlayerLoop.IsLive(m_GameObject))
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -96,19 +87,9 @@ namespace UnityEngine
 			PlayerLoop.AddInvoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			PlayerLoop.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			PlayerLoop.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return PlayerLoop.IsInvoking(this, methodName);
 		}
 	}
 }

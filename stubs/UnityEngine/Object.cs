@@ -6,10 +6,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_NextInstanceID;
-
 		[NonSerialized] internal bool m_Destroyed;
-		[NonSerialized] int m_InstanceID = ++s_NextInstanceID;
 		string m_Name = "";
 
 		public string name
@@ -20,8 +17,6 @@ namespace UnityEngine
 
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value ?? ""; }
-
-		public int GetInstanceID() { return m_InstanceID; }
 
 		// A destroyed object compares equal to null and converts to false, as in Unity.
 		internal static bool IsNull(Object o)
@@ -49,44 +44,15 @@ namespace UnityEngine
 			return (object)o != null && this == o;
 		}
 
-		public override int GetHashCode() { return m_InstanceID; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public static Object Instantiate(Object original, Transform parent) { return Serialization.Instantiate(original, parent, false); }
 
-		public static Object Instantiate(Object original)
-		{
-			return Serialization.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Instantiate(original, null, false); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Serialization.Instantiate(original, parent, worldPositionStays); }
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Serialization.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Serialization.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Serialization.Instantiate(original, null, false, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Serialization.Instantiate(original, parent, false, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-
-		// Destroyed at the end of the frame (or after t seconds), as in Unity.
-		public static void Destroy(Object obj) { PlayerLoop.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { PlayerLoop.Destroy(obj, t); }
+		// Destroyed at the end of the frame, as in Unity.
+		public static void Destroy(Object obj) { PlayerLoop.Destroy(obj); }
 
 		public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 

@@ -3,11 +3,8 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		Vector3 m_Point;
-		float m_Distance;
-
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
+		public Vector3 point { get; }
+		public float distance { get; }
 		public Collider collider { get; }
 	}
 
@@ -37,12 +34,10 @@ namespace UnityEngine
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 	}
 
+	// Unity's default capsule.
 	public class CapsuleCollider : Collider
 	{
-		float m_Radius = 0.5f;
-		float m_Height = 2f;
-
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
+		public float radius { get { return 0.5f; } }
+		public float height { get { return 2f; } }
 	}
 }

@@ -15,28 +15,21 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Taps = new List<GameObject>();
 		static readonly Stopwatch s_Clock = new Stopwatch();
 
-		// Scene names in the order the game asked for them, loaded them, or asked for an unregistered one.
+		// Scene names in the order the game asked for them or loaded them.
 		public static readonly List<string> requestedScenes = new List<string>();
 		public static readonly List<string> loadedScenes = new List<string>();
-		public static readonly List<string> missingScenes = new List<string>();
-		public static event Action<string> sceneRequested;
 
 		// Errors and exceptions logged (Debug.LogError, LogException, exceptions in scripts).
 		public static readonly List<string> errors = new List<string>();
-		public static readonly List<string> openedUrls = new List<string>();
 		public static bool logToConsole = true;
-		public static bool quitRequested { get; internal set; }
+		internal static bool quitRequested;
 
 		// Each frame advances the clock by this much; with realTime the loop also waits that long.
-		public static float frameTime = 1f / 30f;
+		internal const float frameTime = 1f / 30f;
 		public static bool realTime;
 
-		// Folders and device values the program reports; null paths mean folders beside the program.
+		// The persistent data folder (PlayerPrefs too); null means a folder beside the program.
 		public static string persistentDataPath;
-		public static string streamingAssetsPath;
-		public static string resourcesPath;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static string version = "1.0.0";
 
 		public static void RegisterScene(string name, Action content) { s_Scenes[name] = content; }
 
@@ -56,7 +49,7 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			if (OnSceneRequested(name))
-				PlayerLoop.LoadNow(name, LoadSceneMode.Single);
+				PlayerLoop.LoadNow(name);
 		}
 
 		public static void RunFrame()
@@ -92,14 +85,9 @@ namespace UnityEngine
 		// A scene object whose serialized fields are filled as Unity deserializes a prefab with blank art.
 		public static T CreateSceneObject<T>(string name = null) where T : Component
 		{
-			return (T)CreateSceneObject(typeof(T), name);
-		}
-
-		public static Component CreateSceneObject(Type componentType, string name = null)
-		{
-			Component c = Serialization.CreateBlank(componentType, name, false);
+			Component c = Serialization.CreateBlank(typeof(T), name, false);
 			PlayerLoop.Refresh(c.m_GameObject);
-			return c;
+			return (T)c;
 		}
 
 		// The same as a prefab asset: it gets no messages until instantiated.
@@ -110,20 +98,15 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
-		// A tap on the object (a Button, a toggle...): pointer down, up and click go to their handlers next frame.
-		public static void Tap(Component target) { Tap(target.gameObject); }
-
-		public static void Tap(GameObject target) { s_Taps.Add(target); }
+		// A tap on the object (a Button...): the click goes to its handler next frame.
+		public static void Tap(Component target) { s_Taps.Add(target.gameObject); }
 
 		// Drops every object, scene, pending call and record, and puts the settings back, for the next test.
 		public static void Reset()
 		{
-			frameTime = 1f / 30f;
 			realTime = false;
 			logToConsole = true;
-			persistentDataPath = streamingAssetsPath = resourcesPath = null;
-			systemLanguage = SystemLanguage.English;
-			version = "1.0.0";
+			persistentDataPath = null;
 			PlayerLoop.Reset();
 			SceneManager.ClearHandlers();
 			Time.Reset();
@@ -134,22 +117,15 @@ namespace UnityEngine
 			s_Taps.Clear();
 			requestedScenes.Clear();
 			loadedScenes.Clear();
-			missingScenes.Clear();
 			errors.Clear();
-			openedUrls.Clear();
-			sceneRequested = null;
 			quitRequested = false;
 		}
 
 		internal static bool OnSceneRequested(string name)
 		{
 			requestedScenes.Add(name);
-			Action<string> handler = sceneRequested;
-			if (handler != null)
-				handler(name);
 			if (s_Scenes.ContainsKey(name))
 				return true;
-			missingScenes.Add(name);
 			Debug.LogWarning("Scene '" + name + "' couldn't be loaded: the host registered no content for it.");
 			return false;
 		}
@@ -167,29 +143,27 @@ namespace UnityEngine
 					continue;
 				Vector3 p = target.transform.position;
 				Input.s_MousePosition = new Vector3(p.x, p.y, 0f);
-				PointerEventData data = new PointerEventData(EventSystem.current);
+				PointerEventData data = new PointerEventData();
 				data.position = new Vector2(p.x, p.y);
-				ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-				ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-				ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+				Click(target, data);
 			}
 		}
 
-		// As the event system does: the nearest object, from the target up, that handles the event.
-		static void ExecuteHierarchy<T>(GameObject target, Action<T> execute)
+		// As the event system does: the nearest object, from the target up, that handles the click.
+		static void Click(GameObject target, PointerEventData data)
 		{
 			for (Transform t = target.transform; (object)t != null; t = t.m_Parent)
 			{
-				T[] handlers = t.m_GameObject.GetComponents<T>();
+				IPointerClickHandler[] handlers = t.m_GameObject.GetComponents<IPointerClickHandler>();
 				bool handled = false;
-				foreach (T h in handlers)
+				foreach (IPointerClickHandler h in handlers)
 				{
 					if (h is Behaviour b && !b.isActiveAndEnabled)
 						continue;
 					handled = true;
 					try
 					{
-						execute(h);
+						h.OnPointerClick(data);
 					}
 					catch (Exception e)
 					{

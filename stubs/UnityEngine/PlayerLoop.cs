@@ -9,15 +9,10 @@ namespace UnityEngine
 {
 	internal sealed class SceneData
 	{
-		internal readonly string name;
 		internal readonly bool loaded;
 		internal readonly List<GameObject> roots = new List<GameObject>();
 
-		internal SceneData(string name, bool loaded)
-		{
-			this.name = name;
-			this.loaded = loaded;
-		}
+		internal SceneData(bool loaded) { this.loaded = loaded; }
 	}
 
 	internal static class PlayerLoop
@@ -34,22 +29,14 @@ namespace UnityEngine
 			internal float time;
 		}
 
-		sealed class PendingDestroy
-		{
-			internal Object obj;
-			internal float time;
-		}
-
 		sealed class PendingLoad
 		{
 			internal string name;
-			internal LoadSceneMode mode;
 			internal AsyncOperation operation;
 		}
 
 		internal static SceneData s_ActiveScene;
 		internal static SceneData s_DontDestroyScene;
-		internal static SceneData s_AdditiveScenes;
 		// Prefabs and other assets: a scene that is never loaded, so its objects get no messages.
 		internal static SceneData s_Assets;
 		// Where new GameObjects go: the active scene, or the scene being loaded.
@@ -61,7 +48,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_Enabled = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
-		static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
+		static readonly List<Object> s_Destroys = new List<Object>();
 		static readonly List<PendingLoad> s_Loads = new List<PendingLoad>();
 		static readonly Dictionary<Type, Messages> s_Messages = new Dictionary<Type, Messages>();
 
@@ -70,24 +57,18 @@ namespace UnityEngine
 		// Everything built so far is gone (as null, without messages) and a new empty scene is active.
 		internal static void Reset()
 		{
-			foreach (SceneData scene in new SceneData[] { s_ActiveScene, s_DontDestroyScene, s_AdditiveScenes, s_Assets })
+			foreach (SceneData scene in new SceneData[] { s_ActiveScene, s_DontDestroyScene, s_Assets })
 			{
 				if (scene == null)
 					continue;
 				List<GameObject> all = new List<GameObject>();
 				foreach (GameObject root in scene.roots)
 					Collect(root, all);
-				foreach (GameObject g in all)
-				{
-					foreach (Component c in g.m_Components)
-						c.m_Destroyed = true;
-					g.m_Destroyed = true;
-				}
+				MarkDestroyed(all);
 			}
-			s_ActiveScene = new SceneData("", true);
-			s_DontDestroyScene = new SceneData("DontDestroyOnLoad", true);
-			s_AdditiveScenes = new SceneData("", true);
-			s_Assets = new SceneData("", false);
+			s_ActiveScene = new SceneData(true);
+			s_DontDestroyScene = new SceneData(true);
+			s_Assets = new SceneData(false);
 			s_CreationScene = s_ActiveScene;
 			s_Defer = 0;
 			s_Enabled.Clear();
@@ -105,7 +86,6 @@ namespace UnityEngine
 		internal static IEnumerable<GameObject> LoadedRoots()
 		{
 			List<GameObject> roots = new List<GameObject>(s_ActiveScene.roots);
-			roots.AddRange(s_AdditiveScenes.roots);
 			roots.AddRange(s_DontDestroyScene.roots);
 			return roots;
 		}
@@ -369,11 +349,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (methodName == null || i.methodName == methodName));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			return s_Invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeCall call in s_Invokes.ToArray())
@@ -396,22 +371,19 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		internal static void Destroy(Object obj, float t)
+		internal static void Destroy(Object obj)
 		{
-			if (Object.IsNull(obj))
-				return;
-			s_Destroys.Add(new PendingDestroy { obj = obj, time = Time.time + t });
+			if (!Object.IsNull(obj))
+				s_Destroys.Add(obj);
 		}
 
+		// The ones asked for during this frame; those asked for meanwhile wait for the next frame's end.
 		static void ProcessDestroys()
 		{
-			foreach (PendingDestroy d in s_Destroys.ToArray())
-			{
-				if (Time.time < d.time)
-					continue;
-				s_Destroys.Remove(d);
-				DestroyNow(d.obj);
-			}
+			Object[] pending = s_Destroys.ToArray();
+			s_Destroys.Clear();
+			foreach (Object obj in pending)
+				DestroyNow(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -460,12 +432,7 @@ namespace UnityEngine
 				}
 			}
 			DestroyBehaviours(behaviours);
-			foreach (GameObject g in all)
-			{
-				foreach (Component c in g.m_Components)
-					c.m_Destroyed = true;
-				g.m_Destroyed = true;
-			}
+			MarkDestroyed(all);
 		}
 
 		static void Collect(GameObject go, List<GameObject> all)
@@ -473,6 +440,16 @@ namespace UnityEngine
 			all.Add(go);
 			foreach (Transform child in go.transform.m_Children)
 				Collect(child.m_GameObject, all);
+		}
+
+		static void MarkDestroyed(List<GameObject> all)
+		{
+			foreach (GameObject g in all)
+			{
+				foreach (Component c in g.m_Components)
+					c.m_Destroyed = true;
+				g.m_Destroyed = true;
+			}
 		}
 
 		static void DestroyBehaviours(List<MonoBehaviour> behaviours)
@@ -518,9 +495,9 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
-		internal static void RequestLoad(string name, LoadSceneMode mode, AsyncOperation operation)
+		internal static void RequestLoad(string name, AsyncOperation operation)
 		{
-			s_Loads.Add(new PendingLoad { name = name, mode = mode, operation = operation });
+			s_Loads.Add(new PendingLoad { name = name, operation = operation });
 		}
 
 		static void ProcessLoads()
@@ -528,27 +505,18 @@ namespace UnityEngine
 			foreach (PendingLoad load in s_Loads.ToArray())
 			{
 				s_Loads.Remove(load);
-				LoadNow(load.name, load.mode);
+				LoadNow(load.name);
 				load.operation.Complete();
 			}
 		}
 
-		// Drops the scene's objects (unless additive), builds the registered content, then wakes it.
-		internal static void LoadNow(string name, LoadSceneMode mode)
+		// Drops the active scene's objects, builds the registered content, then wakes it.
+		internal static void LoadNow(string name)
 		{
-			SceneData scene = new SceneData(name, true);
-			if (mode == LoadSceneMode.Single)
-			{
-				foreach (GameObject root in s_ActiveScene.roots.ToArray())
-					DestroyNow(root);
-				foreach (GameObject root in s_AdditiveScenes.roots.ToArray())
-					DestroyNow(root);
-				s_ActiveScene = scene;
-			}
-			else
-			{
-				scene = s_AdditiveScenes;
-			}
+			foreach (GameObject root in s_ActiveScene.roots.ToArray())
+				DestroyNow(root);
+			SceneData scene = new SceneData(true);
+			s_ActiveScene = scene;
 			s_CreationScene = scene;
 			s_Defer++;
 			try
@@ -567,7 +535,7 @@ namespace UnityEngine
 			foreach (GameObject root in scene.roots.ToArray())
 				Refresh(root);
 			PlayerHost.OnSceneLoaded(name);
-			SceneManager.RaiseSceneLoaded(new Scene(name), mode);
+			SceneManager.RaiseSceneLoaded(name);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: UnityEngine.PlayerPrefs, kept in a file in the persistent data folder.
+// Stands in for Unity's engine: UnityEngine.PlayerPrefs, kept in a file in the persistent data folder (written by Save).
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -8,9 +8,9 @@ namespace UnityEngine
 	public class PlayerPrefs
 	{
 		const string FileName = "PlayerPrefs.json";
-		static Dictionary<string, JsonElement> s_Values;
+		static Dictionary<string, string> s_Values;
 
-		static Dictionary<string, JsonElement> Values
+		static Dictionary<string, string> Values
 		{
 			get
 			{
@@ -18,8 +18,8 @@ namespace UnityEngine
 				{
 					string path = Path.Combine(Application.persistentDataPath, FileName);
 					s_Values = File.Exists(path)
-						? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path))
-						: new Dictionary<string, JsonElement>();
+						? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+						: new Dictionary<string, string>();
 				}
 				return s_Values;
 			}
@@ -28,51 +28,17 @@ namespace UnityEngine
 		// Read again from the (possibly other) persistent data folder at next use.
 		internal static void Reload() { s_Values = null; }
 
-		static void Set(string key, JsonElement value)
-		{
-			Values[key] = value;
-			Save();
-		}
+		public static void SetString(string key, string value) { Values[key] = value; }
 
-		public static void SetString(string key, string value) { Set(key, JsonSerializer.SerializeToElement(value)); }
-		public static void SetInt(string key, int value) { Set(key, JsonSerializer.SerializeToElement(value)); }
-		public static void SetFloat(string key, float value) { Set(key, JsonSerializer.SerializeToElement(value)); }
-
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key)
 		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-		}
-
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
-		{
-			JsonElement e;
-			int v;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out v) ? v : defaultValue;
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
+			string value;
+			return Values.TryGetValue(key, out value) ? value : "";
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
+		public static void DeleteKey(string key) { Values.Remove(key); }
 
 		public static void Save()
 		{

@@ -67,44 +67,25 @@ namespace UnityEngine
 			return types;
 		}
 
-		// Public and [SerializeField] fields, in the class and its bases (what a prefab stores for a script).
-		static FieldInfo[] SerializedFields(Type type)
+		// Public and [SerializeField] fields, in the class and its bases (what a prefab stores for a script);
+		// copied: also the whole stored state of engine parts (what Instantiate copies).
+		static FieldInfo[] Fields(Type type, bool copied)
 		{
+			Dictionary<Type, FieldInfo[]> cache = copied ? s_Copied : s_Serialized;
 			FieldInfo[] fields;
-			if (!s_Serialized.TryGetValue(type, out fields))
+			if (!cache.TryGetValue(type, out fields))
 			{
 				List<FieldInfo> list = new List<FieldInfo>();
 				foreach (Type t in Hierarchy(type))
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (IsSerializedField(f))
+						if (copied && t.Assembly == s_Engine ? !IsNonSerialized(f) && !f.IsLiteral && IsSerializableType(f.FieldType) : IsSerializedField(f))
 							list.Add(f);
 					}
 				}
 				fields = list.ToArray();
-				s_Serialized[type] = fields;
-			}
-			return fields;
-		}
-
-		// What Instantiate copies: the script's serialized fields, and the whole stored state of engine parts.
-		static FieldInfo[] CopiedFields(Type type)
-		{
-			FieldInfo[] fields;
-			if (!s_Copied.TryGetValue(type, out fields))
-			{
-				List<FieldInfo> list = new List<FieldInfo>();
-				foreach (Type t in Hierarchy(type))
-				{
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (t.Assembly == s_Engine ? !IsNonSerialized(f) && !f.IsLiteral && IsSerializableType(f.FieldType) : IsSerializedField(f))
-							list.Add(f);
-					}
-				}
-				fields = list.ToArray();
-				s_Copied[type] = fields;
+				cache[type] = fields;
 			}
 			return fields;
 		}
@@ -146,7 +127,7 @@ namespace UnityEngine
 
 		static void FillFields(object target, GameObject owner, int depth, int nesting)
 		{
-			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			foreach (FieldInfo f in Fields(target.GetType(), false))
 			{
 				object current = f.GetValue(target);
 				object value = f.FieldType.IsArray && (current == null || ((Array)current).Length == 0) && PlayerHost.ArtLength(f) > 0
@@ -222,7 +203,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, bool placed, Vector3 position, Quaternion rotation)
+		internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
 		{
 			if (Object.IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -251,13 +232,7 @@ namespace UnityEngine
 				}
 				clone.name = source.name + "(Clone)";
 				Transform t = clone.transform;
-				if (placed)
-				{
-					t.SetParent(parent, false);
-					t.position = position;
-					t.rotation = rotation;
-				}
-				else if (worldSpace && (object)parent != null)
+				if (worldSpace && (object)parent != null)
 				{
 					t.m_LocalPosition = source.transform.position;
 					t.m_LocalRotation = source.transform.rotation;
@@ -304,7 +279,7 @@ namespace UnityEngine
 
 		static void CopyFields(object source, object target, Dictionary<object, object> map, int nesting)
 		{
-			foreach (FieldInfo f in CopiedFields(source.GetType()))
+			foreach (FieldInfo f in Fields(source.GetType(), true))
 				f.SetValue(target, CopyValue(f.GetValue(source), map, nesting));
 		}
 

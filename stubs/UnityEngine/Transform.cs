@@ -74,17 +74,9 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
+		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -103,8 +95,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
@@ -118,11 +108,7 @@ namespace UnityEngine
 			this.rotation = rotation;
 		}
 
-		public Transform parent
-		{
-			get { return m_Parent; }
-			set { SetParent(value, true); }
-		}
+		public Transform parent { get { return m_Parent; } }
 
 		public Transform root
 		{
@@ -210,11 +196,6 @@ namespace UnityEngine
 		}
 
 		static float Divide(float a, float b) { return b == 0f ? a : a / b; }
-
-		public int GetSiblingIndex()
-		{
-			return (object)m_Parent != null ? m_Parent.m_Children.IndexOf(this) : m_GameObject.m_Scene.roots.IndexOf(m_GameObject);
-		}
 
 		public void SetSiblingIndex(int index)
 		{

@@ -17,12 +17,8 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		float m_Alpha = 1f;
-		bool m_Interactable = true;
-		bool m_BlocksRaycasts = true;
 
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
 	}
 }
 

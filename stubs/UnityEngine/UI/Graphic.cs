@@ -35,8 +35,6 @@ namespace UnityEngine.UI
 
 		public RectTransform rectTransform { get { return gameObject.EnsureRectTransform(); } }
 
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
 		// Nothing is drawn headless, so there is no mesh to rebuild.
 		public virtual void SetVerticesDirty() { }
 

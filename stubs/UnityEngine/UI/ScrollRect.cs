@@ -1,4 +1,4 @@
-// Stands in for uGUI: UnityEngine.UI.ScrollRect (the position is the content's offset in the viewport; a drag moves it).
+// Stands in for uGUI: UnityEngine.UI.ScrollRect (the position is the content's offset in the viewport).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler
+	public class ScrollRect : UIBehaviour
 	{
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2>
@@ -27,28 +27,13 @@ namespace UnityEngine.UI
 
 		RectTransform ViewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
 
-		Vector2 Hidden
-		{
-			get
-			{
-				Vector2 content = m_Content.rect.size, view = ViewRect.rect.size;
-				return new Vector2(content.x - view.x, content.y - view.y);
-			}
-		}
-
 		// 0 at the left and bottom, 1 at the right and top, with the content moving left and up as it scrolls.
 		public Vector2 normalizedPosition
 		{
 			get
 			{
-				Vector2 hidden = Hidden, p = m_Content.anchoredPosition;
+				Vector2 hidden = m_Content.rect.size - ViewRect.rect.size, p = m_Content.anchoredPosition;
 				return new Vector2(hidden.x > 0f ? -p.x / hidden.x : 0f, hidden.y > 0f ? 1f - p.y / hidden.y : 1f);
-			}
-			set
-			{
-				Vector2 hidden = Hidden, p = m_Content.anchoredPosition;
-				Vector2 n = new Vector2(hidden.x > 0f ? -value.x * hidden.x : p.x, hidden.y > 0f ? (1f - value.y) * hidden.y : p.y);
-				SetContentAnchoredPosition(n);
 			}
 		}
 
@@ -64,12 +49,9 @@ namespace UnityEngine.UI
 			m_OnValueChanged.Invoke(normalizedPosition);
 		}
 
+		// Nothing drags headless.
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (m_Content != null && IsActive())
-				SetContentAnchoredPosition(m_Content.anchoredPosition + eventData.delta);
-		}
+		public virtual void OnDrag(PointerEventData eventData) { }
 	}
 }

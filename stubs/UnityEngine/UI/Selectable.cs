@@ -8,12 +8,11 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct ColorBlock
 	{
-		Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_DisabledColor;
+		Color m_NormalColor, m_HighlightedColor, m_PressedColor;
 
 		public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
 		public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
 		public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-		public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
 
 		public static ColorBlock defaultColorBlock
 		{
@@ -23,13 +22,12 @@ namespace UnityEngine.UI
 				c.m_NormalColor = new Color32(255, 255, 255, 255);
 				c.m_HighlightedColor = new Color32(245, 245, 245, 255);
 				c.m_PressedColor = new Color32(200, 200, 200, 255);
-				c.m_DisabledColor = new Color32(200, 200, 200, 128);
 				return c;
 			}
 		}
 	}
 
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler
+	public class Selectable : UIBehaviour
 	{
 		ColorBlock m_Colors = ColorBlock.defaultColorBlock;
 		bool m_Interactable = true;
@@ -37,7 +35,6 @@ namespace UnityEngine.UI
 
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
 		public Image image
 		{
@@ -54,10 +51,7 @@ namespace UnityEngine.UI
 
 		public virtual bool IsInteractable() { return m_Interactable; }
 
-		public virtual void OnPointerDown(PointerEventData eventData) { }
-
-		public virtual void OnPointerUp(PointerEventData eventData) { }
-
+		// Nothing points headless: no pointer enters.
 		public virtual void OnPointerEnter(PointerEventData eventData) { }
 	}
 
@@ -82,34 +76,19 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		float m_MinValue;
 		float m_MaxValue = 1f;
-		bool m_WholeNumbers;
 		float m_Value;
-		SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public virtual float value { get { return m_Value; } set { Set(value); } }
 
-		// Clamped to the range (and rounded for whole numbers); listeners hear of a change.
+		// Clamped to the range.
 		void Set(float input)
 		{
-			float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-			if (m_WholeNumbers)
-				v = (float)Math.Round(v);
-			if (v == m_Value)
-				return;
-			m_Value = v;
-			m_OnValueChanged.Invoke(v);
+			m_Value = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
 		}
 	}
 }

@@ -18,9 +18,7 @@ namespace UnityEngine
 
 	public enum TextAlignment
 	{
-		Left = 0,
 		Center = 1,
-		Right = 2,
 	}
 }
 
