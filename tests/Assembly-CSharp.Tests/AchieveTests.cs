@@ -27,15 +27,9 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "achieveComplete" && (int)p["param"]["idAchieve"] == 101);
 				Assert.True(AccountDataStore.instance.achieve[101].isComplete);
 				Assert.Equal(5100, AccountDataStore.instance.user.tGold);
-				Assert.Equal("Achieve reward complete Achieve tab daily", Get<STText>(Object.FindObjectOfType<RewardResultListPopup>(), "m_TitleText").text);
-				Item101Shows(UITextEnum.ACHIEVE_CLEAR);
+				Assert.Equal("Achieve reward complete Achieve tab daily", Text(Object.FindObjectOfType<RewardResultListPopup>(), "m_TitleText"));
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.ACHIEVE_CLEAR), Text(Object.FindObjectsOfType<AchieveListItem>().Single(i => i.AchievementID == 101), "m_TextBtnReward"));
 			}
-		}
-
-		static void Item101Shows(UITextEnum text)
-		{
-			AchieveListItem item = Object.FindObjectsOfType<AchieveListItem>().Single(i => i.AchievementID == 101);
-			Assert.Equal(Datatable.Inst.GetUIText(text), Get<STText>(item, "m_TextBtnReward").text);
 		}
 
 		[Fact]

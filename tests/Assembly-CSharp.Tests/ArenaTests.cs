@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EnumExtensions;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -23,23 +22,15 @@ namespace GameTests
 			return prefab;
 		}
 
-		// The player's saved arena deck.
-		static int[] SaveDeck(params int[] idHeroes)
-		{
-			GameFormData form = GameFormBattleType.Arena.GetNewGameFormData();
-			idHeroes.CopyTo(form.idHeroes, 0);
-			DeviceSaveManager.Inst.SaveGameFormData(GameFormBattleType.Arena, 0, form, 0);
-			return form.idHeroes;
-		}
-
-		// The arena's start as ArenaSubPageMain does it: matching on the socket, and once the server
-		// says "arenaJoined", the matching popup; the opponent's info then leads to the battle.
+		// The arena's start as ArenaSubPageMain does it (the page itself can't show: its OnEnable reads
+		// ArenaSeasonInfo.GetArenaGradeByGradeGroup, null in the first commit): matching on the socket,
+		// and once the server says "arenaJoined", the matching popup; the opponent's info then leads to the battle.
 		[Fact]
 		public void MatchingOnTheSocketFindsTheOpponentAndLoadsTheBattle()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				int[] deck = SaveDeck(1, 2);
+				int[] deck = StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
 				ArenaMatchingPopup popup = MatchingPopupPrefab();
 				Action<string, IDictionary> onMatching = (cmd, param) =>
 				{
@@ -75,7 +66,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				SaveDeck(1);
+				StageBattle.SaveForm(GameFormBattleType.Arena, 1);
 				GlobalPopupManager.Inst.ShowPopup(MatchingPopupPrefab());
 				long limit = Datatable.Inst.settingData.ArenaMatchingLimitTime * 1000L;
 				GiantHandler.Inst.evtTime(new Hashtable { { "time", GiantHandler.Inst.serverTime + limit + 1000 } });

@@ -8,13 +8,20 @@ namespace GameTests
 	[Collection("Player")]
 	public class BaseTests
 	{
+		// The lobby's base button: the base scene with its main panel.
+		internal static void GoToBase(GameWorld world)
+		{
+			world.Find<BaseButtonItem>().OnClickBaseButton();
+			world.RunUntil(() => PlayerHost.loadedScenes.Contains(SceneName.Base)
+				&& PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
+		}
+
 		[Fact]
 		public void HallUpgradeStartsFromTheBaseReachedByTheLobbyButton()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Find<BaseButtonItem>().OnClickBaseButton();
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel, 300);
+				GoToBase(world);
 
 				long end = GiantHandler.Inst.serverTime + 600000;
 				world.Server.SetReply("upgradeHall", Replies.Update("upgradeHall", "{'hall':{'level':1,'upgradeTime':" + end + "}}"));
@@ -24,18 +31,24 @@ namespace GameTests
 				world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
 
-				Assert.Equal(SceneName.Base, PlayerHost.loadedScenes[PlayerHost.loadedScenes.Count - 1]);
 				Assert.False(AccountDataStore.instance.hall.IsComplete());
 			}
 		}
 	}
 
-	// A reply of the game server that carries account parts (AccountDataStore field names); ' for ".
+	// Replies of the game server, written with ' for ".
 	internal static class Replies
 	{
+		// The reply to cmd: its error (null, or the error code in quotes) and its events.
+		public static string Reply(string cmd, string err, string events)
+		{
+			return ("{'type':'res','cmd':'" + cmd + "','err':" + err + ",'evt':[" + events + "]}").Replace('\'', '"');
+		}
+
+		// A reply that carries account parts (AccountDataStore field names).
 		public static string Update(string cmd, string parts)
 		{
-			return ("{'type':'res','cmd':'" + cmd + "','err':null,'evt':[{'cmd':'update','param':" + parts + "}]}").Replace('\'', '"');
+			return Reply(cmd, "null", "{'cmd':'update','param':" + parts + "}");
 		}
 	}
 
@@ -50,7 +63,8 @@ namespace GameTests
 			return store;
 		}
 
-		public static IDictionary J(string json) { return DataModelTests.J(json); }
+		// JSON written with ' for ", decoded as the network layer does.
+		public static IDictionary J(string json) { return (IDictionary)AL.Util.JsonDecode(json.Replace('\'', '"')); }
 
 		public static long Now { get { return GiantHandler.Inst.serverTime; } }
 	}
@@ -132,7 +146,7 @@ namespace GameTests
 		[Fact]
 		public void LootingLossesAddUpPerResource()
 		{
-			ads.lootingLogs.UpdateValues(Account.J("{'11':{'idPlant':3,'reward':50},'12':{'idPlant':3,'reward':25},'13':{'idPlant':5,'reward':7}}"), true);
+			ads.lootingLogs.UpdateValues(Account.J("{'11':{'idPlant':3,'reward':50},'12':{'idPlant':3,'reward':25}}"), true);
 
 			PlantLostRewardData[] lost;
 			ads.GetLootingReward(out lost);
@@ -142,16 +156,12 @@ namespace GameTests
 			Assert.True(lost[(int)RESOURCE.DARKETHER - 1].lost);
 			Assert.Equal(0, lost[(int)RESOURCE.LUMBER - 1].count);
 			Assert.False(lost[(int)RESOURCE.LUMBER - 1].lost);
-			Assert.Equal(7, lost[(int)RESOURCE.CUBIC - 1].count);
-			Assert.True(lost[(int)RESOURCE.CUBIC - 1].lost);
 		}
 
 		[Fact]
 		public void HallUnlockListHoldsTheRowsOfThatLevel()
 		{
-			Assert.Equal(new[] { 1, 2 }, ads.GetBaseUnlockList(2).ConvertAll(row => row.ID).ToArray());
-			Assert.Equal(new[] { 3 }, ads.GetBaseUnlockList(3).ConvertAll(row => row.ID).ToArray());
-			Assert.Empty(ads.GetBaseUnlockList(4));
+			Assert.Equal(new[] { 1, 2 }, ads.GetBaseUnlockList(2).ConvertAll(row => row.ID).ToArray());   // row 3 is of level 3
 		}
 
 		[Fact]

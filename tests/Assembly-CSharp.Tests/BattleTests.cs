@@ -29,21 +29,38 @@ namespace GameTests
 			}
 		}
 
+		// The server's area 1 as a search deals it: one card, a stage.
+		public static void Card(GameWorld world, int idStage)
+		{
+			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":" + idStage + "}}}");
+		}
+
+		// Area 1 searched: its first card is that stage.
+		public static void Search(GameWorld world, int idStage)
+		{
+			Card(world, idStage);
+			bool searched = false;
+			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
+			world.RunUntil(() => searched);
+		}
+
+		// The player's saved hero form for a kind of battle, as the formation panel saves it.
+		public static int[] SaveForm(GameFormBattleType type, params int[] idHeroes)
+		{
+			GameFormData form = type.GetNewGameFormData();
+			idHeroes.CopyTo(form.idHeroes, 0);
+			DeviceSaveManager.Inst.SaveGameFormData(type, 0, form, 0);
+			return form.idHeroes;
+		}
+
 		// Heroes 1 and 2 against the first card of area 1 (stage 101: monsters 1 and 2), started as the
 		// hero form panel (PanelType.GameFormEdit, not in the code) would start it; runs until the battle plays.
 		public static PreGameUIHandler Start(GameWorld world)
 		{
 			Characters();
-			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":101}}}");
-			bool searched = false;
-			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
-			world.RunUntil(() => searched);
-
+			Search(world, 101);
 			GiantEPData ep = AccountDataStore.instance.GetAreaEP(1, 0);
-			GameFormData form = ep.gameFormBattleType.GetNewGameFormData();
-			form.idHeroes[0] = 1;
-			form.idHeroes[1] = 2;
-			DeviceSaveManager.Inst.SaveGameFormData(ep.gameFormBattleType, 0, form, 0);
+			SaveForm(ep.gameFormBattleType, 1, 2);
 			GiantHandler.Inst.doStartBattle(ep.idSearch, ep.epNum).SetSuccessAction(() =>
 			{
 				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = ep.idSearch, epNum = ep.epNum }));
@@ -120,10 +137,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":999}}}");
-				bool searched = false;
-				GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
-				world.RunUntil(() => searched);
+				StageBattle.Search(world, 999);
 				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = 1, epNum = 0 }));
 				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
 				world.RunUntil(() => world.Find<SystemOneButtonPopup>() != null && BaseOperatorUnit.instance.IsLoaded());

@@ -63,11 +63,6 @@ namespace GameTests
 			return new GiantCoreData { idCore = 50, idDtCore = 1, evo = evo, rank = rank, enchant = enchant, lockup = isLocked ? 1 : 0, useHero = isEquipped ? 1 : 0 };
 		}
 
-		static string SlideMessage()
-		{
-			return Get<STText>(Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject"), "m_Text").text;
-		}
-
 		// What a core lacks to be picked in a list that judges the core itself (GiantCoreData.GetEnableSelectFlag).
 		[Fact]
 		public void SelectFlagsOfTheCoreItself()

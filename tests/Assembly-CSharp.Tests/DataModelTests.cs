@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using AL.Security;
@@ -12,9 +11,6 @@ namespace GameTests
 	// GiantList, and device settings go through AL.Util's JSON into SecurityPlayerPrefs.
 	public class DataModelTests
 	{
-		// JSON written with ' for ", decoded as the network layer does.
-		internal static IDictionary J(string json) { return (IDictionary)AL.Util.JsonDecode(json.Replace('\'', '"')); }
-
 		[Fact]
 		public void SettingsRoundTripAsDeviceSaveManagerStoresThem()
 		{
@@ -74,8 +70,8 @@ namespace GameTests
 			var added = new List<int>();
 			areas.newDelegate += (k, v) => added.Add(k);
 
-			areas.UpdateValues(J("{'5':{'count':2,'fever':{'count':3},'eps':{'3':{'clear':true,'category':4}}}}"), false);
-			areas.UpdateValues(J("{'5':{'eps':{'4':{'value':9}}}}"), false);
+			areas.UpdateValues(Account.J("{'5':{'count':2,'fever':{'count':3},'eps':{'3':{'clear':true,'category':4}}}}"), false);
+			areas.UpdateValues(Account.J("{'5':{'eps':{'4':{'value':9}}}}"), false);
 
 			GiantAreaData area = areas[5];
 			Assert.Equal(new[] { 5 }, added);
@@ -96,11 +92,11 @@ namespace GameTests
 			var updated = new List<string>();
 			items.updateDelegate += (k, v) => updated.Add(k + "=" + v);
 
-			items.UpdateValues(J("{'11':100,'12':5}"), false);
-			items.UpdateValues(J("{'12':null,'13':1}"), false);
+			items.UpdateValues(Account.J("{'11':100,'12':5}"), false);
+			items.UpdateValues(Account.J("{'12':null,'13':1}"), false);
 			Assert.Equal(new[] { 11, 13 }, new List<int>(items.Keys).ToArray());
 
-			items.UpdateValues(J("{'14':2}"), true);
+			items.UpdateValues(Account.J("{'14':2}"), true);
 			Assert.Equal(new[] { 14 }, new List<int>(items.Keys).ToArray());
 			Assert.Equal(new[] { "11=100", "12=5", "13=1", "14=2" }, updated);
 		}
@@ -109,8 +105,8 @@ namespace GameTests
 		public void ListInAReplyReplacesTheOldList()
 		{
 			var log = new PvpLog();
-			log.UpdateValues(J("{'battleLog':[{'_id':1,'point':5},{'_id':2}],'defenseLog':[{'_id':8}]}"));
-			log.UpdateValues(J("{'battleLog':[{'_id':3,'calcFlag':true}]}"));
+			log.UpdateValues(Account.J("{'battleLog':[{'_id':1,'point':5},{'_id':2}],'defenseLog':[{'_id':8}]}"));
+			log.UpdateValues(Account.J("{'battleLog':[{'_id':3,'calcFlag':true}]}"));
 
 			Assert.Single(log.battleLog);
 			Assert.Equal(3L, log.battleLog[0]._id);
@@ -163,9 +159,7 @@ namespace GameTests
 		[Fact]
 		public void AccountValuesNotifyTheRegisteredFieldsOnChangeOnly()
 		{
-			RulesData.Load();
-			var store = PlayerHost.CreateSceneObject<AccountDataStore>();
-			Assert.True(PlayerHost.RunUntil(() => AccountDataStore.instance == store, 10));
+			AccountDataStore store = Account.New();
 			PlayerHost.RunFrames(2);
 
 			var gold = new Field();
@@ -178,10 +172,10 @@ namespace GameTests
 			try
 			{
 				int newGold = PlayerDataStore.PlayerData.Gold + 123;
-				store.user.UpdateValues(DataModelTests.J("{'tGold':" + newGold + "}"));
+				store.user.UpdateValues(Account.J("{'tGold':" + newGold + "}"));
 				store.UpdateAccountInfo();
 				store.UpdateAccountInfo();                 // same value again: no call
-				store.items.UpdateValues(DataModelTests.J("{'11':5,'201':" + (PlayerDataStore.PlayerData.NormalTicket + 7) + "}"), false);
+				store.items.UpdateValues(Account.J("{'11':5,'201':" + (PlayerDataStore.PlayerData.NormalTicket + 7) + "}"), false);
 
 				Assert.Equal(new[] { "Gold=" + newGold }, gold.calls);
 				Assert.Equal(new[] { "NormalTicket=" + PlayerDataStore.PlayerData.NormalTicket }, ticket.calls);

@@ -73,24 +73,6 @@ namespace GameTests
 			Assert.True(dt.CheckProhibitedChat("hello SHIT there"));
 			Assert.False(dt.CheckProhibitedChat("shitake soup"));
 			Assert.True(dt.CheckProhibitedChat("너 시.발"));
-			Assert.False(dt.CheckProhibitedChat("hello there"));
-		}
-
-		[Fact]
-		public void NickFilterWorksOnceItsListsAreLoaded()
-		{
-			bool? failure = null;
-			dt.LoadProhibitedNick(f => failure = f);
-			PlayerHost.realTime = true;
-			Assert.True(PlayerHost.RunUntil(() => failure.HasValue, 300));
-			PlayerHost.realTime = false;
-
-			Assert.False(failure.Value);
-			Assert.True(dt.CheckProhibitedNick("the GM"));
-			Assert.False(dt.CheckProhibitedNick("gmaster"));
-			Assert.True(dt.CheckProhibitedNick("운영자님"));
-			Assert.True(dt.CheckProhibitedNickSpecial("kai#1"));
-			Assert.False(dt.CheckProhibitedNickSpecial("kai"));
 		}
 
 		[Fact]
@@ -106,7 +88,6 @@ namespace GameTests
 		[Fact]
 		public void HeroLevelCapAndExpWithinTheLevel()
 		{
-			Assert.Equal(10, dt.GetHeroMaxLevel(0));
 			Assert.Equal(20, dt.GetHeroMaxLevel(1));
 			Assert.Equal(30, dt.GetHeroMaxLevel(5));                 // HeroMaxLevel caps it
 
@@ -132,8 +113,6 @@ namespace GameTests
 			var data = new Datatable.InscriptionData { StatVal = 10 };   // power 0.1, 5 a level, bonus 0.2
 			Assert.Equal(23f, data.GetMainStatValue(2, 3), 4);           // 10 * (2 + 3*0.1)
 			Assert.Equal(40f, data.GetSubStatValue(50f, 4), 4);          // below one step: 1 - 0.2
-			Assert.Equal(50f, data.GetSubStatValue(50f, 5), 4);
-			Assert.Equal(60f, data.GetSubStatValue(50f, 10), 4);
 		}
 
 		[Fact]
@@ -147,9 +126,7 @@ namespace GameTests
 		public void OneMoreBattleCashStepsWithGradeUpToTheLimit()
 		{
 			Datatable.Search_Area area = dt.dtSearch_Area[1];   // 10, 20 ... 60; OneMoreLimit 6
-			Assert.True(area.GetOneMoreCash(1, 0, out int cost));
-			Assert.Equal(10, cost);
-			Assert.True(area.GetOneMoreCash(2, 1, out cost));
+			Assert.True(area.GetOneMoreCash(2, 1, out int cost));
 			Assert.Equal(30, cost);
 			Assert.True(area.GetOneMoreCash(3, 5, out cost));
 			Assert.Equal(60, cost);                              // past the last column

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.Json.Nodes;
-using EnumExtensions;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -14,10 +13,7 @@ namespace GameTests
 		// The duel panel's main page as its prefab holds it, shown with the player's saved duel deck.
 		static DuelSubPageMain ShowMainPage(params int[] idHeroes)
 		{
-			GameFormData form = GameFormBattleType.Duel.GetNewGameFormData();
-			idHeroes.CopyTo(form.idHeroes, 0);
-			DeviceSaveManager.Inst.SaveGameFormData(GameFormBattleType.Duel, (int)GameFormType.Normal, form, 0);
-
+			StageBattle.SaveForm(GameFormBattleType.Duel, idHeroes);
 			DuelSubPageMain prefab = PlayerHost.CreatePrefab<DuelSubPageMain>();
 			Prefab<GameFormEditCharListItem>(prefab, "m_GameFormEditCharSlotPrefab");
 			Set(Child<STPrefabGenerator>(prefab, "m_DuelRulePrefabGenerator"), "m_Prefab", RuleItemPrefab().gameObject);
@@ -68,8 +64,7 @@ namespace GameTests
 				page.OnClickStartButton();
 				world.RunFrames(5);
 
-				SlideMessageItem message = Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject");
-				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), Text(message, "m_Text"));
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), SlideMessage());
 				Assert.Null(GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true));
 				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "duelRequest");
 			}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,8 +6,8 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J03 exploration: searching an area from its exploration panel, and the area, star and fever
-	// rules of AccountDataStore that the world map and the panel rest on.
+	// J03 exploration: searching an area from its exploration panel, and the area and star rules of
+	// AccountDataStore that the world map and the panel rest on.
 	[Collection("Player")]
 	public class ExplorationTests
 	{
@@ -33,7 +32,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":101}}}");
+				StageBattle.Card(world, 101);
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
 				ExplorationArt(panel);
 				// As LobbyMainPanel.MoveExplorationMain opens an area (the world map's click handler is not in the code).
@@ -54,27 +53,9 @@ namespace GameTests
 	// AccountDataStore's area rules over the shipped data set: region 1 holds areas 1-3 (each unlocked
 	// by clearing the one before), area 1 has the stages 101 and 102 (grade 1) and the boss stage 103.
 	[Collection("Player")]
-	public class AreaRulesTests : System.IDisposable
+	public class AreaRulesTests
 	{
-		readonly AccountDataStore ads;
-
-		public AreaRulesTests()
-		{
-			RulesData.Load();
-			ads = PlayerHost.CreateSceneObject<AccountDataStore>();
-		}
-
-		public void Dispose()
-		{
-			Object.DestroyImmediate(ads.gameObject);
-		}
-
-		void Account(string json)
-		{
-			var parts = (System.Collections.IDictionary)AL.Util.JsonDecode(json);
-			foreach (System.Collections.DictionaryEntry part in parts)
-				((IGiantCollection)typeof(AccountDataStore).GetField((string)part.Key).GetValue(ads)).UpdateValues(part.Value, false);
-		}
+		readonly AccountDataStore ads = Account.New();
 
 		[Fact]
 		public void AnAreaUnlocksOnceTheAreaBeforeItIsClearedAndUntilItIsOpen()
@@ -83,7 +64,7 @@ namespace GameTests
 			ads.clientData.areaClearFlags[1] = new GiantNetElement();
 			Assert.True(ads.IsPossibleUnlockArea(2));
 			Assert.False(ads.IsPossibleUnlockArea(3));
-			Account("{\"areas\":{\"2\":{\"count\":0}}}");
+			ads.areas.UpdateValues(Account.J("{'2':{'count':0}}"), false);
 			Assert.False(ads.IsPossibleUnlockArea(2));
 			Assert.False(ads.IsPossibleUnlockArea(99));
 		}
@@ -91,7 +72,7 @@ namespace GameTests
 		[Fact]
 		public void StageStarsAddUpByGradeWithTheBossUnderGradeZero()
 		{
-			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"101\":{\"stageStar\":3},\"103\":{\"stageStar\":2}}}}}");
+			ads.stageLogs.UpdateValues(Account.J("{'1':{'stage':{'101':{'stageStar':3},'103':{'stageStar':2}}}}"), false);
 
 			Assert.Equal(3, ads.GetStageStar(1, 101));
 			Assert.Equal(-1, ads.GetStageStar(1, 102));
@@ -105,9 +86,9 @@ namespace GameTests
 		[Fact]
 		public void AnAreaIsNewlyClearedWhenItsBossStageHasAStarAndNoClearFlag()
 		{
-			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"101\":{\"stageStar\":3},\"103\":{\"stageStar\":0}}}}}");
+			ads.stageLogs.UpdateValues(Account.J("{'1':{'stage':{'101':{'stageStar':3},'103':{'stageStar':0}}}}"), false);
 			Assert.False(ads.IsClearArea(1));
-			Account("{\"stageLogs\":{\"1\":{\"stage\":{\"103\":{\"stageStar\":1}}}}}");
+			ads.stageLogs.UpdateValues(Account.J("{'1':{'stage':{'103':{'stageStar':1}}}}"), false);
 			Assert.True(ads.IsClearArea(1));
 			ads.clientData.areaClearFlags[1] = new GiantNetElement();
 			Assert.False(ads.IsClearArea(1));

@@ -30,7 +30,7 @@ namespace GameTests
 		{
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DeckSetting) && Settled());
 			foreach (int idHero in idHeroes)
-				Object.FindObjectsOfType<HeroListItem>().First(item => item.GetID() == idHero).OnClickBtn_Touch();
+				HeroTests.ListItem(idHero).OnClickBtn_Touch();
 			PanelManager.inst.PopPanel();
 		}
 
@@ -39,10 +39,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				PvpDetailPanel pvp = Panel<PvpDetailPanel>();
-				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(pvp, "m_PvpDeckHandler");
-				Prefab<GameFormEditCharListItem>(page, "m_GameFormEditCharListItemPrefab");
-				Prefab<GameFormEditCharListItem>(Get<UIPvpMyRankingInfoPageHandler>(pvp, "m_MyRankingInfoHandler"), "m_GameFormEditCharListItemPrefab");
+				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(PvpTests.PvpPanelArt(), "m_PvpDeckHandler");
 				DeckSettingArt();
 				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpDefenseDeck);
 				world.RunUntil(() => page.gameObject.activeInHierarchy);

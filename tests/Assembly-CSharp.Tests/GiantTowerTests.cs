@@ -9,13 +9,6 @@ namespace GameTests
 	[Collection("Player")]
 	public class GiantTowerTests
 	{
-		static void GoToBase(GameWorld world)
-		{
-			world.Find<BaseButtonItem>().OnClickBaseButton();
-			world.RunUntil(() => PlayerHost.loadedScenes.Contains(SceneName.Base)
-				&& PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
-		}
-
 		// The panel's list prefab holds one page object a tab (GiantTowerTabType), so does the panel.
 		static void WireDetailPanel(BaseDetailPanel panel)
 		{
@@ -31,7 +24,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				GoToBase(world);
+				BaseTests.GoToBase(world);
 				BaseDetailPanel panel = Panel<BaseDetailPanel>();
 				WireDetailPanel(panel);
 				UIBaseDetailTowerPageHandler page = Get<UIBaseDetailTowerPageHandler>(panel, "m_TowerPageHandler");
@@ -39,7 +32,7 @@ namespace GameTests
 				world.RunUntil(() => page.currentItemID == 1);
 
 				// The tower's level-up page with the item the list selected (the page handler's own
-				// UpdateSubPage has no page index after Init: see the report); its three cost slots.
+				// UpdateSubPage has no page index after Init); its three cost slots.
 				TowerListItem tower = Get<TowerListItem>(page, "m_SelectedItem");
 				UITowerSubPageHandler levelUp = PlayerHost.CreatePrefab<UITowerSubPageHandler>("TowerLevelUp");
 				levelUp.transform.SetParent(page.transform, false);

@@ -13,8 +13,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Find<GuildButtonItem>().OnClickBtn();
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
+				GuildTests.GoToGuildBase(world);
 
 				world.Find<GuildBasePanel>().OnClickBtnGuildAtk();
 				world.RunUntil(() => AccountDataStore.instance.targetGuildBattleData.gid == "g2", 300);

@@ -8,13 +8,19 @@ namespace GameTests
 	[Collection("Player")]
 	public class GuildTests
 	{
+		// The lobby's guild button: the guild base with its panel.
+		internal static void GoToGuildBase(GameWorld world)
+		{
+			world.Find<GuildButtonItem>().OnClickBtn();
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
+		}
+
 		[Fact]
 		public void GuildHallUpgradeSpendsTheStoredResources()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Find<GuildButtonItem>().OnClickBtn();
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
+				GoToGuildBase(world);
 				GuildBaseBuildingItem hall = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_HALL);
 				GuildBaseWorldMapHandler.inst.OnClickTypeButton(hall);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildHall) && !PanelManager.inst.isShowingPanel, 300);

@@ -26,7 +26,8 @@ namespace GameTests
 			return page;
 		}
 
-		static HeroListItem ListItem(int idHero)
+		// The live hero list item of that hero, or null.
+		internal static HeroListItem ListItem(int idHero)
 		{
 			return Array.Find(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), item => item.GetID() == idHero);
 		}

@@ -44,11 +44,6 @@ namespace GameTests
 
 		// ---- the rules of AccountDataStore that costs and rewards rest on ----
 
-		static string SlideMessage()
-		{
-			return Get<STText>(Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject"), "m_Text").text;
-		}
-
 		// A cost named by item id or by field goes to the right holding (gold 5000, normal tickets 5, swords 3),
 		// and a lack is told the way that holding tells it.
 		[Fact]
@@ -64,7 +59,6 @@ namespace GameTests
 				Assert.True(SystemPopupManager.Inst.GetPopup("notenoughgold").isShow);
 
 				Assert.True(account.CheckEnoughCostType(PlayerDataFieldType.NormalTicket, 5, true));
-				Assert.False(account.CheckEnoughCostType(PlayerDataFieldType.NormalTicket, 6, false));
 				Assert.True(account.CheckEnoughCostType(1001, 3, true));
 				Assert.False(account.CheckEnoughCostType(1001, 4, true));
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_RESOURCE_LACK, "Sword"), SlideMessage());

@@ -1,4 +1,3 @@
-using System;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -31,11 +30,6 @@ namespace GameTests
 			Child<T>(owner, field);
 		}
 
-		static string SlideMessage()
-		{
-			return Get<STText>(Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject"), "m_Text").text;
-		}
-
 		[Fact]
 		public void AssignAHeroToMix()
 		{
@@ -50,8 +44,8 @@ namespace GameTests
 				panel.OnClickCraftButton(0);
 				world.RunUntil(() => world.Find<NPCCraftMixListItem>() != null);
 				world.Find<NPCCraftMixListItem>().OnClickThis();
-				world.RunUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), hero => hero.GetID() == 2));
-				Array.Find(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), hero => hero.GetID() == 2).OnClickBtn_Touch();
+				world.RunUntil(() => HeroTests.ListItem(2) != null);
+				HeroTests.ListItem(2).OnClickBtn_Touch();
 				NPCCraftInfoLinker info = Get<NPCCraftInfoLinker>(panel, "m_NPCCraftInfoLinker");
 				Assert.Equal(100, info.craftCost);
 

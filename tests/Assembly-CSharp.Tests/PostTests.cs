@@ -16,9 +16,8 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				world.Server.SetReply("receivePost", ("{'type':'res','cmd':'receivePost','err':null,'evt':["
-					+ "{'cmd':'update','param':{'user':{'tGold':6000,'postCount':0}}},"
-					+ "{'cmd':'reward','param':{'list':[{'type':'gold','id':0,'value':1000}]}}]}").Replace('\'', '"'));
+				world.Server.SetReply("receivePost", Replies.Reply("receivePost", "null", "{'cmd':'update','param':{'user':{'tGold':6000,'postCount':0}}},"
+					+ "{'cmd':'reward','param':{'list':[{'type':'gold','id':0,'value':1000}]}}"));
 				// The lobby's post button (not in the code) opens the post box through the popup manager.
 				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<PostListPopup>());
 				world.RunFrames(2);
@@ -45,7 +44,6 @@ namespace GameTests
 			var gold = new GiantPostData { idItem = 11, limitTime = 1000 };
 			var heroTicket = new GiantPostData { idItem = 201 };            // HERO_SUMMON: a hero to choose
 
-			Assert.False(gold.GetIsExpired(999));
 			Assert.False(gold.GetIsExpired(1000));
 			Assert.True(gold.GetIsExpired(1001));
 

@@ -4,10 +4,11 @@ using UnityEngine;
 
 namespace GameTests
 {
-	// What a prefab file holds and blank art leaves out, for the panels and popups the PvP, arena,
-	// duel and group battle tests open: a prefab reference typed GameObject gets a prefab carrying the
-	// component the code looks for, a fixed-size array of items gets its items, an object deeper than
-	// blank art reaches gets filled as a whole, a scene generator named "...PrefabGenerator" is a child.
+	// What a prefab file holds and blank art leaves out, for the panels and popups the tests open: a
+	// prefab reference typed GameObject gets a prefab carrying the component the code looks for, a
+	// fixed-size array of items gets its items, an object deeper than blank art reaches gets filled as
+	// a whole, a scene generator named "...PrefabGenerator" is a child. And the fields and texts the
+	// tests read of what the game shows.
 	internal static class PrefabWiring
 	{
 		static FieldInfo Field(object target, string name)
@@ -65,6 +66,12 @@ namespace GameTests
 		public static T Panel<T>() where T : Panel
 		{
 			return PanelManager.inst.GetComponentsInChildren<T>(true)[0];
+		}
+
+		// The text of the slide message (GlobalSystemRewardMsgHandler.ShowMessage) shown last.
+		public static string SlideMessage()
+		{
+			return Text(Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject"), "m_Text");
 		}
 	}
 }

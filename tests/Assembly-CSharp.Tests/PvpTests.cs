@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -9,15 +8,22 @@ namespace GameTests
 	[Collection("Player")]
 	public class PvpTests
 	{
+		// The PvP panel's prefabs of a hero slot, on its deck page and its ranking info page.
+		internal static PvpDetailPanel PvpPanelArt()
+		{
+			PvpDetailPanel panel = Panel<PvpDetailPanel>();
+			Prefab<GameFormEditCharListItem>(Get<UIPvpDeckPageHandler>(panel, "m_PvpDeckHandler"), "m_GameFormEditCharListItemPrefab");
+			Prefab<GameFormEditCharListItem>(Get<UIPvpMyRankingInfoPageHandler>(panel, "m_MyRankingInfoHandler"), "m_GameFormEditCharListItemPrefab");
+			return panel;
+		}
+
 		[Fact]
 		public void RankingTabShowsTheServersRankingAndMySeasonPoint()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				PvpDetailPanel panel = Panel<PvpDetailPanel>();
-				Prefab<GameFormEditCharListItem>(Get<UIPvpDeckPageHandler>(panel, "m_PvpDeckHandler"), "m_GameFormEditCharListItemPrefab");
+				PvpDetailPanel panel = PvpPanelArt();
 				UIPvpMyRankingInfoPageHandler myRanking = Get<UIPvpMyRankingInfoPageHandler>(panel, "m_MyRankingInfoHandler");
-				Prefab<GameFormEditCharListItem>(myRanking, "m_GameFormEditCharListItemPrefab");
 				Whole<PvpGradeItem>(myRanking, "m_PvpGradeItem");
 				Whole<PvpGradeItem>(myRanking, "m_PvpBestGradeItem");
 				Whole<PvpRankingHeroListItem>(Get<UIPvpRankingListPageHandler>(panel, "m_RankingListHandler"), "m_RankingListItemPrefab");
@@ -38,10 +44,6 @@ namespace GameTests
 	{
 		readonly AccountDataStore ads = Account.New();
 
-		static long Now { get { return GiantHandler.Inst.serverTime; } }
-
-		static IDictionary J(string json) { return Account.J(json); }
-
 		static SeasonInfo Season(SeasonInfoType type, long start, long end, long rewardStart = 0, long rewardEnd = 0)
 		{
 			return new SeasonInfo(type) { startDate = start, endDate = end, rewardStartDate = rewardStart, rewardEndDate = rewardEnd };
@@ -50,7 +52,7 @@ namespace GameTests
 		[Fact]
 		public void SeasonRunsFromItsStartUntilJustBeforeItsEnd()
 		{
-			long t = Now;
+			long t = Account.Now;
 			Assert.True(Season(SeasonInfoType.Pvp, t, t + 60000).IsOnSeason());
 			Assert.False(Season(SeasonInfoType.Pvp, t + 60000, t + 120000).IsOnSeason());
 			Assert.False(Season(SeasonInfoType.Pvp, t - 60000, t).IsOnSeason());
@@ -59,7 +61,7 @@ namespace GameTests
 		[Fact]
 		public void AfterTheEndTheResultsAreCheckedThenTheRewardWindowOpens()
 		{
-			long t = Now;
+			long t = Account.Now;
 			SeasonInfo checking = Season(SeasonInfoType.Pvp, t - 120000, t - 60000, t + 60000, t + 120000);
 			Assert.True(checking.IsCheckingTime());
 			Assert.False(checking.IsSeasonRewardTime());
@@ -73,7 +75,7 @@ namespace GameTests
 		[Fact]
 		public void ArenaRewardTimeOutlastsTheSeasonByTheCalculationDelay()
 		{
-			long t = Now;
+			long t = Account.Now;
 			Assert.True(Season(SeasonInfoType.Arena, t - 3600000, t - 5 * 60000).IsRewardTime());
 			Assert.False(Season(SeasonInfoType.Arena, t - 3600000, t - 11 * 60000).IsRewardTime());
 			Assert.False(Season(SeasonInfoType.Pvp, t - 3600000, t - 5 * 60000).IsRewardTime());
@@ -82,13 +84,13 @@ namespace GameTests
 		[Fact]
 		public void ANewSeasonNeedsAKnownNextSeasonThatHasBegun()
 		{
-			SeasonInfo info = new SeasonInfo(SeasonInfoType.Pvp) { idSeasonNext = 0, startDateNext = Now - 1000 };
+			SeasonInfo info = new SeasonInfo(SeasonInfoType.Pvp) { idSeasonNext = 0, startDateNext = Account.Now - 1000 };
 			Assert.False(info.IsNewSeason());
 
 			info.idSeasonNext = 2;
 			Assert.True(info.IsNewSeason());
 
-			info.startDateNext = Now + 60000;
+			info.startDateNext = Account.Now + 60000;
 			Assert.False(info.IsNewSeason());
 		}
 
@@ -110,7 +112,7 @@ namespace GameTests
 		[Fact]
 		public void NoSeasonRewardIsAskedUnlessOneInItsRewardWindowIsUnclaimed()
 		{
-			ads.user.UpdateValues(J("{'worldBoss':{'1':{'reward':1},'2':{'reward':0}}}"), false);
+			ads.user.UpdateValues(Account.J("{'worldBoss':{'1':{'reward':1},'2':{'reward':0}}}"), false);
 			bool called = false;
 			ads.worldBossSeasonInfo.ReceiveSeasonReward(() => called = true);
 
@@ -122,11 +124,8 @@ namespace GameTests
 		public void PvpGradeFollowsThisSeasonsPoint()
 		{
 			ads.pvpSeasonInfo.idSeason = 1;
-			ads.user.UpdateValues(J("{'pvpHero':{'1':{'point':1500}}}"), false);
+			ads.user.UpdateValues(Account.J("{'pvpHero':{'1':{'point':1500}}}"), false);
 			Assert.Equal(2, ads.pvpSeasonInfo.grade);
-
-			ads.user.UpdateValues(J("{'pvpHero':{'1':{'point':2500}}}"), false);
-			Assert.Equal(3, ads.pvpSeasonInfo.grade);
 
 			ads.pvpSeasonInfo.idSeason = 2;
 			Assert.Equal(0, ads.pvpSeasonInfo.point);

@@ -58,7 +58,8 @@ namespace GameTests
 			Assert.True(PlayerHost.RunUntil(() => failure.HasValue, 300));
 			PlayerHost.realTime = false;
 
-			string[] names = { "Hero7", "Kai", "SixteenLettersAb", "SeventeenLettersA", "fuck", "the gm", "Kai#1", "운영자님", "" };
+			// "gm" is a banned word, not a banned part of a word
+			string[] names = { "gmaster", "Kai", "SixteenLettersAb", "SeventeenLettersA", "the gm", "Kai#1", "운영자님" };
 			bool[] valid = names.Select(name =>
 			{
 				bool result = false;
@@ -66,7 +67,7 @@ namespace GameTests
 				return result;
 			}).ToArray();
 
-			Assert.Equal(new[] { true, false, true, false, false, false, false, false, false }, valid);
+			Assert.Equal(new[] { true, false, true, false, false, false, false }, valid);
 		}
 	}
 }

@@ -82,7 +82,7 @@ namespace GameTests
 				Assert.True(PopupShows("Error: Invalid Receipt"));
 
 				// the game server refuses a purchase for cash
-				world.Server.SetReply("purchaseGoods", "{\"type\":\"res\",\"cmd\":\"purchaseGoods\",\"err\":\"11009\",\"evt\":[]}");
+				world.Server.SetReply("purchaseGoods", Replies.Reply("purchaseGoods", "'11009'", ""));
 				GameManager.Inst.Purchase(2, false, -1, results.Add);
 				world.RunUntil(() => results.Count == 3);
 				Assert.True(PopupShows("The event is over."));

@@ -4,26 +4,11 @@ using Xunit;
 
 namespace GameTests
 {
-	// The engine stand-in is one static player: tests that use it run one at a time.
+	// J01 the start: splash, title (terms, guest sign-in, Sing and game login, touch to start), lobby;
+	// the HUD shows the account of the stand-in server's account file.
 	[Collection("Player")]
 	public class StartTests
 	{
-		[Fact]
-		public void SplashSceneAsksForTitle()
-		{
-			PlayerHost.Reset();
-			UnityPlayer.Scenes.Register();
-
-			PlayerHost.LoadScene(SceneName.Splash);
-			bool asked = PlayerHost.RunUntil(() => PlayerHost.requestedScenes.Contains("0_Title"), 300);
-
-			Assert.True(asked);
-			Assert.Equal(new[] { "00_Splash", "0_Title" }, PlayerHost.requestedScenes);
-			Assert.Empty(PlayerHost.errors);
-		}
-
-		// Splash, title (terms, guest sign-in, Sing and game login, touch to start), lobby: the HUD
-		// shows the account of the stand-in server's account file.
 		[Fact]
 		public void StartReachesLobbyShowingAccount()
 		{

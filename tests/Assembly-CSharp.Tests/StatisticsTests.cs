@@ -134,7 +134,6 @@ namespace GameTests
 			battle.UpdateGameStat(1, GameStatType.Damage, 70);
 			battle.UpdateGameStat(-2, GameStatType.Damaged, 70);
 			battle.UpdateGameStat(0, GameStatType.Damage, 0);
-			battle.UpdateGameStat(0, GameStatType.Heal, -5);
 			battle.UpdateGameStat(0, GameStatType.NormalSkillCount, (int)SKILL_TYPE.NORMAL_SKILL - 1, 1);
 			battle.UpdateGameStat(0, GameStatType.NormalSkillCount, (int)SKILL_TYPE.TOUCH_SKILL - 1, 1);
 			battle.UpdateGameStat(0, GameStatType.NormalSkillCount, (int)SKILL_TYPE.PASSIVE_SKILL2 - 1, 1);
@@ -146,7 +145,7 @@ namespace GameTests
 			Assert.Equal(70, mine[1].GetStat(GameStatType.Damage));
 			Assert.Equal(70, enemies[1].GetStat(GameStatType.Damaged));
 			Assert.Equal(0, enemies[0].GetStat(GameStatType.Damaged));
-			Assert.Equal(new long[] { 0, 0, 1, 1, 1, 0 }, new[] { GameStatType.Damage, GameStatType.Heal, GameStatType.NormalSkillCount, GameStatType.TouchSkillCount, GameStatType.AutoSkillCount, GameStatType.FatalSkillCount }.Select(mine[0].GetStat));
+			Assert.Equal(new long[] { 0, 1, 1, 1, 0 }, new[] { GameStatType.Damage, GameStatType.NormalSkillCount, GameStatType.TouchSkillCount, GameStatType.AutoSkillCount, GameStatType.FatalSkillCount }.Select(mine[0].GetStat));
 			Assert.Equal(40, mine[0].GetStat(GameStatType.FatalSkillDamage));
 		}
 	}

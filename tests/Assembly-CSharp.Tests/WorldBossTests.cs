@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -34,8 +33,6 @@ namespace GameTests
 	{
 		readonly AccountDataStore ads = Account.New();
 
-		static IDictionary J(string json) { return Account.J(json); }
-
 		[Fact]
 		public void SeasonBossHpRunsDownWithItsSeason()
 		{
@@ -56,7 +53,7 @@ namespace GameTests
 		[Fact]
 		public void HeroesOfABannedRoleAreNotReadyForTheBoss()
 		{
-			ads.heroes.UpdateValues(J("{'1':{'idHero':1,'level':5,'rank':1,'evo':1},'2':{'idHero':2,'level':3,'rank':1,'evo':1},'3':{'idHero':3,'level':1,'rank':1,'evo':1}}"), true);
+			ads.heroes.UpdateValues(Account.J("{'1':{'idHero':1,'level':5,'rank':1,'evo':1},'2':{'idHero':2,'level':3,'rank':1,'evo':1},'3':{'idHero':3,'level':1,'rank':1,'evo':1}}"), true);
 			Assert.Equal(3, ads.GetEnableBattleHeroCount(null, false));
 
 			ads.worldBossSeasonInfo.idSeason = 2;
