@@ -11,16 +11,7 @@ namespace GameTests
 	// tests read of what the game shows.
 	internal static class PrefabWiring
 	{
-		static FieldInfo Field(object target, string name)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null)
-					return f;
-			}
-			throw new MissingFieldException(target.GetType().Name, name);
-		}
+		static FieldInfo Field(object target, string name) { return UnityPlayer.Scenes.Field(target, name); }
 
 		public static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
 
