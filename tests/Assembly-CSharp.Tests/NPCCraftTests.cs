@@ -51,7 +51,7 @@ namespace GameTests
 
 				// The server's answer: hero 2 works in the NPC's slot on the mix.
 				world.Server.Account["npc"]["1"]["slot"]["0"]["idHero"] = 2;
-				world.Server.Account["heroes"]["2"]["assign"] = JsonNode.Parse("{\"category\":2,\"idAssign\":4102,\"epType\":24,\"time\":1,\"idNPC\":1,\"count\":1}");
+				world.Server.Account["heroes"]["2"]["assign"] = JsonNode.Parse("{\"category\":2,\"idAssign\":4102,\"epType\":26,\"time\":1,\"idNPC\":1,\"count\":1}");
 				info.OnClickAssignButton();
 
 				world.RunUntil(() => AccountDataStore.instance.heroes[2].assign.isDispatch);
