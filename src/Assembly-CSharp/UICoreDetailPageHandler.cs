@@ -62,6 +62,7 @@ public class UICoreDetailPageHandler : UICharacterPageHandler<HeroListItem>
         }
 
         base.Init();
+        SelectTab(m_CurrentTabIndex, true);
 
         m_IdTargetCore = 0;
         PanelManager.inst.currentPanelData.panelValues = null;

@@ -64,7 +64,7 @@ namespace GameServer
 			{ "craftItem", new[] { "user", "items" } },
 			{ "inscriptionEnchant", s_Hero },
 			{ "resetInscriptionEnchant", s_Hero },
-			{ "etherLevelUpGiant", new[] { "user", "giants" } },
+			{ "etherLevelUpGiant", new[] { "user", "baseData", "giants" } },
 			{ "levelUpTower", new[] { "user", "towers" } },
 			{ "purchaseTower", new[] { "user", "towers" } },
 

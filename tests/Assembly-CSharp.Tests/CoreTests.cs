@@ -10,15 +10,25 @@ namespace GameTests
 	public class CoreTests
 	{
 		// The panel's page as its prefab holds it: the core list prefab and one sub page prefab a tab
-		// (CoreDetailPageSubTabType); the sale page's picked-core items show a core list item.
+		// (CoreDetailPageSubTabType): the info page shows a core's info item, the enchant page its
+		// slots; the sale page's picked-core items show a core list item.
 		static UICoreDetailPageHandler CorePage()
 		{
 			UICoreDetailPageHandler page = Get<UICoreDetailPageHandler>(Panel<CoreDetailPanel>(), "m_CorePageHandler");
 			Prefab<CoreList>(page, "m_CoreListPrefab");
+			UICoreInfoSubPageHandler info = PlayerHost.CreatePrefab<UICoreInfoSubPageHandler>();
+			CoreInfoForPopupItem infoItem = PlayerHost.CreatePrefab<CoreInfoForPopupItem>();
+			Prefab<CoreListItem>(infoItem, "m_CoreListItemPrefab");
+			Prefab<CoreInfoItem>(Get<STPrefabGenerator>(infoItem, "m_CoreInfoPrefabGenerator"), "m_Prefab");
+			Set(info, "m_InfoItemPrefab", infoItem.gameObject);
+			UICoreEnchantSubPage enchant = PlayerHost.CreatePrefab<UICoreEnchantSubPage>();
+			CoreSlotItem slot = PlayerHost.CreatePrefab<CoreSlotItem>();
+			Prefab<CoreListItem>(Get<STPrefabGenerator>(slot, "m_CoreListItemGenerator"), "m_Prefab");
+			Set(enchant, "m_CoreSlotItemPrefab", slot.gameObject);
 			UICoreSaleSubPage sale = PlayerHost.CreatePrefab<UICoreSaleSubPage>();
 			Prefab<CoreListItem>(Get<STPrefabGenerator>(Get<CoreSaleListItem>(sale, "m_SaleCoreItemPrefab"), "m_CoreListItemGenerator"), "m_Prefab");
 			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[5]);
-			Set(page, "m_SubPagePrefabs", new GameObject[] { null, null, null, null, sale.gameObject });
+			Set(page, "m_SubPagePrefabs", new GameObject[] { info.gameObject, enchant.gameObject, null, null, sale.gameObject });
 			return page;
 		}
 
@@ -27,14 +37,25 @@ namespace GameTests
 			return Array.Find(UnityEngine.Object.FindObjectsOfType<CoreListItem>(), item => item.coreData != null && item.coreData.idCore == idCore);
 		}
 
+		// The panel opens on its info page with the list's first core; the core's enchant button opens
+		// the enchant page with that core as the base; the sale tab sells a core.
 		[Fact]
-		public void SellACoreOnTheSalePage()
+		public void MoveFromACoresInfoToEnchantAndSellOnTheSalePage()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UICoreDetailPageHandler page = CorePage();
 				PanelManager.inst.PushPanel(PanelType.Core);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel && world.Find<CoreInfoForPopupItem>() != null);
+				CoreInfoForPopupItem info = world.Find<CoreInfoForPopupItem>();
+				int idCore = info.coreData.idCore;
+				Assert.True(Get<GameObject>(ListItem(idCore), "m_InfoSelectObj").activeSelf);
+
+				info.OnClickEnchantButton();
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				Assert.Equal((int)CoreDetailPageSubTabType.Enchant, page.currentTabIndex);
+				Assert.Equal(idCore, Get<int>(world.Find<UICoreEnchantSubPage>(), "m_IDBaseCore"));
+
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
 				world.RunUntil(() => ListItem(2) != null);
 				ListItem(2).OnClickItem();

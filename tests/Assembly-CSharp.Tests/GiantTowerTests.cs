@@ -9,7 +9,8 @@ namespace GameTests
 	[Collection("Player")]
 	public class GiantTowerTests
 	{
-		// The panel's list prefab holds one page object a tab (GiantTowerTabType), so does the panel.
+		// The panel's list prefab holds one page object a tab (GiantTowerTabType), so does the panel;
+		// each page holds its level page prefab (the tower's with its three cost slots).
 		static void WireDetailPanel(BaseDetailPanel panel)
 		{
 			GiantAndTowerList list = PlayerHost.CreatePrefab<GiantAndTowerList>();
@@ -17,37 +18,68 @@ namespace GameTests
 			Whole<TowerListItem>(Get<UITowerListHandler>(list, "m_TowerListHandler"), "m_CharListItemPrefab");
 			Set(panel, "m_GiantAndTowerListPrefab", list.gameObject);
 			Set(panel, "m_Objs_Page", new GameObject[] { new GameObject("Giant"), new GameObject("Tower") });
+			UITowerSubPageHandler towerLevel = PlayerHost.CreatePrefab<UITowerSubPageHandler>("TowerLevelUp");
+			Items<UICostButtonLinker>(towerLevel, "m_LevelUpCosts", 3);
+			LevelPage(Get<UIBaseDetailGiantPageHandler>(panel, "m_GiantPageHandler"), PlayerHost.CreatePrefab<UIGiantSubPageHandler>("GiantLevelUp"));
+			LevelPage(Get<UIBaseDetailTowerPageHandler>(panel, "m_TowerPageHandler"), towerLevel);
 		}
 
+		static void LevelPage(Component page, UICharacterSubPageHandler prefab)
+		{
+			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[1]);
+			Set(page, "m_SubPagePrefabs", new GameObject[] { prefab.gameObject });
+		}
+
+		static string LevelText(UICharacterSubPageHandler levelPage)
+		{
+			return Get<UnityEngine.UI.Text>(levelPage, "m_LevelText").text;
+		}
+
+		// The base's giant building opens the panel on the giant page: the selected giant's level page at
+		// once. Its level costs more dark ether than the player has: the cost popup pays the rest in cash.
+		// The list's tower tab opens the tower page on its level page.
 		[Fact]
-		public void LevelUpTheSelectedTower()
+		public void LevelUpAGiantAndATowerFromTheGiantBuilding()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				BaseTests.GoToBase(world);
 				BaseDetailPanel panel = Panel<BaseDetailPanel>();
 				WireDetailPanel(panel);
-				UIBaseDetailTowerPageHandler page = Get<UIBaseDetailTowerPageHandler>(panel, "m_TowerPageHandler");
-				PanelManager.inst.PushPanel(PanelType.DetailGiantAndTower, false, GiantTowerTabType.Tower);
-				world.RunUntil(() => page.currentItemID == 1);
+				BasePanel.instance.OnClickTypeButton((int)BUILDING.GIANTBUILDING);
+				world.RunFrames(10);
+				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, GiantTowerSetting
+				UIBaseDetailGiantPageHandler giantPage = Get<UIBaseDetailGiantPageHandler>(panel, "m_GiantPageHandler");
+				world.RunUntil(() => giantPage.currentItemID == 1 && !PanelManager.inst.isShowingPanel);
 
-				// The tower's level-up page with the item the list selected (the page handler's own
-				// UpdateSubPage has no page index after Init); its three cost slots.
-				TowerListItem tower = Get<TowerListItem>(page, "m_SelectedItem");
-				UITowerSubPageHandler levelUp = PlayerHost.CreatePrefab<UITowerSubPageHandler>("TowerLevelUp");
-				levelUp.transform.SetParent(page.transform, false);
-				Items<UICostButtonLinker>(levelUp, "m_LevelUpCosts", 3);
-				levelUp.SetData(tower);
-				Assert.Equal(1000, Get<UICostButtonLinker[]>(levelUp, "m_LevelUpCosts")[0].GetCostValue);
+				UIGiantSubPageHandler giantLevel = world.Find<UIGiantSubPageHandler>();
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1, 45), LevelText(giantLevel));
+				// The server's answer: level 2, the dark ether spent.
+				world.Server.Account["giants"]["1"]["level"] = 2;
+				world.Server.Account["baseData"]["darkether"] = 0;
+				giantLevel.OnClickBtn_LevelUp();
+				world.Find<SystemTwoButtonCostRewardPopup>().OnClickButton(0);
 
-				// The server's answer: level 2 for 1000 gold.
+				world.RunUntil(() => AccountDataStore.instance.giants[1].level == 2);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "etherLevelUpGiant" && (int)p["param"]["idGiant"] == 1 && (int)p["param"]["isCash"] == 1);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 2, 45), LevelText(giantLevel));
+				// The base's HUD counts down to the dark ether left.
+				PlayerDataCallbackLinker darkEther = Array.Find(UnityEngine.Object.FindObjectsOfType<PlayerDataCallbackLinker>(), hud => hud.name == "DarkEther");
+				world.RunUntil(() => Text(darkEther, "m_Text") == "0");
+
+				// The tower tab; its level page with the tower the list selected, level 2 for 1000 gold.
+				UIBaseDetailTowerPageHandler towerPage = Get<UIBaseDetailTowerPageHandler>(panel, "m_TowerPageHandler");
+				Get<GiantAndTowerList>(panel, "m_GiantAndTowerList").OnPressTab((int)GiantTowerTabType.Tower);
+				world.RunUntil(() => towerPage.currentItemID == 1);
+				UITowerSubPageHandler towerLevel = world.Find<UITowerSubPageHandler>();
+				Assert.Equal(1000, Get<UICostButtonLinker[]>(towerLevel, "m_LevelUpCosts")[0].GetCostValue);
 				world.Server.Account["towers"]["1"]["level"] = 2;
 				world.Server.Account["user"]["gold"] = 4000;
-				levelUp.OnClickBtn_LevelUp();
+				towerLevel.OnClickBtn_LevelUp();
 
-				world.RunUntil(() => tower.GetLevel() == 2);
+				world.RunUntil(() => AccountDataStore.instance.towers[1].level == 2);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "levelUpTower" && (int)p["param"]["idTower"] == 1 && (int)p["param"]["isCash"] == 0);
-				Assert.Equal(2, AccountDataStore.instance.towers[1].level);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 2, 45), LevelText(towerLevel));
 				Assert.Equal(4000, AccountDataStore.instance.user.gold);
 			}
 		}

@@ -219,6 +219,13 @@ public partial class GiantHandler
 
 			if (key == "user")
 				store.UpdateAccountInfo();
+			// 기지 자원은 PlayerDataValues 가 baseData 에서 바로 읽는다: 등록자에게 알린다
+			else if (key == "baseData")
+			{
+				PlayerDataStore.Notify(PlayerDataFieldType.DarkEther, store.baseData.darkether.ToString());
+				PlayerDataStore.Notify(PlayerDataFieldType.Lumber, store.baseData.lumber.ToString());
+				PlayerDataStore.Notify(PlayerDataFieldType.Cubic, store.baseData.cubic.ToString());
+			}
 		}
 	}
 

@@ -35,6 +35,7 @@ public class UIBaseDetailGiantPageHandler : UICharacterPageHandler<GiantListItem
     public void Init(bool isFade)
     {
         Init();
+        SelectTab(m_CurrentTabIndex, true);
     }
 
     public void ReInit()

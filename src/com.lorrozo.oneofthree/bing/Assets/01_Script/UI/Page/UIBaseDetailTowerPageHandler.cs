@@ -23,6 +23,7 @@ public class UIBaseDetailTowerPageHandler : UICharacterPageHandler<TowerListItem
     public void Init(bool isFade)
     {
         Init();
+        SelectTab(m_CurrentTabIndex, true);
     }
 
     public void ReInit()
