@@ -63,10 +63,11 @@ public enum CORE_TYPE
 	MIGHTY = 4,
 }
 
+// None and Init are one state: the code resets to None and checks "nothing pending" with Init.
 public enum AnimState
 {
 	None,
-	Init,
+	Init = None,
 	Idle,
 	Run,
 	Skill,

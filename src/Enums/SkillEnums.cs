@@ -2,12 +2,13 @@
 
 // SkillSet.Type: the skill slot of a character (dtCharSkillSets[idChar][Type - 1], 10 slots).
 // (SKILL_TYPE)(skillIndex + 1) is the slot of a skill index; MAX - 1 is the slot count.
-// ACTIVE_SKILL1 is 4: its animation is "SKILL" + ((int)skillType - 4 + 1).
+// ACTIVE_SKILL1 is 4: its animation is "SKILL" + ((int)skillType - 4 + 1). The normal skill is
+// index 0 (TurnToNormalSkillObjective, GiantHeroData.isSkillNotification's basicSkillIndex).
 public enum SKILL_TYPE
 {
-	FATAL_SKILL = 1,
-	TOUCH_SKILL = 2,
-	NORMAL_SKILL = 3,
+	NORMAL_SKILL = 1,
+	FATAL_SKILL = 2,
+	TOUCH_SKILL = 3,
 	ACTIVE_SKILL1 = 4,
 	ACTIVE_SKILL2 = 5,
 	ACTIVE_SKILL3 = 6,
@@ -34,8 +35,8 @@ public enum UserSkillType
 	Auto,
 }
 
-// ActiveSkill.UseType. TOUCH has the value of SKILL_TYPE.TOUCH_SKILL, as InfoTooltipItem finds
-// the touch skill of a SkillSet list by comparing SkillSet.Type with SKILL_USE_TYPE.TOUCH.
+// ActiveSkill.UseType. TOUCH has the value of SKILL_TYPE.FATAL_SKILL, as InfoTooltipItem.GetIDFataSkill
+// finds the fatal skill of a SkillSet list by comparing SkillSet.Type with SKILL_USE_TYPE.TOUCH.
 public enum SKILL_USE
 {
 	NONE = 0,

@@ -98,6 +98,12 @@ namespace GameTests
 			{
 				PreGameUIHandler ui = StageBattle.Start(world);
 				ui.OnClickAutoInputBtn();
+				// Every character has its stats; under auto input the heroes queue their normal skill.
+				CharacterBase[] characters = Object.FindObjectsOfType<CharacterBase>();
+				Assert.All(characters, c => Assert.True(Get<long>(c, "MaxHP") > 0 && c.hpPercent == 1f));
+				Animator[] heroes = characters.Where(c => c.gameCharType == GameCharacterType.MyCharacter).Select(c => c.GetComponent<Animator>()).ToArray();
+				world.RunUntil(() => heroes.All(a => a.GetBool(AnimParam.IsInputSkill)));
+				Assert.All(heroes, a => Assert.Equal((int)Defines.SKILL_INDEX.BASIC, a.GetInteger(AnimParam.SkillIndex)));
 				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "failBattleEp");

@@ -61,11 +61,14 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				DeckSettingArt();
+				DeckSettingPanel panel = DeckSettingArt();
 				DeviceSaveManager.Inst.LoadGameFormData(GameFormType.Deck5, 0, out GameFormData form, out bool isAuto);
 				PanelManager.inst.PushPanel(PanelType.DeckSetting, false, GameFormBattleType.None, GameFormType.Deck5, 0, form, isAuto, null);
 				PickHeroesAndGoBack(world, 1, 2);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && Settled());
+
+				// The page showed the picked heroes' mean combat point (CombatPoint rows over their stats).
+				Assert.NotEqual(Datatable.Inst.GetCombatPointString(0), Text(panel, "m_CombatPointText"));
 
 				// In the panel's order (GiantHeroData.SortByProtect: protect, then the higher id, first).
 				Assert.Equal(new[] { 2, 1, 0, 0, 0 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Stage5)?.idHeroes);
