@@ -14,7 +14,7 @@ namespace GameTests
 	{
 		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
 		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
-		static void Characters()
+		public static void Characters()
 		{
 			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
 			{
@@ -35,10 +35,12 @@ namespace GameTests
 			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":" + idStage + "}}}");
 		}
 
-		// Area 1 searched: its first card is that stage.
-		public static void Search(GameWorld world, int idStage)
+		// Area 1 searched: its first card is that stage (or the card given).
+		public static void Search(GameWorld world, int idStage, string card = null)
 		{
 			Card(world, idStage);
+			if (card != null)
+				world.Server.Account["areas"]["1"]["eps"]["0"] = JsonNode.Parse(card);
 			bool searched = false;
 			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
 			world.RunUntil(() => searched);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -39,6 +40,41 @@ namespace GameTests
 				Assert.True(Get<GameObject>(Box(0), "m_GaugeObject").activeSelf);
 				Assert.False(Get<GameObject>(Box(0), "m_NotStartObject").activeSelf);
 				Assert.False(Get<STButton>(Box(0), "m_StartButton").gameObject.activeSelf);
+			}
+		}
+	}
+
+	// J19 group battle: a group battle card played to its end, its points reported to the server.
+	[Collection("Player")]
+	public class GroupBattleCardTests
+	{
+		// Area 1's card: group 1's heroes (GroupBattle rows) against the player's, who fights for group 1.
+		// Started as the formation panel starts it (PanelType.GameFormEdit, not in the code): no start
+		// request, the form and the card saved, the pre-game scene loaded.
+		[Fact]
+		public void AGroupBattleReportsItsPointsAtTheEnd()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Characters();
+				StageBattle.Search(world, 0, "{\"category\":12,\"value\":1,\"selectGroup\":1}");
+				GiantEPData ep = AccountDataStore.instance.GetAreaEP(1, 0);
+				StageBattle.SaveForm(ep.gameFormBattleType, 1, 2);
+				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = ep.idSearch, epNum = ep.epNum }));
+				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
+				world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
+				world.RunUntil(() => Object.FindObjectsOfType<CharacterBase>().Any(c => c.charType == CHARACTER_TYPE.GROUP_HERO));
+				// The result popup's prefab of the group battle's result, with its reward box prefab.
+				GameResultPopup popup = Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab");
+				RaceResultItem result = PlayerHost.CreatePrefab<RaceResultItem>();
+				Prefab<RaceRewardItem>(Get<RaceRewardsItem>(result, "m_RewardsItem"), "m_RaceRewardItemPrefab");
+				Set(Get<STPrefabGenerator>(popup, "m_RaceResultGenerator"), "m_Prefab", result.gameObject);
+				StageBattle.PlayToTheResult(world);
+
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultGroupBattle");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.Equal(0, (int)sent["param"]["epNum"]);
+				Assert.Equal(0, (int)sent["param"]["groupPoint"]);
 			}
 		}
 	}
