@@ -14,7 +14,7 @@ namespace GameTests
 	{
 		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
 		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
-		static void Characters()
+		public static void Characters()
 		{
 			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
 			{
@@ -35,10 +35,12 @@ namespace GameTests
 			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":" + idStage + "}}}");
 		}
 
-		// Area 1 searched: its first card is that stage.
-		public static void Search(GameWorld world, int idStage)
+		// Area 1 searched: its first card is that stage (or the card given).
+		public static void Search(GameWorld world, int idStage, string card = null)
 		{
 			Card(world, idStage);
+			if (card != null)
+				world.Server.Account["areas"]["1"]["eps"]["0"] = JsonNode.Parse(card);
 			bool searched = false;
 			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
 			world.RunUntil(() => searched);
@@ -98,6 +100,12 @@ namespace GameTests
 			{
 				PreGameUIHandler ui = StageBattle.Start(world);
 				ui.OnClickAutoInputBtn();
+				// Every character has its stats; under auto input the heroes queue their normal skill.
+				CharacterBase[] characters = Object.FindObjectsOfType<CharacterBase>();
+				Assert.All(characters, c => Assert.True(Get<long>(c, "MaxHP") > 0 && c.hpPercent == 1f));
+				Animator[] heroes = characters.Where(c => c.gameCharType == GameCharacterType.MyCharacter).Select(c => c.GetComponent<Animator>()).ToArray();
+				world.RunUntil(() => heroes.All(a => a.GetBool(AnimParam.IsInputSkill)));
+				Assert.All(heroes, a => Assert.Equal((int)Defines.SKILL_INDEX.BASIC, a.GetInteger(AnimParam.SkillIndex)));
 				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "failBattleEp");
