@@ -54,6 +54,40 @@ namespace GameTests
 			}
 		}
 
+		// The info page shows a core's actions: the smelt for the unique core (core 3), not for a hero core.
+		[Fact]
+		public void TheSmeltButtonShowsForAUniqueCore()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				UICoreDetailPageHandler page = CorePage();
+				// The info page's prefab: its core info item, which shows the core with a core list item and a
+				// core info item, and that one the core's stats with a stat list (one row a stat).
+				UICoreInfoSubPageHandler info = PlayerHost.CreatePrefab<UICoreInfoSubPageHandler>();
+				CoreInfoForPopupItem infoItem = PlayerHost.CreatePrefab<CoreInfoForPopupItem>();
+				Prefab<CoreListItem>(infoItem, "m_CoreListItemPrefab");
+				CoreInfoItem coreInfo = PlayerHost.CreatePrefab<CoreInfoItem>();
+				StatNormalInfoItem stats = PlayerHost.CreatePrefab<StatNormalInfoItem>();
+				Items<StatNormalInfoRawItem>(stats, "m_StatInfoRawItems", 1);
+				Set(coreInfo, "m_StatInfoPrefab", stats.gameObject);
+				Set(Get<STPrefabGenerator>(infoItem, "m_CoreInfoPrefabGenerator"), "m_Prefab", coreInfo.gameObject);
+				Set(info, "m_InfoItemPrefab", infoItem.gameObject);
+				Get<GameObject[]>(page, "m_SubPagePrefabs")[(int)CoreDetailPageSubTabType.Info] = info.gameObject;
+				PanelManager.inst.PushPanel(PanelType.Core);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Info);
+				world.RunUntil(() => ListItem(3) != null);
+
+				ListItem(3).OnClickItem();
+				CoreInfoForPopupItem item = world.Find<CoreInfoForPopupItem>();
+				Assert.Equal("Heart of the Giant", item.coreData.name);
+				Assert.True(Get<STButton>(item, "m_SmeltButton").gameObject.activeSelf);
+				ListItem(2).OnClickItem();
+				Assert.False(Get<STButton>(item, "m_SmeltButton").gameObject.activeSelf);
+			}
+		}
+
 		// ---- the rules the core lists rest on ----
 
 		const int Equipped = 1 << 13, Locked = 1 << 14;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,7 +14,7 @@ namespace GameTests
 	{
 		// What the exploration panel's prefab holds and blank art leaves out: the card layout for one
 		// card, the stage card prefab (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
-		static void ExplorationArt(ExplorationMainPanel panel)
+		internal static void ExplorationArt(ExplorationMainPanel panel)
 		{
 			ExplorationCardsItem cards = Get<ExplorationCardsItem>(panel, "m_ExplorationCardsItem");
 			ExplorationStageCardItem card = PlayerHost.CreatePrefab<ExplorationStageCardItem>();
@@ -46,6 +47,47 @@ namespace GameTests
 				Assert.Equal(1, AccountDataStore.instance.areas[1].count);
 				Assert.IsType<ExplorationStageCardItem>(panel.explorationCardItems[0]);
 				Assert.Equal(101, panel.explorationCardItems[0].epData.value);
+			}
+		}
+
+		// The elixir the player holds is used from the panel's elixir slot and its item list, then cancelled.
+		[Fact]
+		public void ASearchBuffIsUsedAndCancelled()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
+				ExplorationArt(panel);
+				// The buff item list popup whole: its scroll list is deeper than blank art goes.
+				Whole<SearchBuffItemListPopup>(Get<SearchBuffMainItem>(panel, "m_SearchBuffMainItemPrefab"), "m_SearchBuffItemListPopupPrefab");
+				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				SearchBuffTypeItem elixir = System.Array.Find(panel.GetComponentsInChildren<SearchBuffTypeItem>(true),
+					item => Get<SEARCH_BUFF_TYPE>(item, "m_SearchBuffType") == SEARCH_BUFF_TYPE.SB_ELIXIR_TYPE);
+
+				elixir.OnClickEmptyButton();
+				world.RunUntil(() => world.Find<SearchBuffItemListItem>() != null);
+				SearchBuffItemListPopup popup = world.Find<SearchBuffItemListPopup>();
+				SearchBuffItemListItem listItem = world.Find<SearchBuffItemListItem>();
+				Assert.Equal(5001, listItem.idItemBase);
+				listItem.OnClickThis();
+				Assert.Equal("Search cost -10%", Text(Get<SearchBuffInfoItem>(popup, "m_InfoItem"), "m_InfoText"));
+
+				// The server's answer: the elixir is used up and its buff runs.
+				world.Server.Account["items"]["5001"] = 0;
+				world.Server.Account["searchBuff"]["1"] = JsonNode.Parse("{\"idItem\":5001,\"itemLevel\":1,\"type\":1,\"count\":10,\"value\":0.1}");
+				popup.OnClickConfirm();
+				world.RunUntil(() => AccountDataStore.instance.searchBuff.ContainsKey(1));
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "useItem" && (int)p["param"]["idItem"] == 5001);
+				Assert.False(popup.isShow);
+				Assert.True(Get<GameObject>(elixir, "m_ActiveObject").activeSelf);
+				Assert.Equal("10", Text(elixir, "m_CountText"));
+
+				world.Server.Account["searchBuff"]["1"] = null;
+				elixir.OnClickCancelButton();
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
+				world.RunUntil(() => !AccountDataStore.instance.searchBuff.ContainsKey(1));
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchBuffCancel" && (int)p["param"]["type"] == 1);
 			}
 		}
 	}

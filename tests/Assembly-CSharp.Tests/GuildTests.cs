@@ -33,6 +33,25 @@ namespace GameTests
 				Assert.Equal("3,000 K", UnityPlayer.Scenes.HudText(PlayerDataFieldType.GuildDarkEther));
 			}
 		}
+
+		// The guild laboratory lists the guild battle research: not yet learnt, its first level's cost offered to the master.
+		[Fact]
+		public void TheGuildLaboratoryListsItsResearch()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToGuildBase(world);
+				PrefabWiring.Whole<GuildLaboratoryListItem>(PrefabWiring.Panel<GuildLaboratoryPanel>(), "m_GuildBattleLaboratoryListItemPrefab");
+				GuildBaseBuildingItem laboratory = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_LABORATORY);
+				GuildBaseWorldMapHandler.inst.OnClickTypeButton(laboratory);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildLaboratory) && !PanelManager.inst.isShowingPanel, 300);
+
+				GuildLaboratoryListItem research = world.Find<GuildLaboratoryListItem>();
+				Assert.Equal("Siege Drill", PrefabWiring.Text(research, "m_NameText"));
+				Assert.Equal("0", PrefabWiring.Text(research, "m_LevelText"));
+				Assert.True(PrefabWiring.Get<GuildLaboratoryCostButtonItem>(research, "m_GBLaboratoryCostButtonItem").gameObject.activeSelf);
+			}
+		}
 	}
 
 	// The guild's rules: building levels, points and storage capacity, the player's own member data,

@@ -11,7 +11,7 @@ namespace GameTests
 	public class HeroTests
 	{
 		// The panel's page as its prefab holds it: the hero list prefab, the base page in place and the
-		// info and level pages as prefabs (SubPageType order), one notification mark a sub tab.
+		// info, level, skill and item pages as prefabs (SubPageType order), one notification mark a sub tab.
 		static UIHeroDetailPageHandler HeroPage()
 		{
 			HeroDetailPanel panel = Panel<HeroDetailPanel>();
@@ -21,8 +21,20 @@ namespace GameTests
 			basePage.transform.SetParent(page.transform, false);
 			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[] { basePage, null, null, null, null, null });
 			Set(page, "m_SubPagePrefabs", new GameObject[] { null, PlayerHost.CreatePrefab<UIHeroInfoSubPageHandler>().gameObject,
-				PlayerHost.CreatePrefab<UIHeroLevelSubPageHandler>().gameObject, null, null, null });
+				PlayerHost.CreatePrefab<UIHeroLevelSubPageHandler>().gameObject, null,
+				PlayerHost.CreatePrefab<UIHeroSkillSubPageHandler>().gameObject, PlayerHost.CreatePrefab<UIHeroItemSubPageHandler>().gameObject });
 			Set(page, "m_SubTabNotiObjs", new GameObject[] { new GameObject("LevelNoti"), new GameObject("EvoNoti") });
+			return page;
+		}
+
+		// The hero panel pushed and hero 1 picked from its list: the page shows hero 1's info.
+		static UIHeroDetailPageHandler HeroInfo(GameWorld world)
+		{
+			UIHeroDetailPageHandler page = HeroPage();
+			PanelManager.inst.PushPanel(PanelType.DetailHero);
+			world.RunUntil(() => ListItem(1) != null);
+			ListItem(1).OnClickBtn_Touch();
+			world.RunUntil(() => page.currentPageIndex == (int)UIHeroDetailPageHandler.SubPageType.Info);
 			return page;
 		}
 
@@ -37,11 +49,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				UIHeroDetailPageHandler page = HeroPage();
-				PanelManager.inst.PushPanel(PanelType.DetailHero);
-				world.RunUntil(() => ListItem(1) != null);
-				ListItem(1).OnClickBtn_Touch();
-				world.RunUntil(() => page.currentPageIndex == (int)UIHeroDetailPageHandler.SubPageType.Info);
+				UIHeroDetailPageHandler page = HeroInfo(world);
 				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Level);
 				UIHeroLevelSubPageHandler level = world.Find<UIHeroLevelSubPageHandler>();
 				Assert.EndsWith(" 5 / 20", Text(level, "m_LevelText"));
@@ -56,6 +64,52 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "etherLevelUpHero" && (int)p["param"]["idHero"] == 1 && (int)p["param"]["addLevel"] == 1);
 				Assert.Equal(6, AccountDataStore.instance.heroes[1].level);
 				Assert.Equal(500, AccountDataStore.instance.user.ether);
+			}
+		}
+
+		// Hero 1's skill goes from level 1 to 2 on the skill page (500 gold and an emblem).
+		[Fact]
+		public void ASkillLevelsUpOnTheSkillPage()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				HeroInfo(world);
+				world.Find<SkillIconItem>().OnClickBtn();
+				UIHeroSkillSubPageHandler skill = world.Find<UIHeroSkillSubPageHandler>();
+				Assert.True(Get<UICostButtonLinker>(skill, "m_CostButton").IsEnoughCost);
+
+				// The server's answer: level 2, its cost paid.
+				world.Server.Account["heroes"]["1"]["skill"]["1"] = 2;
+				world.Server.Account["user"]["gold"] = 4500;
+				world.Server.Account["items"]["4101"] = 3;
+				skill.OnClickSkillUpBtn();
+
+				world.RunUntil(() => AccountDataStore.instance.heroes[1].skill[1] == 2);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "skillUpHero" && (int)p["param"]["idHero"] == 1 && (int)p["param"]["idSkill"] == 1);
+				Assert.False(Get<UICostButtonLinker>(skill, "m_CostButton").gameObject.activeSelf);   // no level 3
+			}
+		}
+
+		// Hero 1's missing shield is crafted on the item page from two irons and 100 gold.
+		[Fact]
+		public void AnItemIsCraftedOnTheItemPage()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				UIHeroDetailPageHandler page = HeroInfo(world);
+				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_ItemSlot(1);
+				UIHeroItemSubPageHandler itemPage = world.Find<UIHeroItemSubPageHandler>();
+				Assert.True(Get<UICostButtonLinker>(itemPage, "m_CraftCostButton").gameObject.activeSelf);
+
+				// The server's answer: the shield made, the irons and the gold spent.
+				world.Server.Account["items"]["1002"] = 1;
+				world.Server.Account["items"]["2001"] = 0;
+				world.Server.Account["user"]["gold"] = 4900;
+				itemPage.OnClickCraftBtn();
+
+				world.RunUntil(() => AccountDataStore.instance.GetItemCount(1002) == 1);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "craftItem" && p["param"]["craftItems"].ToJsonString() == "[{\"idItem\":1002,\"count\":1}]");
+				Assert.Equal("Shield x1", SlideMessage());
 			}
 		}
 

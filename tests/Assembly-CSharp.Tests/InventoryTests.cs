@@ -42,6 +42,35 @@ namespace GameTests
 			}
 		}
 
+		// An emblem shard (an evo element material) offers its craft: the popup lists the emblem line, and
+		// the first emblem is crafted from three shards.
+		[Fact]
+		public void AnEvoElementIsCraftedFromItsMaterialInTheInventory()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				UIInventoryDetailPageHandler page = Get<UIInventoryDetailPageHandler>(Panel<InventoryPanel>(), "m_InventoryDetailPage");
+				Whole<QuickItemInfoPopup>(page, "m_CraftEvoElementPopupPrefab");
+				PanelManager.inst.PushPanel(PanelType.Inventory);
+				world.RunUntil(() => ListItem(4201) != null);
+				ListItem(4201).OnClickItem();
+				Assert.True(Get<GameObject>(page, "m_CraftBtnObj").activeSelf);
+				page.OnClickBtnCraftItem();
+				ItemInfoRecipeListItem[] recipes = world.Find<QuickItemInfoPopup>().GetComponentsInChildren<ItemInfoRecipeListItem>();
+				Assert.Equal(new[] { 4201, 4101, 4102 }, Array.ConvertAll(recipes, recipe => recipe.GetItemID()));
+
+				// The server's answer: an emblem made, the shards and 100 gold spent.
+				world.Server.Account["items"]["4101"] = 5;
+				world.Server.Account["items"]["4201"] = 0;
+				world.Server.Account["user"]["gold"] = 4900;
+				recipes[1].OnClickBtn_DoCraft();
+
+				world.RunUntil(() => AccountDataStore.instance.GetItemCount(4101) == 5);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "craftItem" && (int)p["param"]["idItem"] == 4101 && (int)p["param"]["count"] == 1);
+				Assert.Equal("Kingdom Emblem 1 x1", SlideMessage());
+			}
+		}
+
 		// ---- the rules of AccountDataStore that costs and rewards rest on ----
 
 		// A cost named by item id or by field goes to the right holding (gold 5000, normal tickets 5, swords 3),

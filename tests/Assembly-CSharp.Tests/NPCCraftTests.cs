@@ -5,7 +5,8 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J11 NPC crafting: an NPC met in exploration, its mix list, a hero assigned to craft.
+	// J11 NPC crafting: an NPC met in exploration, its mix, extract and inscription, a hero assigned to
+	// craft; the wandering merchant; the gather info panel.
 	[Collection("Player")]
 	public class NPCCraftTests
 	{
@@ -61,6 +62,110 @@ namespace GameTests
 				world.RunFrames(1);
 				panel.OnClickCraftButton(0);
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_FULL_SLOT), SlideMessage());
+			}
+		}
+
+		// The scribe (NPC 2, two slots): hero 2 is assigned to extract a sword, then hero 1's first
+		// inscription is assigned from its inscription slots.
+		[Fact]
+		public void AssignAnExtractAndAnInscription()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				NPCPanel panel = NPCPanelArt();
+				Prefab<UICharacterInscriptionHandler>(panel, "m_InscriptionHandlerPrefab");
+				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 2 };
+				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				NPCCraftInfoLinker info = Get<NPCCraftInfoLinker>(panel, "m_NPCCraftInfoLinker");
+
+				panel.OnClickCraftButton(1);
+				world.RunUntil(() => world.Find<NPCCraftExtractListItem>() != null);
+				Assert.Equal(1001, world.Find<NPCCraftExtractListItem>().extractId);
+				world.Find<NPCCraftExtractListItem>().OnClickThis();
+				world.RunUntil(() => HeroTests.ListItem(2) != null);
+				HeroTests.ListItem(2).OnClickBtn_Touch();
+				Assert.Equal(100, info.craftCost);
+				world.Server.Account["npc"]["2"]["slot"]["0"]["idHero"] = 2;
+				world.Server.Account["heroes"]["2"]["assign"] = JsonNode.Parse("{\"category\":3,\"idAssign\":1001,\"epType\":26,\"time\":1,\"idNPC\":2,\"count\":1}");
+				info.OnClickAssignButton();
+				world.RunUntil(() => AccountDataStore.instance.heroes[2].assign.isDispatch);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "craftAssign" && (int)p["param"]["idHero"] == 2
+					&& (int)p["param"]["idCraft"] == 1001 && (int)p["param"]["craftType"] == (int)CRAFT_TYPE.ALCHEMY_EXTRACT);
+
+				world.RunFrames(1);
+				panel.OnClickCraftButton(0);
+				world.RunUntil(() => HeroTests.ListItem(1) != null);
+				HeroTests.ListItem(1).OnClickBtn_Touch();
+				world.RunUntil(() => world.Find<NPCCraftInscriptionItem>() != null);
+				world.Find<NPCCraftInscriptionItem>().OnClickThisButton();
+				Assert.Equal(500, info.craftCost);
+				world.Server.Account["npc"]["2"]["slot"]["1"]["idHero"] = 1;
+				world.Server.Account["heroes"]["1"]["assign"] = JsonNode.Parse("{\"category\":1,\"idAssign\":1,\"epType\":26,\"time\":1,\"idNPC\":2,\"slotNum\":0,\"level\":1}");
+				info.OnClickAssignButton();
+				world.RunUntil(() => AccountDataStore.instance.heroes[1].assign.isDispatch);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "inscriptionAssign" && (int)p["param"]["idHero"] == 1
+					&& (int)p["param"]["slotIndex"] == 0 && (int)p["param"]["craftType"] == (int)CRAFT_TYPE.INSCRIPTION);
+				Assert.Equal(600, AccountDataStore.instance.heroes[1].assign.gatherCostTime);
+			}
+		}
+
+		// The alchemist's shop on area 1's NPC card: one emblem (3,000 gold) is within the player's 5,000
+		// gold, both are not, and the game says so without a request.
+		[Fact]
+		public void AMerchantBuyNeedsEnoughGold()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				NPCPanel panel = NPCPanelArt();
+				Whole<MerchantPopup>(panel, "m_MerchantPopupPrefab");
+				Whole<MerchantBuyItemPopup>(panel, "m_BuyPopupPrefab");
+				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":26,\"value\":1,\"merchant\":{\"0\":{\"idItem\":4101,\"num\":2}}}}}");
+				bool searched = false;
+				GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
+				world.RunUntil(() => searched);
+				PanelManager.inst.PushPanel(PanelType.NPC, false, AccountDataStore.instance.areas[1].eps[0]);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				panel.OnClickShop();
+				world.RunUntil(() => world.Find<MerchantSlotItem>() != null);
+				world.Find<MerchantSlotItem>().OnClickBtn_Touch();
+				MerchantBuyItemPopup buy = world.Find<MerchantBuyItemPopup>();
+				buy.OnClickAllBuyButton();
+				Assert.True(SystemPopupManager.Inst.GetPopup("notenoughgold").isShow);
+				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "buyEpMerchant");
+
+				world.Server.Account["areas"]["1"]["eps"]["0"]["merchant"]["0"]["num"] = 1;
+				world.Server.Account["user"]["gold"] = 2000;
+				buy.OnClickBuyButton();
+				world.RunUntil(() => AccountDataStore.instance.user.gold == 2000);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "buyEpMerchant" && (int)p["param"]["idMerchantItem"] == 0 && (int)p["param"]["count"] == 1);
+			}
+		}
+
+		// The gather info panel (the lobby's assign button pushes it) lists the heroes out gathering, each
+		// at its spot: the herb named by its reward, the vein and the tree by their own names.
+		[Fact]
+		public void TheGatherInfoPanelListsTheGatherSpots()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GatherInfoPanel panel = Panel<GatherInfoPanel>();
+				Whole<GatherListItem>(panel, "m_GatherListItemPrefab");
+				// The heroes a gather card each dispatched, as the server's update carries them.
+				long now = GiantHandler.Inst.serverTime;
+				GiantHandler.Inst.evtUpdate(Account.J("{'gather':{'1':1,'2':1,'3':1},'heroes':{"
+					+ "'1':{'assign':{'epType':23,'idAssign':1,'time':" + (now - 2) + "}},"
+					+ "'2':{'assign':{'epType':24,'idAssign':1,'time':" + (now - 1) + "}},"
+					+ "'3':{'assign':{'epType':25,'idAssign':1,'time':" + now + "}}}}"));
+
+				PanelManager.inst.PushPanel(PanelType.Gather, false);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				Assert.Equal("Butler", Text(Get<NPCCharacterInfoLinker>(panel, "m_NPCCharacterInfo"), "m_NameText"));
+				GatherListItem[] spots = panel.GetComponentsInChildren<GatherListItem>();
+				Assert.Equal(new[] { "Emblem Shard", "Iron Vein", "Old Oak" }, System.Array.ConvertAll(spots, spot => Text(spot, "m_GatherNameText")));
+				Assert.Equal(new[] { 1, 2, 3 }, System.Array.ConvertAll(spots, spot => spot.idHero));
 			}
 		}
 

@@ -6,8 +6,8 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J24 notices and events: reading a notice the platform server sent at login, and the hot time
-	// events the server pushes (their daily window, stop, and the discount they give).
+	// J24 notices and events: reading a notice the platform server sent at login, the daily attendance,
+	// and the hot time events the server pushes (their daily window, stop, and the discount they give).
 	[Collection("Player")]
 	public class NoticeTests
 	{
@@ -29,6 +29,32 @@ namespace GameTests
 				Assert.True(notice.isShow);
 				Assert.Equal("New heroes have arrived.", Get<Text>(notice, "m_Body").text);
 				Assert.False(Get<Button>(notice, "m_UrlBtn").gameObject.activeSelf);   // no link to open
+			}
+		}
+
+		// The daily attendance: on the player's second day the exploration panel claims it, and the
+		// popup shows the seven days of rewards (the first claimed, the second open).
+		[Fact]
+		public void TheAttendancePopupShowsItsSevenDaysAfterAClaim()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
+				ExplorationTests.ExplorationArt(panel);
+				Prefab<DailyAttendanceEventSlotItem>(Get<DailyAttendanceEventPopup>(panel, "m_DailyAttendPopupPrefab"), "m_DailyAttendanceItemPrefab");
+				GiantHandler.Inst.evtUpdate(Account.J("{'attendCheck':{'count':2}}"));   // the second day's login
+				world.Server.Account["attendCheck"]["claim"] = 1;
+				world.Server.Account["attendCheck"]["count"] = 2;
+
+				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
+				world.RunUntil(() => world.Find<DailyAttendanceEventPopup>() != null);
+
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "claimAttendCheck");
+				DailyAttendanceEventSlotItem[] days = world.Find<DailyAttendanceEventPopup>().GetComponentsInChildren<DailyAttendanceEventSlotItem>();
+				Assert.Equal(7, days.Length);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_DAY, 7), Text(days[6], "m_TextDay"));
+				Assert.Equal("+ 1000", Text(days[0], "m_TextCount"));
+				Assert.Equal("+ 100", Text(days[6], "m_TextCount"));
 			}
 		}
 
