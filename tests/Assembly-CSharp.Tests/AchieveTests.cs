@@ -17,7 +17,7 @@ namespace GameTests
 			{
 				world.Server.Account["achieve"]["101"]["isComplete"] = true;   // the account once the server has paid
 				world.Server.Account["user"]["tGold"] = 5100;
-				PanelManager.inst.PushPanel(PanelType.Achievement, false, 0);   // as AchieveButtonItem does: the daily tab
+				world.Find<AchieveButtonItem>().OnClickBtnAchievement();        // the lobby's button: the daily tab
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				AchieveListItem item = Object.FindObjectsOfType<AchieveListItem>().Single(i => i.AchievementID == 101);
 

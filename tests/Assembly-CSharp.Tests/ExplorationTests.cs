@@ -12,13 +12,13 @@ namespace GameTests
 	public class ExplorationTests
 	{
 		// What the exploration panel's prefab holds and blank art leaves out: the card layout for one
-		// card, the stage card prefab (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
-		static void ExplorationArt(ExplorationMainPanel panel)
+		// card, the card prefab of its kind (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
+		internal static void ExplorationArt<T>(ExplorationMainPanel panel, string cardPrefab) where T : ExplorationCardItem
 		{
 			ExplorationCardsItem cards = Get<ExplorationCardsItem>(panel, "m_ExplorationCardsItem");
-			ExplorationStageCardItem card = PlayerHost.CreatePrefab<ExplorationStageCardItem>();
+			T card = PlayerHost.CreatePrefab<T>();
 			card.gameObject.AddComponent<RectTransform>();
-			Set(cards, "m_ExplorationStageCardPrefab", card.gameObject);
+			Set(cards, cardPrefab, card.gameObject);
 			RectTransform row = PlayerHost.CreateSceneObject<RectTransform>("Row0");
 			row.SetParent(cards.transform, false);
 			Get<List<RectTransform>>(cards, "m_LayoutGroupList").Add(row);
@@ -34,7 +34,7 @@ namespace GameTests
 			{
 				StageBattle.Card(world, 101);
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				ExplorationArt(panel);
+				ExplorationArt<ExplorationStageCardItem>(panel, "m_ExplorationStageCardPrefab");
 				// As LobbyMainPanel.MoveExplorationMain opens an area (the world map's click handler is not in the code).
 				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);

@@ -1,27 +1,107 @@
+using System;
+using System.Text.Json.Nodes;
+using STExtensions;
 using UnityEngine;
 using Xunit;
 
 namespace GameTests
 {
-	// J14 the guild battle: the guild base's attack button opens the battle on its attack page, which
-	// lists the target guilds and shows the first one's defending giant.
+	// J14 the guild battle: the lobby's guild battle widget opens the battle in the guild base on its
+	// attack page, which lists the target guilds and shows the first one's defending giant; its history,
+	// the enemy guild's card, the battle tower's upgrade and the defence slots.
 	[Collection("Player")]
 	public class GuildBattleTests
 	{
+		// The lobby's guild battle widget: the guild battle in the guild base, on its attack page.
+		static GuildBattlePanel GoToGuildBattle(GameWorld world)
+		{
+			PlayerHost.Tap(world.Find<MainUIGuildBattleItem>().GetComponentInChildren<STButton>(false));
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBattle) && !PanelManager.inst.isShowingPanel && !GiantHandler.Inst.isRequesting);
+			world.RunFrames(5);
+			return world.Find<GuildBattlePanel>();
+		}
+
+		static void Tab(GuildBattlePanel panel, int index)
+		{
+			PrefabWiring.Get<TabButtonGroup>(panel, "m_TabButtonGroup").OnTouchTabButton(index);
+		}
+
 		[Fact]
-		public void AttackPageShowsTheTargetGuildsDefender()
+		public void AttackPageShowsTheTargetGuildsDefenderAndTheHistoryTheAttacks()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				GuildTests.GoToGuildBase(world);
+				GuildBattlePanel panel = GoToGuildBattle(world);
 
-				world.Find<GuildBasePanel>().OnClickBtnGuildAtk();
-				world.RunUntil(() => AccountDataStore.instance.targetGuildBattleData.gid == "g2", 300);
-				world.RunFrames(5);
-
-				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.GuildBattle));
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<STText>(), text => text.text == "Rivals");
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<STText>(), text => text.text == "Rival");
+
+				world.Server.Account["guildBattleAttackLogs"] = JsonNode.Parse("[{\"_id\":\"l1\",\"nickname\":\"Rival\",\"enemyGuildName\":\"Rivals\",\"idGiant\":1,\"giantLevel\":1,\"maxHp\":1000,\"nowHp\":400,\"damage\":600,\"coin\":30}]");
+				panel.OnClickBtnHistory();
+				world.RunUntil(() => world.Find<GuildBattleLogListItem>() != null);
+				Assert.Equal("600", PrefabWiring.Text(world.Find<GuildBattleLogListItem>(), "m_DamageText"));
+				Assert.True(PrefabWiring.Get<GameObject>(world.Find<GuildBattleLogListItem>(), "m_AttackObj").activeSelf);
+			}
+		}
+
+		// The battle tower is upgraded off season only (the shipped guild battle season runs from 2024).
+		[Fact]
+		public void TheBattleTowerIsUpgradedOffSeason()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				Tab(GoToGuildBattle(world), 2);   // the upgrade page
+				GuildBattleSubPageUpgrade page = world.Find<GuildBattleSubPageUpgrade>();
+				Assert.Equal("1", PrefabWiring.Text(page, "m_TextCurrentMemberCount"));
+				Assert.Equal("2", PrefabWiring.Text(page, "m_TextNextMemberCount"));
+
+				page.OnClickUpgrade();
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.BATTLE_TOWER_CANNOT_UPGRADE_ON_GUILD_BATTLE), PrefabWiring.SlideMessage());
+
+				GiantHandler.Inst.evtTime(Account.J("{'time':1700000000000}"));
+				world.Server.SetReply("upgradeGuildBuilding", Replies.Update("upgradeGuildBuilding", "{'guildData':{'building':{'7':{'level':2}}}}"));
+				page.OnClickUpgrade();
+				world.RunUntil(() => PrefabWiring.Text(page, "m_TextCurrentMemberCount") == "2");
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "upgradeGuildBuilding" && (int)p["param"]["idBuilding"] == 7);
+			}
+		}
+
+		// Before the guild is placed in the battle, a click on an empty defence slot opens the defence setting for it.
+		[Fact]
+		public void AnEmptyDefenceSlotOpensTheDefenceSetting()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Server.Account["guildBattleData"]["placement"] = 0;
+				Tab(GoToGuildBattle(world), (int)GuildBattleTabType.GuildBattle);
+				world.RunUntil(() => world.Find<GuildBattleGiantSlotListItem>() != null);
+
+				Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBattleGiantSlotListItem>(), slot => PrefabWiring.Text(slot, "m_IndexText") == "3").OnClickSlot();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBattleDefenseSetting) && !PanelManager.inst.isShowingPanel);
+			}
+		}
+
+		// An enemy guild's card dealt by a search opens its target panel with the guild's defender.
+		[Fact]
+		public void AnEnemyGuildCardOpensItsTargetPanel()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":20,\"gid\":\"g2\",\"name\":\"Rivals\",\"level\":2}}}");
+				ExplorationMainPanel exploration = PrefabWiring.Panel<ExplorationMainPanel>();
+				ExplorationTests.ExplorationArt<ExplorationGuildTargetCardItem>(exploration, "m_ExplorationGuildTargetCardPrefab");
+				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				PrefabWiring.Get<ExplorationButtonItem>(exploration, "m_ExplorationButtonItem").OnClickButton();
+				world.RunUntil(() => exploration.explorationCardItems.Count == 1 && !exploration.explorationCardItems[0].rectTransformRef.IsDOAnimation());
+
+				exploration.explorationCardItems[0].OnClickItem();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildTarget) && !PanelManager.inst.isShowingPanel);
+
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "getTargetGuildDetailInfo" && (string)p["param"]["gid"] == "g2");
+				GuildTargetPanel target = world.Find<GuildTargetPanel>();
+				Assert.Equal("Rivals", PrefabWiring.Text(target, "m_GuildNameText"));
+				Assert.Contains(target.GetComponentsInChildren<STText>(false), text => text.text == "Rival");
 			}
 		}
 	}

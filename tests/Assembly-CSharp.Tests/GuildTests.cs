@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GameTests
 {
-	// J13 the guild: the lobby's guild button loads the guild base, the guild hall is upgraded from its panel.
+	// J13 the guild: the lobby's guild button loads the guild base, the guild hall and a storage are upgraded from their panels.
 	[Collection("Player")]
 	public class GuildTests
 	{
@@ -15,15 +15,21 @@ namespace GameTests
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
 		}
 
+		// The guild base map's building: its panel.
+		static void OpenBuilding(GameWorld world, GUILD_BUILDING id, PanelType panel)
+		{
+			GuildBaseBuildingItem building = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == id);
+			GuildBaseWorldMapHandler.inst.OnClickTypeButton(building);
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(panel) && !PanelManager.inst.isShowingPanel, 300);
+		}
+
 		[Fact]
-		public void GuildHallUpgradeSpendsTheStoredResources()
+		public void GuildBuildingUpgradesSpendTheStoredResources()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				GoToGuildBase(world);
-				GuildBaseBuildingItem hall = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_HALL);
-				GuildBaseWorldMapHandler.inst.OnClickTypeButton(hall);
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildHall) && !PanelManager.inst.isShowingPanel, 300);
+				OpenBuilding(world, GUILD_BUILDING.GUILD_HALL, PanelType.GuildHall);
 
 				world.Server.SetReply("upgradeGuildBuilding", Replies.Update("upgradeGuildBuilding", "{'guildData':{'level':2,'building':{'2':{'point':3000},'3':{'point':3000},'4':{'point':3000}}}}"));
 				world.Find<GuildHallPanel>().OnClickUpgrade();
@@ -31,6 +37,18 @@ namespace GameTests
 				world.RunFrames(15);
 
 				Assert.Equal("3,000 K", UnityPlayer.Scenes.HudText(PlayerDataFieldType.GuildDarkEther));
+
+				// the dark ether storage: 1,000 of each resource for its level 2
+				PanelManager.inst.PopPanel();
+				OpenBuilding(world, GUILD_BUILDING.STORAGE_DARK, PanelType.GuildStorage);
+				GuildStoragePanel storage = world.Find<GuildStoragePanel>();
+				Assert.Equal("10K", PrefabWiring.Text(storage, "m_TextCurrentStorage"));
+				world.Server.SetReply("upgradeGuildBuilding", Replies.Update("upgradeGuildBuilding", "{'guildData':{'building':{'2':{'level':2,'point':2000},'3':{'point':2000},'4':{'point':2000}}}}"));
+				storage.OnClickUpgradeBtn();
+				world.RunUntil(() => PrefabWiring.Text(storage, "m_TextCurrentStorage") == "20K", 300);
+
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "upgradeGuildBuilding" && (int)p["param"]["idBuilding"] == 2);
+				Assert.Equal("30K", PrefabWiring.Text(storage, "m_TextNextStorage"));
 			}
 		}
 	}

@@ -5,7 +5,7 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J11 NPC crafting: an NPC met in exploration, its mix list, a hero assigned to craft.
+	// J11 NPC crafting: an NPC met in exploration, its mix list, a hero assigned to craft (listed by the lobby's assign button).
 	[Collection("Player")]
 	public class NPCCraftTests
 	{
@@ -61,6 +61,12 @@ namespace GameTests
 				world.RunFrames(1);
 				panel.OnClickCraftButton(0);
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_FULL_SLOT), SlideMessage());
+
+				// Back in the lobby, its assign button lists the working hero.
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+				world.Find<AssignButtonLinker>().OnClickAssignButton();
+				world.RunUntil(() => world.Find<GatherListItem>() != null);
 			}
 		}
 

@@ -6,13 +6,13 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J24 notices and events: reading a notice the platform server sent at login, and the hot time
+	// J24 notices and events: reading a notice the platform server sent at login, the web events, and the hot time
 	// events the server pushes (their daily window, stop, and the discount they give).
 	[Collection("Player")]
 	public class NoticeTests
 	{
 		[Fact]
-		public void ANoticeFromTheLoginOpensWithItsText()
+		public void ANoticeFromTheLoginAndTheRunningWebEventsOpen()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
@@ -29,6 +29,11 @@ namespace GameTests
 				Assert.True(notice.isShow);
 				Assert.Equal("New heroes have arrived.", Get<Text>(notice, "m_Body").text);
 				Assert.False(Get<Button>(notice, "m_UrlBtn").gameObject.activeSelf);   // no link to open
+
+				// The lobby's web event icon lists the events running now.
+				world.Find<WebEventIconItem>().OnClickBtnIcon();
+				world.RunUntil(() => world.Find<WebEventSlotItem>() != null);
+				Assert.Equal("Guild Festival", Text(world.Find<WebEventSlotItem>(), "m_TextTitle"));
 			}
 		}
 

@@ -4,7 +4,7 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J15 hero PvP: the PvP panel's ranking, and the season windows that PvP, duel and world boss rest on.
+	// J15 hero PvP: the PvP panel's ranking and its battle log, and the season windows that PvP, duel and world boss rest on.
 	[Collection("Player")]
 	public class PvpTests
 	{
@@ -18,7 +18,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void RankingTabShowsTheServersRankingAndMySeasonPoint()
+		public void RankingAndDefenceLogTabsShowTheServersRankingAndTheLoggedBattle()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
@@ -33,6 +33,16 @@ namespace GameTests
 
 				Assert.Equal("Rival", Text(Object.FindObjectOfType<PvpRankingHeroListItem>(), "m_TextNickname"));
 				Assert.Equal("1500", Text(myRanking, "m_TextPoint"));
+
+				// the defence log the login brought: the attacker won, the player may take revenge
+				PvpHistoryListItem log = Whole<PvpHistoryListItem>(Get<UIPvpHistoryPageHandler>(panel, "m_PvpHistoryHandler"), "m_PvpHistoryListItemPrefab");
+				Prefab<GameFormEditCharListItem>(Get<PvpHeroList>(log, "m_HeroListAtk"), "m_HeroItemPrefab");
+				Prefab<GameFormEditCharListItem>(Get<PvpHeroList>(log, "m_HeroListDfc"), "m_HeroItemPrefab");
+				Get<TabButtonGroup>(panel, "m_TabButtonGroup").OnTouchTabButton((int)PvpMainTabType.PvpDefenseLog);
+				PvpHistoryListItem shown = Object.FindObjectOfType<PvpHistoryListItem>();
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.BATTLE_RESULT_DEFEAT), Text(shown, "m_TextResult"));
+				Assert.Equal("- 15", Text(shown, "m_TextPoint"));
+				Assert.Equal("Rival", Text(Get<PvpHeroList>(shown, "m_HeroListAtk"), "m_TextNickname"));
 			}
 		}
 	}

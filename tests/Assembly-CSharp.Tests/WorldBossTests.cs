@@ -23,6 +23,8 @@ namespace GameTests
 				Assert.Equal(400, AccountDataStore.instance.user.tCash);
 				Assert.Equal(2000, AccountDataStore.instance.user.worldBoss[1].damageMax);
 				Assert.Equal(2, AccountDataStore.instance.worldBossSeasonInfo.idSeason);
+				// the lobby's world boss widget counts down the running season
+				Assert.NotEmpty(PrefabWiring.Text(PrefabWiring.Get<TimeTextLinker>(world.Find<MainUIWorldBossItem>(), "m_TimeTextLinker"), "m_TimeText"));
 			}
 		}
 	}
