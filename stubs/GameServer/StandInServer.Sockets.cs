@@ -1,7 +1,8 @@
 // Stands in for the game's socket servers, as WebSocket channels on the stand-in's listener:
 // <server address>/arena (real-time arena: arenaJoin -> arenaJoined + arenaUserInfo, arenaReady -> arenaStart,
 // arenaBattleInfo is sent back as the battle's event, arenaFinish -> arenaResult) and
-// <server address>/chat (join/leave/message, sent back to every connected chat client).
+// <server address>/chat (join/leave/message, sent back to every connected chat client; a join carries its
+// channel as desId; the guild's join requests and their answers come as REQ_JOIN and SYSTEM_MSG).
 // Messages are JSON texts: client {"type":"req","cmd":..,"param":{..}}, server {"type":"evt","cmd":..,"param":{..}}.
 using System;
 using System.Collections.Generic;
@@ -160,6 +161,8 @@ namespace GameServer
 				["msgType"] = param["msgType"]?.DeepClone(),
 				["timestamp"] = Now,
 			};
+			if (chatFunc == "JOIN")
+				data["desId"] = param["channel"]?.DeepClone();
 			var evt = new JsonObject
 			{
 				["chatType"] = param["chatType"]?.DeepClone(),
@@ -167,7 +170,18 @@ namespace GameServer
 				["chatFunc"] = chatFunc,
 				["data"] = data,
 			};
+			await SendChat(evt);
+		}
 
+		// A message of the guild's channel from the server: a join request (REQ_JOIN) or a system message.
+		private Task PushGuildChat(string gid, string chatFunc, string chatSubType, JsonObject data)
+		{
+			data["timestamp"] = Now;
+			return SendChat(new JsonObject { ["chatType"] = "GUILD", ["channel"] = gid, ["chatFunc"] = chatFunc, ["chatSubType"] = chatSubType, ["data"] = data });
+		}
+
+		private async Task SendChat(JsonObject evt)
+		{
 			Channel[] channels;
 			lock (m_ChatChannels)
 				channels = m_ChatChannels.ToArray();

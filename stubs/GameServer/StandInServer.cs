@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -137,6 +138,9 @@ namespace GameServer
 					case "clientData":
 						Account["clientData"] = param["clientData"]?.DeepClone() ?? new JsonObject();
 						return Update(cmd, new[] { "clientData" });
+					case "signUpGuild": return SignUpGuild(cmd, param);
+					case "acceptMember":
+					case "denyMemberReq": return AnswerJoinRequest(cmd, (string)param["idReq"]);
 				}
 				return Update(cmd, Parts(cmd));
 			}
@@ -177,6 +181,73 @@ namespace GameServer
 			sing["alarm"] = param["alarm"]?.DeepClone();
 			sing["alarmNight"] = param["alarmNight"]?.DeepClone();
 			return Response("setAlarm", null, new JsonArray(Evt("alarm", sing.DeepClone().AsObject())));
+		}
+
+		// A join request to the account's guild, kept in its reqUser and sent to the guild's chat. It comes
+		// from the account's player, or from another player's client (a test) that names itself in the param.
+		private string SignUpGuild(string cmd, JsonObject param)
+		{
+			JsonObject guild = Account["guildData"].AsObject();
+			JsonObject user = Account["user"].AsObject();
+			string uidUser = (param["uidUser"] ?? m_Document["uidUser"]).ToString();
+			var request = new JsonObject
+			{
+				["_id"] = "req" + Now,
+				["uidUser"] = long.Parse(uidUser),
+				["nickname"] = (param["nickname"] ?? user["nickname"]).DeepClone(),
+				["level"] = (param["level"] ?? user["level"]).DeepClone(),
+				["gid"] = param["gid"]?.DeepClone(),
+				["msg"] = param["msg"]?.DeepClone(),
+				["actionTime"] = Now,
+			};
+			if ((string)param["gid"] == (string)guild["_id"])
+			{
+				guild["reqUser"][uidUser] = request;
+				_ = PushGuildChat((string)guild["_id"], "REQ_JOIN", "REQUEST_SIGNUP", new JsonObject
+				{
+					["reqId"] = request["_id"].DeepClone(),
+					["uidUser"] = uidUser,
+					["target"] = request["nickname"].DeepClone(),
+					["targetLv"] = request["level"].DeepClone(),
+					["msg"] = request["msg"].DeepClone(),
+				});
+			}
+			return Update(cmd, Parts(cmd));
+		}
+
+		// The account's player accepts (the requester becomes a member) or denies a join request; the guild's chat is told.
+		private string AnswerJoinRequest(string cmd, string idReq)
+		{
+			JsonObject guild = Account["guildData"].AsObject();
+			JsonObject requests = guild["reqUser"].AsObject();
+			string uidUser = requests.Select(pair => pair.Key).FirstOrDefault(key => (string)requests[key]["_id"] == idReq);
+			if (uidUser != null)
+			{
+				JsonObject request = requests[uidUser].AsObject();
+				requests.Remove(uidUser);
+				bool accept = cmd == "acceptMember";
+				if (accept)
+				{
+					guild["member"][uidUser] = new JsonObject
+					{
+						["uidUser"] = request["uidUser"].DeepClone(),
+						["nickname"] = request["nickname"].DeepClone(),
+						["level"] = request["level"].DeepClone(),
+						["authority"] = 3,
+						["joinDate"] = Now,
+					};
+				}
+				JsonObject user = Account["user"].AsObject();
+				_ = PushGuildChat((string)guild["_id"], "SYSTEM_MSG", accept ? "ACCEPT_SIGNUP" : "DENY_SIGNUP", new JsonObject
+				{
+					["reqId"] = idReq,
+					["doer"] = user["nickname"].DeepClone(),
+					["doerLv"] = user["level"].DeepClone(),
+					["target"] = request["nickname"].DeepClone(),
+					["targetLv"] = request["level"].DeepClone(),
+				});
+			}
+			return Update(cmd, Parts(cmd));
 		}
 
 		private string Login()
