@@ -6,7 +6,7 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J11 NPC crafting: an NPC met in exploration, its mix, extract and inscription, a hero assigned to
-	// craft; the wandering merchant; the gather info panel.
+	// craft (listed by the lobby's assign button); the wandering merchant; the gather info panel.
 	[Collection("Player")]
 	public class NPCCraftTests
 	{
@@ -62,6 +62,12 @@ namespace GameTests
 				world.RunFrames(1);
 				panel.OnClickCraftButton(0);
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_FULL_SLOT), SlideMessage());
+
+				// Back in the lobby, its assign button lists the working hero.
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+				world.Find<AssignButtonLinker>().OnClickAssignButton();
+				world.RunUntil(() => world.Find<GatherListItem>() != null);
 			}
 		}
 
