@@ -137,9 +137,26 @@ namespace GameServer
 					case "clientData":
 						Account["clientData"] = param["clientData"]?.DeepClone() ?? new JsonObject();
 						return Update(cmd, new[] { "clientData" });
+					case "gatherAssign":
+						GatherAssign(param);
+						break;
 				}
 				return Update(cmd, Parts(cmd));
 			}
+		}
+
+		// The hero goes out on the gather card (its assign), and the card is done with that hero.
+		private void GatherAssign(JsonObject param)
+		{
+			JsonNode card = Account["areas"][param["idSearch"].ToString()]["eps"][param["epNum"].ToString()];
+			card["clear"] = true;
+			card["idHero"] = param["idHero"].DeepClone();
+			Account["heroes"][param["idHero"].ToString()]["assign"] = new JsonObject
+			{
+				["idAssign"] = card["value"].DeepClone(),
+				["epType"] = card["category"].DeepClone(),
+				["time"] = Now,
+			};
 		}
 
 		private static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();

@@ -8,8 +8,8 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// A stage battle as the game starts it from an exploration card: the lobby saves the hero form and
-	// the stage to play (InStageInfoData) and loads the pre-game scene, which loads the battle map.
+	// A stage battle as the game starts it from an exploration card: the formation panel saves the hero
+	// form and the stage to play (InStageInfoData) and loads the pre-game scene, which loads the battle map.
 	internal static class StageBattle
 	{
 		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
@@ -29,22 +29,22 @@ namespace GameTests
 			}
 		}
 
-		// The server's area 1 as a search deals it: one card, a stage.
-		public static void Card(GameWorld world, int idStage)
+		// The server's area 1 as a search deals it: one card, a stage (or a card of that kind).
+		public static void Card(GameWorld world, int value, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER)
 		{
-			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":1,\"value\":" + idStage + "}}}");
+			world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":" + (int)category + ",\"value\":" + value + "}}}");
 		}
 
-		// Area 1 searched: its first card is that stage.
-		public static void Search(GameWorld world, int idStage)
+		// Area 1 searched: its first card is that stage (or card).
+		public static void Search(GameWorld world, int value, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER)
 		{
-			Card(world, idStage);
+			Card(world, value, category);
 			bool searched = false;
 			GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
 			world.RunUntil(() => searched);
 		}
 
-		// The player's saved hero form for a kind of battle, as the formation panel saves it.
+		// The player's saved hero form for a kind of battle, as the deck setting panel saves it.
 		public static int[] SaveForm(GameFormBattleType type, params int[] idHeroes)
 		{
 			GameFormData form = type.GetNewGameFormData();
@@ -53,19 +53,24 @@ namespace GameTests
 			return form.idHeroes;
 		}
 
-		// Heroes 1 and 2 against the first card of area 1 (stage 101: monsters 1 and 2), started as the
-		// hero form panel (PanelType.GameFormEdit, not in the code) would start it; runs until the battle plays.
+		// Heroes 1 and 2 (the form saved for the card's kind) against the first card of area 1 (stage 101:
+		// monsters 1 and 2): the exploration panel (pushed as LobbyMainPanel.MoveExplorationMain pushes it)
+		// searched, its card clicked and the formation panel's start pressed; runs until the battle plays.
 		public static PreGameUIHandler Start(GameWorld world)
 		{
 			Characters();
-			Search(world, 101);
-			GiantEPData ep = AccountDataStore.instance.GetAreaEP(1, 0);
-			SaveForm(ep.gameFormBattleType, 1, 2);
-			GiantHandler.Inst.doStartBattle(ep.idSearch, ep.epNum).SetSuccessAction(() =>
-			{
-				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = ep.idSearch, epNum = ep.epNum }));
-				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
-			});
+			Card(world, 101);
+			SaveForm(GameFormBattleType.Stage5, 1, 2);
+			ExplorationMainPanel exploration = Panel<ExplorationMainPanel>();
+			ExplorationTests.ExplorationArt(exploration);
+			GameFormEditPanel form = FormationTests.GameFormEditArt();
+			PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
+			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+			Get<ExplorationButtonItem>(exploration, "m_ExplorationButtonItem").OnClickButton();
+			world.RunUntil(() => exploration.explorationCardItems.Count == 1);
+			exploration.explorationCardItems[0].OnClickItem();
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+			form.OnClickStartButton();
 			world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
 			PreGameUIHandler ui = Object.FindObjectOfType<PreGameUIHandler>();
 			// The result popup's prefab of a hero's experience slot.
@@ -131,7 +136,8 @@ namespace GameTests
 			}
 		}
 
-		// PreGameHandler.CheckEP: a card whose stage is not in the data cannot be played.
+		// PreGameHandler.CheckEP: a card whose stage is not in the data cannot be played. The formation panel
+		// cannot show such a card (its tab reads the stage's monster), so the test saves the card to play itself.
 		[Fact]
 		public void ACardOfAnUnknownStageShowsTheInvalidBattleAndGoesBack()
 		{

@@ -13,7 +13,7 @@ namespace GameTests
 	{
 		// What the exploration panel's prefab holds and blank art leaves out: the card layout for one
 		// card, the stage card prefab (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
-		static void ExplorationArt(ExplorationMainPanel panel)
+		internal static void ExplorationArt(ExplorationMainPanel panel)
 		{
 			ExplorationCardsItem cards = Get<ExplorationCardsItem>(panel, "m_ExplorationCardsItem");
 			ExplorationStageCardItem card = PlayerHost.CreatePrefab<ExplorationStageCardItem>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -18,6 +19,28 @@ namespace GameTests
 			DeckSettingPanel panel = Panel<DeckSettingPanel>();
 			Prefab<GameFormEditCharListItem>(panel, "m_GameFormEditCharListItemPrefab");
 			Prefab<HeroList>(panel, "m_HeroListPrefab");
+			return panel;
+		}
+
+		// The formation panel's prefabs: the slot items, the hero list (of a gather card); and the enemy's
+		// battle info and the gather's hero slot whole, being deeper than blank art goes.
+		internal static GameFormEditPanel GameFormEditArt()
+		{
+			GameFormEditPanel panel = Panel<GameFormEditPanel>();
+			Prefab<GameFormEditCharListItem>(panel, "m_GameFormEditCharListItemPrefab");
+			Prefab<HeroList>(panel, "m_HeroListPrefab");
+			Whole<GameFormEditBattleInfoItem>(Get<GameFormEditTabInfoItem>(panel, "m_TabInfoItem"), "m_BattleInfoItem");
+			Whole<GameFormEditCharListItem>(Get<GameFormEditGatherInfoItem>(panel, "m_GatherInfoItem"), "m_CharListItem");
+			return panel;
+		}
+
+		// Area 1's card (dealt by the server) pushed to the formation panel as ExplorationMainPanel.ShowGameFormEdit pushes it.
+		internal static GameFormEditPanel ShowCard(GameWorld world, int value, EP_CATEGORY category)
+		{
+			GameFormEditPanel panel = GameFormEditArt();
+			StageBattle.Search(world, value, category);
+			PanelManager.inst.PushPanel(PanelType.GameFormEdit, false, AccountDataStore.instance.GetAreaEP(1, 0), Vector3.zero);
+			world.RunUntil(Settled);
 			return panel;
 		}
 
@@ -69,6 +92,36 @@ namespace GameTests
 
 				// In the panel's order (GiantHeroData.SortByProtect: protect, then the higher id, first).
 				Assert.Equal(new[] { 2, 1, 0, 0, 0 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Stage5)?.idHeroes);
+			}
+		}
+
+		// GameFormEditPanel: a form without an elite hero does not start; a slot edits the card's form in the
+		// deck setting panel, and the start sends the card kind's start request (a PvP card: startPvpHero), then
+		// saves the card to play for the pre-game scene, which it loads.
+		[Fact]
+		public void TheFormPanelStartsAFormWithAnEliteHeroWithItsKindsRequest()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GameFormEditPanel panel = ShowCard(world, 0, EP_CATEGORY.PVP_HERO_BATTLE);
+				panel.OnClickStartButton();
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.ARENA_SELECT_ELITE_HERO_MSG), SlideMessage());
+
+				DeckSettingArt();
+				Get<List<GameFormEditCharListItem>>(panel, "m_SlotItems")[0].OnClickButton();
+				PickHeroesAndGoBack(world, 2);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && Settled());
+				panel.OnClickStartButton();
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.PreGame);
+
+				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "startBattle");
+				JsonObject sent = world.Server.Received.Single(p => (string)p["cmd"] == "startPvpHero");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.Equal(0, (int)sent["param"]["epNum"]);
+				InStageInfoData info = DeviceSaveManager.Inst.LoadInStageInfoData();
+				Assert.Equal((int)InStageInfoType.Default, info.Type);
+				Assert.Equal(1, info.SearchID);
+				Assert.Equal(new[] { 2, 0, 0, 0, 0 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Pvp).idHeroes);
 			}
 		}
 	}

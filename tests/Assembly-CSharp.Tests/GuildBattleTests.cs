@@ -1,10 +1,11 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace GameTests
 {
 	// J14 the guild battle: the guild base's attack button opens the battle on its attack page, which
-	// lists the target guilds and shows the first one's defending giant.
+	// lists the target guilds and shows the first one's defending giant; its attack starts the battle.
 	[Collection("Player")]
 	public class GuildBattleTests
 	{
@@ -22,6 +23,17 @@ namespace GameTests
 				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.GuildBattle));
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<STText>(), text => text.text == "Rivals");
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<STText>(), text => text.text == "Rival");
+
+				// The attack on the living slot: its hero form, whose start loads the guild battle.
+				GameFormEditPanel form = FormationTests.GameFormEditArt();
+				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
+				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				form.OnClickStartButton();
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.PreGame);
+
+				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);
+				Assert.Equal(1, AccountDataStore.instance.targetGuildBattleData.epData.value);
 			}
 		}
 	}

@@ -64,6 +64,28 @@ namespace GameTests
 			}
 		}
 
+		// A gather card (the herb patch 1) opens the formation panel on a hero list: the hero picked goes
+		// out on it, and the card is done with that hero.
+		[Fact]
+		public void AGatherCardDispatchesTheHeroPicked()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GameFormEditPanel panel = FormationTests.ShowCard(world, 1, EP_CATEGORY.GATHER_HERB);
+				HeroTests.ListItem(2).OnClickBtn_Touch();
+				panel.OnClickStartButton();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "gatherAssign" && (int)p["param"]["idHero"] == 2
+					&& (int)p["param"]["idSearch"] == 1 && (int)p["param"]["epNum"] == 0);
+				Assert.True(AccountDataStore.instance.heroes[2].isGatherDispatch);
+				Assert.Equal(600, AccountDataStore.instance.heroes[2].assign.gatherCostTime);
+				GiantEPData card = AccountDataStore.instance.GetAreaEP(1, 0);
+				Assert.True(card.clear);
+				Assert.Equal(2, card.idHero);
+			}
+		}
+
 		// An NPC mix assignment (GiantHeroAssignData): its time and experience grow with the count, it ends
 		// the mix's time after it began, and it brings the mixed item.
 		[Fact]

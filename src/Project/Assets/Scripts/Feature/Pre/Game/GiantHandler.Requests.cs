@@ -91,6 +91,11 @@ public partial class GiantHandler
 		return Request("craftAssign", "idSearch", idSearch, "epNum", epNum, "craftType", craftType, "idHero", idHero, "count", count, "idCraft", idCraft);
 	}
 
+	public GiantWebRequest doGatherAssign(int idSearch, int epNum, int idHero)
+	{
+		return Request("gatherAssign", "idSearch", idSearch, "epNum", epNum, "idHero", idHero);
+	}
+
 	public GiantWebRequest doInscriptionAssign(int idSearch, int epNum, int craftType, int idHero, int slotIndex)
 	{
 		return Request("inscriptionAssign", "idSearch", idSearch, "epNum", epNum, "craftType", craftType, "idHero", idHero, "slotIndex", slotIndex);
