@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -48,20 +49,20 @@ namespace GameTests
 	[Collection("Player")]
 	public class GroupBattleCardTests
 	{
-		// Area 1's card: group 1's heroes (GroupBattle rows) against the player's, who fights for group 1.
-		// Started as the formation panel starts it (PanelType.GameFormEdit, not in the code): no start
-		// request, the form and the card saved, the pre-game scene loaded.
+		// Area 1's card: group 1's heroes (GroupBattle rows) against the player's, who fights for group 1;
+		// the form picked in the formation panel (no start request), which loads the pre-game scene.
 		[Fact]
 		public void AGroupBattleReportsItsPointsAtTheEnd()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				StageBattle.Characters();
-				StageBattle.Search(world, 0, "{\"category\":12,\"value\":1,\"selectGroup\":1}");
-				GiantEPData ep = AccountDataStore.instance.GetAreaEP(1, 0);
-				StageBattle.SaveForm(ep.gameFormBattleType, 1, 2);
-				DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = ep.idSearch, epNum = ep.epNum }));
-				BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
+				GameFormEditPanel form = FormationTests.ShowCard(world, 1, EP_CATEGORY.GROUP_BATTLE, ",\"selectGroup\":1");
+				FormationTests.DeckSettingArt();
+				Get<List<GameFormEditCharListItem>>(form, "m_SlotItems")[0].OnClickButton();
+				FormationTests.PickHeroesAndGoBack(world, 1, 2);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				form.OnClickStartButton();
 				world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
 				world.RunUntil(() => Object.FindObjectsOfType<CharacterBase>().Any(c => c.charType == CHARACTER_TYPE.GROUP_HERO));
 				// The result popup's prefab of the group battle's result, with its reward box prefab.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
 using STExtensions;
 using UnityEngine;
@@ -7,8 +8,8 @@ using Xunit;
 namespace GameTests
 {
 	// J14 the guild battle: the lobby's guild battle widget opens the battle in the guild base on its
-	// attack page, which lists the target guilds and shows the first one's defending giant; its history,
-	// the enemy guild's card, the battle tower's upgrade and the defence slots.
+	// attack page, which lists the target guilds and shows the first one's defending giant; its attack
+	// starts the battle; its history, the enemy guild's card, the battle tower's upgrade and the defence slots.
 	[Collection("Player")]
 	public class GuildBattleTests
 	{
@@ -41,6 +42,25 @@ namespace GameTests
 				world.RunUntil(() => world.Find<GuildBattleLogListItem>() != null);
 				Assert.Equal("600", PrefabWiring.Text(world.Find<GuildBattleLogListItem>(), "m_DamageText"));
 				Assert.True(PrefabWiring.Get<GameObject>(world.Find<GuildBattleLogListItem>(), "m_AttackObj").activeSelf);
+			}
+		}
+
+		// The attack on the living slot: its hero form, whose start loads the guild battle.
+		[Fact]
+		public void TheAttackOnASlotStartsTheGuildBattle()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToGuildBattle(world);
+				GameFormEditPanel form = FormationTests.GameFormEditArt();
+				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
+				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				form.OnClickStartButton();
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.PreGame);
+
+				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);
+				Assert.Equal(1, AccountDataStore.instance.targetGuildBattleData.epData.value);
 			}
 		}
 
