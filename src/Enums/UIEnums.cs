@@ -31,6 +31,8 @@ public enum PanelType
 	GuildTarget,
 	GuildBattle,
 	GuildBattleDefenseSetting,
+	Arena,
+	Duel,
 }
 
 public enum PlaySceneType

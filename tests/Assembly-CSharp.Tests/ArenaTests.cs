@@ -1,13 +1,15 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J16 arena: matching through the arena socket of the stand-in server, and the arena's rules.
+	// J16 arena: the panel from the world map's portal, matching through the arena socket of the
+	// stand-in server to the battle and its result, and the arena's rules.
 	[Collection("Player")]
 	public class ArenaTests
 	{
@@ -22,39 +24,62 @@ namespace GameTests
 			return prefab;
 		}
 
-		// The arena's start as ArenaSubPageMain does it (the page itself can't show: its OnEnable reads
-		// ArenaSeasonInfo.GetArenaGradeByGradeGroup, null in the first commit): matching on the socket,
-		// and once the server says "arenaJoined", the matching popup; the opponent's info then leads to the battle.
-		[Fact]
-		public void MatchingOnTheSocketFindsTheOpponentAndLoadsTheBattle()
+		// The arena panel opened by the world map's portal (the account has opened it), its main page
+		// with the prefabs of a hero slot and of the matching popup.
+		static ArenaSubPageMain OpenArena(GameWorld world)
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			ArenaPanel panel = Panel<ArenaPanel>();
+			ArenaSubPageMain page = (ArenaSubPageMain)Get<ArenaSubPageBase[]>(panel, "m_Objects")[0];
+			Prefab<GameFormEditCharListItem>(page, "m_GameFormEditCharSlotPrefab");
+			Set(page, "m_ArenaMatchingPopup", MatchingPopupPrefab());
+			ExplorationTests.ClickWorldMap(world, -1);
+			world.RunUntil(() => page.isActiveAndEnabled);
+			return page;
+		}
+
+		static void OpenedArena(JsonObject account)
+		{
+			account["clientData"]["isOpenArena"] = true;
+			account["user"]["arenaRanking"] = 3;
+		}
+
+		// The player's grade (the server's, 1), rank and the grade's daily reward caps;
+		// the start matches on the socket and, once the server says "arenaJoined", shows the matching popup,
+		// whose opponent's info leads to the battle.
+		[Fact]
+		public void ThePortalsArenaShowsTheGradeAndMatchesOnTheSocket()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				int[] deck = StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
-				ArenaMatchingPopup popup = MatchingPopupPrefab();
-				Action<string, IDictionary> onMatching = (cmd, param) =>
-				{
-					if (cmd == "arenaJoined")
-						GlobalPopupManager.Inst.ShowPopup(popup);
-				};
-				GiantHandler.Inst.onReceiveSocketMessageDelegate += onMatching;
+				StageBattle.Characters();
+				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
+				ArenaSubPageMain page = OpenArena(world);
+				ArenaMyRankingItem myRanking = Get<ArenaMyRankingItem>(Panel<ArenaPanel>(), "m_ArenaMyRankingItem");
+				Assert.Equal(Datatable.Inst.dtArenaGrade[1].Name, Text(myRanking, "m_GradeText"));
+				Assert.Equal(Giant.Util.GetRankFormat(3), Text(myRanking, "m_RankingText"));
+				Assert.Equal("0 / 10", Text(page, "m_DailyArenaCurrencyText"));
+				Assert.Equal("0 / 1000", Text(page, "m_DailyGoldText"));
+
 				try
 				{
-					GiantHandler.Inst.doMatchingArena(deck, DECK_TYPE.ARENA, deck.Length);
-					world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));
+					page.OnClickStartButton();
+					PvpBattle.Plays(world);
+					GiantArenaData arena = AccountDataStore.instance.arena;
+					Assert.False(arena.isBot);
+					Assert.Equal(2, arena.uidUser);
+					Assert.Equal("Rival", arena.epData.pvp.GetNickname());
+					Assert.True(AccountDataStore.instance.clientData.arenaPlayedOnce);
+
+					// The server clock moved past the battle's end instead of waiting: the result goes over the socket.
+					GiantHandler.Inst.evtTime(new Hashtable { { "time", PreGameHandler.Inst.serverEndTime + 4000 } });
+					StageBattle.PlayToTheResult(world);
+					Assert.Equal("draw", GiantHandler.Inst.recvArenaResult);   // no one fell: CheckArenaFinish
 				}
 				finally
 				{
-					GiantHandler.Inst.onReceiveSocketMessageDelegate -= onMatching;
 					GiantHandler.Inst.CloseArenaSocket();
 					world.RunFrames(10);
 				}
-
-				GiantArenaData arena = AccountDataStore.instance.arena;
-				Assert.False(arena.isBot);
-				Assert.Equal(2, arena.uidUser);
-				Assert.Equal("Rival", arena.epData.pvp.GetNickname());
-				Assert.True(AccountDataStore.instance.clientData.arenaPlayedOnce);
 			}
 		}
 
@@ -125,11 +150,29 @@ namespace GameTests
 		}
 	}
 
-	// Which of arena and duel the lobby's portal leads to.
+	// Which of arena and duel the lobby's portal leads to, and the season's grades.
 	[Collection("Player")]
 	public class ArenaRuleTests
 	{
 		readonly AccountDataStore ads = Account.New();
+
+		// Shipped grade group 1: grade 1 from 0 points, 2 from 1000, 3 from 2000 within the top 10.
+		[Fact]
+		public void GradeFollowsThePointsAndTheTopGradeTheRankingToo()
+		{
+			ArenaSeasonInfo season = ads.arenaSeasonInfo;
+			season.gradeGroup = 1;
+			Assert.Equal(new[] { 3, 2, 1 }, season.GetArenaGradeByGradeGroup().Select(g => g.Grade));
+
+			Assert.Equal(1, season.GetGrade(999, 1));
+			Assert.Equal(2, season.GetGrade(1000, 50));
+			Assert.Equal(2, season.GetGrade(2500, 11));
+			Assert.Equal(3, season.GetGrade(2500, 10));
+
+			Assert.Equal(0.5f, season.GetGradeRate(1500, 2));
+			Assert.Equal(0.25f, season.GetGradeRate(250, 1));
+			Assert.Equal(1f, season.GetGradeRate(2500, 3));
+		}
 
 		static void SetRunning(SeasonInfo season, bool running)
 		{

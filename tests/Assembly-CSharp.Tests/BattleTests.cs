@@ -14,7 +14,7 @@ namespace GameTests
 	{
 		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
 		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
-		static void Characters()
+		internal static void Characters()
 		{
 			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
 			{

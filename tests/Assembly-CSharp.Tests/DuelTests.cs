@@ -6,21 +6,30 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J17 duel: the duel page's start (daily count, hero bans) and the matching popup that leads to the battle.
+	// J17 duel: the duel panel from the world map's portal, its start (daily count, hero bans) and the matching popup that leads to the battle.
 	[Collection("Player")]
 	public class DuelTests
 	{
-		// The duel panel's main page as its prefab holds it, shown with the player's saved duel deck.
-		static DuelSubPageMain ShowMainPage(params int[] idHeroes)
+		// The duel panel opened by the world map's portal (the account has opened it, and the arena's
+		// season is over), its main page with the prefabs of a hero slot, of the rule and of the matching popup.
+		static DuelSubPageMain OpenDuel(GameWorld world, params int[] idHeroes)
 		{
 			StageBattle.SaveForm(GameFormBattleType.Duel, idHeroes);
-			DuelSubPageMain prefab = PlayerHost.CreatePrefab<DuelSubPageMain>();
-			Prefab<GameFormEditCharListItem>(prefab, "m_GameFormEditCharSlotPrefab");
-			Set(Child<STPrefabGenerator>(prefab, "m_DuelRulePrefabGenerator"), "m_Prefab", RuleItemPrefab().gameObject);
-			DuelMatchingPopup popup = Get<DuelMatchingPopup>(prefab, "m_DuelMatchingPopup");
+			DuelSubPageMain page = (DuelSubPageMain)Get<DuelSubPageBase[]>(Panel<DuelPanel>(), "m_SubPages")[0];
+			Prefab<GameFormEditCharListItem>(page, "m_GameFormEditCharSlotPrefab");
+			Set(Child<STPrefabGenerator>(page, "m_DuelRulePrefabGenerator"), "m_Prefab", RuleItemPrefab().gameObject);
+			DuelMatchingPopup popup = Get<DuelMatchingPopup>(page, "m_DuelMatchingPopup");
 			Items<ArenaHeroInfoItem>(popup, "m_MyElites", 5);
 			Items<ArenaHeroInfoItem>(popup, "m_EnemyElites", 5);
-			return Object.Instantiate(prefab);
+			ExplorationTests.ClickWorldMap(world, -1);
+			world.RunUntil(() => page.isActiveAndEnabled);
+			return page;
+		}
+
+		static void ArenaOver(JsonObject account)
+		{
+			account["clientData"]["isOpenArena"] = true;
+			account["arenaSeasonInfo"]["endDate"] = 1700000000001;
 		}
 
 		static DuelRuleItem RuleItemPrefab()
@@ -32,18 +41,20 @@ namespace GameTests
 			return rule;
 		}
 
-		// Nothing in the lobby opens DuelPanel (no PanelType, the portal's click goes nowhere): the test
-		// joins at the panel's main page. The stand-in server answers with the account's duel opponent.
+		// The stand-in server answers with the account's duel opponent; the battle on the duel's map runs
+		// to its time limit and the result goes to the server.
 		[Fact]
-		public void StartShowsTheMatchedOpponentThenLoadsTheBattle()
+		public void StartShowsTheMatchedOpponentThenPlaysTheBattle()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(ArenaOver))
 			{
-				DuelSubPageMain page = ShowMainPage(1, 2);
+				StageBattle.Characters();
+				DuelSubPageMain page = OpenDuel(world, 1, 2);
 				Assert.Equal("3 / 5", Text(page, "m_StartButtonRemainText"));
 
 				page.OnClickStartButton();
-				world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));
+				PvpBattle.Plays(world);
+				StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "duelRequest");
 				Assert.False((bool)sent["param"]["isCash"]);
@@ -51,6 +62,7 @@ namespace GameTests
 				DuelMatchingPopup popup = GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true);
 				Assert.Equal("Duelist", Text(popup, "m_EnemyName"));
 				Assert.Equal("6", Text(popup, "m_EnemyLevel"));
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "duelResult");
 			}
 		}
 
@@ -58,9 +70,9 @@ namespace GameTests
 		[Fact]
 		public void ADeckWithABannedHeroCannotStart()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(ArenaOver))
 			{
-				DuelSubPageMain page = ShowMainPage(1, 3);
+				DuelSubPageMain page = OpenDuel(world, 1, 3);
 				page.OnClickStartButton();
 				world.RunFrames(5);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,8 +7,8 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J03 exploration: searching an area from its exploration panel, and the area and star rules of
-	// AccountDataStore that the world map and the panel rest on.
+	// J03 exploration: from the world map's region to its area list, an area's search and its monster
+	// info, and the area and star rules of AccountDataStore that the world map and the panel rest on.
 	[Collection("Player")]
 	public class ExplorationTests
 	{
@@ -27,25 +28,66 @@ namespace GameTests
 			Set(gauge, "m_GaugeImage", PlayerHost.CreatePrefab<Image>("Gauge"));
 		}
 
+		// A click on the world map's entry point of idArea: a region, or -1 the arena/duel portal.
+		internal static void ClickWorldMap(GameWorld world, int idArea)
+		{
+			Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[idArea].OnClickArea();
+			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+		}
+
+		// Region 1 clicked on the world map: its area list, whose item prefab is its own button, grayed as a group.
+		static AreaListItem OpenAreaList(GameWorld world)
+		{
+			AreaListItem prefab = PlayerHost.CreatePrefab<AreaListItem>();
+			prefab.gameObject.AddComponent<STButton>();
+			prefab.gameObject.AddComponent<STGrayScaleGroup>();
+			Set(Panel<AreaListPanel>(), "m_ItemAreaListPrefab", prefab);
+			ClickWorldMap(world, 1);
+			Assert.True(PanelManager.IsShowCurrentPanel(PanelType.AreaList));
+			return Object.FindObjectOfType<AreaListItem>();
+		}
+
+		// An open area clicked in the list is searched once and shown; the panel's button searches again.
 		[Fact]
 		public void SearchingAnAreaDealsTheServersCards()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StageBattle.Card(world, 101);
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
 				ExplorationArt(panel);
-				// As LobbyMainPanel.MoveExplorationMain opens an area (the world map's click handler is not in the code).
-				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				OpenAreaList(world).OnClickArea();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1));
 
+				StageBattle.Card(world, 101);
 				Get<ExplorationButtonItem>(panel, "m_ExplorationButtonItem").OnClickButton();
 				world.RunUntil(() => panel.explorationCardItems.Count == 1);
 
-				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1);
+				Assert.Equal(2, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea"));
 				Assert.Equal(1, AccountDataStore.instance.areas[1].count);
 				Assert.IsType<ExplorationStageCardItem>(panel.explorationCardItems[0]);
 				Assert.Equal(101, panel.explorationCardItems[0].epData.value);
+			}
+		}
+
+		// The info panel's prefabs: the monster list, the star table and its row.
+		[Fact]
+		public void TheAreaListsInfoButtonShowsTheAreasMonsters()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
+				Prefab<AreaMonsterList>(Get<STPrefabGenerator>(info, "m_AreaMonsterListPrefabGenerator"), "m_Prefab");
+				AreaStageStarTable table = PlayerHost.CreatePrefab<AreaStageStarTable>();
+				Prefab<AreaStageStarTableItem>(table, "m_AreaStageStarTableItemPrefab");
+				Set(Get<STPrefabGenerator>(info, "m_AreaStageStarTablePrefabGenerator"), "m_Prefab", table.gameObject);
+
+				OpenAreaList(world).OnClickInfo();
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
+				Assert.Equal(Datatable.Inst.GetAreaName(1), Text(info, "m_AreaNameText"));
+				Assert.Equal(3, info.GetComponentsInChildren<AreaMonsterCardItem>().Length);
 			}
 		}
 	}

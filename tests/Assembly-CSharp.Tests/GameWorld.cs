@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using UnityPlayer;
@@ -31,9 +32,11 @@ namespace GameTests
 			Scenes.PointConfigAt(Server);
 		}
 
-		public static GameWorld StartToLobby()
+		// account: what the test changes in the server's account before the login.
+		public static GameWorld StartToLobby(Action<JsonObject> account = null)
 		{
 			GameWorld world = new GameWorld();
+			account?.Invoke(world.Server.Account);
 			if (!Scenes.StartToLobby(MaxStartFrames))
 			{
 				string message = "The start did not reach the lobby showing the account (scenes loaded: "

@@ -1,9 +1,25 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
+	// A PvP battle (hero PvP, arena, duel) on the battle map, until it plays; the result popup's prefabs
+	// of a hero's experience slot and of the PvP result.
+	internal static class PvpBattle
+	{
+		public static void Plays(GameWorld world)
+		{
+			world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
+			Assert.Equal("Game0001", PlayerHost.loadedScenes[PlayerHost.loadedScenes.Count - 1]);
+			GameResultPopup popup = Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab");
+			Prefab<UIGameResultCharExpSlot>(popup, "m_ResultCharExpSlotPrefab");
+			Prefab<PvpResultItem>(Get<STPrefabGenerator>(popup, "m_PvpResultGenerator"), "m_Prefab");
+		}
+	}
+
 	// J15 hero PvP: the PvP panel's ranking, and the season windows that PvP, duel and world boss rest on.
 	[Collection("Player")]
 	public class PvpTests
@@ -15,6 +31,32 @@ namespace GameTests
 			Prefab<GameFormEditCharListItem>(Get<UIPvpDeckPageHandler>(panel, "m_PvpDeckHandler"), "m_GameFormEditCharListItemPrefab");
 			Prefab<GameFormEditCharListItem>(Get<UIPvpMyRankingInfoPageHandler>(panel, "m_MyRankingInfoHandler"), "m_GameFormEditCharListItemPrefab");
 			return panel;
+		}
+
+		// A PvP card of area 1 (the rival's hero 1), started as the formation panel (PanelType.GameFormEdit)
+		// starts it: the battle on the PvP map runs to its time limit and the result goes to the server.
+		[Fact]
+		public void APvpCardsBattleLoadsItsMapAndReportsTheResult()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Characters();
+				world.Server.Account["areas"]["1"] = JsonNode.Parse("{'count':1,'eps':{'0':{'category':15,'pvp':{'uidUser':2,'nickname':'Rival','level':5,'hero':{'1':{'idHero':1,'level':5,'rank':1,'evo':1,'index':0}}}}}}".Replace('\'', '"'));
+				StageBattle.SaveForm(GameFormBattleType.Pvp, 1, 2);
+				GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() =>
+					GiantHandler.Inst.doStartPvpHero(1, 0).SetSuccessAction(() =>
+					{
+						DeviceSaveManager.Inst.SaveInStageData(AL.Util.JsonEncode2(new InStageInfoData { Type = (int)InStageInfoType.Default, SearchID = 1, epNum = 0 }));
+						BaseOperatorUnit.instance.LoadLevel_Async(PlaySceneType.PreGame);
+					}));
+				PvpBattle.Plays(world);
+				StageBattle.PlayToTheResult(world);
+
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultPvpHero");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.False((bool)sent["param"]["isWin"]);
+				Assert.Equal(new[] { 1, 2, 0, 0, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Select(n => (int)n));
+			}
 		}
 
 		[Fact]

@@ -54,6 +54,9 @@ public class LobbyMainPanel : Panel
     {
         CompleteShowAnimation();
 
+        WorldMapHandler.inst.clickEnterAreaItemAction = OnClickEnterAreaItem;
+        WorldMapHandler.inst.clickEnterAreaItemInfoAction = OnClickEnterAreaItemInfo;
+
         InitUI(difficulty, null);
     }
 
@@ -155,6 +158,32 @@ public class LobbyMainPanel : Panel
         // world map update
         WorldMapHandler.inst.UpdateAreaData(difficulty);
         WorldMapHandler.inst.CheckUnLockArea(difficulty, unlockAreaCompleteAction);
+    }
+
+    // 월드맵의 지역, 지역 목록의 탐색 지역, 아레나/결투장 포털
+    void OnClickEnterAreaItem(AreaEnterItemType type, int idDungeon, int idSearch)
+    {
+        switch (type)
+        {
+            case AreaEnterItemType.Region:
+                PanelManager.inst.PushPanel(PanelType.AreaList, false, idSearch, true);
+                break;
+            case AreaEnterItemType.Area:
+                AccountDataStore.instance.DoSearchArea(idSearch, false, (isLevelUp, isFirstSearch) => MoveExplorationMain(idSearch, isLevelUp, isFirstSearch));
+                break;
+            case AreaEnterItemType.Arena:
+                PanelManager.inst.PushPanel(PanelType.Arena);
+                break;
+            case AreaEnterItemType.Duel:
+                PanelManager.inst.PushPanel(PanelType.Duel);
+                break;
+        }
+    }
+
+    void OnClickEnterAreaItemInfo(int idSearch)
+    {
+        if (idSearch > 0)
+            PanelManager.inst.PushPanel(PanelType.ExplorationMonsterInfo, false, idSearch);
     }
 
     void MoveExplorationMain(int idSearch, bool isLevelUp, bool isFirstSearch)

@@ -5,12 +5,29 @@ public class ArenaSeasonInfo : SeasonInfo
 {
     private Dictionary<int, List<ArenaGrade>> m_ArenaGradeByGradeGroup = new Dictionary<int, List<ArenaGrade>>();
 
+    // 이번 시즌의 계급 그룹 (서버의 arenaSeasonInfo)
+    public int gradeGroup;
+
     public ArenaSeasonInfo() : base(SeasonInfoType.Arena)
     {}
 
+    // 이번 시즌 계급 그룹의 계급들, 높은 계급부터
     public List<ArenaGrade> GetArenaGradeByGradeGroup()
     {
-        return null;
+        if (m_ArenaGradeByGradeGroup.Count == 0)
+        {
+            foreach (ArenaGrade data in Datatable.Inst.dtArenaGrade.Values)
+            {
+                if (!m_ArenaGradeByGradeGroup.ContainsKey(data.GradeGroup))
+                    m_ArenaGradeByGradeGroup[data.GradeGroup] = new List<ArenaGrade>();
+                m_ArenaGradeByGradeGroup[data.GradeGroup].Add(data);
+            }
+
+            foreach (List<ArenaGrade> grades in m_ArenaGradeByGradeGroup.Values)
+                grades.Sort((a, b) => b.Grade.CompareTo(a.Grade));
+        }
+
+        return m_ArenaGradeByGradeGroup[gradeGroup];
     }
 
     public ArenaGrade GetMyGradeData()
