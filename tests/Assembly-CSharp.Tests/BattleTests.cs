@@ -14,7 +14,7 @@ namespace GameTests
 	{
 		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
 		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
-		public static void Characters()
+		internal static void Characters()
 		{
 			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
 			{
@@ -62,8 +62,7 @@ namespace GameTests
 			Card(world, 101);
 			SaveForm(GameFormBattleType.Stage5, 1, 2);
 			ExplorationMainPanel exploration = Panel<ExplorationMainPanel>();
-			ExplorationTests.ExplorationArt<ExplorationStageCardItem>(exploration, "m_ExplorationStageCardPrefab");
-			GameFormEditPanel form = FormationTests.GameFormEditArt();
+			GameFormEditPanel form = Panel<GameFormEditPanel>();
 			PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
 			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 			Get<ExplorationButtonItem>(exploration, "m_ExplorationButtonItem").OnClickButton();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,43 +8,42 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J03 exploration: searching an area from its exploration panel, and the area and star rules of
-	// AccountDataStore that the world map and the panel rest on.
+	// J03 exploration: from the world map's region to its area list, an area's search and its monster
+	// info, and the area and star rules of AccountDataStore that the world map and the panel rest on.
 	[Collection("Player")]
 	public class ExplorationTests
 	{
-		// What the exploration panel's prefab holds and blank art leaves out: the card layout for one
-		// card, the card prefab of its kind (a UI object), and the extra-boss gauge's image (deeper than blank art goes).
-		internal static void ExplorationArt<T>(ExplorationMainPanel panel, string cardPrefab) where T : ExplorationCardItem
+		// A click on the world map's entry point of idArea: a region, or -1 the arena/duel portal.
+		internal static void ClickWorldMap(GameWorld world, int idArea)
 		{
-			ExplorationCardsItem cards = Get<ExplorationCardsItem>(panel, "m_ExplorationCardsItem");
-			T card = PlayerHost.CreatePrefab<T>();
-			card.gameObject.AddComponent<RectTransform>();
-			Set(cards, cardPrefab, card.gameObject);
-			RectTransform row = PlayerHost.CreateSceneObject<RectTransform>("Row0");
-			row.SetParent(cards.transform, false);
-			Get<List<RectTransform>>(cards, "m_LayoutGroupList").Add(row);
-			Get<List<IntVector2>>(cards, "m_GridCountList").Add(new IntVector2(1, 1));
-			STGauge gauge = Get<STGauge>(Get<ExtraBossGaugeItem>(Get<ExtraBossSearchInfoItem>(panel, "m_ExtraBossSearchInfoItem"), "m_ExtraBossGauge"), "m_Gauge");
-			Set(gauge, "m_GaugeImage", PlayerHost.CreatePrefab<Image>("Gauge"));
+			Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[idArea].OnClickArea();
+			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 		}
 
+		// Region 1 clicked on the world map: its area list.
+		static AreaListItem OpenAreaList(GameWorld world)
+		{
+			ClickWorldMap(world, 1);
+			Assert.True(PanelManager.IsShowCurrentPanel(PanelType.AreaList));
+			return Object.FindObjectOfType<AreaListItem>();
+		}
+
+		// An open area clicked in the list is searched once and shown; the panel's button searches again.
 		[Fact]
 		public void SearchingAnAreaDealsTheServersCards()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StageBattle.Card(world, 101);
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				ExplorationArt<ExplorationStageCardItem>(panel, "m_ExplorationStageCardPrefab");
-				// As LobbyMainPanel.MoveExplorationMain opens an area (the world map's click handler is not in the code).
-				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				OpenAreaList(world).OnClickArea();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1));
 
+				StageBattle.Card(world, 101);
 				Get<ExplorationButtonItem>(panel, "m_ExplorationButtonItem").OnClickButton();
 				world.RunUntil(() => panel.explorationCardItems.Count == 1);
 
-				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1);
+				Assert.Equal(2, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea"));
 				Assert.Equal(1, AccountDataStore.instance.areas[1].count);
 				Assert.IsType<ExplorationStageCardItem>(panel.explorationCardItems[0]);
 				Assert.Equal(101, panel.explorationCardItems[0].epData.value);
@@ -57,7 +57,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				ExplorationArt<ExplorationStageCardItem>(panel, "m_ExplorationStageCardPrefab");
 				// The buff item list popup whole: its scroll list is deeper than blank art goes.
 				Whole<SearchBuffItemListPopup>(Get<SearchBuffMainItem>(panel, "m_SearchBuffMainItemPrefab"), "m_SearchBuffItemListPopupPrefab");
 				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
@@ -88,6 +87,27 @@ namespace GameTests
 				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
 				world.RunUntil(() => !AccountDataStore.instance.searchBuff.ContainsKey(1));
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchBuffCancel" && (int)p["param"]["type"] == 1);
+			}
+		}
+
+		// The info panel's prefabs: the monster list, the star table and its row.
+		[Fact]
+		public void TheAreaListsInfoButtonShowsTheAreasMonsters()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
+				Prefab<AreaMonsterList>(Get<STPrefabGenerator>(info, "m_AreaMonsterListPrefabGenerator"), "m_Prefab");
+				AreaStageStarTable table = PlayerHost.CreatePrefab<AreaStageStarTable>();
+				Prefab<AreaStageStarTableItem>(table, "m_AreaStageStarTableItemPrefab");
+				Set(Get<STPrefabGenerator>(info, "m_AreaStageStarTablePrefabGenerator"), "m_Prefab", table.gameObject);
+
+				OpenAreaList(world).OnClickInfo();
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
+				Assert.Equal(Datatable.Inst.GetAreaName(1), Text(info, "m_AreaNameText"));
+				Assert.Equal(3, info.GetComponentsInChildren<AreaMonsterCardItem>().Length);
 			}
 		}
 	}

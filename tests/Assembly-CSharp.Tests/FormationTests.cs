@@ -13,31 +13,10 @@ namespace GameTests
 	[Collection("Player")]
 	public class FormationTests
 	{
-		// The deck setting panel's prefabs: the slot items and the hero list.
-		internal static DeckSettingPanel DeckSettingArt()
-		{
-			DeckSettingPanel panel = Panel<DeckSettingPanel>();
-			Prefab<GameFormEditCharListItem>(panel, "m_GameFormEditCharListItemPrefab");
-			Prefab<HeroList>(panel, "m_HeroListPrefab");
-			return panel;
-		}
-
-		// The formation panel's prefabs: the slot items, the hero list (of a gather card); and the enemy's
-		// battle info and the gather's hero slot whole, being deeper than blank art goes.
-		internal static GameFormEditPanel GameFormEditArt()
-		{
-			GameFormEditPanel panel = Panel<GameFormEditPanel>();
-			Prefab<GameFormEditCharListItem>(panel, "m_GameFormEditCharListItemPrefab");
-			Prefab<HeroList>(panel, "m_HeroListPrefab");
-			Whole<GameFormEditBattleInfoItem>(Get<GameFormEditTabInfoItem>(panel, "m_TabInfoItem"), "m_BattleInfoItem");
-			Whole<GameFormEditCharListItem>(Get<GameFormEditGatherInfoItem>(panel, "m_GatherInfoItem"), "m_CharListItem");
-			return panel;
-		}
-
 		// Area 1's card (dealt by the server) pushed to the formation panel as ExplorationMainPanel.ShowGameFormEdit pushes it.
 		internal static GameFormEditPanel ShowCard(GameWorld world, int value, EP_CATEGORY category, string more = "")
 		{
-			GameFormEditPanel panel = GameFormEditArt();
+			GameFormEditPanel panel = Panel<GameFormEditPanel>();
 			StageBattle.Search(world, value, category, more);
 			PanelManager.inst.PushPanel(PanelType.GameFormEdit, false, AccountDataStore.instance.GetAreaEP(1, 0), Vector3.zero);
 			world.RunUntil(Settled);
@@ -63,7 +42,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(PvpTests.PvpPanelArt(), "m_PvpDeckHandler");
-				DeckSettingArt();
 				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpDefenseDeck);
 				world.RunUntil(() => page.gameObject.activeInHierarchy);
 
@@ -84,7 +62,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				DeckSettingPanel panel = DeckSettingArt();
+				DeckSettingPanel panel = Panel<DeckSettingPanel>();
 				DeviceSaveManager.Inst.LoadGameFormData(GameFormType.Deck5, 0, out GameFormData form, out bool isAuto);
 				PanelManager.inst.PushPanel(PanelType.DeckSetting, false, GameFormBattleType.None, GameFormType.Deck5, 0, form, isAuto, null);
 				PickHeroesAndGoBack(world, 1, 2);
@@ -110,7 +88,6 @@ namespace GameTests
 				panel.OnClickStartButton();
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.ARENA_SELECT_ELITE_HERO_MSG), SlideMessage());
 
-				DeckSettingArt();
 				Get<List<GameFormEditCharListItem>>(panel, "m_SlotItems")[0].OnClickButton();
 				PickHeroesAndGoBack(world, 2);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && Settled());

@@ -58,7 +58,6 @@ namespace GameTests
 			{
 				StageBattle.Characters();
 				GameFormEditPanel form = FormationTests.ShowCard(world, 1, EP_CATEGORY.GROUP_BATTLE, ",\"selectGroup\":1");
-				FormationTests.DeckSettingArt();
 				Get<List<GameFormEditCharListItem>>(form, "m_SlotItems")[0].OnClickButton();
 				FormationTests.PickHeroesAndGoBack(world, 1, 2);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);

@@ -52,7 +52,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				GoToGuildBattle(world);
-				GameFormEditPanel form = FormationTests.GameFormEditArt();
+				GameFormEditPanel form = PrefabWiring.Panel<GameFormEditPanel>();
 				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
 				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
@@ -109,7 +109,6 @@ namespace GameTests
 			{
 				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":20,\"gid\":\"g2\",\"name\":\"Rivals\",\"level\":2}}}");
 				ExplorationMainPanel exploration = PrefabWiring.Panel<ExplorationMainPanel>();
-				ExplorationTests.ExplorationArt<ExplorationGuildTargetCardItem>(exploration, "m_ExplorationGuildTargetCardPrefab");
 				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				PrefabWiring.Get<ExplorationButtonItem>(exploration, "m_ExplorationButtonItem").OnClickButton();

@@ -45,7 +45,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				ExplorationTests.ExplorationArt<ExplorationStageCardItem>(panel, "m_ExplorationStageCardPrefab");
 				Prefab<DailyAttendanceEventSlotItem>(Get<DailyAttendanceEventPopup>(panel, "m_DailyAttendPopupPrefab"), "m_DailyAttendanceItemPrefab");
 				GiantHandler.Inst.evtUpdate(Account.J("{'attendCheck':{'count':2}}"));   // the second day's login
 				world.Server.Account["attendCheck"]["claim"] = 1;
