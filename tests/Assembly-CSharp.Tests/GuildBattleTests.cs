@@ -45,7 +45,8 @@ namespace GameTests
 			}
 		}
 
-		// The attack on the living slot: its hero form, whose start loads the guild battle.
+		// The attack on the living slot: its hero form, whose start loads the guild battle; the battle runs to
+		// its time limit and the damage on the slot's giant goes to the server.
 		[Fact]
 		public void TheAttackOnASlotStartsTheGuildBattle()
 		{
@@ -56,11 +57,19 @@ namespace GameTests
 				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
 				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				StageBattle.Characters();
 				form.OnClickStartButton();
-				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.PreGame);
+				PvpBattle.Plays(world);
+				// The result popup's prefab of the guild battle's result, with its giant's item prefab.
+				GuildBattleResultItem result = PlayerHost.CreatePrefab<GuildBattleResultItem>();
+				PrefabWiring.Prefab<GuildFormEditGiantListItem>(PrefabWiring.Get<STPrefabGenerator>(result, "m_GiantListItemPrefabGenerator"), "m_Prefab");
+				PrefabWiring.Set(PrefabWiring.Get<STPrefabGenerator>(PrefabWiring.Get<GameResultPopup>(world.Find<PreGameUIHandler>(), "gameResultPopupPrefab"), "m_GuildBattleResultGenerator"), "m_Prefab", result.gameObject);
+				StageBattle.PlayToTheResult(world);
 
 				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);
-				Assert.Equal(1, AccountDataStore.instance.targetGuildBattleData.epData.value);
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultGuildBattle");
+				Assert.Equal(1, (int)sent["param"]["value"]);
+				Assert.Equal(new[] { 1, 2, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Take(3).Select(n => (int)n));
 			}
 		}
 
