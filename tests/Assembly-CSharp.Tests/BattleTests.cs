@@ -54,19 +54,19 @@ namespace GameTests
 		}
 
 		// Heroes 1 and 2 (the form saved for the card's kind) against the first card of area 1 (stage 101:
-		// monsters 1 and 2): the exploration panel (pushed as LobbyMainPanel.MoveExplorationMain pushes it)
-		// searched, its card clicked and the formation panel's start pressed; runs until the battle plays.
-		public static PreGameUIHandler Start(GameWorld world)
+		// monsters 1 and 2, or the card given): the exploration panel (pushed as LobbyMainPanel.MoveExplorationMain
+		// pushes it) searched, its card clicked and the formation panel's start pressed; runs until the battle plays.
+		public static PreGameUIHandler Start(GameWorld world, int value = 101, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER)
 		{
 			Characters();
-			Card(world, 101);
-			SaveForm(GameFormBattleType.Stage5, 1, 2);
+			Card(world, value, category);
 			ExplorationMainPanel exploration = Panel<ExplorationMainPanel>();
 			GameFormEditPanel form = Panel<GameFormEditPanel>();
 			PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
 			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 			Get<ExplorationButtonItem>(exploration, "m_ExplorationButtonItem").OnClickButton();
 			world.RunUntil(() => exploration.explorationCardItems.Count == 1);
+			SaveForm(exploration.explorationCardItems[0].epData.gameFormBattleType, 1, 2);
 			exploration.explorationCardItems[0].OnClickItem();
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
 			form.OnClickStartButton();

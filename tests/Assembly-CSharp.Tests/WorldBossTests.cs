@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +27,22 @@ namespace GameTests
 				Assert.Equal(2, AccountDataStore.instance.worldBossSeasonInfo.idSeason);
 				// the lobby's world boss widget counts down the running season
 				Assert.NotEmpty(PrefabWiring.Text(PrefabWiring.Get<TimeTextLinker>(world.Find<MainUIWorldBossItem>(), "m_TimeTextLinker"), "m_TimeText"));
+			}
+		}
+
+		// A world boss card of the running season 2 (its boss's stage 901): the battle runs to its time limit
+		// and the damage dealt goes to the server.
+		[Fact]
+		public void AWorldBossCardsBattleReportsItsDamage()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Start(world, 2, EP_CATEGORY.STAGE_WORLDBOSS);
+				StageBattle.PlayToTheResult(world);
+
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultWorldBoss");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.Equal(new[] { 1, 2, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Take(3).Select(n => (int)n));
 			}
 		}
 	}
