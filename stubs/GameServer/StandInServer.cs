@@ -144,15 +144,24 @@ namespace GameServer
 					case "gatherAssign":
 						GatherAssign(param);
 						break;
+					case "succEp":
+						Card(param)["clear"] = true;	// the card is taken
+						break;
 				}
 				return Update(cmd, Parts(cmd));
 			}
 		}
 
+		// The area's card that a request names.
+		private JsonNode Card(JsonObject param)
+		{
+			return Account["areas"][param["idSearch"].ToString()]["eps"][param["epNum"].ToString()];
+		}
+
 		// The hero goes out on the gather card (its assign), and the card is done with that hero.
 		private void GatherAssign(JsonObject param)
 		{
-			JsonNode card = Account["areas"][param["idSearch"].ToString()]["eps"][param["epNum"].ToString()];
+			JsonNode card = Card(param);
 			card["clear"] = true;
 			card["idHero"] = param["idHero"].DeepClone();
 			Account["heroes"][param["idHero"].ToString()]["assign"] = new JsonObject

@@ -9,7 +9,8 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J03 exploration: from the world map's region to its area list, an area's search and its monster
-	// info, and the area and star rules of AccountDataStore that the world map and the panel rest on.
+	// info, its auto exploration, and the area and star rules of AccountDataStore that the world map and
+	// the panel rest on.
 	[Collection("Player")]
 	public class ExplorationTests
 	{
@@ -87,6 +88,122 @@ namespace GameTests
 				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
 				world.RunUntil(() => !AccountDataStore.instance.searchBuff.ContainsKey(1));
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchBuffCancel" && (int)p["param"]["type"] == 1);
+			}
+		}
+
+		// Area 1 dealt those cards (a search count of 10 opens its auto exploration), opened from the world map.
+		static ExplorationMainPanel OpenArea(GameWorld world, string eps)
+		{
+			world.Server.Account["areas"]["1"] = JsonNode.Parse(("{'count':10,'eps':" + eps + "}").Replace('\'', '"'));
+			ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
+			OpenAreaList(world).OnClickArea();
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel && !panel.isPlayingShowExplorationCardAnimation);
+			return panel;
+		}
+
+		// The panel's auto exploration button, then the start popup's count and start.
+		static void StartAutoExploration(GameWorld world, ExplorationMainPanel panel, int count)
+		{
+			panel.OnClickAutoExplorationButton();
+			AutoExplorationStartPopup start = world.Find<AutoExplorationStartPopup>();
+			start.OnValueChangedSearchCountSlider(count);
+			start.OnClickStartBtn();
+		}
+
+		static AutoExplorationResultPopup AutoExplorationResult(GameWorld world, int maxFrames = 3000)
+		{
+			world.RunUntil(() => !AutoExplorationManager.Inst.isPlaying, maxFrames);
+			return world.Find<AutoExplorationResultPopup>();
+		}
+
+		static int Sent(GameWorld world, string cmd, int epNum)
+		{
+			return world.Server.Received.Count(p => (string)p["cmd"] == cmd && (int)p["param"]["epNum"] == epNum);
+		}
+
+		// Auto exploration with a count of 2: the gold and treasure cards dealt are taken, the stage card is fought
+		// with the form marked for auto exploration and the game comes back to the panel; two searches, then the result.
+		[Fact]
+		public void AutoExplorationTakesAndFightsTheCardsAndSearchesTheSetCount()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Characters();
+				StageBattle.SaveForm(GameFormBattleType.Stage5, 3);
+				GameFormData form = GameFormType.Deck5.GetNewGameFormData();
+				form.idHeroes[0] = 1;
+				form.idHeroes[1] = 2;
+				DeviceSaveManager.Inst.SaveGameFormData(GameFormType.Deck5, form, 1, true);	// the deck setting panel's auto exploration mark
+				ExplorationMainPanel panel = OpenArea(world, "{'0':{'category':30,'value':11,'quantity':100},'1':{'category':28,'value':201,'quantity':1},'2':{'category':1,'value':101}}");
+
+				StartAutoExploration(world, panel, 2);
+				world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
+				Assert.Equal(new[] { 1, 1, 0 }, new[] { Sent(world, "succEp", 0), Sent(world, "succEp", 1), Sent(world, "succEp", 2) });
+				Assert.Equal(1, Sent(world, "startBattle", 2));
+				Prefab<UIGameResultCharExpSlot>(Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab"), "m_ResultCharExpSlotPrefab");
+				world.Server.Account["areas"]["1"]["eps"]["2"]["failBattleCount"] = 1;	// the server counts the lost battle
+
+				PlayerHost.realTime = false;
+				AutoExplorationResultPopup result = AutoExplorationResult(world, 20000);
+				PlayerHost.realTime = true;
+
+				JsonObject sent = world.Server.Received.Single(p => (string)p["cmd"] == "failBattleEp");
+				Assert.Equal(new[] { 1, 2, 0, 0, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Select(n => (int)n));
+				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain));
+				Assert.Equal(3, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea"));	// the area's, then two
+				Assert.Equal(1, Sent(world, "startBattle", 2));
+				Assert.StartsWith("Auto exploration result info 2 2 ", Text(result, "m_InfoText"));
+				Assert.EndsWith(" 0 1", Text(result, "m_InfoText"));
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_SEARCH_COUNT), Text(result, "m_ReasonText"));
+			}
+		}
+
+		// The stop settings (saved on the device as the setting popup saves them): an item of a rank to stop on (after
+		// the other item card is taken), then a card kind to stop on (the gold card, not played, left), then a
+		// search the energy cannot pay (the stage card not played).
+		[Fact]
+		public void AutoExplorationStopsOnTheItemTheCardAndTheCostSet()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				AutoExplorationSettingData setting = DeviceSaveManager.Inst.LoadAutoExplorationSetting();
+				setting.stopItemType = 1 << 1;
+				setting.stopCardType = 1 << ((int)EP_CATEGORY.STAGE_MONSTER - 1);
+				setting.playRewardType = 1 << 0;
+				DeviceSaveManager.Inst.SaveAutoExplorationSetting(setting);
+				ExplorationMainPanel panel = OpenArea(world, "{'0':{'category':28,'value':201,'quantity':1},'1':{'category':28,'value':1001,'quantity':1}}");
+
+				StartAutoExploration(world, panel, 1);
+				AutoExplorationResultPopup result = AutoExplorationResult(world);
+				Assert.Equal(new[] { 1, 0 }, new[] { Sent(world, "succEp", 0), Sent(world, "succEp", 1) });
+				Assert.Equal("Auto exploration result reason item Sword", Text(result, "m_ReasonText"));
+
+				// The player takes the sword and searches again: a gold card and a stage card.
+				result.Hide();
+				panel.explorationCardItems[1].OnClickItem();
+				world.RunUntil(() => panel.explorationCardItems[1].isClear);
+				world.Server.Account["areas"]["1"]["eps"] = JsonNode.Parse("{'0':{'category':30,'value':11,'quantity':100,'clear':false},'1':{'category':1,'value':101,'clear':false}}".Replace('\'', '"'));
+				Get<ExplorationButtonItem>(panel, "m_ExplorationButtonItem").OnClickButton();
+				world.RunUntil(() => panel.explorationCardItems[0].epData.category == (int)EP_CATEGORY.GOLD && !panel.isPlayingShowExplorationCardAnimation);
+				StartAutoExploration(world, panel, 1);
+				result = AutoExplorationResult(world);
+				Assert.Equal("Auto exploration result reason card Monster card", Text(result, "m_ReasonText"));
+
+				// The player takes the gold (the answer brings the energy the server keeps: none) and plays no stage card.
+				result.Hide();
+				world.Server.Account["user"]["energyCount"] = 0;
+				panel.explorationCardItems[0].OnClickItem();
+				world.RunUntil(() => panel.explorationCardItems[0].isClear);
+				setting.stopCardType = 0;
+				setting.playMonsterStageType = 1 << 0;
+				DeviceSaveManager.Inst.SaveAutoExplorationSetting(setting);
+				StartAutoExploration(world, panel, 1);
+				result = AutoExplorationResult(world);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_COST), Text(result, "m_ReasonText"));
+
+				Assert.Equal(2, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea"));
+				Assert.Equal(new[] { 2, 1 }, new[] { Sent(world, "succEp", 0), Sent(world, "succEp", 1) });
+				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "startBattle");
 			}
 		}
 

@@ -1,6 +1,8 @@
-// Stands in for Unity's engine: UnityEngine.Events (runtime listeners; a blank prefab has no persistent ones).
+// Stands in for Unity's engine: UnityEngine.Events (runtime listeners, and the persistent ones a scene or prefab
+// file holds: a blank prefab has none, the host adds them with the editor's UnityEventTools).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -13,7 +15,27 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
 
+		// Serialized: Instantiate copies them with their target mapped to the copy, as Unity does.
+		internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
 		public void RemoveAllListeners() { m_Listeners.Clear(); }
+
+		internal void InvokePersistentCalls()
+		{
+			foreach (PersistentCall call in m_PersistentCalls.ToArray())
+			{
+				if (call.m_Target != null)
+					call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(call.m_Target, null);
+			}
+		}
+	}
+
+	// A method without arguments of an object, called by the event.
+	[Serializable]
+	internal class PersistentCall
+	{
+		public Object m_Target;
+		public string m_MethodName;
 	}
 
 	[Serializable]
@@ -23,6 +45,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistentCalls();
 			foreach (UnityAction call in m_Listeners.ToArray())
 				call();
 		}
@@ -37,6 +60,20 @@ namespace UnityEngine.Events
 		{
 			foreach (UnityAction<T0> call in m_Listeners.ToArray())
 				call(arg0);
+		}
+	}
+}
+
+namespace UnityEditor.Events
+{
+	using UnityEngine.Events;
+
+	// The editor's tool that stores a listener in a scene or prefab file (the host builds the scenes).
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+		{
+			unityEvent.m_PersistentCalls.Add(new PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name });
 		}
 	}
 }

@@ -240,7 +240,8 @@ public class GameFormEditPanel : Panel
 
 	// The card's start request where its kind has one (as GameResultPopup.RestartBattle sends them); once
 	// started, the form is saved (onStart), the card to play is saved for PreGameHandler and the battle loads.
-	private static void StartBattle(GiantEPData epData, Action onStart)
+	// Auto exploration starts its battle cards here too.
+	public static void StartBattle(GiantEPData epData, Action onStart)
 	{
 		Action start = () =>
 		{

@@ -7,6 +7,9 @@ public class LobbySceneHandler : MonoBehaviour
         WorldMapHandler.inst.Init();
 
         PanelManager.inst.PushPanel(PanelType.LobbyMain);
+        // 자동 탐색 중 전투에서 돌아오면 탐색 화면에서 이어간다.
+        if (AutoExplorationManager.Inst.isPlaying)
+            PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, AccountDataStore.instance.GetCurrentIDSearch(), false, false, false);
         SoundManager.instance.PlayBGM(SoundBGM.Lobby, true);
 
         // 로비에서 시즌 변경, 시즌 보상 수령 (결전, 대결, 월드보스)

@@ -288,7 +288,8 @@ public class ExplorationMainPanel : Panel
         }
 
         if (m_ExplorationCardsItem.isAllClearWithoutFever==false&&
-            AccountDataStore.instance.explorationWarningTypes.Contains(ExplorationWarningType.RemainCard)==false)
+            AccountDataStore.instance.explorationWarningTypes.Contains(ExplorationWarningType.RemainCard)==false&&
+            AutoExplorationManager.Inst.isPlaying==false)
         {
             SystemPopupManager.Inst.ShowCheckSystemPopup(
                 Datatable.Inst.GetUIText(UITextEnum.LOBBY_MAIN_RESEARCH_ALERT),
