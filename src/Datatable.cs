@@ -238,20 +238,13 @@ public partial class Datatable {
 
     private void LoadDT(string name, Action cb = null) {
 		ResourceManager.Inst.LoadJsonFileByThread("dt/" + name + ".json", (object json) => {
-            LoadDatatable(json as IDictionary);
-            if (cb != null) {
-                cb();
-            }
+            LoadSettingData(json as IDictionary, cb);
         });
     }
 
     private void LoadML(string name, string filename, Action<object, object> loadDT, Action cb = null) {
 		ResourceManager.Inst.LoadJsonFileByThread("dt/" + filename + ".json", (object json) => {
-			var dt = json as IDictionary;
-			ToJson(dt, loadDT);
-			if(cb != null) {
-                cb();
-            }
+			LoadPureJSON(json as IDictionary, cb, loadDT);
 		});
 	}
 

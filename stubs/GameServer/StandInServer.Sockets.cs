@@ -1,8 +1,9 @@
 // Stands in for the game's socket servers, as WebSocket channels on the stand-in's listener:
 // <server address>/arena (real-time arena: arenaJoin -> arenaJoined + arenaUserInfo, arenaReady -> arenaStart,
 // arenaBattleInfo is sent back as the battle's event, arenaFinish -> arenaResult) and
-// <server address>/chat (join/leave/message, sent back to every connected chat client; a join carries its
-// channel as desId; the guild's join requests and their answers come as REQ_JOIN and SYSTEM_MSG).
+// <server address>/chat (the document's chatNotices as the notice list on connect; join/leave/message, sent
+// back to every connected chat client; a join carries its channel as desId; the guild's join requests and
+// their answers come as REQ_JOIN and SYSTEM_MSG).
 // Messages are JSON texts: client {"type":"req","cmd":..,"param":{..}}, server {"type":"evt","cmd":..,"param":{..}}.
 using System;
 using System.Collections.Generic;
@@ -63,6 +64,10 @@ namespace GameServer
 			{
 				lock (m_ChatChannels)
 					m_ChatChannels.Add(channel);
+				JsonNode notices;
+				lock (m_Lock)
+					notices = m_Document["chatNotices"]?.DeepClone() ?? new JsonArray();
+				await channel.Send("notice", new JsonObject { ["list"] = notices });
 			}
 
 			var buffer = new byte[8192];

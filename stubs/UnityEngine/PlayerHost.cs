@@ -22,7 +22,8 @@ namespace UnityEngine
 		// Errors and exceptions logged (Debug.LogError, LogException, exceptions in scripts).
 		public static readonly List<string> errors = new List<string>();
 		public static bool logToConsole = true;
-		internal static bool quitRequested;
+		// Application.Quit was called: frames stop running.
+		public static bool quitRequested { get; internal set; }
 
 		// Each frame advances the clock by this much; with realTime the loop also waits that long.
 		internal const float frameTime = 1f / 30f;

@@ -4,7 +4,8 @@ using Xunit;
 
 namespace GameTests
 {
-	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup.
+	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup;
+	// a request refused while the base is raided shows the raid popup.
 	[Collection("Player")]
 	public class BaseTests
 	{
@@ -32,6 +33,24 @@ namespace GameTests
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
 
 				Assert.False(AccountDataStore.instance.hall.IsComplete());
+			}
+		}
+
+		[Fact]
+		public void ARequestRefusedWhileTheBaseIsRaidedShowsTheRaidPopup()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToBase(world);
+
+				world.Server.SetReply("upgradeHall", Replies.Reply("upgradeHall", "'" + ServerError.BASE_RAID_BATTLE_ING + "'", ""));
+				BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
+				world.RunFrames(10);
+				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton();
+				world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
+				world.RunUntil(() => world.Find<BaseLootingPopup>() != null && world.Find<BaseLootingPopup>().isShow);
+
+				Assert.DoesNotContain(Object.FindObjectsOfType<SystemOneButtonPopup>(), p => p.isShow);
 			}
 		}
 	}

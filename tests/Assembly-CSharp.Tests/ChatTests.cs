@@ -9,7 +9,7 @@ namespace GameTests
 {
 	// J27 chat: the community popup joins the world chat over the stand-in server's chat socket and
 	// shows what the player sends once the server sends it back; a message with a banned word is not sent.
-	// The guild chat brings the join requests that the leader answers.
+	// The chat server's tickers show; the guild chat brings the join requests that the leader answers.
 	[Collection("Player")]
 	public class ChatTests
 	{
@@ -22,6 +22,8 @@ namespace GameTests
 				CommunityPopup popup = GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<CommunityPopup>());
 				Get<TabButtonGroup>(popup, "m_TabButtonGroup").OnTouchTabButton((int)CommunityTab.CHAT);
 				world.RunUntil(() => ChatManager.Inst.IsConnected() && ChatManager.Inst.chatDataList.Any(c => c.chatFunc == CHAT_FUNC.JOIN));
+				// the chat server's notice list: a notice that is neither a guide nor a special one runs as a ticker
+				Assert.Equal("Double EXP this weekend!", Get<Text>(Object.FindObjectOfType<TickerInfoPopup>(), "m_TextDesc").text);
 
 				Get<InputField>(popup, "m_ChatInputField").text = "hello all";
 				popup.OnClickBtn_SendChat();

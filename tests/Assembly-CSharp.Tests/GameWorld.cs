@@ -48,6 +48,20 @@ namespace GameTests
 			return world;
 		}
 
+		// The start up to the title's game login, which the server refuses with that error code: runs
+		// until the title shows a popup.
+		public static GameWorld StartToRefusedLogin(string error)
+		{
+			GameWorld world = new GameWorld();
+			world.Server.SetReply("login", Replies.Reply("login", "'" + error + "'", ""));
+			if (!Scenes.StartUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<SystemPopup>(), p => p.isShow), MaxStartFrames))
+			{
+				world.Dispose();
+				Assert.Fail("The title showed no popup for the refused login." + Errors());
+			}
+			return world;
+		}
+
 		// Runs frames until the condition holds; fails if it doesn't within maxFrames or scripts log errors.
 		public void RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{

@@ -7,7 +7,7 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J25 settings and account: switching the push alarm off from the settings popup, the account
-	// reset that waits until the player leaves the guild, and the nickname check.
+	// reset that waits until the player leaves the guild, and the name check (nickname, guild name) with what a refusal says.
 	[Collection("Player")]
 	public class SettingsTests
 	{
@@ -49,7 +49,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void NicknamesNeedFourToSixteenCharactersWithoutBannedWordsOrSigns()
+		public void NamesNeedTheirLengthWithoutBannedWordsOrSignsAndARefusalSaysWhy()
 		{
 			Datatable dt = RulesData.Load();
 			bool? failure = null;
@@ -57,17 +57,29 @@ namespace GameTests
 			PlayerHost.realTime = true;                 // the lists are read on worker threads
 			Assert.True(PlayerHost.RunUntil(() => failure.HasValue, 300));
 			PlayerHost.realTime = false;
+			GlobalSystemRewardMsgHandler messages = PlayerHost.CreateSceneObject<GlobalSystemRewardMsgHandler>();
+			Assert.True(PlayerHost.RunUntil(() => GlobalSystemRewardMsgHandler.instance == messages, 10));
 
-			// "gm" is a banned word, not a banned part of a word
-			string[] names = { "gmaster", "Kai", "SixteenLettersAb", "SeventeenLettersA", "the gm", "Kai#1", "운영자님" };
-			bool[] valid = names.Select(name =>
+			string banned = dt.GetUIText(UITextEnum.COMMON_PROHIBITED_WORD_ALERT);
+			string nickLength = dt.GetUIText(UITextEnum.POPUP_NICKNAME_INPUT, Constant.MinNickNameLength, Constant.MaxNickNameLength);
+			string guildLength = dt.GetUIText(UITextEnum.COMMON_GUILD_NAME_FORMAT, Constant.MinGuildNameLength, Constant.MaxGuildNameLength);
+			// "gm" is a banned word, not a banned part of a word; a guild name may be longer than a nickname
+			var cases = new (string name, TextLimitType type, string refusal)[]
 			{
-				bool result = false;
-				Giant.Util.CheckValidName(name, TextLimitType.NickName, ok => result = ok);
-				return result;
-			}).ToArray();
-
-			Assert.Equal(new[] { true, false, true, false, false, false, false }, valid);
+				("gmaster", TextLimitType.NickName, null), ("SixteenLettersAb", TextLimitType.NickName, null),
+				("", TextLimitType.NickName, nickLength), ("Kai", TextLimitType.NickName, nickLength),
+				("SeventeenLettersA", TextLimitType.NickName, nickLength), ("SeventeenLettersA", TextLimitType.GuildName, null),
+				("Kai", TextLimitType.GuildName, guildLength), ("the gm", TextLimitType.NickName, banned),
+				("Kai#1", TextLimitType.NickName, banned), ("운영자님", TextLimitType.NickName, banned), ("the gm", TextLimitType.GuildName, banned),
+			};
+			foreach (var c in cases)
+			{
+				Get<STText>(Get<SlideMessageItem>(GlobalSystemRewardMsgHandler.instance, "m_SlideMessageObject"), "m_Text").text = "";
+				bool? valid = null;
+				Giant.Util.CheckValidName(c.name, c.type, ok => valid = ok);
+				Assert.Equal(c.refusal == null, valid);
+				Assert.Equal(c.refusal ?? "", SlideMessage());
+			}
 		}
 	}
 }

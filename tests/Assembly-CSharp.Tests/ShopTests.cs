@@ -46,6 +46,26 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void ARefusedSummonShowsOnlyTheError()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				world.Server.SetReply("purchaseGoods", Replies.Reply("purchaseGoods", "'11009'", ""));
+				SummonShopPanel panel = Panel<SummonShopPanel>();
+				Whole<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab");
+				PanelManager.inst.PushPanel(PanelType.SummonShop);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				Get<SummonShopSummonButtonItem[]>(panel, "m_SummonButtonItems")[0].OnClickItem();
+				Get<SummonShopSummonButtonItem>(Object.FindObjectOfType<SummonShopDetailPopup>(), "m_SummonButtonItem").OnClickItem();
+				world.RunUntil(() => PopupShows("The event is over."));
+				world.RunFrames(10);
+
+				Assert.Null(Object.FindObjectOfType<RewardResultPopup>());
+			}
+		}
+
+		[Fact]
 		public void BuyingTheGoldPackForCashGivesTheGold()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())

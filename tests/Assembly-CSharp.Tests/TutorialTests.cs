@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,7 +8,7 @@ namespace GameTests
 {
 	// J26 guide events: the summon shop's first-visit guide (data set: trigger 9001 on IS_SUMMONSHOP,
 	// one mini dialog) plays when the shop opens and, once read, is reported done to the server; an
-	// account that has done it does not see it again.
+	// account that has done it does not see it again. The first lobby after the login plays the initial guide (trigger 9000).
 	[Collection("Player")]
 	public class TutorialTests
 	{
@@ -30,6 +31,17 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "completeEvent" && (int)p["param"]["idEvent"] == 9001);
 				Assert.True(AccountDataStore.instance.IsCompletedEventTrigger(9001));
 				Assert.False(dialog.isShow);
+			}
+		}
+
+		[Fact]
+		public void TheFirstLobbyAfterTheLoginPlaysTheInitialGuide()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account => account["eventLogs"] = new JsonObject()))   // a new account
+			{
+				world.RunUntil(() => Object.FindObjectOfType<UITutorialEventDialogItem>() != null);
+
+				Assert.Equal("Welcome! Tap an area of the world map to explore it.", Get<Text>(Object.FindObjectOfType<UITutorialEventDialogItem>(), "m_MessageText").text);
 			}
 		}
 

@@ -125,6 +125,8 @@ public class SummonShopPanel : Panel
         GameManager.Inst.Purchase(idGoods, false, -1, (success) =>
         {
             GlobalPopupManager.Inst.HidePopup<SummonShopDetailPopup>(m_DetailPopupPrefab);
+            if (success == false)
+                return;
 
             var goodsData = Datatable.Inst.dtGoods[idGoods];
             if (goodsData.ByMail == 0)

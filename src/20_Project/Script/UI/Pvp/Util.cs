@@ -546,15 +546,20 @@ namespace Giant
 
 		public static void CheckValidName(string name, TextLimitType type, Action<bool> onResult)
 		{
-			int min = type == TextLimitType.GuildName ? Constant.MinGuildNameLength : Constant.MinNickNameLength;
-			int max = type == TextLimitType.GuildName ? Constant.MaxGuildNameLength : Constant.MaxNickNameLength;
+			bool isGuild = type == TextLimitType.GuildName;
+			int min = isGuild ? Constant.MinGuildNameLength : Constant.MinNickNameLength;
+			int max = isGuild ? Constant.MaxGuildNameLength : Constant.MaxNickNameLength;
 
-			bool isValid = !string.IsNullOrEmpty(name)
-				&& name.Length >= min && name.Length <= max
-				&& !Datatable.Inst.CheckProhibitedNickSpecial(name)
-				&& !Datatable.Inst.CheckProhibitedNick(name);
+			// 거절하면 그 까닭을 알린다: 길이(빈 이름 포함)는 이름의 형식 안내, 금칙어는 금칙어 알림
+			UITextEnum? refusal = null;
+			if (string.IsNullOrEmpty(name) || name.Length < min || name.Length > max)
+				refusal = isGuild ? UITextEnum.COMMON_GUILD_NAME_FORMAT : UITextEnum.POPUP_NICKNAME_INPUT;
+			else if (Datatable.Inst.CheckProhibitedNickSpecial(name) || Datatable.Inst.CheckProhibitedNick(name))
+				refusal = UITextEnum.COMMON_PROHIBITED_WORD_ALERT;
 
-			onResult(isValid);
+			if (refusal.HasValue)
+				GlobalSystemRewardMsgHandler.instance.ShowMessage(refusal.Value, min, max);
+			onResult(refusal.HasValue == false);
 		}
 
 		public static bool IsOnPurchaseTerms()

@@ -146,11 +146,23 @@ public class ChatManager
 		{
 			case "notice":
 				noticeDataList = (List<NoticeData>)AL.Util.CastValue(typeof(List<NoticeData>), param["list"]);
+				ShowTickers();
 				break;
 
 			case "chat":
 				OnReceiveChat(param);
 				break;
+		}
+	}
+
+	// 안내도 특별 공지도 아닌 공지는 게시 기간 동안 티커로 보인다
+	private void ShowTickers()
+	{
+		foreach (NoticeData data in noticeDataList)
+		{
+			if (data.noticeType != NoticeType.Guide && data.noticeType != NoticeType.Special
+				&& data.stopActivation == 0L && data.startDate < GiantHandler.Inst.serverTime && data.endDate > GiantHandler.Inst.serverTime)
+				SystemOverlayPopupManager.Inst.ShowTickerPopup(data.idNotice, data.GetMessage(), Datatable.Inst.settingData.TickerShowTime);
 		}
 	}
 

@@ -11,6 +11,8 @@ public class LobbySceneHandler : MonoBehaviour
         if (AutoExplorationManager.Inst.isPlaying)
             PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, AccountDataStore.instance.GetCurrentIDSearch(), false, false, false);
         SoundManager.instance.PlayBGM(SoundBGM.Lobby, true);
+        // 로그인 뒤 처음 로비에 들어오면 모든 트리거의 이벤트를 살핀다 (한 번만)
+        UITutorialEventManager.instance.CheckAllTrigger();
 
         // 로비에서 시즌 변경, 시즌 보상 수령 (결전, 대결, 월드보스)
         StartCoroutine(AccountDataStore.instance.pvpSeasonInfo.UpdateLobby());

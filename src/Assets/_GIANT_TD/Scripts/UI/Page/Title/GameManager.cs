@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
 		if (Global.Inst.evtLoadingEnd != null)
 			Global.Inst.evtLoadingEnd();
 
-		DisplayRetryPopup(error, OnStartHiveLogin);
+		OnLoginFailure(error, OnStartHiveLogin);
 	}
 
 	private void OnBlockUser(string body)
@@ -106,8 +106,30 @@ public class GameManager : MonoBehaviour
 				if (Global.Inst.evtLoadingEnd != null)
 					Global.Inst.evtLoadingEnd();
 
-				DisplayRetryPopup(error, OnTouchToStart);
+				OnLoginFailure(error, OnTouchToStart);
 			});
+	}
+
+	// 다시 해도 낫지 않는 에러는 서버 에러 문구를 보이고, 새 버전이면 받는 곳을 열고 끝내며, 로그인 실패와 이중 로그인은 처음부터 다시 한다
+	private void OnLoginFailure(object error, Action retryCB)
+	{
+		switch (error == null ? string.Empty : error.ToString())
+		{
+			case ServerError.INVALID_VERSION:
+				GiantHandler.DefaultRequestFailure(error, () =>
+				{
+					Giant.Util.OpenDownloadLinkURL();
+					BaseOperatorUnit.instance.ExitGame(false);
+				});
+				break;
+			case ServerError.LOGIN_ERROR:
+			case ServerError.OVERLAP_LOGIN:
+				GiantHandler.DefaultRequestFailure(error, BaseOperatorUnit.instance.RestartApp);
+				break;
+			default:
+				DisplayRetryPopup(error, retryCB);
+				break;
+		}
 	}
 
 	private void DisplayRetryPopup(object error, Action retryCB)

@@ -107,7 +107,14 @@ public partial class GiantHandler
 
 	public static void DefaultRequestFailure(object error, Action onClose = null)
 	{
-		SystemPopupManager.Inst.ShowOneButtonPopup(Datatable.Inst.GetServerErrorText(error == null ? string.Empty : error.ToString()))
+		string code = error == null ? string.Empty : error.ToString();
+		// 기지가 약탈 당하는 중이면 약탈 팝업 (기지에서는 누르면 로비로 간다)
+		if (code == ServerError.BASE_RAID_BATTLE_ING)
+		{
+			SystemPopupManager.Inst.ShowBaseLootingPopup().SetHidePopupAction(onClose);
+			return;
+		}
+		SystemPopupManager.Inst.ShowOneButtonPopup(Datatable.Inst.GetServerErrorText(code))
 			.SetClickButtonAction(onClose);
 	}
 
