@@ -59,22 +59,6 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void ALoadWhoseLanguageFileIsMissingEndsWithItsFailure()
-		{
-			string language = DeviceSaveManager.Inst.gameSettingData.currentLanguage;
-			bool? failure = null;
-			PlayerHost.realTime = true;                     // the tables are read on worker threads
-			dt.Load("xx", "xx", f => failure = f);          // no ml.xx.json ships
-			bool ended = PlayerHost.RunUntil(() => failure.HasValue, 300);
-			PlayerHost.realTime = false;
-			DeviceSaveManager.Inst.SaveLanguage(language);
-
-			Assert.True(ended);
-			Assert.True(failure);
-			Assert.False(dt.isLoaded);
-		}
-
-		[Fact]
 		public void ServerErrorKeysPickTheirText()
 		{
 			Assert.Equal("Login failed.", dt.GetServerErrorText("12005"));

@@ -48,18 +48,23 @@ namespace GameTests
 			return world;
 		}
 
-		// The start up to the title's game login, which the server refuses with that error code: runs
-		// until the title shows a popup.
-		public static GameWorld StartToRefusedLogin(string error)
+		// The start, after setUp, until the title shows a popup (a refusal, a failure).
+		public static GameWorld StartToPopup(Action<StandInServer> setUp)
 		{
 			GameWorld world = new GameWorld();
-			world.Server.SetReply("login", Replies.Reply("login", "'" + error + "'", ""));
+			setUp(world.Server);
 			if (!Scenes.StartUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<SystemPopup>(), p => p.isShow), MaxStartFrames))
 			{
 				world.Dispose();
-				Assert.Fail("The title showed no popup for the refused login." + Errors());
+				Assert.Fail("The title showed no popup." + Errors());
 			}
 			return world;
+		}
+
+		// The start up to the title's game login, which the server refuses with that error code.
+		public static GameWorld StartToRefusedLogin(string error)
+		{
+			return StartToPopup(server => server.SetReply("login", Replies.Reply("login", "'" + error + "'", "")));
 		}
 
 		// Runs frames until the condition holds; fails if it doesn't within maxFrames or scripts log errors.

@@ -8,7 +8,8 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J01 the start: splash, title (terms, guest sign-in, Sing and game login, touch to start), lobby;
-	// the HUD shows the account of the stand-in server's account file.
+	// the HUD shows the account of the stand-in server's account file. What the title shows when the
+	// data can't be read or the login is refused.
 	[Collection("Player")]
 	public class StartTests
 	{
@@ -24,6 +25,26 @@ namespace GameTests
 				Assert.Equal(((int)user["level"]).ToString(), UnityPlayer.Scenes.HudText(PlayerDataFieldType.PlayerLv));
 				Assert.Equal(((int)user["tCash"]).ToString("N0"), UnityPlayer.Scenes.HudText(PlayerDataFieldType.Cash));
 				Assert.True(world.Find<LobbyMainPanel>() != null);
+			}
+		}
+
+		[Fact]
+		public void ADataFileThatIsMissingEndsTheLoadWithAMessage()
+		{
+			string language = DeviceSaveManager.Inst.gameSettingData.currentLanguage;
+			string defaultLanguage = Global.cfg.GetString("defaultLanguage", "");
+			try
+			{
+				using (GameWorld world = GameWorld.StartToPopup(server => Global.cfg.SetString("defaultLanguage", "xx")))   // no ml.xx.json ships
+				{
+					Assert.Equal("An unknown error occurred.", Get<Text>(ShownPopup(), "m_BodyTexts").text);   // a built-in text
+					Assert.Equal(0, Logins(world));
+				}
+			}
+			finally
+			{
+				Global.cfg.SetString("defaultLanguage", defaultLanguage);
+				DeviceSaveManager.Inst.gameSettingData.currentLanguage = language;
 			}
 		}
 

@@ -83,7 +83,8 @@ public class Global : MonoBehaviour
 
 			if (isFailure)
 			{
-				Debug.LogError("Global : datatable load failed");
+				// 데이터를 다 읽지 못했다: 내장 문구(BuiltInText)로 알린다
+				SuperOverlayPopupManager.Inst.ShowOneButtonPopup(Datatable.Inst.GetUIText(UITextEnum.SERVER_ERROR_UNKNOWN));
 				return;
 			}
 
