@@ -17,6 +17,15 @@ namespace GameTests
 				&& PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 		}
 
+		// The hall's upgrade button, in the upgrade popup that the base's navigation opens for the hall.
+		static void UpgradeHall(GameWorld world)
+		{
+			BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
+			world.RunFrames(10);
+			world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, Upgrade
+			world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
+		}
+
 		[Fact]
 		public void HallUpgradeStartsFromTheBaseReachedByTheLobbyButton()
 		{
@@ -26,10 +35,7 @@ namespace GameTests
 
 				long end = GiantHandler.Inst.serverTime + 600000;
 				world.Server.SetReply("upgradeHall", Replies.Update("upgradeHall", "{'hall':{'level':1,'upgradeTime':" + end + "}}"));
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
-				world.RunFrames(10);
-				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, Upgrade
-				world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
+				UpgradeHall(world);
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
 
 				Assert.False(AccountDataStore.instance.hall.IsComplete());
@@ -44,10 +50,7 @@ namespace GameTests
 				GoToBase(world);
 
 				world.Server.SetReply("upgradeHall", Replies.Reply("upgradeHall", "'" + ServerError.BASE_RAID_BATTLE_ING + "'", ""));
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
-				world.RunFrames(10);
-				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton();
-				world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
+				UpgradeHall(world);
 				world.RunUntil(() => world.Find<BaseLootingPopup>() != null && world.Find<BaseLootingPopup>().isShow);
 
 				Assert.DoesNotContain(Object.FindObjectsOfType<SystemOneButtonPopup>(), p => p.isShow);

@@ -22,6 +22,19 @@ namespace GameTests
 			return Object.FindObjectsOfType<SystemPopup>().Any(p => p.isShow && Get<Text>(p, "m_BodyTexts").text == text);
 		}
 
+		// One summon (100 cash) from the summon shop, confirmed in its detail popup.
+		static SummonShopPanel SummonOnce(GameWorld world)
+		{
+			SummonShopPanel panel = Panel<SummonShopPanel>();
+			Whole<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab");
+			PanelManager.inst.PushPanel(PanelType.SummonShop);
+			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+			Get<SummonShopSummonButtonItem[]>(panel, "m_SummonButtonItems")[0].OnClickItem();
+			Get<SummonShopSummonButtonItem>(Object.FindObjectOfType<SummonShopDetailPopup>(), "m_SummonButtonItem").OnClickItem();
+			return panel;
+		}
+
 		[Fact]
 		public void SummoningFromTheSummonShopBuysTheGoodsAndShowsTheResult()
 		{
@@ -29,13 +42,7 @@ namespace GameTests
 			{
 				world.Server.Account["items"]["3001"] = 10;        // the account once the server has summoned
 				world.Server.Account["user"]["tCash"] = 200;
-				SummonShopPanel panel = Panel<SummonShopPanel>();
-				Whole<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab");
-				PanelManager.inst.PushPanel(PanelType.SummonShop);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
-
-				Get<SummonShopSummonButtonItem[]>(panel, "m_SummonButtonItems")[0].OnClickItem();   // one summon: 100 cash
-				Get<SummonShopSummonButtonItem>(Object.FindObjectOfType<SummonShopDetailPopup>(), "m_SummonButtonItem").OnClickItem();
+				SummonShopPanel panel = SummonOnce(world);
 				world.RunUntil(() => Object.FindObjectOfType<RewardResultPopup>() != null);
 
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "purchaseGoods" && (int)p["param"]["idGoods"] == 11);
@@ -51,13 +58,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				world.Server.SetReply("purchaseGoods", Replies.Reply("purchaseGoods", "'11009'", ""));
-				SummonShopPanel panel = Panel<SummonShopPanel>();
-				Whole<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab");
-				PanelManager.inst.PushPanel(PanelType.SummonShop);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
-
-				Get<SummonShopSummonButtonItem[]>(panel, "m_SummonButtonItems")[0].OnClickItem();
-				Get<SummonShopSummonButtonItem>(Object.FindObjectOfType<SummonShopDetailPopup>(), "m_SummonButtonItem").OnClickItem();
+				SummonOnce(world);
 				world.RunUntil(() => PopupShows("The event is over."));
 				world.RunFrames(10);
 
