@@ -35,7 +35,7 @@ namespace GameServer
 			{ "buyEpMerchant", new[] { "user", "areas", "items" } },
 			{ "requestBaseRaid", new[] { "areas" } },
 			{ "craftAssign", new[] { "user", "heroes", "npc", "items" } },
-			{ "gatherAssign", new[] { "heroes", "areas" } },
+			{ "gatherAssign", new[] { "heroes", "gather", "areas" } },
 			{ "inscriptionAssign", new[] { "user", "heroes", "npc", "items" } },
 			{ "completeAssign", new[] { "user", "heroes", "gather", "items" } },
 			{ "instantlyCompleteAssign", new[] { "user", "heroes", "gather", "items" } },

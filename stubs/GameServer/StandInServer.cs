@@ -158,12 +158,13 @@ namespace GameServer
 			return Account["areas"][param["idSearch"].ToString()]["eps"][param["epNum"].ToString()];
 		}
 
-		// The hero goes out on the gather card (its assign), and the card is done with that hero.
+		// The hero goes out on the gather card (its assign, listed in the account's gather), and the card is done with that hero.
 		private void GatherAssign(JsonObject param)
 		{
 			JsonNode card = Card(param);
 			card["clear"] = true;
 			card["idHero"] = param["idHero"].DeepClone();
+			(Account["gather"] ??= new JsonObject())[param["idHero"].ToString()] = 1;
 			Account["heroes"][param["idHero"].ToString()]["assign"] = new JsonObject
 			{
 				["idAssign"] = card["value"].DeepClone(),

@@ -95,8 +95,9 @@ namespace GameTests
 	public class BattleTests
 	{
 		// Blank art has no animation state machine, so no character strikes: the stage runs to its time limit.
+		// The result popup's return goes back to the card's exploration panel, which says the battle was lost.
 		[Fact]
-		public void AStageBattleLostOnTimeReportsTheDefeatWithTheForm()
+		public void AStageBattleLostOnTimeReportsTheDefeatWithTheFormAndGoesBackToTheCard()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
@@ -117,6 +118,13 @@ namespace GameTests
 				Assert.True(AccountDataStore.instance.isShowBattleLoseMsg);
 				Assert.True(Get<Animator>(popup, "m_DefeatAnimator").gameObject.activeSelf);
 				Assert.False(Get<Animator>(popup, "m_VictoryAnimator").gameObject.activeSelf);
+
+				popup.OnClickReturnButton();
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.Lobby && BaseOperatorUnit.instance.IsLoaded()
+					&& PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				Assert.Equal(1, AccountDataStore.instance.idSearchCurrent);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.LOBBY_MAIN_BATTLE_LOSE_MSG), Text(Panel<ExplorationMainPanel>(), "m_DescText"));
+				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea"));
 			}
 		}
 

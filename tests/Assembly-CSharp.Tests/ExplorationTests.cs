@@ -207,6 +207,25 @@ namespace GameTests
 			}
 		}
 
+		// The server refuses the gold card: the error is shown once and auto exploration stops on it.
+		[Fact]
+		public void AutoExplorationStopsOnACardTheServerRefuses()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ExplorationMainPanel panel = OpenArea(world, "{'0':{'category':30,'value':11,'quantity':100}}");
+				world.Server.SetReply("succEp", Replies.Reply("succEp", "'11009'", ""));
+
+				StartAutoExploration(world, panel, 1);
+				AutoExplorationResultPopup result = AutoExplorationResult(world);
+				world.RunFrames(60);
+
+				Assert.Equal(1, Sent(world, "succEp", 0));
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_SERVER_ERROR), Text(result, "m_ReasonText"));
+				Assert.Equal(Datatable.Inst.GetServerErrorText("11009"), Get<Text>(world.Find<SystemOneButtonPopup>(), "m_BodyTexts").text);
+			}
+		}
+
 		// The info panel's prefabs: the monster list, the star table and its row.
 		[Fact]
 		public void TheAreaListsInfoButtonShowsTheAreasMonsters()

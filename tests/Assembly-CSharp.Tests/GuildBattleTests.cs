@@ -73,6 +73,26 @@ namespace GameTests
 			}
 		}
 
+		// Hero 2, broken in a guild battle an hour ago, is not taken: the attack's start refuses the form and loads nothing.
+		[Fact]
+		public void AnAttackFormWithABrokenHeroDoesNotStart()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account => account["heroes"]["2"]["brokenTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000))
+			{
+				GoToGuildBattle(world);
+				GameFormEditPanel form = PrefabWiring.Panel<GameFormEditPanel>();
+				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
+				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+
+				form.OnClickStartButton();
+
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), PrefabWiring.SlideMessage());
+				Assert.Equal(PlaySceneType.GuildBase, BaseOperatorUnit.instance.sceneType);
+				Assert.False(DeviceSaveManager.Inst.IsSavedInStageInfoData());
+			}
+		}
+
 		// The battle tower is upgraded off season only (the shipped guild battle season runs from 2024).
 		[Fact]
 		public void TheBattleTowerIsUpgradedOffSeason()

@@ -176,7 +176,7 @@ namespace GameTests
 		}
 
 		// A gather card (the herb patch 1) opens the formation panel on a hero list: the hero picked goes
-		// out on it, and the card is done with that hero.
+		// out on it, and the card is done with that hero; the lobby's assign button lists the hero gathering.
 		[Fact]
 		public void AGatherCardDispatchesTheHeroPicked()
 		{
@@ -194,6 +194,10 @@ namespace GameTests
 				GiantEPData card = AccountDataStore.instance.GetAreaEP(1, 0);
 				Assert.True(card.clear);
 				Assert.Equal(2, card.idHero);
+
+				world.Find<AssignButtonLinker>().OnClickAssignButton();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Gather) && !PanelManager.inst.isShowingPanel);
+				Assert.Equal(new[] { 2 }, System.Array.ConvertAll(Panel<GatherInfoPanel>().GetComponentsInChildren<GatherListItem>(), spot => spot.idHero));
 			}
 		}
 

@@ -25,8 +25,9 @@ namespace GameTests
 				Assert.Equal(400, AccountDataStore.instance.user.tCash);
 				Assert.Equal(2000, AccountDataStore.instance.user.worldBoss[1].damageMax);
 				Assert.Equal(2, AccountDataStore.instance.worldBossSeasonInfo.idSeason);
-				// the lobby's world boss widget counts down the running season
-				Assert.NotEmpty(PrefabWiring.Text(PrefabWiring.Get<TimeTextLinker>(world.Find<MainUIWorldBossItem>(), "m_TimeTextLinker"), "m_TimeText"));
+				// the lobby's world boss widget counts down the running season (to 2099, more seconds than an int holds)
+				long days = (AccountDataStore.instance.worldBossSeasonInfo.endDate - GiantHandler.Inst.serverTime) / 86400000;
+				Assert.StartsWith(days + "", PrefabWiring.Text(PrefabWiring.Get<TimeTextLinker>(world.Find<MainUIWorldBossItem>(), "m_TimeTextLinker"), "m_TimeText"));
 			}
 		}
 
@@ -43,6 +44,23 @@ namespace GameTests
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultWorldBoss");
 				Assert.Equal(1, (int)sent["param"]["idSearch"]);
 				Assert.Equal(new[] { 1, 2, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Take(3).Select(n => (int)n));
+			}
+		}
+
+		// The season 2 boss bans hero 3's role: the formation panel's start refuses a form holding hero 3 and loads nothing.
+		[Fact]
+		public void AWorldBossFormWithABannedHeroDoesNotStart()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.SaveForm(GameFormBattleType.WorldBoss, 1, 3);
+				GameFormEditPanel form = FormationTests.ShowCard(world, 2, EP_CATEGORY.STAGE_WORLDBOSS);
+
+				form.OnClickStartButton();
+
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), PrefabWiring.SlideMessage());
+				Assert.Equal(PlaySceneType.Lobby, BaseOperatorUnit.instance.sceneType);
+				Assert.False(DeviceSaveManager.Inst.IsSavedInStageInfoData());
 			}
 		}
 	}

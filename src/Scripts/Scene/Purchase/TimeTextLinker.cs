@@ -18,7 +18,7 @@ public class TimeTextLinker : MonoBehaviour
 	private long m_ServerStartTime = 0;
 	private long m_ServerEndTime = 0;
 	private bool m_IsRunning = false;
-	private int m_ShowSeconds = -1;
+	private long m_ShowSeconds = -1;
 
 	private void Update()
 	{
@@ -105,7 +105,7 @@ public class TimeTextLinker : MonoBehaviour
 	{
 		long serverTime = GiantHandler.Inst.serverTime;
 		long remainMillis = Math.Max(0, m_ServerEndTime - serverTime);
-		int remainSeconds = (int)((remainMillis + 999) / 1000);
+		long remainSeconds = (remainMillis + 999) / 1000;
 
 		if (remainSeconds != m_ShowSeconds)
 		{
@@ -133,7 +133,7 @@ public class TimeTextLinker : MonoBehaviour
 		}
 	}
 
-	private void ShowTime(int seconds)
+	private void ShowTime(long seconds)
 	{
 		string timeString = Giant.Util.GetFormattedTime(seconds, m_TimeText.fontSize);
 		m_TimeText.text = string.IsNullOrEmpty(m_TextFormat) ? timeString : AL.Util.StringFormat(m_TextFormat, timeString);

@@ -164,11 +164,17 @@ namespace Giant
 		// 큰 단위 두 개까지 (1d 2h, 3h 5m, 4m 10s, 30s); fontSize > 0 이면 단위 글자 크기를 그 크기로 둔다
 		public static string GetFormattedTime(this int seconds, int fontSize = 0)
 		{
+			return GetFormattedTime((long)seconds, fontSize);
+		}
+
+		// int 를 넘는 초 (먼 끝 시각까지 남은 시간)
+		public static string GetFormattedTime(this long seconds, int fontSize = 0)
+		{
 			if (seconds < 0) seconds = 0;
-			int day = seconds / 86400;
-			int hour = seconds % 86400 / 3600;
-			int minute = seconds % 3600 / 60;
-			int second = seconds % 60;
+			long day = seconds / 86400;
+			long hour = seconds % 86400 / 3600;
+			long minute = seconds % 3600 / 60;
+			long second = seconds % 60;
 
 			if (day > 0) return AL.Util.StringFormat("{0} {1}", Unit(day, "d", fontSize), Unit(hour, "h", fontSize));
 			if (hour > 0) return AL.Util.StringFormat("{0} {1}", Unit(hour, "h", fontSize), Unit(minute, "m", fontSize));
@@ -186,7 +192,7 @@ namespace Giant
 			return Unit(seconds, "s", fontSize);
 		}
 
-		static string Unit(int value, string unit, int fontSize)
+		static string Unit(long value, string unit, int fontSize)
 		{
 			return fontSize > 0
 				? AL.Util.StringFormat("{0}<size={1}>{2}</size>", value, fontSize, unit)

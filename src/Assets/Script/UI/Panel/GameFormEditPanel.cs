@@ -216,12 +216,21 @@ public class GameFormEditPanel : Panel
 			GlobalSystemRewardMsgHandler.instance.ShowMessage(UITextEnum.ARENA_SELECT_ELITE_HERO_MSG);
 			return;
 		}
-		if (Array.Exists(m_GameFormData.idHeroes, (id) => id != 0 && AccountDataStore.instance.GetHeroData(id).isGatherDispatch))
+		if (Array.Exists(m_GameFormData.idHeroes, (id) => id != 0 && IsUsableHero(AccountDataStore.instance.GetHeroData(id)) == false))
 		{
 			GlobalSystemRewardMsgHandler.instance.ShowMessage(UITextEnum.COMMON_INCLUDE_DISABLE_HERO);
 			return;
 		}
 		StartBattle(m_EpData, () => DeviceSaveManager.Inst.SaveGameFormData(m_GameFormBattleType, m_EpData.myGroup, m_GameFormData, m_GameFormIndex));
+	}
+
+	// The rule of AccountDataStore.GetEnableBattleHeroCount: not out gathering, not banned by the world boss, and
+	// for a guild battle not broken nor under GBMinHeroRank (what the slots mark, CheckUsableData).
+	private bool IsUsableHero(GiantHeroData heroData)
+	{
+		if (heroData.isEnableBattle == false || (m_EpData.worldBossData != null && m_EpData.worldBossData.IsHeroBan(heroData)))
+			return false;
+		return m_EpData.isGuildBattle == false || (heroData.isBroken == false && heroData.rank >= Datatable.Inst.settingData.GBMinHeroRank);
 	}
 
 	private void DispatchGatherHero()

@@ -68,6 +68,10 @@ public class ChainTouchManager : MonoBehaviour
 				m_TouchedItems.Clear();
 				m_IsRequesting = false;
 				GiantHandler.DefaultRequestFailure(error);
+
+				// 자동 탐색이 연 카드면 (같은 카드를 다시 열지 않도록) 서버 오류로 멈춘다.
+				if (AutoExplorationManager.Inst.isPlaying)
+					AutoExplorationManager.Inst.StopPlay(AutoExplorationStopReason.ServerError);
 			});
 	}
 }
