@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, int> s_ArtLengths = new Dictionary<string, int>();
+		static readonly Dictionary<string, Type[]> s_ArtPrefabs = new Dictionary<string, Type[]>();
 		static readonly List<GameObject> s_Taps = new List<GameObject>();
 		static readonly Stopwatch s_Clock = new Stopwatch();
 
@@ -35,13 +36,32 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action content) { s_Scenes[name] = content; }
 
 		// What the art holds in an array field of a script where the code indexes it (one object a tab, a state...):
-		// a blank object of that script gets that many blank elements there instead of none.
+		// a blank object of that script gets that many blank elements there instead of none. The field may be a
+		// path through the object that blank art made for a field of the script ("m_Generator.m_Items").
 		public static void SetArtLength(Type script, string field, int length) { s_ArtLengths[script.FullName + "." + field] = length; }
 
-		internal static int ArtLength(System.Reflection.FieldInfo f)
+		// What a prefab file names where blank art can't tell: the script on the root of the prefab that a prefab
+		// reference of the script holds (a GameObject field, or a generator's "m_Generator.m_Prefab"), or one a slot
+		// of a prefab array (null: an empty slot).
+		public static void SetArtPrefab(Type script, string field, params Type[] scripts) { s_ArtPrefabs[script.FullName + "." + field] = scripts; }
+
+		internal static bool HasArt(string key) { return s_ArtLengths.ContainsKey(key) || s_ArtPrefabs.ContainsKey(key); }
+
+		internal static bool HasArtPrefab(string key) { return s_ArtPrefabs.ContainsKey(key); }
+
+		internal static int ArtLength(string key)
 		{
 			int length;
-			return s_ArtLengths.TryGetValue(f.DeclaringType.FullName + "." + f.Name, out length) ? length : 0;
+			Type[] scripts;
+			if (s_ArtPrefabs.TryGetValue(key, out scripts))
+				return scripts.Length;
+			return s_ArtLengths.TryGetValue(key, out length) ? length : 0;
+		}
+
+		internal static Type ArtPrefab(string key, int index)
+		{
+			Type[] scripts;
+			return s_ArtPrefabs.TryGetValue(key, out scripts) && index < scripts.Length ? scripts[index] : null;
 		}
 
 		public static bool IsSceneRegistered(string name) { return s_Scenes.ContainsKey(name); }
@@ -115,6 +135,8 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			s_Scenes.Clear();
 			s_ArtLengths.Clear();
+			s_ArtPrefabs.Clear();
+			Serialization.Reset();
 			s_Taps.Clear();
 			requestedScenes.Clear();
 			loadedScenes.Clear();

@@ -99,6 +99,12 @@ namespace UnityEngine
 
 		// ---- blank art ----
 
+		// Prefab assets that blank art made, one a field (or a path of the host's art): every reference through
+		// that field is the same asset, as a prefab file is one asset.
+		static readonly Dictionary<string, Object> s_Prefabs = new Dictionary<string, Object>();
+
+		internal static void Reset() { s_Prefabs.Clear(); }
+
 		// A new object (root of a scene object or of a prefab) with the component, filled as from blank art.
 		internal static Component CreateBlank(Type componentType, string name, bool asPrefab)
 		{
@@ -107,7 +113,7 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(name ?? componentType.Name, true, asPrefab ? PlayerLoop.s_Assets : PlayerLoop.s_CreationScene);
 				Component c = go.AddComponentQuiet(componentType);
-				FillObject(go, 0);
+				FillObject(go, 0, null);
 				return c;
 			}
 			finally
@@ -116,23 +122,28 @@ namespace UnityEngine
 			}
 		}
 
-		static void FillObject(GameObject go, int depth)
+		// path: the field that the object was made for ("Script.field"), which the host's art may name.
+		static void FillObject(GameObject go, int depth, string path)
 		{
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				if (!(c is Transform))
-					FillFields(c, go, depth, 0);
+					FillFields(c, go, depth, 0, path);
 			}
 		}
 
-		static void FillFields(object target, GameObject owner, int depth, int nesting)
+		static void FillFields(object target, GameObject owner, int depth, int nesting, string path)
 		{
 			foreach (FieldInfo f in Fields(target.GetType(), false))
 			{
+				// What the host's art says of the field, through the path that made the object first.
+				string key = f.DeclaringType.FullName + "." + f.Name;
+				if (path != null && PlayerHost.HasArt(path + "." + f.Name))
+					key = path + "." + f.Name;
 				object current = f.GetValue(target);
-				object value = f.FieldType.IsArray && (current == null || ((Array)current).Length == 0) && PlayerHost.ArtLength(f) > 0
-					? ArtArray(f, owner, depth, nesting)
-					: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name);
+				object value = f.FieldType.IsArray && (current == null || ((Array)current).Length == 0) && PlayerHost.ArtLength(key) > 0
+					? ArtArray(f, key, owner, depth, nesting)
+					: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name, key, PlayerHost.ArtPrefab(key, 0));
 				if (!ReferenceEquals(value, current) || f.FieldType.IsValueType)
 					f.SetValue(target, value);
 			}
@@ -140,17 +151,21 @@ namespace UnityEngine
 				c.OnBlankArt();
 		}
 
-		// An array that the art fills with a known number of elements (PlayerHost.SetArtLength), each blank.
-		static Array ArtArray(FieldInfo f, GameObject owner, int depth, int nesting)
+		// An array that the art fills with a known number of elements (PlayerHost.SetArtLength, SetArtPrefab), each blank.
+		static Array ArtArray(FieldInfo f, string key, GameObject owner, int depth, int nesting)
 		{
 			Type e = f.FieldType.GetElementType();
-			Array array = Array.CreateInstance(e, PlayerHost.ArtLength(f));
+			Array array = Array.CreateInstance(e, PlayerHost.ArtLength(key));
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(BlankValue(e, null, owner, depth, nesting, f.Name + i), i);
+			{
+				Type prefab = PlayerHost.ArtPrefab(key, i);
+				if (prefab != null || !PlayerHost.HasArtPrefab(key))
+					array.SetValue(BlankValue(e, null, owner, depth, nesting, f.Name + i, key, prefab), i);
+			}
 			return array;
 		}
 
-		static object BlankValue(Type t, object current, GameObject owner, int depth, int nesting, string fieldName)
+		static object BlankValue(Type t, object current, GameObject owner, int depth, int nesting, string fieldName, string key, Type prefab)
 		{
 			if (t == typeof(string))
 				return current ?? "";
@@ -161,44 +176,55 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				return current ?? Activator.CreateInstance(t);
 			if (typeof(Object).IsAssignableFrom(t))
-				return !Object.IsNull(current as Object) ? current : BlankReference(t, owner, depth, fieldName);
+				return !Object.IsNull(current as Object) ? current : BlankReference(t, owner, depth, fieldName, key, prefab);
 			if (t.IsValueType && t.Assembly == s_Engine)
 				return current;
 			if (nesting >= MaxNesting)
 				return current;
 			object value = current ?? New(t);
-			FillFields(value, owner, depth, nesting + 1);
+			FillFields(value, owner, depth, nesting + 1, null);
 			return value;
 		}
 
-		// Components and GameObjects become blank children (prefab references a blank prefab, but not the
-		// scene's "...PrefabGenerator" components that make them); assets a blank asset.
-		static Object BlankReference(Type t, GameObject owner, int depth, string fieldName)
+		// Components and GameObjects become blank children; prefab references (but not the scene's "...PrefabGenerator"
+		// components that make them) a whole blank prefab, with the script the host's art names for it; assets a blank asset.
+		static Object BlankReference(Type t, GameObject owner, int depth, string fieldName, string key, Type prefab)
 		{
 			if (t.IsAbstract || t.IsInterface || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
 				return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
+				if (prefab != null || fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !fieldName.EndsWith("Generator", StringComparison.Ordinal))
+					return Prefab(t, prefab ?? (t == typeof(GameObject) ? null : t), fieldName, key);
 				if (depth >= MaxBlankDepth)
 					return null;
-				GameObject go;
-				if (fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !fieldName.EndsWith("Generator", StringComparison.Ordinal))
-					go = new GameObject(fieldName, true, PlayerLoop.s_Assets);
-				else
-				{
-					go = new GameObject(fieldName, true, owner.scene);
-					go.transform.SetParent(owner.transform, false);
-				}
+				GameObject go = new GameObject(fieldName, true, owner.scene);
+				go.transform.SetParent(owner.transform, false);
 				Object result = go;
 				if (t != typeof(GameObject))
 					result = go.AddComponentQuiet(t);
-				FillObject(go, depth + 1);
+				FillObject(go, depth + 1, key);
 				return result;
 			}
 			Object asset = (Object)New(t);
 			if (asset is ScriptableObject && depth < MaxBlankDepth)
-				FillFields(asset, owner, depth + 1, 0);
+				FillFields(asset, owner, depth + 1, 0, null);
 			return asset;
+		}
+
+		static Object Prefab(Type t, Type script, string name, string key)
+		{
+			Object asset;
+			if (!s_Prefabs.TryGetValue(key + "/" + name, out asset))
+			{
+				GameObject go = new GameObject(name, true, PlayerLoop.s_Assets);
+				if (script != null)
+					go.AddComponentQuiet(script);
+				s_Prefabs[key + "/" + name] = go;
+				FillObject(go, 0, key);
+				asset = go;
+			}
+			return t == typeof(GameObject) ? asset : ((GameObject)asset).GetComponent(t);
 		}
 
 		// ---- Instantiate ----

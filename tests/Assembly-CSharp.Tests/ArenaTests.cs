@@ -13,25 +13,11 @@ namespace GameTests
 	[Collection("Player")]
 	public class ArenaTests
 	{
-		// The matching popup's prefab with its hero slots (5 elites, 3 supports a side).
-		static ArenaMatchingPopup MatchingPopupPrefab()
-		{
-			ArenaMatchingPopup prefab = PlayerHost.CreatePrefab<ArenaMatchingPopup>();
-			Items<ArenaHeroInfoItem>(prefab, "m_MyElites", 5);
-			Items<ArenaSupportItem>(prefab, "m_MySupports", 3);
-			Items<ArenaHeroInfoItem>(prefab, "m_EnemyElites", 5);
-			Items<ArenaSupportItem>(prefab, "m_EnemySupports", 3);
-			return prefab;
-		}
-
-		// The arena panel opened by the world map's portal (the account has opened it), its main page
-		// with the prefabs of a hero slot and of the matching popup.
+		// The arena panel opened by the world map's portal (the account has opened it), on its main page.
 		static ArenaSubPageMain OpenArena(GameWorld world)
 		{
 			ArenaPanel panel = Panel<ArenaPanel>();
 			ArenaSubPageMain page = (ArenaSubPageMain)Get<ArenaSubPageBase[]>(panel, "m_Objects")[0];
-			Prefab<GameFormEditCharListItem>(page, "m_GameFormEditCharSlotPrefab");
-			Set(page, "m_ArenaMatchingPopup", MatchingPopupPrefab());
 			ExplorationTests.ClickWorldMap(world, -1);
 			world.RunUntil(() => page.isActiveAndEnabled);
 			return page;
@@ -89,10 +75,10 @@ namespace GameTests
 		[Fact]
 		public void MatchingPastTheTimeLimitFallsBackToABot()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
 				StageBattle.SaveForm(GameFormBattleType.Arena, 1);
-				GlobalPopupManager.Inst.ShowPopup(MatchingPopupPrefab());
+				GlobalPopupManager.Inst.ShowPopup(Get<ArenaMatchingPopup>(OpenArena(world), "m_ArenaMatchingPopup"));
 				long limit = Datatable.Inst.settingData.ArenaMatchingLimitTime * 1000L;
 				GiantHandler.Inst.evtTime(new Hashtable { { "time", GiantHandler.Inst.serverTime + limit + 1000 } });
 				world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));

@@ -11,16 +11,11 @@ namespace GameTests
 	public class DuelTests
 	{
 		// The duel panel opened by the world map's portal (the account has opened it, and the arena's
-		// season is over), its main page with the prefabs of a hero slot, of the rule and of the matching popup.
+		// season is over), on its main page.
 		static DuelSubPageMain OpenDuel(GameWorld world, params int[] idHeroes)
 		{
 			StageBattle.SaveForm(GameFormBattleType.Duel, idHeroes);
 			DuelSubPageMain page = (DuelSubPageMain)Get<DuelSubPageBase[]>(Panel<DuelPanel>(), "m_SubPages")[0];
-			Prefab<GameFormEditCharListItem>(page, "m_GameFormEditCharSlotPrefab");
-			Set(Child<STPrefabGenerator>(page, "m_DuelRulePrefabGenerator"), "m_Prefab", RuleItemPrefab().gameObject);
-			DuelMatchingPopup popup = Get<DuelMatchingPopup>(page, "m_DuelMatchingPopup");
-			Items<ArenaHeroInfoItem>(popup, "m_MyElites", 5);
-			Items<ArenaHeroInfoItem>(popup, "m_EnemyElites", 5);
 			ExplorationTests.ClickWorldMap(world, -1);
 			world.RunUntil(() => page.isActiveAndEnabled);
 			return page;
@@ -30,15 +25,6 @@ namespace GameTests
 		{
 			account["clientData"]["isOpenArena"] = true;
 			account["arenaSeasonInfo"]["endDate"] = 1700000000001;
-		}
-
-		static DuelRuleItem RuleItemPrefab()
-		{
-			DuelRuleItem rule = PlayerHost.CreatePrefab<DuelRuleItem>();
-			Items<STPrefabGenerator>(rule, "m_HeroBanItemPrefabGenerator", 3);
-			foreach (STPrefabGenerator generator in Get<STPrefabGenerator[]>(rule, "m_HeroBanItemPrefabGenerator"))
-				Prefab<HeroBanListItem>(generator, "m_Prefab");
-			return rule;
 		}
 
 		// The stand-in server answers with the account's duel opponent; the battle on the duel's map runs
