@@ -39,9 +39,10 @@ namespace UnityEngine
 		// A scene is in the build when the host registered its content.
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return PlayerHost.IsSceneRegistered(levelName); }
 
-		// Nothing opens: the address is printed.
+		// Nothing opens: the address is printed and kept (PlayerHost.openedUrls).
 		public static void OpenURL(string url)
 		{
+			PlayerHost.openedUrls.Add(url);
 			Debug.Log("OpenURL: " + url);
 		}
 

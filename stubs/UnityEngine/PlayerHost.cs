@@ -18,6 +18,8 @@ namespace UnityEngine
 		// Scene names in the order the game asked for them or loaded them.
 		public static readonly List<string> requestedScenes = new List<string>();
 		public static readonly List<string> loadedScenes = new List<string>();
+		// Addresses the game asked to open (Application.OpenURL), in order.
+		public static readonly List<string> openedUrls = new List<string>();
 
 		// Errors and exceptions logged (Debug.LogError, LogException, exceptions in scripts).
 		public static readonly List<string> errors = new List<string>();
@@ -118,6 +120,7 @@ namespace UnityEngine
 			s_Taps.Clear();
 			requestedScenes.Clear();
 			loadedScenes.Clear();
+			openedUrls.Clear();
 			errors.Clear();
 			quitRequested = false;
 		}

@@ -1,11 +1,15 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 namespace GameTests
 {
-	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup;
-	// a request refused while the base is raided shows the raid popup.
+	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup,
+	// the laboratory opens from its building; a request refused while the base is raided shows the raid popup;
+	// a raid card from the exploration plays to its result.
 	[Collection("Player")]
 	public class BaseTests
 	{
@@ -17,12 +21,18 @@ namespace GameTests
 				&& PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 		}
 
+		// The building's button of the base's navigation at that place (0 is its Info).
+		static void Navigate(GameWorld world, BUILDING building, int button)
+		{
+			BasePanel.instance.OnClickTypeButton((int)building);
+			world.RunFrames(10);
+			world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[button].OnClickThisButton();
+		}
+
 		// The hall's upgrade button, in the upgrade popup that the base's navigation opens for the hall.
 		static void UpgradeHall(GameWorld world)
 		{
-			BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
-			world.RunFrames(10);
-			world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, Upgrade
+			Navigate(world, BUILDING.HALL, 1); // Info, Upgrade
 			world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
 		}
 
@@ -42,6 +52,22 @@ namespace GameTests
 			}
 		}
 
+		// The laboratory's button of its building: the panel lists the research of its first tab (no research running).
+		[Fact]
+		public void TheLaboratoryOpensFromItsBuildingWithItsResearch()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToBase(world);
+
+				Navigate(world, BUILDING.RESEARCH, 1); // Info, Laboratory
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Laboratory) && !PanelManager.inst.isShowingPanel);
+
+				List<LaboratoryListItem> listed = PrefabWiring.Get<List<LaboratoryListItem>>(PrefabWiring.Panel<LaboratoryPanel>(), "m_SlotList");
+				Assert.Equal(new[] { 1 }, listed.Select(item => item.researchSkillData.ID));
+			}
+		}
+
 		[Fact]
 		public void ARequestRefusedWhileTheBaseIsRaidedShowsTheRaidPopup()
 		{
@@ -54,6 +80,28 @@ namespace GameTests
 				world.RunUntil(() => world.Find<BaseLootingPopup>() != null && world.Find<BaseLootingPopup>().isShow);
 
 				Assert.DoesNotContain(Object.FindObjectsOfType<SystemOneButtonPopup>(), p => p.isShow);
+			}
+		}
+
+		// A raid card of area 1 (another player's refinery, its giant in the plant's socket), checked with the
+		// server when clicked and started from the formation panel: the raid runs out its time on the server's
+		// clock, and the damage dealt goes to the server.
+		[Fact]
+		public void ABaseRaidCardPlaysToItsResult()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				string raid = ",'baseRaid':{'uidBaseRaid':5,'nickname':'Rival','level':5,'hallLevel':1,'raidStartTime':" + Account.Now
+					+ ",'check':0,'giant':{'1':{'idGiant':1,'level':1}},'plant':{'3':{'idPlant':3,'giantSocket':1}}}";
+				StageBattle.Start(world, 0, EP_CATEGORY.PVP_BASE_BATTLE, raid.Replace('\'', '"'));
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "requestBaseRaid");
+				GiantHandler.Inst.evtTime(Account.J("{'time':" + PreGameHandler.Inst.serverEndTime + "}"));
+				world.RunUntil(() => PreGameHandler.Inst.gameState == GameState.Result);
+
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultBaseRaid");
+				Assert.Equal(1, (int)sent["param"]["idSearch"]);
+				Assert.Equal(0f, (float)sent["param"]["damageRate"]);
+				Assert.Equal(new[] { 1, 2, 0, 0, 0, 0, 0, 0, 0, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Select(n => (int)n));
 			}
 		}
 	}
@@ -197,6 +245,16 @@ namespace GameTests
 
 			ads.baseData.UpdateValues(Account.J("{'revengeRaid':{'uidBaseRaid':78}}"), false);
 			Assert.False(ads.IsVaildRevengeRaidInfo());
+		}
+
+		// The work room lists every Transmute row (WorkRoomPanel.ShowPanel): the shipped recipe makes an item of the data set, with its texts.
+		[Fact]
+		public void TheWorkRoomHasARecipeOfAnItemWithItsTexts()
+		{
+			Datatable.Transmute recipe = Assert.Single(Datatable.Inst.dtTransmute.Values);
+			Assert.Equal("Emblem Shard", Datatable.Inst.dtItemBase[recipe.TargetItemID].Name);
+			Assert.Equal("Emblem Shard", recipe.Name);
+			Assert.Equal("Refines dark ether and lumber into 1 Emblem Shard.", AL.Util.StringFormat(recipe.Tooltip, recipe.TargetItemVal));
 		}
 
 		[Fact]

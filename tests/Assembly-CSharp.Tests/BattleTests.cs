@@ -56,10 +56,10 @@ namespace GameTests
 		// Heroes 1 and 2 (the form saved for the card's kind) against the first card of area 1 (stage 101:
 		// monsters 1 and 2, or the card given): the exploration panel (pushed as LobbyMainPanel.MoveExplorationMain
 		// pushes it) searched, its card clicked and the formation panel's start pressed; runs until the battle plays.
-		public static PreGameUIHandler Start(GameWorld world, int value = 101, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER)
+		public static PreGameUIHandler Start(GameWorld world, int value = 101, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER, string more = "")
 		{
 			Characters();
-			Card(world, value, category);
+			Card(world, value, category, more);
 			ExplorationMainPanel exploration = Panel<ExplorationMainPanel>();
 			GameFormEditPanel form = Panel<GameFormEditPanel>();
 			PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);

@@ -36,6 +36,19 @@ namespace GameTests
 			PanelManager.inst.PopPanel();
 		}
 
+		// The form select popup (GameFormSettingListItem.SetData) locks a form while the player has fewer heroes than
+		// its DeckSlot row asks: the shipped account's heroes unlock a second form of each kind.
+		[Fact]
+		public void TheShippedHeroesUnlockASecondFormOfEachKind()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				int heroes = AccountDataStore.instance.GetHeroCount();
+				Datatable.DeckSlot second = Datatable.Inst.dtDeckSlot[2];
+				Assert.True(heroes >= second.Battle5 && heroes >= second.Battle10 && heroes >= second.Pvp);
+			}
+		}
+
 		[Fact]
 		public void ThePvpDefenceDeckPickedGoesToTheServer()
 		{

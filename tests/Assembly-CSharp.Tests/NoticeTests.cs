@@ -7,7 +7,8 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J24 notices and events: reading a notice the platform server sent at login, the daily attendance,
-	// the web events, and the hot time events the server pushes (their daily window, stop, and the discount they give).
+	// the web events and their page, and the hot time events the server pushes (listed in the hot time popup;
+	// their daily window, stop, and the discount they give).
 	[Collection("Player")]
 	public class NoticeTests
 	{
@@ -34,6 +35,8 @@ namespace GameTests
 				world.Find<WebEventIconItem>().OnClickBtnIcon();
 				world.RunUntil(() => world.Find<WebEventSlotItem>() != null);
 				Assert.Equal("Guild Festival", Text(world.Find<WebEventSlotItem>(), "m_TextTitle"));
+				world.Find<WebEventSlotItem>().OnClickItem();
+				Assert.Equal("https://www.example.com/events/guild-festival", PlayerHost.openedUrls.Single());
 			}
 		}
 
@@ -62,11 +65,28 @@ namespace GameTests
 			}
 		}
 
+		// A hot time on all day today, pushed while the player is in the lobby. The lobby's hot time button (not in
+		// the code) opens the popup through the popup manager.
+		[Fact]
+		public void AHotTimeTheServerPushesIsListedInTheHotTimePopup()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				long today = Account.Now - Account.Now % 86400000L;
+				GiantHandler.Inst.evtGenerateBuffEvent(Account.J("{'_id':7,'startTime':'00:00:00','endTime':'23:59:59','startDate':" + today
+					+ ",'endDate':" + (today + 86400000L) + ",'stopActivation':0,'buff':[{'buff_key':1,'buff_value':0.3}]}"));
+				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<HotTimePopup>());
+				world.RunFrames(2);
+
+				Item_HotTimeList item = Assert.Single(Object.FindObjectsOfType<Item_HotTimeList>());
+				Assert.Equal("Exploration cost -30%", Text(item, "m_TextTitle"));
+			}
+		}
+
 		[Fact]
 		public void AHotTimeGivesItsDiscountOnlyInsideItsDailyWindowUntilStopped()
 		{
 			AccountDataStore ads = Account.New();
-			Datatable.Inst.dtBuffEvent[1] = new Datatable.BuffEvent { ID = 1 };
 			const long day = 86400000L, hour = 3600000L, day0 = 19675 * day;
 			string hotTime = "{'_id':7,'startTime':'10:00:00','endTime':'12:00:00','startDate':" + day0 + ",'endDate':" + (day0 + 3 * day)
 				+ ",'stopActivation':0,'buff':[{'buff_key':1,'buff_value':0.3}]}";
@@ -96,7 +116,6 @@ namespace GameTests
 			}
 			finally
 			{
-				Datatable.Inst.dtBuffEvent.Remove(1);
 				GiantHandler.Inst.evtTime(Account.J("{'time':" + now + "}"));
 			}
 		}

@@ -55,6 +55,32 @@ namespace GameTests
 			}
 		}
 
+		// The revenge on the defence log's battle that the rival won (log 12): asked of the server and its form pushed
+		// as PvpHistoryListItem.OnClickBtnRevenge does; the revenge battle runs to its time limit and the result goes to the server.
+		[Fact]
+		public void ARevengeOnTheDefenceLogPlaysToItsResult()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				StageBattle.Characters();
+				StageBattle.SaveForm(GameFormBattleType.Pvp, 1, 2);
+				GameFormEditPanel form = Panel<GameFormEditPanel>();
+				bool asked = false;
+				GiantHandler.Inst.doRequestRevengePvpHero(12).SetSuccessAction(() => asked = true);
+				world.RunUntil(() => asked);
+				PanelManager.inst.PushPanel(PanelType.GameFormEdit, false, AccountDataStore.instance.GetPvpDefenseLog(12).epData, Vector3.zero);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				form.OnClickStartButton();
+				PvpBattle.Plays(world);
+				StageBattle.PlayToTheResult(world);
+
+				Assert.Equal(12, (long)world.Server.Received.Single(p => (string)p["cmd"] == "startRevengePvpHero")["param"]["uidPvpHeroLog"]);
+				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultRevengePvpHero");
+				Assert.Equal(12, (long)sent["param"]["uidPvpHeroLog"]);
+				Assert.False((bool)sent["param"]["isWin"]);
+			}
+		}
+
 		[Fact]
 		public void RankingAndDefenceLogTabsShowTheServersRankingAndTheLoggedBattle()
 		{

@@ -6,8 +6,9 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// J25 settings and account: switching the push alarm off from the settings popup, the account
-	// reset that waits until the player leaves the guild, and the name check (nickname, guild name) with what a refusal says.
+	// J25 settings and account: switching the push alarm off from the settings popup, its community and inquiry
+	// links, the account reset that waits until the player leaves the guild, and the name check (nickname, guild name)
+	// with what a refusal says.
 	[Collection("Player")]
 	public class SettingsTests
 	{
@@ -27,6 +28,20 @@ namespace GameTests
 
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "setAlarm" && (int)p["param"]["alarm"] == 0);
 				Assert.False(check.activeSelf);
+			}
+		}
+
+		// The community page, and a mail to the support that names the player's CS code.
+		[Fact]
+		public void TheCommunityAndInquiryLinksOpenAWebPageAndAMail()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GameSettingPopup popup = GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<GameSettingPopup>());
+				popup.OnClickBtnCommunity();
+				popup.OnClickBtnInquiry();
+
+				Assert.Equal(new[] { "https://www.example.com/community", "mailto:support@example.com?subject=GIANT0001" }, PlayerHost.openedUrls);
 			}
 		}
 
