@@ -58,8 +58,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				// The buff item list popup whole: its scroll list is deeper than blank art goes.
-				Whole<SearchBuffItemListPopup>(Get<SearchBuffMainItem>(panel, "m_SearchBuffMainItemPrefab"), "m_SearchBuffItemListPopupPrefab");
 				PanelManager.inst.PushPanel(PanelType.ExplorationMain, false, 1, true, false, false);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				SearchBuffTypeItem elixir = System.Array.Find(panel.GetComponentsInChildren<SearchBuffTypeItem>(true),

@@ -82,6 +82,12 @@ namespace GameTests
 			PlayerHost.RunFrames(n);
 		}
 
+		// The button of the lobby's menu (the main panel's SummonShop, Post, Settings, Notice, HotTime).
+		public static STButton MenuButton(string name)
+		{
+			return UnityEngine.Object.FindObjectOfType<LobbyMainPanel>().transform.Find(name).GetComponent<STButton>();
+		}
+
 		// The live object of that type (active, in a loaded scene), or null.
 		public T Find<T>() where T : UnityEngine.Object
 		{

@@ -24,9 +24,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				PurchasePanel shop = Panel<PurchasePanel>();
-				Prefab<PurchaseTabItem>(shop, "m_TabItemPref");
-				Whole<PurchaseRaceBoxItem>(Get<PurchaseRaceBoxPageHandler>(shop, "m_PurchaseRaceBoxPageHandler"), "m_PurchaseRaceBoxItemPrefab");
 				PanelManager.inst.PushPanel(PanelType.Purchase, false, PURCHASE_GROUP.SPECIAL, Datatable.Inst.settingData.PurchaseSubCategoryGroupBattle);
 				world.RunUntil(() => Object.FindObjectsOfType<PurchaseRaceBoxItem>().Length == 2);
 				Assert.True(Get<STButton>(Box(0), "m_StartButton").gameObject.activeSelf);

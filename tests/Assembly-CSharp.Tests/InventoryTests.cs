@@ -20,7 +20,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIInventoryDetailPageHandler page = Get<UIInventoryDetailPageHandler>(Panel<InventoryPanel>(), "m_InventoryDetailPage");
-				Whole<SellItemPopup>(page, "m_InventorySellPopupPrefab");
 				PanelManager.inst.PushPanel(PanelType.Inventory);
 				world.RunUntil(() => ListItem(1001) != null);
 				ListItem(1001).OnClickItem();
@@ -50,7 +49,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIInventoryDetailPageHandler page = Get<UIInventoryDetailPageHandler>(Panel<InventoryPanel>(), "m_InventoryDetailPage");
-				Whole<QuickItemInfoPopup>(page, "m_CraftEvoElementPopupPrefab");
 				PanelManager.inst.PushPanel(PanelType.Inventory);
 				world.RunUntil(() => ListItem(4201) != null);
 				ListItem(4201).OnClickItem();

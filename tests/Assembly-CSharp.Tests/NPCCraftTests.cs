@@ -10,33 +10,12 @@ namespace GameTests
 	[Collection("Player")]
 	public class NPCCraftTests
 	{
-		// What the NPC panel's prefab holds and blank art leaves out: the hero list prefab; the mix and
-		// extract items (list prefabs and the animated copies) whole, their cost linkers being deeper than blank art goes.
-		static NPCPanel NPCPanelArt()
-		{
-			NPCPanel panel = Panel<NPCPanel>();
-			Prefab<HeroList>(panel, "m_HeroListPrefab");
-			NPCCraftListLinker list = Get<NPCCraftListLinker>(panel, "m_NPCCraftListLinker");
-			Whole<NPCCraftMixListItem>(list, "m_NPCCraftMixItemPrefab");
-			Whole<NPCCraftExtractListItem>(list, "m_NPCCraftExtractItemPrefab");
-			NPCCraftInfoAnimationLinker animation = Get<NPCCraftInfoAnimationLinker>(panel, "m_NPCCraftInfoAnimationLinker");
-			Replace<NPCCraftMixListItem>(animation, "m_MixItem");
-			Replace<NPCCraftExtractListItem>(animation, "m_ExtractItem");
-			return panel;
-		}
-
-		static void Replace<T>(Component owner, string field) where T : Component
-		{
-			UnityEngine.Object.DestroyImmediate(Get<T>(owner, field).gameObject);
-			Child<T>(owner, field);
-		}
-
 		[Fact]
 		public void AssignAHeroToMix()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				NPCPanel panel = NPCPanelArt();
+				NPCPanel panel = Panel<NPCPanel>();
 				// The NPC card an exploration dealt (area 1, card 1: the alchemist, NPC 1), pushed as ExplorationMainPanel.ShowNPCPanel does.
 				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 1 };
 				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
@@ -78,8 +57,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				NPCPanel panel = NPCPanelArt();
-				Prefab<UICharacterInscriptionHandler>(panel, "m_InscriptionHandlerPrefab");
+				NPCPanel panel = Panel<NPCPanel>();
 				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 2 };
 				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
@@ -123,9 +101,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				NPCPanel panel = NPCPanelArt();
-				Whole<MerchantPopup>(panel, "m_MerchantPopupPrefab");
-				Whole<MerchantBuyItemPopup>(panel, "m_BuyPopupPrefab");
+				NPCPanel panel = Panel<NPCPanel>();
 				world.Server.Account["areas"]["1"] = JsonNode.Parse("{\"count\":1,\"eps\":{\"0\":{\"category\":26,\"value\":1,\"merchant\":{\"0\":{\"idItem\":4101,\"num\":2}}}}}");
 				bool searched = false;
 				GiantHandler.Inst.doSearchArea(1).SetSuccessAction(() => searched = true);
@@ -157,7 +133,6 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				GatherInfoPanel panel = Panel<GatherInfoPanel>();
-				Whole<GatherListItem>(panel, "m_GatherListItemPrefab");
 				// The heroes a gather card each dispatched, as the server's update carries them.
 				long now = GiantHandler.Inst.serverTime;
 				GiantHandler.Inst.evtUpdate(Account.J("{'gather':{'1':1,'2':1,'3':1},'heroes':{"

@@ -12,13 +12,12 @@ namespace GameTests
 	public class NoticeTests
 	{
 		[Fact]
-		public void ANoticeFromTheLoginAndTheRunningWebEventsOpen()
+		public void ANoticeFromTheLoginTheRunningWebEventsAndHotTimesOpen()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				// The lobby's notice button (not in the code) opens the notice list through the popup manager.
-				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<NoticeMainPopup>());
-				world.RunFrames(2);
+				PlayerHost.Tap(GameWorld.MenuButton("Notice"));
+				world.RunUntil(() => Object.FindObjectOfType<NoticeListItem>() != null);
 				NoticeListItem item = Object.FindObjectOfType<NoticeListItem>();
 				Assert.Equal("Update 1.1", Get<Text>(item, "m_TitleText").text);
 
@@ -34,6 +33,11 @@ namespace GameTests
 				world.Find<WebEventIconItem>().OnClickBtnIcon();
 				world.RunUntil(() => world.Find<WebEventSlotItem>() != null);
 				Assert.Equal("Guild Festival", Text(world.Find<WebEventSlotItem>(), "m_TextTitle"));
+
+				// The lobby's hot time button lists the hot times running: none.
+				PlayerHost.Tap(GameWorld.MenuButton("HotTime"));
+				world.RunUntil(() => world.Find<HotTimePopup>() != null);
+				Assert.Null(world.Find<Item_HotTimeList>());
 			}
 		}
 
@@ -44,8 +48,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				Prefab<DailyAttendanceEventSlotItem>(Get<DailyAttendanceEventPopup>(panel, "m_DailyAttendPopupPrefab"), "m_DailyAttendanceItemPrefab");
 				GiantHandler.Inst.evtUpdate(Account.J("{'attendCheck':{'count':2}}"));   // the second day's login
 				world.Server.Account["attendCheck"]["claim"] = 1;
 				world.Server.Account["attendCheck"]["count"] = 2;

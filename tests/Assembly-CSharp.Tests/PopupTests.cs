@@ -13,18 +13,19 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				NoticeMainPopup prefab = PlayerHost.CreatePrefab<NoticeMainPopup>();
+				PlayerHost.Tap(GameWorld.MenuButton("Notice"));
+				world.RunUntil(() => world.Find<NoticeMainPopup>() != null);
 				bool hidden = false;
-				NoticeMainPopup popup = GlobalPopupManager.Inst.ShowPopup(prefab).SetHidePopupAction(() => hidden = true);
-				world.RunUntil(() => popup.isShow);
+				NoticeMainPopup popup = world.Find<NoticeMainPopup>().SetHidePopupAction(() => hidden = true);
 
 				PlayerHost.PressKey(KeyCode.Escape);
 				world.RunUntil(() => hidden);
 				Assert.False(popup.isShow);
 				Assert.False(popup.gameObject.activeSelf);
 
-				Assert.Same(popup, GlobalPopupManager.Inst.ShowPopup(prefab));
+				PlayerHost.Tap(GameWorld.MenuButton("Notice"));
 				world.RunUntil(() => popup.isShow);
+				Assert.Same(popup, world.Find<NoticeMainPopup>());
 			}
 		}
 	}

@@ -18,9 +18,8 @@ namespace GameTests
 			{
 				world.Server.SetReply("receivePost", Replies.Reply("receivePost", "null", "{'cmd':'update','param':{'user':{'tGold':6000,'postCount':0}}},"
 					+ "{'cmd':'reward','param':{'list':[{'type':'gold','id':0,'value':1000}]}}"));
-				// The lobby's post button (not in the code) opens the post box through the popup manager.
-				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<PostListPopup>());
-				world.RunFrames(2);
+				PlayerHost.Tap(GameWorld.MenuButton("Post"));
+				world.RunUntil(() => Object.FindObjectOfType<PostListItem>() != null);
 				PostListItem mail = Object.FindObjectOfType<PostListItem>();
 				Assert.Equal("Welcome gift", Get<STText>(mail, "m_MessageText").text);
 

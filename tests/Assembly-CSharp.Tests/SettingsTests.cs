@@ -11,13 +11,20 @@ namespace GameTests
 	[Collection("Player")]
 	public class SettingsTests
 	{
+		// The lobby's settings button.
+		static GameSettingPopup OpenSettings(GameWorld world)
+		{
+			PlayerHost.Tap(GameWorld.MenuButton("Settings"));
+			world.RunUntil(() => world.Find<GameSettingPopup>() != null);
+			return world.Find<GameSettingPopup>();
+		}
+
 		[Fact]
 		public void SwitchingTheAlarmOffTellsThePlatformServer()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				// The lobby's settings button (not in the code) opens the popup through the popup manager.
-				GameSettingPopup popup = GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<GameSettingPopup>());
+				GameSettingPopup popup = OpenSettings(world);
 				popup.OnClickTab((int)GameSettingTabType.Alarm);
 				GameObject check = Get<GameObject>(Get<UICheckBox>(popup, "m_CheckBoxAlertNotice"), "m_IconCheck");
 				Assert.True(check.activeSelf);
@@ -30,13 +37,32 @@ namespace GameTests
 			}
 		}
 
+		// The language popup lists the data set's languages, the one in use checked; OK on it changes nothing.
+		[Fact]
+		public void TheLanguagePopupChecksTheLanguageInUse()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				OpenSettings(world).OnClickBtnLanguageSelect();
+				world.RunUntil(() => world.Find<LanguageSettingItem>() != null);
+				LanguageSettingItem english = world.Find<LanguageSettingItem>();
+				Assert.Equal("English", Get<Text>(english, "m_TextLanguage").text);
+				Assert.True(Get<GameObject>(Get<UICheckBox>(english, "m_CheckBox"), "m_IconCheck").activeSelf);
+
+				LanguageSettingPopup popup = world.Find<LanguageSettingPopup>();
+				popup.OnClickBtnOK();
+				world.RunUntil(() => !popup.isShow);
+				Assert.DoesNotContain(Object.FindObjectsOfType<SystemTwoButtonPopup>(), p => p.isShow);
+			}
+		}
+
 		[Fact]
 		public void TheAccountIsNotResetWhileThePlayerIsInAGuild()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				Assert.True(AccountDataStore.instance.IsOnGuildMembership());
-				GameSettingPopup popup = GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<GameSettingPopup>());
+				GameSettingPopup popup = OpenSettings(world);
 
 				popup.OnClickBtnResetAccount();
 				world.RunFrames(2);

@@ -22,13 +22,12 @@ namespace GameTests
 			return Object.FindObjectsOfType<SystemPopup>().Any(p => p.isShow && Get<Text>(p, "m_BodyTexts").text == text);
 		}
 
-		// One summon (100 cash) from the summon shop, confirmed in its detail popup.
+		// One summon (100 cash) from the summon shop (the lobby's menu button), confirmed in its detail popup.
 		static SummonShopPanel SummonOnce(GameWorld world)
 		{
 			SummonShopPanel panel = Panel<SummonShopPanel>();
-			Whole<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab");
-			PanelManager.inst.PushPanel(PanelType.SummonShop);
-			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+			PlayerHost.Tap(GameWorld.MenuButton("SummonShop"));
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.SummonShop) && !PanelManager.inst.isShowingPanel);
 
 			Get<SummonShopSummonButtonItem[]>(panel, "m_SummonButtonItems")[0].OnClickItem();
 			Get<SummonShopSummonButtonItem>(Object.FindObjectOfType<SummonShopDetailPopup>(), "m_SummonButtonItem").OnClickItem();
