@@ -17,9 +17,8 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				// The lobby's notice button (not in the code) opens the notice list through the popup manager.
-				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<NoticeMainPopup>());
-				world.RunFrames(2);
+				PlayerHost.Tap(GameWorld.MenuButton("Notice"));
+				world.RunUntil(() => Object.FindObjectOfType<NoticeListItem>() != null);
 				NoticeListItem item = Object.FindObjectOfType<NoticeListItem>();
 				Assert.Equal("Update 1.1", Get<Text>(item, "m_TitleText").text);
 
@@ -47,8 +46,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				Prefab<DailyAttendanceEventSlotItem>(Get<DailyAttendanceEventPopup>(panel, "m_DailyAttendPopupPrefab"), "m_DailyAttendanceItemPrefab");
 				GiantHandler.Inst.evtUpdate(Account.J("{'attendCheck':{'count':2}}"));   // the second day's login
 				world.Server.Account["attendCheck"]["claim"] = 1;
 				world.Server.Account["attendCheck"]["count"] = 2;
@@ -65,8 +62,7 @@ namespace GameTests
 			}
 		}
 
-		// A hot time on all day today, pushed while the player is in the lobby. The lobby's hot time button (not in
-		// the code) opens the popup through the popup manager.
+		// A hot time on all day today, pushed while the player is in the lobby: the lobby's hot time button lists it.
 		[Fact]
 		public void AHotTimeTheServerPushesIsListedInTheHotTimePopup()
 		{
@@ -75,8 +71,8 @@ namespace GameTests
 				long today = Account.Now - Account.Now % 86400000L;
 				GiantHandler.Inst.evtGenerateBuffEvent(Account.J("{'_id':7,'startTime':'00:00:00','endTime':'23:59:59','startDate':" + today
 					+ ",'endDate':" + (today + 86400000L) + ",'stopActivation':0,'buff':[{'buff_key':1,'buff_value':0.3}]}"));
-				GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<HotTimePopup>());
-				world.RunFrames(2);
+				PlayerHost.Tap(GameWorld.MenuButton("HotTime"));
+				world.RunUntil(() => world.Find<Item_HotTimeList>() != null);
 
 				Item_HotTimeList item = Assert.Single(Object.FindObjectsOfType<Item_HotTimeList>());
 				Assert.Equal("Exploration cost -30%", Text(item, "m_TextTitle"));
