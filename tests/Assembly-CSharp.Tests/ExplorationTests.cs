@@ -224,18 +224,12 @@ namespace GameTests
 			}
 		}
 
-		// The info panel's prefabs: the monster list, the star table and its row.
 		[Fact]
 		public void TheAreaListsInfoButtonShowsTheAreasMonsters()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
-				Prefab<AreaMonsterList>(Get<STPrefabGenerator>(info, "m_AreaMonsterListPrefabGenerator"), "m_Prefab");
-				AreaStageStarTable table = PlayerHost.CreatePrefab<AreaStageStarTable>();
-				Prefab<AreaStageStarTableItem>(table, "m_AreaStageStarTableItemPrefab");
-				Set(Get<STPrefabGenerator>(info, "m_AreaStageStarTablePrefabGenerator"), "m_Prefab", table.gameObject);
-
 				OpenAreaList(world).OnClickInfo();
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 
