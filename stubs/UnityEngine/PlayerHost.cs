@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action content) { s_Scenes[name] = content; }
 
-		// What the art holds in an array field of a script where the code indexes it (one object a tab, a state...):
+		// What the art holds in an array (or list) field of a script where the code indexes it (one object a tab, a state...):
 		// a blank object of that script gets that many blank elements there instead of none. The field may be a
 		// path through the object that blank art made for a field of the script ("m_Generator.m_Items").
 		public static void SetArtLength(Type script, string field, int length) { s_ArtLengths[script.FullName + "." + field] = length; }

@@ -141,8 +141,8 @@ namespace UnityEngine
 				if (path != null && PlayerHost.HasArt(path + "." + f.Name))
 					key = path + "." + f.Name;
 				object current = f.GetValue(target);
-				object value = f.FieldType.IsArray && (current == null || ((Array)current).Length == 0) && PlayerHost.ArtLength(key) > 0
-					? ArtArray(f, key, owner, depth, nesting)
+				object value = (f.FieldType.IsArray || IsList(f.FieldType)) && (current == null || ((ICollection)current).Count == 0) && PlayerHost.ArtLength(key) > 0
+					? ArtArray(f, key, owner, nesting)
 					: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name, key, PlayerHost.ArtPrefab(key, 0));
 				if (!ReferenceEquals(value, current) || f.FieldType.IsValueType)
 					f.SetValue(target, value);
@@ -151,18 +151,21 @@ namespace UnityEngine
 				c.OnBlankArt();
 		}
 
-		// An array that the art fills with a known number of elements (PlayerHost.SetArtLength, SetArtPrefab), each blank.
-		static Array ArtArray(FieldInfo f, string key, GameObject owner, int depth, int nesting)
+		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
+
+		// An array or list that the art fills with a known number of elements (PlayerHost.SetArtLength, SetArtPrefab), each blank
+		// and filled whole (MaxBlankDepth counts from the element, as from a prefab's root).
+		static object ArtArray(FieldInfo f, string key, GameObject owner, int nesting)
 		{
-			Type e = f.FieldType.GetElementType();
+			Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			Array array = Array.CreateInstance(e, PlayerHost.ArtLength(key));
 			for (int i = 0; i < array.Length; i++)
 			{
 				Type prefab = PlayerHost.ArtPrefab(key, i);
 				if (prefab != null || !PlayerHost.HasArtPrefab(key))
-					array.SetValue(BlankValue(e, null, owner, depth, nesting, f.Name + i, key, prefab), i);
+					array.SetValue(BlankValue(e, null, owner, 0, nesting, f.Name + i, key, prefab), i);
 			}
-			return array;
+			return f.FieldType.IsArray ? array : Activator.CreateInstance(f.FieldType, array);
 		}
 
 		static object BlankValue(Type t, object current, GameObject owner, int depth, int nesting, string fieldName, string key, Type prefab)
@@ -186,6 +189,9 @@ namespace UnityEngine
 			return value;
 		}
 
+		// An element of an array field is named after the field and its index.
+		static readonly char[] s_Digits = "0123456789".ToCharArray();
+
 		// Components and GameObjects become blank children; prefab references (but not the scene's "...PrefabGenerator"
 		// components that make them) a whole blank prefab, with the script the host's art names for it; assets a blank asset.
 		static Object BlankReference(Type t, GameObject owner, int depth, string fieldName, string key, Type prefab)
@@ -194,7 +200,7 @@ namespace UnityEngine
 				return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				if (prefab != null || fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !fieldName.EndsWith("Generator", StringComparison.Ordinal))
+				if (prefab != null || fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && !fieldName.TrimEnd(s_Digits).EndsWith("Generator", StringComparison.Ordinal))
 					return Prefab(t, prefab ?? (t == typeof(GameObject) ? null : t), fieldName, key);
 				if (depth >= MaxBlankDepth)
 					return null;

@@ -37,7 +37,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				StageBattle.Characters();
 				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
 				ArenaSubPageMain page = OpenArena(world);
 				ArenaMyRankingItem myRanking = Get<ArenaMyRankingItem>(Panel<ArenaPanel>(), "m_ArenaMyRankingItem");
@@ -69,16 +68,32 @@ namespace GameTests
 			}
 		}
 
-		// No opponent within ArenaMatchingLimitTime: the popup asks the server for a bot (the account's
-		// arenaBot names a DummyArena row) and goes to the battle against it. The server clock is moved
-		// past the limit instead of waiting.
+		// The reward tab lists the grades of the season's grade group, the player's grade (the server's, 1) marked.
+		[Fact]
+		public void TheRewardTabListsTheGradeGroupsGradesWithThePlayersMarked()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
+			{
+				OpenArena(world);
+				Get<TabButtonGroup>(Panel<ArenaPanel>(), "m_TabButtonGroup").OnTouchTabButton(2);
+				STScrollRect rows = Get<STScrollRect>(world.Find<ArenaSubPageReward>(), "m_ScrollRect");
+
+				Assert.Equal(AccountDataStore.instance.arenaSeasonInfo.GetArenaGradeByGradeGroup().Select(g => g.Name), Enumerable.Range(0, rows.count).Select(i => Text(rows[i], "m_NameText")));
+				Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, rows.count).Select(i => Get<GameObject>(rows[i], "m_MyGradeObject").activeSelf));
+			}
+		}
+
+		// No opponent within ArenaMatchingLimitTime: the popup (the player's elite and supporter shown) asks the server
+		// for a bot (the account's arenaBot names a DummyArena row) and goes to the battle against it. The server clock
+		// is moved past the limit instead of waiting.
 		[Fact]
 		public void MatchingPastTheTimeLimitFallsBackToABot()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				StageBattle.SaveForm(GameFormBattleType.Arena, 1);
-				GlobalPopupManager.Inst.ShowPopup(Get<ArenaMatchingPopup>(OpenArena(world), "m_ArenaMatchingPopup"));
+				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 0, 0, 0, 0, 2);
+				ArenaMatchingPopup popup = GlobalPopupManager.Inst.ShowPopup(Get<ArenaMatchingPopup>(OpenArena(world), "m_ArenaMatchingPopup"));
+				Assert.Equal(2, Get<int>(Get<ArenaSupportItem[]>(popup, "m_MySupports")[0].GetComponentInChildren<GameFormEditCharListItem>(false), "m_IDMyHero"));
 				long limit = Datatable.Inst.settingData.ArenaMatchingLimitTime * 1000L;
 				GiantHandler.Inst.evtTime(new Hashtable { { "time", GiantHandler.Inst.serverTime + limit + 1000 } });
 				world.RunUntil(() => PlayerHost.requestedScenes.Contains(SceneName.PreGame));

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using EnumExtensions;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
 using static GameTests.PrefabWiring;
 
@@ -12,23 +11,6 @@ namespace GameTests
 	// form and the stage to play (InStageInfoData) and loads the pre-game scene, which loads the battle map.
 	internal static class StageBattle
 	{
-		// The characters' art (what the asset bundles hold): a prefab per CharData.PrefabName, with the
-		// parts a character model carries, put in the game's pool as a loaded bundle's prefab is.
-		internal static void Characters()
-		{
-			foreach (Datatable.CharData charData in Datatable.Inst.dtCharData.Values)
-			{
-				CharacterBase character = PlayerHost.CreatePrefab<CharacterBase>(charData.PrefabName);
-				character.gameObject.AddComponent<NavMeshAgent>();
-				character.gameObject.AddComponent<Animator>().runtimeAnimatorController = new AnimatorOverrideController();
-				character.gameObject.AddComponent<CapsuleCollider>();
-				Transform master = new GameObject("Master").transform;
-				master.SetParent(character.transform, false);
-				new GameObject("Node_Shadow").transform.SetParent(master, false);
-				GameObjectPool.RegisterPrefab(charData.PrefabName, character.gameObject);
-			}
-		}
-
 		// The server's area 1 as a search deals it: one card, a stage (or a card of that kind, with more fields).
 		public static void Card(GameWorld world, int value, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER, string more = "")
 		{
@@ -58,7 +40,6 @@ namespace GameTests
 		// pushes it) searched, its card clicked and the formation panel's start pressed; runs until the battle plays.
 		public static PreGameUIHandler Start(GameWorld world, int value = 101, EP_CATEGORY category = EP_CATEGORY.STAGE_MONSTER)
 		{
-			Characters();
 			Card(world, value, category);
 			ExplorationMainPanel exploration = Panel<ExplorationMainPanel>();
 			GameFormEditPanel form = Panel<GameFormEditPanel>();
@@ -71,10 +52,7 @@ namespace GameTests
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
 			form.OnClickStartButton();
 			world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
-			PreGameUIHandler ui = Object.FindObjectOfType<PreGameUIHandler>();
-			// The result popup's prefab of a hero's experience slot.
-			Prefab<UIGameResultCharExpSlot>(Get<GameResultPopup>(ui, "gameResultPopupPrefab"), "m_ResultCharExpSlotPrefab");
-			return ui;
+			return Object.FindObjectOfType<PreGameUIHandler>();
 		}
 
 		// The battle played in simulated frames until it ends, then until the result popup has shown it all.
@@ -105,6 +83,7 @@ namespace GameTests
 				ui.OnClickAutoInputBtn();
 				// Every character has its stats; under auto input the heroes queue their normal skill.
 				CharacterBase[] characters = Object.FindObjectsOfType<CharacterBase>();
+				Assert.Equal(4, characters.Length);
 				Assert.All(characters, c => Assert.True(Get<long>(c, "MaxHP") > 0 && c.hpPercent == 1f));
 				Animator[] heroes = characters.Where(c => c.gameCharType == GameCharacterType.MyCharacter).Select(c => c.GetComponent<Animator>()).ToArray();
 				world.RunUntil(() => heroes.All(a => a.GetBool(AnimParam.IsInputSkill)));

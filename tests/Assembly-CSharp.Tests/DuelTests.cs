@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -34,7 +35,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby(ArenaOver))
 			{
-				StageBattle.Characters();
 				DuelSubPageMain page = OpenDuel(world, 1, 2);
 				Assert.Equal("3 / 5", Text(page, "m_StartButtonRemainText"));
 
@@ -52,19 +52,25 @@ namespace GameTests
 			}
 		}
 
-		// Shipped duel season 1 bans hero 3 (DuelHeroBan group 1): a deck with it can't start.
+		// Shipped duel season 1 bans hero 3 (DuelHeroBan group 1), as the page's rule shows: a deck with it can't start;
+		// a slot opens the deck setting, which shows the rule too.
 		[Fact]
 		public void ADeckWithABannedHeroCannotStart()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(ArenaOver))
 			{
 				DuelSubPageMain page = OpenDuel(world, 1, 3);
+				Assert.Contains(page.GetComponentsInChildren<HeroBanListItem>(false), ban => Get<int>(ban, "m_idHero") == 3);
 				page.OnClickStartButton();
 				world.RunFrames(5);
 
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), SlideMessage());
 				Assert.Null(GlobalPopupManager.Inst.GetComponentInChildren<DuelMatchingPopup>(true));
 				Assert.DoesNotContain(world.Server.Received, p => (string)p["cmd"] == "duelRequest");
+
+				Get<List<GameFormEditCharListItem>>(page, "m_Slots")[0].OnClickButton();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DeckSetting) && !PanelManager.inst.isShowingPanel);
+				Assert.Contains(Panel<DeckSettingPanel>().GetComponentsInChildren<HeroBanListItem>(), ban => Get<int>(ban, "m_idHero") == 3);
 			}
 		}
 	}

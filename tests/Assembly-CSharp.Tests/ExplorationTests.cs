@@ -128,7 +128,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StageBattle.Characters();
 				StageBattle.SaveForm(GameFormBattleType.Stage5, 3);
 				GameFormData form = GameFormType.Deck5.GetNewGameFormData();
 				form.idHeroes[0] = 1;
@@ -140,7 +139,6 @@ namespace GameTests
 				world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
 				Assert.Equal(new[] { 1, 1, 0 }, new[] { Sent(world, "succEp", 0), Sent(world, "succEp", 1), Sent(world, "succEp", 2) });
 				Assert.Equal(1, Sent(world, "startBattle", 2));
-				Prefab<UIGameResultCharExpSlot>(Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab"), "m_ResultCharExpSlotPrefab");
 				world.Server.Account["areas"]["1"]["eps"]["2"]["failBattleCount"] = 1;	// the server counts the lost battle
 
 				PlayerHost.realTime = false;

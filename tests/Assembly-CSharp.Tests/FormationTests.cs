@@ -41,7 +41,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(PvpTests.PvpPanelArt(), "m_PvpDeckHandler");
+				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(Panel<PvpDetailPanel>(), "m_PvpDeckHandler");
 				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpDefenseDeck);
 				world.RunUntil(() => page.gameObject.activeInHierarchy);
 
@@ -73,6 +73,23 @@ namespace GameTests
 
 				// In the panel's order (GiantHeroData.SortByProtect: protect, then the higher id, first).
 				Assert.Equal(new[] { 2, 1, 0, 0, 0 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Stage5)?.idHeroes);
+			}
+		}
+
+		// GameFormEditPanel.OnClickGameFormSelectButton: the popup lists a saved form a DeckSlot row, numbered, the card's
+		// form marked. (The shipped data set's one row needs 5 heroes, the account has 3: no form can be picked yet.)
+		[Fact]
+		public void TheFormSelectPopupListsAFormADeckSlotWithTheCardsFormMarked()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				ShowCard(world, 101, EP_CATEGORY.STAGE_MONSTER).OnClickGameFormSelectButton();
+				world.RunUntil(() => world.Find<GameFormSelectPopup>() != null);
+
+				STScrollRect rows = Get<STScrollRect>(Get<GameFormSettingPageHandler>(world.Find<GameFormSelectPopup>(), "m_Handler"), "m_Deck5ScrollRect");
+				Assert.Equal(Datatable.Inst.dtDeckSlot.Count, rows.count);
+				Assert.Equal("1", Text(rows[0], "m_GameFormNumberText"));
+				Assert.True(Get<GameObject>(rows[0], "m_SelectObject").activeSelf);
 			}
 		}
 

@@ -56,7 +56,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StageBattle.Characters();
 				GameFormEditPanel form = FormationTests.ShowCard(world, 1, EP_CATEGORY.GROUP_BATTLE, ",\"selectGroup\":1");
 				Get<List<GameFormEditCharListItem>>(form, "m_SlotItems")[0].OnClickButton();
 				FormationTests.PickHeroesAndGoBack(world, 1, 2);
@@ -64,11 +63,6 @@ namespace GameTests
 				form.OnClickStartButton();
 				world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
 				world.RunUntil(() => Object.FindObjectsOfType<CharacterBase>().Any(c => c.charType == CHARACTER_TYPE.GROUP_HERO));
-				// The result popup's prefab of the group battle's result, with its reward box prefab.
-				GameResultPopup popup = Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab");
-				RaceResultItem result = PlayerHost.CreatePrefab<RaceResultItem>();
-				Prefab<RaceRewardItem>(Get<RaceRewardsItem>(result, "m_RewardsItem"), "m_RaceRewardItemPrefab");
-				Set(Get<STPrefabGenerator>(popup, "m_RaceResultGenerator"), "m_Prefab", result.gameObject);
 				StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultGroupBattle");

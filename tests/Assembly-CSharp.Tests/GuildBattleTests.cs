@@ -45,6 +45,23 @@ namespace GameTests
 			}
 		}
 
+		// The ranking button shows the server's guild battle ranking, a row a guild with its level and its master.
+		[Fact]
+		public void TheRankingListsTheServersGuildsWithTheirMasters()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GuildBattlePanel panel = GoToGuildBattle(world);
+				world.Server.Account["guildBattleRankingData"] = JsonNode.Parse("{\"completed\":0,\"idSeason\":1,\"guildBattleRanking\":[{\"rank\":1,\"gLevel\":2,\"gName\":\"Rivals\",\"uLevel\":5,\"uName\":\"Rival\",\"coin\":30,\"attack\":1,\"defense\":0,\"members\":1}]}");
+				panel.OnClickBtnGuildRaking();
+				world.RunUntil(() => world.Find<GuildBattleRankingListItem>() != null);
+
+				GuildBattleRankingListItem row = world.Find<GuildBattleRankingListItem>();
+				Assert.Equal("1", PrefabWiring.Text(row, "m_RankingText"));
+				Assert.Equal(new[] { "2 Rivals", "5 Rival" }, row.GetComponentsInChildren<NameLevelInfoItem>(false).Select(item => PrefabWiring.Text(item, "m_LevelText") + " " + PrefabWiring.Text(item, "m_NameText")));
+			}
+		}
+
 		// The attack on the living slot: its hero form, whose start loads the guild battle; the battle runs to
 		// its time limit and the damage on the slot's giant goes to the server.
 		[Fact]
@@ -57,13 +74,8 @@ namespace GameTests
 				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
 				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
-				StageBattle.Characters();
 				form.OnClickStartButton();
 				PvpBattle.Plays(world);
-				// The result popup's prefab of the guild battle's result, with its giant's item prefab.
-				GuildBattleResultItem result = PlayerHost.CreatePrefab<GuildBattleResultItem>();
-				PrefabWiring.Prefab<GuildFormEditGiantListItem>(PrefabWiring.Get<STPrefabGenerator>(result, "m_GiantListItemPrefabGenerator"), "m_Prefab");
-				PrefabWiring.Set(PrefabWiring.Get<STPrefabGenerator>(PrefabWiring.Get<GameResultPopup>(world.Find<PreGameUIHandler>(), "gameResultPopupPrefab"), "m_GuildBattleResultGenerator"), "m_Prefab", result.gameObject);
 				StageBattle.PlayToTheResult(world);
 
 				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);

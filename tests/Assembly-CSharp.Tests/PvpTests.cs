@@ -6,17 +6,13 @@ using static GameTests.PrefabWiring;
 
 namespace GameTests
 {
-	// A PvP battle (hero PvP, arena, duel) on the battle map, until it plays; the result popup's prefabs
-	// of a hero's experience slot and of the PvP result.
+	// A PvP battle (hero PvP, arena, duel) on the battle map, until it plays.
 	internal static class PvpBattle
 	{
 		public static void Plays(GameWorld world)
 		{
 			world.RunUntil(() => PreGameHandler.Inst != null && PreGameHandler.Inst.gameState == GameState.Play);
 			Assert.Equal("Game0001", PlayerHost.loadedScenes[PlayerHost.loadedScenes.Count - 1]);
-			GameResultPopup popup = Get<GameResultPopup>(Object.FindObjectOfType<PreGameUIHandler>(), "gameResultPopupPrefab");
-			Prefab<UIGameResultCharExpSlot>(popup, "m_ResultCharExpSlotPrefab");
-			Prefab<PvpResultItem>(Get<STPrefabGenerator>(popup, "m_PvpResultGenerator"), "m_Prefab");
 		}
 	}
 
@@ -24,15 +20,6 @@ namespace GameTests
 	[Collection("Player")]
 	public class PvpTests
 	{
-		// The PvP panel's prefabs of a hero slot, on its deck page and its ranking info page.
-		internal static PvpDetailPanel PvpPanelArt()
-		{
-			PvpDetailPanel panel = Panel<PvpDetailPanel>();
-			Prefab<GameFormEditCharListItem>(Get<UIPvpDeckPageHandler>(panel, "m_PvpDeckHandler"), "m_GameFormEditCharListItemPrefab");
-			Prefab<GameFormEditCharListItem>(Get<UIPvpMyRankingInfoPageHandler>(panel, "m_MyRankingInfoHandler"), "m_GameFormEditCharListItemPrefab");
-			return panel;
-		}
-
 		// A PvP card of area 1 (the rival's hero 1), started from the formation panel: the battle on the
 		// PvP map runs to its time limit and the result goes to the server.
 		[Fact]
@@ -40,7 +27,6 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StageBattle.Characters();
 				StageBattle.SaveForm(GameFormBattleType.Pvp, 1, 2);
 				GameFormEditPanel form = FormationTests.ShowCard(world, 0, EP_CATEGORY.PVP_HERO_BATTLE,
 					",'pvp':{'uidUser':2,'nickname':'Rival','level':5,'hero':{'1':{'idHero':1,'level':5,'rank':1,'evo':1,'index':0}}}".Replace('\'', '"'));
@@ -60,11 +46,8 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				PvpDetailPanel panel = PvpPanelArt();
+				PvpDetailPanel panel = Panel<PvpDetailPanel>();
 				UIPvpMyRankingInfoPageHandler myRanking = Get<UIPvpMyRankingInfoPageHandler>(panel, "m_MyRankingInfoHandler");
-				Whole<PvpGradeItem>(myRanking, "m_PvpGradeItem");
-				Whole<PvpGradeItem>(myRanking, "m_PvpBestGradeItem");
-				Whole<PvpRankingHeroListItem>(Get<UIPvpRankingListPageHandler>(panel, "m_RankingListHandler"), "m_RankingListItemPrefab");
 
 				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpRanking);
 				world.RunUntil(() => Object.FindObjectOfType<PvpRankingHeroListItem>() != null);
@@ -72,10 +55,15 @@ namespace GameTests
 				Assert.Equal("Rival", Text(Object.FindObjectOfType<PvpRankingHeroListItem>(), "m_TextNickname"));
 				Assert.Equal("1500", Text(myRanking, "m_TextPoint"));
 
+				// the row opens the rival's decks (the server's deckInfo: heroes 1, 2, 3 attack and defend)
+				Object.FindObjectOfType<PvpRankingHeroListItem>().OnClickThisItem();
+				world.RunUntil(() => world.Find<TargetUserDeckInfoPopup>() != null);
+				TargetUserDeckInfoPopup decks = world.Find<TargetUserDeckInfoPopup>();
+				Assert.Equal("Rival", Text(decks, "m_NickNameText"));
+				Assert.Equal(6, decks.GetComponentsInChildren<GameFormEditCharListItem>(false).Count(slot => !Get<GameObject>(slot, "m_EmptyObj").activeSelf));
+				decks.OnClickCloseButton();
+
 				// the defence log the login brought: the attacker won, the player may take revenge
-				PvpHistoryListItem log = Whole<PvpHistoryListItem>(Get<UIPvpHistoryPageHandler>(panel, "m_PvpHistoryHandler"), "m_PvpHistoryListItemPrefab");
-				Prefab<GameFormEditCharListItem>(Get<PvpHeroList>(log, "m_HeroListAtk"), "m_HeroItemPrefab");
-				Prefab<GameFormEditCharListItem>(Get<PvpHeroList>(log, "m_HeroListDfc"), "m_HeroItemPrefab");
 				Get<TabButtonGroup>(panel, "m_TabButtonGroup").OnTouchTabButton((int)PvpMainTabType.PvpDefenseLog);
 				PvpHistoryListItem shown = Object.FindObjectOfType<PvpHistoryListItem>();
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.BATTLE_RESULT_DEFEAT), Text(shown, "m_TextResult"));

@@ -10,40 +10,12 @@ namespace GameTests
 	[Collection("Player")]
 	public class StatisticsTests
 	{
-		// The first element of a list that the art fills and the code copies for more.
-		internal static void Template<T>(Component owner, string field) where T : Component
-		{
-			T item = PlayerHost.CreatePrefab<T>(field + "0");
-			item.transform.SetParent(owner.transform, false);
-			Get<List<T>>(owner, field).Add(item);
-		}
-
-		// The statistics prefab of the result popup: the row prefab with a value text, a row title, a column title.
-		static void StatisticsArt(PreGameUIHandler ui)
-		{
-			GameStatisticsItem statistics = PlayerHost.CreatePrefab<GameStatisticsItem>();
-			TableArt(statistics);
-			Set(Get<STPrefabGenerator>(Get<GameResultPopup>(ui, "gameResultPopupPrefab"), "m_StatisticsGenerator"), "m_Prefab", statistics.gameObject);
-		}
-
-		internal static void TableArt(GameStatisticsItem statistics)
-		{
-			GameStatisticsTable table = Get<GameStatisticsTable>(statistics, "m_Table");
-			// A prefab (blank art took the misspelt field for a child of the table).
-			Object.DestroyImmediate(Get<GameStatisticsContentItem>(table, "m_ContentItemPreafab").gameObject);
-			GameStatisticsContentItem row = PlayerHost.CreatePrefab<GameStatisticsContentItem>();
-			Template<STText>(row, "m_ValueTextList");
-			Set(table, "m_ContentItemPreafab", row);
-			Template<GameStatisticsTableRowItem>(Get<GameStatisticsTableRow>(table, "m_GameStatisticsTableRow"), "m_TitleItemList");
-			Template<GameStatisticsTableColumnItem>(Get<GameStatisticsTableColumn>(table, "m_GameStatisticsTableColumn"), "m_TitleItemList");
-		}
-
 		[Fact]
 		public void TheResultsDetailListsEveryHeroAndEnemyOfTheBattle()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				StatisticsArt(StageBattle.Start(world));
+				StageBattle.Start(world);
 				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				popup.OnClickDetailButton();
@@ -66,8 +38,9 @@ namespace GameTests
 
 		public StatisticsRulesTests()
 		{
+			// The statistics prefab as the host's art holds it.
+			UnityPlayer.Scenes.Register();
 			GameStatisticsItem prefab = PlayerHost.CreatePrefab<GameStatisticsItem>();
-			StatisticsTests.TableArt(prefab);
 			m_Item = Object.Instantiate(prefab);
 			m_Item.SetData(new[] { Stat(0, 50), Stat(1, 80) }, new[] { Stat(-1, 50), Stat(-2, 10) });
 			Assert.Empty(PlayerHost.errors);
