@@ -96,7 +96,7 @@ namespace GameTests
 				StageBattle.Start(world, 0, EP_CATEGORY.PVP_BASE_BATTLE, raid.Replace('\'', '"'));
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "requestBaseRaid");
 				GiantHandler.Inst.evtTime(Account.J("{'time':" + PreGameHandler.Inst.serverEndTime + "}"));
-				world.RunUntil(() => PreGameHandler.Inst.gameState == GameState.Result);
+				StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultBaseRaid");
 				Assert.Equal(1, (int)sent["param"]["idSearch"]);

@@ -36,25 +36,12 @@ namespace GameTests
 			PanelManager.inst.PopPanel();
 		}
 
-		// The form select popup (GameFormSettingListItem.SetData) locks a form while the player has fewer heroes than
-		// its DeckSlot row asks: the shipped account's heroes unlock a second form of each kind.
-		[Fact]
-		public void TheShippedHeroesUnlockASecondFormOfEachKind()
-		{
-			using (GameWorld world = GameWorld.StartToLobby())
-			{
-				int heroes = AccountDataStore.instance.GetHeroCount();
-				Datatable.DeckSlot second = Datatable.Inst.dtDeckSlot[2];
-				Assert.True(heroes >= second.Battle5 && heroes >= second.Battle10 && heroes >= second.Pvp);
-			}
-		}
-
 		[Fact]
 		public void ThePvpDefenceDeckPickedGoesToTheServer()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(PvpTests.PvpPanelArt(), "m_PvpDeckHandler");
+				UIPvpDeckPageHandler page = Get<UIPvpDeckPageHandler>(Panel<PvpDetailPanel>(), "m_PvpDeckHandler");
 				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpDefenseDeck);
 				world.RunUntil(() => page.gameObject.activeInHierarchy);
 
@@ -86,6 +73,27 @@ namespace GameTests
 
 				// In the panel's order (GiantHeroData.SortByProtect: protect, then the higher id, first).
 				Assert.Equal(new[] { 2, 1, 0, 0, 0 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Stage5)?.idHeroes);
+			}
+		}
+
+		// GameFormEditPanel.OnClickGameFormSelectButton: the popup lists a saved form a DeckSlot row, numbered, the card's
+		// form marked; the second form (its DeckSlot row unlocked by the shipped heroes) is picked and becomes the card's.
+		[Fact]
+		public void TheFormSelectPopupPicksASecondForm()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GameFormEditPanel panel = ShowCard(world, 101, EP_CATEGORY.STAGE_MONSTER);
+				panel.OnClickGameFormSelectButton();
+				world.RunUntil(() => world.Find<GameFormSelectPopup>() != null);
+
+				STScrollRect rows = Get<STScrollRect>(Get<GameFormSettingPageHandler>(world.Find<GameFormSelectPopup>(), "m_Handler"), "m_Deck5ScrollRect");
+				Assert.Equal(Datatable.Inst.dtDeckSlot.Count, rows.count);
+				Assert.Equal("1", Text(rows[0], "m_GameFormNumberText"));
+				Assert.True(Get<GameObject>(rows[0], "m_SelectObject").activeSelf);
+
+				((GameFormSettingListItem)rows[1]).OnClickItem();
+				Assert.Equal(1, Get<int>(panel, "m_GameFormIndex"));
 			}
 		}
 
