@@ -136,8 +136,11 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Fields(target.GetType(), false))
 			{
-				// What the host's art says of the field, through the path that made the object first.
+				// What the host's art says of the field, through the path that made the object first, then
+				// of the object's own class (a base class's field may hold another prefab in each subclass).
 				string key = f.DeclaringType.FullName + "." + f.Name;
+				if (PlayerHost.HasArt(target.GetType().FullName + "." + f.Name))
+					key = target.GetType().FullName + "." + f.Name;
 				if (path != null && PlayerHost.HasArt(path + "." + f.Name))
 					key = path + "." + f.Name;
 				object current = f.GetValue(target);
@@ -190,6 +193,9 @@ namespace UnityEngine
 		// components that make them) a whole blank prefab, with the script the host's art names for it; assets a blank asset.
 		static Object BlankReference(Type t, GameObject owner, int depth, string fieldName, string key, Type prefab)
 		{
+			// A prefab field typed Object that the host's art names a script for holds the prefab's GameObject.
+			if (prefab != null && t == typeof(Object))
+				t = typeof(GameObject);
 			if (t.IsAbstract || t.IsInterface || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
 				return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))

@@ -4,8 +4,9 @@ using Xunit;
 
 namespace GameTests
 {
-	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup;
-	// a request refused while the base is raided shows the raid popup.
+	// J12 the base (kingdom): the lobby's base button loads the base, the hall is upgraded from its popup, a plant's
+	// button leads to its upgrade, defence and guild donation, the workshop to the work room; a request refused while
+	// the base is raided shows the raid popup.
 	[Collection("Player")]
 	public class BaseTests
 	{
@@ -39,6 +40,70 @@ namespace GameTests
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
 
 				Assert.False(AccountDataStore.instance.hall.IsComplete());
+			}
+		}
+
+		// The button of that type in the navigation that the base shows for the building picked.
+		static void Navigate(GameWorld world, BaseNavigationButtonType type)
+		{
+			world.RunFrames(10);
+			System.Array.Find(world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>(), button => PrefabWiring.Get<BaseNavigationButtonType>(button, "m_Type") == type).OnClickThisButton();
+		}
+
+		// A plant's button, then a button of its navigation (Info, Upgrade, GuildDonation, Save, Defense for a guild member).
+		static void TapPlant(GameWorld world, BUILDING idBuilding, BaseNavigationButtonType type)
+		{
+			BasePlantItem plant = System.Array.Find(Object.FindObjectsOfType<BasePlantItem>(), item => item.idBuilding == idBuilding);
+			PlayerHost.Tap(PrefabWiring.Get<STButton>(plant, "m_Btn"));
+			Navigate(world, type);
+		}
+
+		// The refinery's button leads to its upgrade popup (its production slot at level 1), its defence (the tower
+		// slots, the second one waiting for hall level 2) and the guild donation of dark ether.
+		[Fact]
+		public void APlantsButtonLeadsToItsUpgradeDefenceAndGuildDonation()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToBase(world);
+
+				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.Upgrade);
+				BaseSubPlantPopup upgrade = world.Find<BaseSubPlantPopup>();
+				Assert.Equal(AccountDataStore.instance.GetPlantData(3).name, PrefabWiring.Get<UnityEngine.UI.Text>(upgrade, "m_Text_PlantName").text);
+				PlantSlotItem slot = PrefabWiring.Get<System.Collections.Generic.List<PlantSlotItem>>(upgrade, "m_ProductList")[0];
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1), PrefabWiring.Get<UnityEngine.UI.Text>(slot, "m_Text_Level").text);
+
+				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.Defense);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DetailPlant) && !PanelManager.inst.isShowingPanel);
+				UnityEngine.UI.Text[] hallLevels = PrefabWiring.Get<UnityEngine.UI.Text[]>(world.Find<BasePlantPanel>(), "m_Texts_TowerEnableHallLv");
+				Assert.False(hallLevels[0].gameObject.activeSelf);
+				Assert.True(hallLevels[1].gameObject.activeSelf);
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
+
+				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.GuildDonation);
+				// The first donation (the dark ether the player has); once the server takes it, the refinery's effect plays.
+				GuildDonationListItem donation = world.Find<GuildDonationListItem>();
+				donation.OnClickBtnItem();
+				world.RunUntil(() => PrefabWiring.Get<STEffectGenerator[]>(donation, "m_EffectGenerator")[0].gameObject.activeSelf);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "donateGuild" && (int)p["param"]["idItem"] == 21 && (int)p["param"]["index"] == 0 && (int)p["param"]["isCash"] == 0);
+			}
+		}
+
+		// The workshop's craft opens the work room with one slot a TransSlot row (the account has none in use: locked).
+		[Fact]
+		public void TheWorkshopsCraftOpensTheWorkRoomWithItsSlots()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				GoToBase(world);
+				BasePanel.instance.OnClickTypeButton((int)BUILDING.WORKSHOP);
+				Navigate(world, BaseNavigationButtonType.Craft);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.WorkRoom) && !PanelManager.inst.isShowingPanel);
+
+				WorkRoomSlotItem[] slots = Object.FindObjectsOfType<WorkRoomSlotItem>();
+				Assert.Equal(Datatable.Inst.dtTransSlot.Count, slots.Length);
+				Assert.True(PrefabWiring.Get<GameObject>(slots[0], "m_LockObject").activeSelf);
 			}
 		}
 

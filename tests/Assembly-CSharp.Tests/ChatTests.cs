@@ -18,8 +18,9 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				// The lobby's community button (not in the code) opens the popup through the popup manager.
-				CommunityPopup popup = GlobalPopupManager.Inst.ShowPopup(PlayerHost.CreatePrefab<CommunityPopup>());
+				// The community popup, as the base shows it (its guild building, for a player without a guild).
+				BaseTests.GoToBase(world);
+				CommunityPopup popup = GlobalPopupManager.Inst.ShowPopup(Get<CommunityPopup>(BasePanel.instance, "m_GameUICommunityPrefab"));
 				Get<TabButtonGroup>(popup, "m_TabButtonGroup").OnTouchTabButton((int)CommunityTab.CHAT);
 				world.RunUntil(() => ChatManager.Inst.IsConnected() && ChatManager.Inst.chatDataList.Any(c => c.chatFunc == CHAT_FUNC.JOIN));
 				// the chat server's notice list: a notice that is neither a guide nor a special one runs as a ticker

@@ -9,27 +9,9 @@ namespace GameTests
 	[Collection("Player")]
 	public class CoreTests
 	{
-		// The panel's page as its prefab holds it: the core list prefab and one sub page prefab a tab
-		// (CoreDetailPageSubTabType): the info page shows a core's info item, the enchant page its
-		// slots; the sale page's picked-core items show a core list item.
 		static UICoreDetailPageHandler CorePage()
 		{
-			UICoreDetailPageHandler page = Get<UICoreDetailPageHandler>(Panel<CoreDetailPanel>(), "m_CorePageHandler");
-			Prefab<CoreList>(page, "m_CoreListPrefab");
-			UICoreInfoSubPageHandler info = PlayerHost.CreatePrefab<UICoreInfoSubPageHandler>();
-			CoreInfoForPopupItem infoItem = PlayerHost.CreatePrefab<CoreInfoForPopupItem>();
-			Prefab<CoreListItem>(infoItem, "m_CoreListItemPrefab");
-			Prefab<CoreInfoItem>(Get<STPrefabGenerator>(infoItem, "m_CoreInfoPrefabGenerator"), "m_Prefab");
-			Set(info, "m_InfoItemPrefab", infoItem.gameObject);
-			UICoreEnchantSubPage enchant = PlayerHost.CreatePrefab<UICoreEnchantSubPage>();
-			CoreSlotItem slot = PlayerHost.CreatePrefab<CoreSlotItem>();
-			Prefab<CoreListItem>(Get<STPrefabGenerator>(slot, "m_CoreListItemGenerator"), "m_Prefab");
-			Set(enchant, "m_CoreSlotItemPrefab", slot.gameObject);
-			UICoreSaleSubPage sale = PlayerHost.CreatePrefab<UICoreSaleSubPage>();
-			Prefab<CoreListItem>(Get<STPrefabGenerator>(Get<CoreSaleListItem>(sale, "m_SaleCoreItemPrefab"), "m_CoreListItemGenerator"), "m_Prefab");
-			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[5]);
-			Set(page, "m_SubPagePrefabs", new GameObject[] { info.gameObject, enchant.gameObject, null, null, sale.gameObject });
-			return page;
+			return Get<UICoreDetailPageHandler>(Panel<CoreDetailPanel>(), "m_CorePageHandler");
 		}
 
 		static CoreListItem ListItem(int idCore)
@@ -38,7 +20,8 @@ namespace GameTests
 		}
 
 		// The panel opens on its info page with the list's first core; the core's enchant button opens
-		// the enchant page with that core as the base; the sale tab sells a core.
+		// the enchant page with that core as the base, which a material enchants (the result popup shows);
+		// the evolution and synthesis tabs show their pages; the sale tab sells a core.
 		[Fact]
 		public void MoveFromACoresInfoToEnchantAndSellOnTheSalePage()
 		{
@@ -54,7 +37,27 @@ namespace GameTests
 				info.OnClickEnchantButton();
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				Assert.Equal((int)CoreDetailPageSubTabType.Enchant, page.currentTabIndex);
-				Assert.Equal(idCore, Get<int>(world.Find<UICoreEnchantSubPage>(), "m_IDBaseCore"));
+				UICoreEnchantSubPage enchant = world.Find<UICoreEnchantSubPage>();
+				Assert.Equal(idCore, Get<int>(enchant, "m_IDBaseCore"));
+
+				// Core 3 as the material; the server's answer: the base core one enchant up, the material gone.
+				ListItem(3).OnClickItem();
+				world.Server.Account["core"]["inventory"]["1"]["enchant"] = 1;
+				world.Server.Account["core"]["inventory"]["3"] = null;
+				enchant.OnClickEnchantButton();
+				world.RunUntil(() => world.Find<CoreEnchantResultPopup>() != null);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "enchantCore" && (int)p["param"]["idCore"] == 1 && p["param"]["idMaterialCores"].ToJsonString() == "[3]");
+				CoreEnchantResultPopup result = world.Find<CoreEnchantResultPopup>();
+				Assert.Equal(AccountDataStore.instance.GetCoreData(1).name, Text(result, "m_CoreNameText"));
+				Assert.Equal(1, AccountDataStore.instance.GetCoreData(1).enchant);
+				result.OnClickHideButton();
+				world.RunUntil(() => ListItem(3) == null);
+
+				// The evolution and synthesis tabs: their pages ask for a base core.
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.NormalEvolution);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.CORE_NORMAL_EVOLUTION_BASE_SELECT_DESC), Text(world.Find<UICoreEvolutionSubPage>(), "m_BaseSelectDescText"));
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Synthesis);
+				Assert.True(Get<GameObject>(world.Find<UICoreSynthesisSubPage>(), "m_EmptyObject").activeSelf);
 
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
 				world.RunUntil(() => ListItem(2) != null);
@@ -75,25 +78,14 @@ namespace GameTests
 			}
 		}
 
-		// The info page shows a core's actions: the smelt for the unique core (core 3), not for a hero core.
+		// The info page shows a core's actions: the smelt for the unique core (core 3), whose popup shows what
+		// smelting may give, not for a hero core.
 		[Fact]
 		public void TheSmeltButtonShowsForAUniqueCore()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UICoreDetailPageHandler page = CorePage();
-				// The info page's prefab: its core info item, which shows the core with a core list item and a
-				// core info item, and that one the core's stats with a stat list (one row a stat).
-				UICoreInfoSubPageHandler info = PlayerHost.CreatePrefab<UICoreInfoSubPageHandler>();
-				CoreInfoForPopupItem infoItem = PlayerHost.CreatePrefab<CoreInfoForPopupItem>();
-				Prefab<CoreListItem>(infoItem, "m_CoreListItemPrefab");
-				CoreInfoItem coreInfo = PlayerHost.CreatePrefab<CoreInfoItem>();
-				StatNormalInfoItem stats = PlayerHost.CreatePrefab<StatNormalInfoItem>();
-				Items<StatNormalInfoRawItem>(stats, "m_StatInfoRawItems", 1);
-				Set(coreInfo, "m_StatInfoPrefab", stats.gameObject);
-				Set(Get<STPrefabGenerator>(infoItem, "m_CoreInfoPrefabGenerator"), "m_Prefab", coreInfo.gameObject);
-				Set(info, "m_InfoItemPrefab", infoItem.gameObject);
-				Get<GameObject[]>(page, "m_SubPagePrefabs")[(int)CoreDetailPageSubTabType.Info] = info.gameObject;
 				PanelManager.inst.PushPanel(PanelType.Core);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
@@ -104,8 +96,35 @@ namespace GameTests
 				CoreInfoForPopupItem item = world.Find<CoreInfoForPopupItem>();
 				Assert.Equal("Heart of the Giant", item.coreData.name);
 				Assert.True(Get<STButton>(item, "m_SmeltButton").gameObject.activeSelf);
+				item.OnClickSmeltButton();
+				world.RunUntil(() => world.Find<CoreSmeltPopup>() != null);
+				CoreSmeltPopup smelt = world.Find<CoreSmeltPopup>();
+				Assert.Equal("111 ~ 300", Get<STText[]>(smelt, "m_ExpectStatText")[0].text);
+				Assert.Equal("Smelting Stone", Text(smelt, "m_SmeltStoneCntText"));
+				smelt.OnClickBtnClose();
+				world.RunUntil(() => world.Find<CoreSmeltPopup>() == null);
 				ListItem(2).OnClickItem();
 				Assert.False(Get<STButton>(item, "m_SmeltButton").gameObject.activeSelf);
+			}
+		}
+
+		// The list's sort button opens the sort popup: by evolution core 2 (evo 2) comes last, by core id second.
+		[Fact]
+		public void TheSortPopupSortsTheListByCoreID()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account => account["core"]["inventory"]["2"]["evo"] = 2))
+			{
+				PanelManager.inst.PushPanel(PanelType.Core);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel && world.Find<CoreList>() != null);
+				CoreList list = world.Find<CoreList>();
+				Assert.Equal(new[] { 1, 3, 2 }, list.coreLists.ConvertAll(core => core.idCore).ToArray());
+
+				Get<CoreSortTypeSelectItem>(list, "m_CoreSortTypeSelectItem").OnClick();
+				world.RunUntil(() => world.Find<CoreSortTypePopup>() != null);
+				Get<CoreSortTypeSelectItem[]>(world.Find<CoreSortTypePopup>(), "m_SortTypeItems")[(int)CoreListSortType.IDCore].OnClick();
+
+				Assert.Equal(new[] { 1, 2, 3 }, list.coreLists.ConvertAll(core => core.idCore).ToArray());
+				world.RunUntil(() => world.Find<CoreSortTypePopup>() == null);
 			}
 		}
 

@@ -94,6 +94,9 @@ namespace GameTests
 			// the requests in flight, and the next world's game would wait on them forever.
 			PlayerHost.RunUntil(() => !GiantHandler.Inst.isRequesting, 300);
 			Server.Dispose();
+			// The chat (a plain singleton too) takes its lost connection, so that the next world's game connects anew.
+			PlayerHost.RunUntil(() => !ChatManager.Inst.IsConnected(), 300);
+			PlayerHost.RunFrames(2);
 			// The objects go as when the player quits (OnDisable, OnDestroy run), so that no static
 			// registration of this game (popup managers, HUD callbacks...) outlives the test.
 			PlayerHost.logToConsole = false;

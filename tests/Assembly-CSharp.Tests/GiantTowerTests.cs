@@ -9,27 +9,6 @@ namespace GameTests
 	[Collection("Player")]
 	public class GiantTowerTests
 	{
-		// The panel's list prefab holds one page object a tab (GiantTowerTabType), so does the panel;
-		// each page holds its level page prefab (the tower's with its three cost slots).
-		static void WireDetailPanel(BaseDetailPanel panel)
-		{
-			GiantAndTowerList list = PlayerHost.CreatePrefab<GiantAndTowerList>();
-			Set(list, "m_TabPageObjs", new GameObject[] { new GameObject("GiantPage"), new GameObject("TowerPage") });
-			Whole<TowerListItem>(Get<UITowerListHandler>(list, "m_TowerListHandler"), "m_CharListItemPrefab");
-			Set(panel, "m_GiantAndTowerListPrefab", list.gameObject);
-			Set(panel, "m_Objs_Page", new GameObject[] { new GameObject("Giant"), new GameObject("Tower") });
-			UITowerSubPageHandler towerLevel = PlayerHost.CreatePrefab<UITowerSubPageHandler>("TowerLevelUp");
-			Items<UICostButtonLinker>(towerLevel, "m_LevelUpCosts", 3);
-			LevelPage(Get<UIBaseDetailGiantPageHandler>(panel, "m_GiantPageHandler"), PlayerHost.CreatePrefab<UIGiantSubPageHandler>("GiantLevelUp"));
-			LevelPage(Get<UIBaseDetailTowerPageHandler>(panel, "m_TowerPageHandler"), towerLevel);
-		}
-
-		static void LevelPage(Component page, UICharacterSubPageHandler prefab)
-		{
-			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[1]);
-			Set(page, "m_SubPagePrefabs", new GameObject[] { prefab.gameObject });
-		}
-
 		static string LevelText(UICharacterSubPageHandler levelPage)
 		{
 			return Get<UnityEngine.UI.Text>(levelPage, "m_LevelText").text;
@@ -45,7 +24,6 @@ namespace GameTests
 			{
 				BaseTests.GoToBase(world);
 				BaseDetailPanel panel = Panel<BaseDetailPanel>();
-				WireDetailPanel(panel);
 				BasePanel.instance.OnClickTypeButton((int)BUILDING.GIANTBUILDING);
 				world.RunFrames(10);
 				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, GiantTowerSetting
@@ -54,6 +32,9 @@ namespace GameTests
 
 				UIGiantSubPageHandler giantLevel = world.Find<UIGiantSubPageHandler>();
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1, 45), LevelText(giantLevel));
+				// Its stat button opens the giant's stats.
+				giantLevel.OnClickBtn_Stat();
+				world.RunUntil(() => world.Find<UICharacterStatHandler>() != null);
 				// The server's answer: level 2, the dark ether spent.
 				world.Server.Account["giants"]["1"]["level"] = 2;
 				world.Server.Account["baseData"]["darkether"] = 0;

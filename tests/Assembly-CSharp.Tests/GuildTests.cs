@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -52,14 +53,14 @@ namespace GameTests
 			}
 		}
 
-		// The guild laboratory lists the guild battle research: not yet learnt, its first level's cost offered to the master.
+		// The guild laboratory lists the guild battle research: not yet learnt, its first level's cost offered to the
+		// master, who upgrades it from its upgrade popup.
 		[Fact]
-		public void TheGuildLaboratoryListsItsResearch()
+		public void TheGuildLaboratoryListsItsResearchAndUpgradesIt()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account => account["guildData"]["coin"] = 100))
 			{
 				GoToGuildBase(world);
-				PrefabWiring.Whole<GuildLaboratoryListItem>(PrefabWiring.Panel<GuildLaboratoryPanel>(), "m_GuildBattleLaboratoryListItemPrefab");
 				GuildBaseBuildingItem laboratory = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_LABORATORY);
 				GuildBaseWorldMapHandler.inst.OnClickTypeButton(laboratory);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildLaboratory) && !PanelManager.inst.isShowingPanel, 300);
@@ -68,6 +69,44 @@ namespace GameTests
 				Assert.Equal("Siege Drill", PrefabWiring.Text(research, "m_NameText"));
 				Assert.Equal("0", PrefabWiring.Text(research, "m_LevelText"));
 				Assert.True(PrefabWiring.Get<GuildLaboratoryCostButtonItem>(research, "m_GBLaboratoryCostButtonItem").gameObject.activeSelf);
+
+				// Its cost button opens the upgrade popup, whose cost button (1K dark ether, 100 guild coins) upgrades it.
+				PrefabWiring.Get<GuildLaboratoryCostButtonItem>(research, "m_GBLaboratoryCostButtonItem").OnClickItem();
+				GuildLaboratoryCostButtonItem cost = PrefabWiring.Get<GuildLaboratoryCostButtonItem>(world.Find<GuildLaboratoryUpgradePopup>(), "m_GuildLaboratoryCostButtonItem");
+				Assert.Equal("1K", PrefabWiring.Text(cost, "m_ResCostValueText"));
+				Assert.Equal("100", PrefabWiring.Text(cost, "m_GuildCoinCostValueText"));
+				world.Server.Account["guildData"]["guildResearchSkill"]["1"] = 1;
+				world.Server.Account["guildData"]["coin"] = 0;
+				cost.OnClickItem();
+
+				world.RunUntil(() => PrefabWiring.Text(research, "m_LevelText") == "1");
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "upgradeGBResearchSkill" && (int)p["param"]["idResearch"] == 1);
+			}
+		}
+
+		// A player without a guild: the base's guild building opens the community popup; its guild finder lists the
+		// suggested guilds, a guild's info popup offers to join, and its join popup sends the request.
+		[Fact]
+		public void APlayerWithoutAGuildFindsOneFromTheBaseAndAsksToJoin()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account => account["guildData"] = new System.Text.Json.Nodes.JsonObject { ["_id"] = "" }))
+			{
+				BaseTests.GoToBase(world);
+				BasePanel.instance.OnClickTypeButton((int)BUILDING.GUILD_BASE);
+				world.Server.SetReply("suggestGuild", Replies.Update("suggestGuild", "{'suggestGuildInfoData':{'g2':{'_id':'g2','name':'Titans','level':3,'maxHeadCount':20,'joinMethod':0,'language':'en','memberCount':1}}}"));
+				world.Server.SetReply("getGuildInfo", Replies.Update("getGuildInfo", "{'reviewGuildData':{'_id':'g2','name':'Titans','level':3,'maxHeadCount':20,'joinMethod':0,'member':{'5':{'uidUser':5,'authority':1,'nickname':'Boss','level':9}}}}"));
+				world.Find<CommunityPopup>().OnOpenGuildFinderPopup();
+				world.RunUntil(() => world.Find<GuildListItem>() != null);
+
+				world.Find<GuildListItem>().OnClickItemList();
+				world.RunUntil(() => world.Find<GuildInfoPopup>() != null);
+				GuildInfoPopup info = world.Find<GuildInfoPopup>();
+				Assert.Equal("Titans", PrefabWiring.Get<UnityEngine.UI.Text>(info, "m_TextGuildName").text);
+				Assert.True(PrefabWiring.Get<GameObject>(info, "m_BtnJoin").activeSelf);
+
+				info.OnClickBtn_Join();
+				world.Find<GuildJoinPopup>().OnClickBtn_Join();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "signUpGuild" && (string)p["param"]["gid"] == "g2"));
 			}
 		}
 	}

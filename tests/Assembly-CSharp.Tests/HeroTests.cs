@@ -10,27 +10,10 @@ namespace GameTests
 	[Collection("Player")]
 	public class HeroTests
 	{
-		// The panel's page as its prefab holds it: the hero list prefab, the base page in place and the
-		// info, level, skill and item pages as prefabs (SubPageType order), one notification mark a sub tab.
-		static UIHeroDetailPageHandler HeroPage()
-		{
-			HeroDetailPanel panel = Panel<HeroDetailPanel>();
-			UIHeroDetailPageHandler page = Child<UIHeroDetailPageHandler>(panel, "m_HeroPageHandler");
-			Prefab<HeroList>(page, "m_HeroListPrefab");
-			UIHeroBaseSubPageHandler basePage = PlayerHost.CreatePrefab<UIHeroBaseSubPageHandler>("BasePage");
-			basePage.transform.SetParent(page.transform, false);
-			Set(page, "m_SubPageHandlers", new UICharacterSubPageHandler[] { basePage, null, null, null, null, null });
-			Set(page, "m_SubPagePrefabs", new GameObject[] { null, PlayerHost.CreatePrefab<UIHeroInfoSubPageHandler>().gameObject,
-				PlayerHost.CreatePrefab<UIHeroLevelSubPageHandler>().gameObject, null,
-				PlayerHost.CreatePrefab<UIHeroSkillSubPageHandler>().gameObject, PlayerHost.CreatePrefab<UIHeroItemSubPageHandler>().gameObject });
-			Set(page, "m_SubTabNotiObjs", new GameObject[] { new GameObject("LevelNoti"), new GameObject("EvoNoti") });
-			return page;
-		}
-
 		// The hero panel pushed and hero 1 picked from its list: the page shows hero 1's info.
 		static UIHeroDetailPageHandler HeroInfo(GameWorld world)
 		{
-			UIHeroDetailPageHandler page = HeroPage();
+			UIHeroDetailPageHandler page = Get<UIHeroDetailPageHandler>(Panel<HeroDetailPanel>(), "m_HeroPageHandler");
 			PanelManager.inst.PushPanel(PanelType.DetailHero);
 			world.RunUntil(() => ListItem(1) != null);
 			ListItem(1).OnClickBtn_Touch();
@@ -64,6 +47,10 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "etherLevelUpHero" && (int)p["param"]["idHero"] == 1 && (int)p["param"]["addLevel"] == 1);
 				Assert.Equal(6, AccountDataStore.instance.heroes[1].level);
 				Assert.Equal(500, AccountDataStore.instance.user.ether);
+
+				// The evolution page: hero 1's pieces against what its next evolution costs.
+				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Evo);
+				Assert.Equal("<color=#ff0054>0</color> / 20", Text(world.Find<UIHeroEvoSubPageHandler>(), "m_HeroPieceCountText"));
 			}
 		}
 
@@ -97,8 +84,10 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIHeroDetailPageHandler page = HeroInfo(world);
-				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_ItemSlot(1);
+				UIHeroMainHandler main = Get<UIHeroMainHandler>(page, "m_HeroMainHandler");
+				main.OnClickBtn_ItemSlot(1);
 				UIHeroItemSubPageHandler itemPage = world.Find<UIHeroItemSubPageHandler>();
+				Assert.True(Get<GameObject>(Get<EquipItemLinker[]>(main, "m_EquipItemLinkers")[1], "m_SelectObj").activeSelf);
 				Assert.True(Get<UICostButtonLinker>(itemPage, "m_CraftCostButton").gameObject.activeSelf);
 
 				// The server's answer: the shield made, the irons and the gold spent.

@@ -24,18 +24,22 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
 			{
-				if (call.m_Target != null)
-					call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(call.m_Target, null);
+				if (call.m_Target == null)
+					continue;
+				Type[] types = call.m_ObjectArgument == null ? Type.EmptyTypes : new[] { call.m_ObjectArgument.GetType() };
+				call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, types, null)
+					.Invoke(call.m_Target, call.m_ObjectArgument == null ? null : new object[] { call.m_ObjectArgument });
 			}
 		}
 	}
 
-	// A method without arguments of an object, called by the event.
+	// A method of an object, called by the event without arguments or with the object argument that the call holds.
 	[Serializable]
 	internal class PersistentCall
 	{
 		public Object m_Target;
 		public string m_MethodName;
+		public Object m_ObjectArgument;
 	}
 
 	[Serializable]
@@ -74,6 +78,11 @@ namespace UnityEditor.Events
 		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
 		{
 			unityEvent.m_PersistentCalls.Add(new PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name });
+		}
+
+		public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : UnityEngine.Object
+		{
+			unityEvent.m_PersistentCalls.Add(new PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name, m_ObjectArgument = argument });
 		}
 	}
 }
