@@ -25,8 +25,7 @@ namespace GameTests
 		// The hall's upgrade button, in the upgrade popup that the base's navigation opens for the hall.
 		static void UpgradeHall(GameWorld world)
 		{
-			BasePanel.instance.OnClickTypeButton((int)BUILDING.HALL);
-			Navigate(world, BaseNavigationButtonType.Upgrade);
+			TapBuilding(world, BUILDING.HALL, BaseNavigationButtonType.Upgrade);
 			world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
 		}
 
@@ -46,19 +45,20 @@ namespace GameTests
 			}
 		}
 
-		// The button of that type in the navigation that the base shows for the building picked.
-		static void Navigate(GameWorld world, BaseNavigationButtonType type)
+		// A building's button on the base (a plant's, or another's).
+		internal static void TapBuilding(GameWorld world, BUILDING idBuilding)
 		{
+			BaseBuildingItem building = System.Array.Find(Object.FindObjectsOfType<BaseBuildingItem>(), item => item.idBuilding == idBuilding);
+			PlayerHost.Tap(PrefabWiring.Get<STButton>(building, "m_Btn"));
 			world.RunFrames(10);
-			System.Array.Find(world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>(), button => PrefabWiring.Get<BaseNavigationButtonType>(button, "m_Type") == type).OnClickThisButton();
 		}
 
-		// A plant's button, then a button of its navigation (Info, Upgrade, GuildDonation, Save, Defense for a guild member).
-		static void TapPlant(GameWorld world, BUILDING idBuilding, BaseNavigationButtonType type)
+		// A building's button, then the button of that type in the navigation that the base shows for it (Info, Upgrade,
+		// GuildDonation, Save, Defense for a guild member; Craft, Laboratory, GiantTowerSetting).
+		internal static void TapBuilding(GameWorld world, BUILDING idBuilding, BaseNavigationButtonType type)
 		{
-			BasePlantItem plant = System.Array.Find(Object.FindObjectsOfType<BasePlantItem>(), item => item.idBuilding == idBuilding);
-			PlayerHost.Tap(PrefabWiring.Get<STButton>(plant, "m_Btn"));
-			Navigate(world, type);
+			TapBuilding(world, idBuilding);
+			System.Array.Find(world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>(), button => PrefabWiring.Get<BaseNavigationButtonType>(button, "m_Type") == type).OnClickThisButton();
 		}
 
 		// The refinery's button leads to its upgrade popup (its production slot at level 1), its defence (the tower
@@ -70,13 +70,13 @@ namespace GameTests
 			{
 				GoToBase(world);
 
-				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.Upgrade);
+				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.Upgrade);
 				BaseSubPlantPopup upgrade = world.Find<BaseSubPlantPopup>();
 				Assert.Equal(AccountDataStore.instance.GetPlantData(3).name, PrefabWiring.Get<UnityEngine.UI.Text>(upgrade, "m_Text_PlantName").text);
 				PlantSlotItem slot = PrefabWiring.Get<System.Collections.Generic.List<PlantSlotItem>>(upgrade, "m_ProductList")[0];
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1), PrefabWiring.Get<UnityEngine.UI.Text>(slot, "m_Text_Level").text);
 
-				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.Defense);
+				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.Defense);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DetailPlant) && !PanelManager.inst.isShowingPanel);
 				UnityEngine.UI.Text[] hallLevels = PrefabWiring.Get<UnityEngine.UI.Text[]>(world.Find<BasePlantPanel>(), "m_Texts_TowerEnableHallLv");
 				Assert.False(hallLevels[0].gameObject.activeSelf);
@@ -84,7 +84,7 @@ namespace GameTests
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 
-				TapPlant(world, BUILDING.REFINERY, BaseNavigationButtonType.GuildDonation);
+				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.GuildDonation);
 				// The first donation (the dark ether the player has); once the server takes it, the refinery's effect plays.
 				GuildDonationListItem donation = world.Find<GuildDonationListItem>();
 				donation.OnClickBtnItem();
@@ -101,8 +101,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				GoToBase(world);
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.WORKSHOP);
-				Navigate(world, BaseNavigationButtonType.Craft);
+				TapBuilding(world, BUILDING.WORKSHOP, BaseNavigationButtonType.Craft);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.WorkRoom) && !PanelManager.inst.isShowingPanel);
 
 				WorkRoomSlotItem[] slots = Object.FindObjectsOfType<WorkRoomSlotItem>();
@@ -122,8 +121,7 @@ namespace GameTests
 			{
 				GoToBase(world);
 
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.RESEARCH);
-				Navigate(world, BaseNavigationButtonType.Laboratory);
+				TapBuilding(world, BUILDING.RESEARCH, BaseNavigationButtonType.Laboratory);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Laboratory) && !PanelManager.inst.isShowingPanel);
 
 				List<LaboratoryListItem> listed = PrefabWiring.Get<List<LaboratoryListItem>>(PrefabWiring.Panel<LaboratoryPanel>(), "m_SlotList");

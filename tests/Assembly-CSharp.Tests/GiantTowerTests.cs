@@ -24,9 +24,7 @@ namespace GameTests
 			{
 				BaseTests.GoToBase(world);
 				BaseDetailPanel panel = Panel<BaseDetailPanel>();
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.GIANTBUILDING);
-				world.RunFrames(10);
-				world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>()[1].OnClickThisButton(); // Info, GiantTowerSetting
+				BaseTests.TapBuilding(world, BUILDING.GIANTBUILDING, BaseNavigationButtonType.GiantTowerSetting);
 				UIBaseDetailGiantPageHandler giantPage = Get<UIBaseDetailGiantPageHandler>(panel, "m_GiantPageHandler");
 				world.RunUntil(() => giantPage.currentItemID == 1 && !PanelManager.inst.isShowingPanel);
 

@@ -20,7 +20,7 @@ namespace GameTests
 		static void OpenBuilding(GameWorld world, GUILD_BUILDING id, PanelType panel)
 		{
 			GuildBaseBuildingItem building = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == id);
-			GuildBaseWorldMapHandler.inst.OnClickTypeButton(building);
+			PlayerHost.Tap(PrefabWiring.Get<STButton>(building, "m_Btn"));
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(panel) && !PanelManager.inst.isShowingPanel, 300);
 		}
 
@@ -61,9 +61,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby(account => account["guildData"]["coin"] = 100))
 			{
 				GoToGuildBase(world);
-				GuildBaseBuildingItem laboratory = Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBaseBuildingItem>(), item => item.idGuildBuilding == GUILD_BUILDING.GUILD_LABORATORY);
-				GuildBaseWorldMapHandler.inst.OnClickTypeButton(laboratory);
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildLaboratory) && !PanelManager.inst.isShowingPanel, 300);
+				OpenBuilding(world, GUILD_BUILDING.GUILD_LABORATORY, PanelType.GuildLaboratory);
 
 				GuildLaboratoryListItem research = world.Find<GuildLaboratoryListItem>();
 				Assert.Equal("Siege Drill", PrefabWiring.Text(research, "m_NameText"));
@@ -92,7 +90,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby(account => account["guildData"] = new System.Text.Json.Nodes.JsonObject { ["_id"] = "" }))
 			{
 				BaseTests.GoToBase(world);
-				BasePanel.instance.OnClickTypeButton((int)BUILDING.GUILD_BASE);
+				BaseTests.TapBuilding(world, BUILDING.GUILD_BASE);
 				world.Server.SetReply("suggestGuild", Replies.Update("suggestGuild", "{'suggestGuildInfoData':{'g2':{'_id':'g2','name':'Titans','level':3,'maxHeadCount':20,'joinMethod':0,'language':'en','memberCount':1}}}"));
 				world.Server.SetReply("getGuildInfo", Replies.Update("getGuildInfo", "{'reviewGuildData':{'_id':'g2','name':'Titans','level':3,'maxHeadCount':20,'joinMethod':0,'member':{'5':{'uidUser':5,'authority':1,'nickname':'Boss','level':9}}}}"));
 				world.Find<CommunityPopup>().OnOpenGuildFinderPopup();

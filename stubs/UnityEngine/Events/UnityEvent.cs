@@ -26,20 +26,23 @@ namespace UnityEngine.Events
 			{
 				if (call.m_Target == null)
 					continue;
-				Type[] types = call.m_ObjectArgument == null ? Type.EmptyTypes : new[] { call.m_ObjectArgument.GetType() };
+				object[] arguments = call.m_ObjectArgument != null ? new object[] { call.m_ObjectArgument } : call.m_IsIntCall ? new object[] { call.m_IntArgument } : null;
+				Type[] types = arguments == null ? Type.EmptyTypes : new[] { arguments[0].GetType() };
 				call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, types, null)
-					.Invoke(call.m_Target, call.m_ObjectArgument == null ? null : new object[] { call.m_ObjectArgument });
+					.Invoke(call.m_Target, arguments);
 			}
 		}
 	}
 
-	// A method of an object, called by the event without arguments or with the object argument that the call holds.
+	// A method of an object, called by the event without arguments or with the object or int argument that the call holds.
 	[Serializable]
 	internal class PersistentCall
 	{
 		public Object m_Target;
 		public string m_MethodName;
 		public Object m_ObjectArgument;
+		public bool m_IsIntCall;
+		public int m_IntArgument;
 	}
 
 	[Serializable]
@@ -83,6 +86,11 @@ namespace UnityEditor.Events
 		public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : UnityEngine.Object
 		{
 			unityEvent.m_PersistentCalls.Add(new PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name, m_ObjectArgument = argument });
+		}
+
+		public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+		{
+			unityEvent.m_PersistentCalls.Add(new PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name, m_IsIntCall = true, m_IntArgument = argument });
 		}
 	}
 }
