@@ -22,6 +22,16 @@ namespace GameTests
 			return world.Find<GuildBattlePanel>();
 		}
 
+		// The attack page's form button, heroes 1 and 2 saved for the guild battle: the formation panel.
+		static GameFormEditPanel AttackForm(GameWorld world)
+		{
+			GoToGuildBattle(world);
+			StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
+			world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+			return PrefabWiring.Panel<GameFormEditPanel>();
+		}
+
 		static void Tab(GuildBattlePanel panel, int index)
 		{
 			PrefabWiring.Get<TabButtonGroup>(panel, "m_TabButtonGroup").OnTouchTabButton(index);
@@ -69,11 +79,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				GoToGuildBattle(world);
-				GameFormEditPanel form = PrefabWiring.Panel<GameFormEditPanel>();
-				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
-				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				GameFormEditPanel form = AttackForm(world);
 				form.OnClickStartButton();
 				PvpBattle.Plays(world);
 				StageBattle.PlayToTheResult(world);
@@ -91,11 +97,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby(account => account["heroes"]["2"]["brokenTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000))
 			{
-				GoToGuildBattle(world);
-				GameFormEditPanel form = PrefabWiring.Panel<GameFormEditPanel>();
-				StageBattle.SaveForm(GameFormBattleType.GuildBattle, 1, 2);
-				world.Find<GuildBattleSubPageJoinEdit>().OnClickBtnFormEdit();
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GameFormEdit) && !PanelManager.inst.isShowingPanel);
+				GameFormEditPanel form = AttackForm(world);
 
 				form.OnClickStartButton();
 
