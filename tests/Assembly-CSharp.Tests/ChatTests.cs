@@ -22,7 +22,9 @@ namespace GameTests
 				BaseTests.GoToBase(world);
 				CommunityPopup popup = GlobalPopupManager.Inst.ShowPopup(Get<CommunityPopup>(BasePanel.instance, "m_GameUICommunityPrefab"));
 				Get<TabButtonGroup>(popup, "m_TabButtonGroup").OnTouchTabButton((int)CommunityTab.CHAT);
-				world.RunUntil(() => ChatManager.Inst.IsConnected() && ChatManager.Inst.chatDataList.Any(c => c.chatFunc == CHAT_FUNC.JOIN));
+				// (the chat list lives on with the chat's singleton: the ticker of this connection's notice list is waited for too)
+				world.RunUntil(() => ChatManager.Inst.IsConnected() && ChatManager.Inst.chatDataList.Any(c => c.chatFunc == CHAT_FUNC.JOIN)
+					&& Object.FindObjectOfType<TickerInfoPopup>() != null);
 				// the chat server's notice list: a notice that is neither a guide nor a special one runs as a ticker
 				Assert.Equal("Double EXP this weekend!", Get<Text>(Object.FindObjectOfType<TickerInfoPopup>(), "m_TextDesc").text);
 
