@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, int> s_ArtLengths = new Dictionary<string, int>();
 		static readonly Dictionary<string, Type[]> s_ArtPrefabs = new Dictionary<string, Type[]>();
+		static readonly Dictionary<Type, Action<Component>> s_ArtChildren = new Dictionary<Type, Action<Component>>();
 		static readonly List<GameObject> s_Taps = new List<GameObject>();
 		static readonly Stopwatch s_Clock = new Stopwatch();
 
@@ -46,6 +47,17 @@ namespace UnityEngine
 		// reference of the script holds (a GameObject field, or a generator's "m_Generator.m_Prefab"), or one a slot
 		// of a prefab array (null: an empty slot).
 		public static void SetArtPrefab(Type script, string field, params Type[] scripts) { s_ArtPrefabs[script.FullName + "." + field] = scripts; }
+
+		// What a prefab file holds that no field names (children that its script finds with GetComponentsInChildren):
+		// the host makes them in each blank prefab with the script on its root, once blank art has filled it.
+		public static void SetArtChildren(Type script, Action<Component> children) { s_ArtChildren[script] = children; }
+
+		internal static void ArtChildren(Component root)
+		{
+			Action<Component> children;
+			if (root != null && s_ArtChildren.TryGetValue(root.GetType(), out children))
+				children(root);
+		}
 
 		internal static bool HasArt(string key) { return s_ArtLengths.ContainsKey(key) || s_ArtPrefabs.ContainsKey(key); }
 
@@ -138,6 +150,7 @@ namespace UnityEngine
 			s_Scenes.Clear();
 			s_ArtLengths.Clear();
 			s_ArtPrefabs.Clear();
+			s_ArtChildren.Clear();
 			Serialization.Reset();
 			s_Taps.Clear();
 			requestedScenes.Clear();

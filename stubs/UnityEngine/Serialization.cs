@@ -234,6 +234,8 @@ namespace UnityEngine
 					go.AddComponentQuiet(script);
 				s_Prefabs[key + "/" + name] = go;
 				FillObject(go, 0, key);
+				if (script != null)
+					PlayerHost.ArtChildren(go.GetComponent(script));
 				asset = go;
 			}
 			return t == typeof(GameObject) ? asset : ((GameObject)asset).GetComponent(t);

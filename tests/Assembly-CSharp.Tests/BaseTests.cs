@@ -93,12 +93,12 @@ namespace GameTests
 			}
 		}
 
-		// The workshop's craft opens the work room with one slot a TransSlot row (the account has none in use: locked)
-		// and the shipped recipe (dark ether and lumber to an Emblem Shard).
+		// The workshop's craft opens the work room with one slot a TransSlot row (the account's first one empty) and the
+		// shipped recipe (dark ether and lumber to an Emblem Shard), which the player picks and starts in the empty slot.
 		[Fact]
-		public void TheWorkshopsCraftOpensTheWorkRoomWithItsSlotsAndRecipe()
+		public void TheWorkshopsCraftOpensTheWorkRoomAndStartsItsRecipe()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account => account["baseData"]["workRoom"]["1"] = JsonNode.Parse("{\"status\":1,\"idTransmute\":0}")))
 			{
 				GoToBase(world);
 				TapBuilding(world, BUILDING.WORKSHOP, BaseNavigationButtonType.Craft);
@@ -106,10 +106,14 @@ namespace GameTests
 
 				WorkRoomSlotItem[] slots = Object.FindObjectsOfType<WorkRoomSlotItem>();
 				Assert.Equal(Datatable.Inst.dtTransSlot.Count, slots.Length);
-				Assert.True(PrefabWiring.Get<GameObject>(slots[0], "m_LockObject").activeSelf);
+				Assert.True(PrefabWiring.Get<GameObject>(slots[0], "m_EmptyObject").activeSelf);
 				WorkRoomRecipeListItem recipe = world.Find<WorkRoomRecipeListItem>();
 				Assert.Equal(1, recipe.transmuteData.ID);
 				Assert.Equal("Emblem Shard", Datatable.Inst.dtItemBase[recipe.transmuteData.TargetItemID].Name);
+
+				recipe.OnClickRecipe();
+				world.Find<WorkRoomPanel>().OnClickStartButton();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "createWorkRoomSlotItem" && (int)p["param"]["idTransmute"] == 1) && !GiantHandler.Inst.isRequesting);
 			}
 		}
 

@@ -18,9 +18,11 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				// The community popup, as the base shows it (its guild building, for a player without a guild).
-				BaseTests.GoToBase(world);
-				CommunityPopup popup = GlobalPopupManager.Inst.ShowPopup(Get<CommunityPopup>(BasePanel.instance, "m_GameUICommunityPrefab"));
+				// The lobby menu's community popup (on its guild tab for the guild's member).
+				PlayerHost.Tap(GameWorld.MenuButton("Community"));
+				world.RunUntil(() => world.Find<CommunityPopup>() != null);
+				CommunityPopup popup = world.Find<CommunityPopup>();
+				Assert.Equal("Giants", Get<Text>(popup, "m_TextGuildName").text);
 				Get<TabButtonGroup>(popup, "m_TabButtonGroup").OnTouchTabButton((int)CommunityTab.CHAT);
 				// (the chat list lives on with the chat's singleton: the ticker of this connection's notice list is waited for too)
 				world.RunUntil(() => ChatManager.Inst.IsConnected() && ChatManager.Inst.chatDataList.Any(c => c.chatFunc == CHAT_FUNC.JOIN)

@@ -19,7 +19,7 @@ namespace GameTests
 			return Array.Find(UnityEngine.Object.FindObjectsOfType<CoreListItem>(), item => item.coreData != null && item.coreData.idCore == idCore);
 		}
 
-		// The panel opens on its info page with the list's first core; the core's enchant button opens
+		// The lobby menu's core button opens the panel on its info page with the list's first core; the core's enchant button opens
 		// the enchant page with that core as the base, which a material enchants (the result popup shows);
 		// the evolution and synthesis tabs show their pages; the sale tab sells a core.
 		[Fact]
@@ -28,7 +28,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UICoreDetailPageHandler page = CorePage();
-				PanelManager.inst.PushPanel(PanelType.Core);
+				PlayerHost.Tap(GameWorld.MenuButton("Core"));
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel && world.Find<CoreInfoForPopupItem>() != null);
 				CoreInfoForPopupItem info = world.Find<CoreInfoForPopupItem>();
 				int idCore = info.coreData.idCore;
@@ -78,6 +78,39 @@ namespace GameTests
 			}
 		}
 
+		// Two cores of evo 2 synthesized on the synthesis page (core 2 the base, core 3 the material): the server's new
+		// core (not a unique one: no effect before it) shows in the evolution result popup.
+		[Fact]
+		public void ASynthesisShowsTheNewCoreInTheResultPopup()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["core"]["inventory"]["2"]["evo"] = 2;
+				account["core"]["inventory"]["3"]["evo"] = 2;
+			}))
+			{
+				UICoreDetailPageHandler page = CorePage();
+				PlayerHost.Tap(GameWorld.MenuButton("Core"));
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Synthesis);
+				world.RunUntil(() => ListItem(2) != null);
+				ListItem(2).OnClickItem();
+				ListItem(3).OnClickItem();
+
+				world.Server.SetReply("synthesizeCore", Replies.Reply("synthesizeCore", "null", "{'cmd':'update','param':{'core':{'inventory':{'2':null,'3':null,"
+					+ "'4':{'idDtCore':1,'useHero':0,'enchant':0,'rank':1,'evo':3,'enchantBonusRate':0,'option':{},'lockup':0,'ver':1}}}}},"
+					+ "{'cmd':'reward','param':{'list':[{'type':'core','id':4,'value':1}]}}"));
+				world.Find<UICoreSynthesisSubPage>().OnClickSynthesisButton();
+				world.RunUntil(() => world.Find<EvolutionResultPopup>() != null);
+
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "synthesizeCore" && (int)p["param"]["idCore"] == 2 && (int)p["param"]["idMaterialCore"] == 3);
+				EvolutionResultPopup result = world.Find<EvolutionResultPopup>();
+				Assert.True(Get<GameObject>(result, "m_PopupObject").activeSelf);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.CORE_RANDOM_SHYNTHESIS_COMPLETE_TITLE), Text(result, "m_TitleText"));
+				Assert.Equal(4, Get<CoreListItem>(result, "m_CoreItem").coreData.idCore);
+			}
+		}
+
 		// The info page shows a core's actions: the smelt for the unique core (core 3), whose popup shows what
 		// smelting may give, not for a hero core.
 		[Fact]
@@ -86,8 +119,8 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UICoreDetailPageHandler page = CorePage();
-				PanelManager.inst.PushPanel(PanelType.Core);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				PlayerHost.Tap(GameWorld.MenuButton("Core"));
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Info);
 				world.RunUntil(() => ListItem(3) != null);
@@ -114,7 +147,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby(account => account["core"]["inventory"]["2"]["evo"] = 2))
 			{
-				PanelManager.inst.PushPanel(PanelType.Core);
+				PlayerHost.Tap(GameWorld.MenuButton("Core"));
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel && world.Find<CoreList>() != null);
 				CoreList list = world.Find<CoreList>();
 				Assert.Equal(new[] { 1, 3, 2 }, list.coreLists.ConvertAll(core => core.idCore).ToArray());

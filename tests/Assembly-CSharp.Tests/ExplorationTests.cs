@@ -222,6 +222,33 @@ namespace GameTests
 			}
 		}
 
+		// Area 3, the last of region 1 (areas 1 and 2 cleared), whose boss stage has its star and no clear flag yet:
+		// opened from the list, the panel shows the area's clear popup with its star table (grade 1's stages, the boss
+		// apart); once it is closed (the flag saved), the whole region is cleared and the review popup follows.
+		[Fact]
+		public void TheLastAreaOfARegionClearedShowsItsClearPopupThenTheReviewPopup()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{},\"2\":{}}");
+				account["areas"]["3"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
+				account["stageLogs"]["3"] = JsonNode.Parse("{\"stage\":{\"303\":{\"stageStar\":1}}}");
+			}))
+			{
+				OpenAreaList(world);
+				System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 3).OnClickArea();
+				world.RunUntil(() => world.Find<ClearAreaPopup>() != null);
+				ClearAreaPopup clear = world.Find<ClearAreaPopup>();
+				Assert.Equal(Datatable.Inst.GetAreaName(3), Text(clear, "m_AreaNameText"));
+				Assert.Equal("11.1%", Text(clear, "m_AreaClearRatioText"));
+				Assert.Equal("0 / 6", Get<Text>(clear.GetComponentsInChildren<AreaStageStarTableItem>().Single(), "m_StageStarText").text);
+
+				clear.Hide();
+				world.RunUntil(() => world.Find<ReviewPopup>() != null);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "clientData" && p["param"]["clientData"]["areaClearFlags"]["3"] != null);
+			}
+		}
+
 		[Fact]
 		public void TheAreaListsInfoButtonShowsTheAreasMonsters()
 		{

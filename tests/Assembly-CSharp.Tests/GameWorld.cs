@@ -82,7 +82,7 @@ namespace GameTests
 			PlayerHost.RunFrames(n);
 		}
 
-		// The button of the lobby's menu (the main panel's SummonShop, Post, Settings, Notice, HotTime).
+		// The button of the lobby's menu (the main panel's SummonShop, Hero, Inventory, Core, Post, Settings, Notice, HotTime, Community).
 		public static STButton MenuButton(string name)
 		{
 			return UnityEngine.Object.FindObjectOfType<LobbyMainPanel>().transform.Find(name).GetComponent<STButton>();

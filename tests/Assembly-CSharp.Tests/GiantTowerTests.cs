@@ -30,9 +30,17 @@ namespace GameTests
 
 				UIGiantSubPageHandler giantLevel = world.Find<UIGiantSubPageHandler>();
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1, 45), LevelText(giantLevel));
-				// Its stat button opens the giant's stats.
+				// Its stat button opens the giant's stats: a row a parent and child stat, as the page's stat text shows them.
 				giantLevel.OnClickBtn_Stat();
 				world.RunUntil(() => world.Find<UICharacterStatHandler>() != null);
+				HeroStatusInfoLinker[] rows = world.Find<UICharacterStatHandler>().GetComponentsInChildren<HeroStatusInfoLinker>();
+				Assert.Equal(11, rows.Length);
+				Assert.All(rows, row => Assert.NotEmpty(row.GetComponent<UnityEngine.UI.Text>().text));
+				foreach (CHILD_STAT stat in new[] { CHILD_STAT.PHYSICAL, CHILD_STAT.MAGICAL, CHILD_STAT.MAX_HP })
+				{
+					HeroStatusInfoLinker row = Array.Find(rows, r => Get<STAT_TYPE>(r, "m_StatType") == STAT_TYPE.CHILD_STAT && Get<int>(r, "m_Stat") == (int)stat);
+					Assert.Contains(">" + row.GetComponent<UnityEngine.UI.Text>().text + "</color>", Text(giantLevel, "m_StatText"));
+				}
 				// The server's answer: level 2, the dark ether spent.
 				world.Server.Account["giants"]["1"]["level"] = 2;
 				world.Server.Account["baseData"]["darkether"] = 0;

@@ -82,6 +82,40 @@ namespace GameTests
 			}
 		}
 
+		// A guild's member opens the community popup from the lobby's menu: the guild's name opens its info, whose settings
+		// popup sends the guild's new introduction and join method; then the member secedes, and the popups close.
+		[Fact]
+		public void AGuildMemberChangesTheGuildsSettingsAndSecedesFromTheLobbysCommunity()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				PlayerHost.Tap(GameWorld.MenuButton("Community"));
+				world.RunUntil(() => world.Find<CommunityPopup>() != null);
+				CommunityPopup community = world.Find<CommunityPopup>();
+				community.OnClickBtnGuildName();
+				GuildInfoPopup info = world.Find<GuildInfoPopup>();
+				Assert.Equal("Giants", PrefabWiring.Get<UnityEngine.UI.Text>(info, "m_TextGuildName").text);
+				Assert.True(PrefabWiring.Get<GameObject>(info, "m_BtnSetting").activeSelf);
+
+				info.OnClickBtn_GuildSetting();
+				GuildSettingPopup setting = world.Find<GuildSettingPopup>();
+				PrefabWiring.Get<UnityEngine.UI.InputField>(setting, "m_InputFieldIntroduction").text = "Giants welcome";
+				setting.OnClickBtn_JoinMethodRight();
+				setting.OnClickBtn_Save();
+				world.RunUntil(() => !setting.isShow);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "changeGuildSetting" && (string)p["param"]["gid"] == "g1"
+					&& (string)p["param"]["introduction"] == "Giants welcome" && (int)p["param"]["joinMethod"] == 1);
+
+				// The server's answer to the secession: no guild.
+				world.Server.Account["guildData"] = new System.Text.Json.Nodes.JsonObject { ["_id"] = "" };
+				info.OnClickBtn_Secede();
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
+				world.RunUntil(() => !community.isShow && !info.isShow);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "secedeGuild" && (string)p["param"]["gid"] == "g1");
+				Assert.False(AccountDataStore.instance.IsOnGuildMembership());
+			}
+		}
+
 		// A player without a guild: the base's guild building opens the community popup; its guild finder lists the
 		// suggested guilds, a guild's info popup offers to join, and its join popup sends the request.
 		[Fact]

@@ -10,11 +10,11 @@ namespace GameTests
 	[Collection("Player")]
 	public class HeroTests
 	{
-		// The hero panel pushed and hero 1 picked from its list: the page shows hero 1's info.
+		// The lobby menu's hero panel and hero 1 picked from its list: the page shows hero 1's info.
 		static UIHeroDetailPageHandler HeroInfo(GameWorld world)
 		{
 			UIHeroDetailPageHandler page = Get<UIHeroDetailPageHandler>(Panel<HeroDetailPanel>(), "m_HeroPageHandler");
-			PanelManager.inst.PushPanel(PanelType.DetailHero);
+			PlayerHost.Tap(GameWorld.MenuButton("Hero"));
 			world.RunUntil(() => ListItem(1) != null);
 			ListItem(1).OnClickBtn_Touch();
 			world.RunUntil(() => page.currentPageIndex == (int)UIHeroDetailPageHandler.SubPageType.Info);

@@ -20,7 +20,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIInventoryDetailPageHandler page = Get<UIInventoryDetailPageHandler>(Panel<InventoryPanel>(), "m_InventoryDetailPage");
-				PanelManager.inst.PushPanel(PanelType.Inventory);
+				PlayerHost.Tap(GameWorld.MenuButton("Inventory"));
 				world.RunUntil(() => ListItem(1001) != null);
 				ListItem(1001).OnClickItem();
 				Assert.Equal("Sword", Text(page, "m_TextItemName"));
@@ -49,7 +49,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				UIInventoryDetailPageHandler page = Get<UIInventoryDetailPageHandler>(Panel<InventoryPanel>(), "m_InventoryDetailPage");
-				PanelManager.inst.PushPanel(PanelType.Inventory);
+				PlayerHost.Tap(GameWorld.MenuButton("Inventory"));
 				world.RunUntil(() => ListItem(4201) != null);
 				ListItem(4201).OnClickItem();
 				Assert.True(Get<GameObject>(page, "m_CraftBtnObj").activeSelf);
