@@ -2,7 +2,7 @@
 // 127.0.0.1 (port given by the host; 0 picks a free one). It holds one account (account.json,
 // shipped beside it) and answers the game's packets {"type":"req","cmd":..,"param":{..}} with
 // {"type":"res","cmd":..,"err":null|"<code>","evt":[{"cmd":..,"param":{..}}, ..]}:
-// the platform login (with the account's notices) and the game login with the account, every other request with success and
+// the platform login (with the account's notices) and the game login with the account (and its hot times pushed after it), every other request with success and
 // the account parts it concerns (no game rules are computed). Purchase verification (iapPurchase)
 // is always refused. A test may set the reply to a request with SetReply.
 // The arena socket (/arena) and chat (/chat) are WebSocket channels on the same listener.
@@ -288,6 +288,8 @@ namespace GameServer
 					["isSignup"] = false,
 					["account"] = Account.DeepClone(),
 				}));
+			foreach (JsonNode hotTime in m_Document["hotTimes"]?.AsArray() ?? new JsonArray())
+				evts.Add(Evt("generateBuffEvent", hotTime.DeepClone().AsObject()));
 			return Response("login", null, evts);
 		}
 

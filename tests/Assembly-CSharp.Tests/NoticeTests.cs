@@ -7,7 +7,7 @@ using static GameTests.PrefabWiring;
 namespace GameTests
 {
 	// J24 notices and events: reading a notice the platform server sent at login, the daily attendance,
-	// the web events and their page, and the hot time events the server pushes (listed in the hot time popup;
+	// the web events and their page, and the hot time events the server pushes after the login (listed in the hot time popup;
 	// their daily window, stop, and the discount they give).
 	[Collection("Player")]
 	public class NoticeTests
@@ -62,15 +62,12 @@ namespace GameTests
 			}
 		}
 
-		// A hot time on all day today, pushed while the player is in the lobby: the lobby's hot time button lists it.
+		// The account's hot time (all day, every day), pushed after the login: the lobby's hot time button lists it.
 		[Fact]
-		public void AHotTimeTheServerPushesIsListedInTheHotTimePopup()
+		public void TheAccountsHotTimeIsListedInTheHotTimePopup()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				long today = Account.Now - Account.Now % 86400000L;
-				GiantHandler.Inst.evtGenerateBuffEvent(Account.J("{'_id':7,'startTime':'00:00:00','endTime':'23:59:59','startDate':" + today
-					+ ",'endDate':" + (today + 86400000L) + ",'stopActivation':0,'buff':[{'buff_key':1,'buff_value':0.3}]}"));
 				PlayerHost.Tap(GameWorld.MenuButton("HotTime"));
 				world.RunUntil(() => world.Find<Item_HotTimeList>() != null);
 
