@@ -5,6 +5,7 @@ using UnityEngine;
 /// 프리팹별 게임 오브젝트 풀 : Pop 으로 꺼내고 Push 로 돌려놓는다.
 /// 이름으로 등록한 프리팹(에셋 번들에서 읽은 것)은 이름으로 꺼낼 수 있다.
 /// autoDisable 로 꺼낸 오브젝트는 스스로 꺼지면(연출이 끝나면) 풀로 돌아간다.
+/// 꺼낸 프레임에 바로 꺼 둔 것(숨긴 채 준비하는 캐릭터)은 꺼낸 쪽의 것으로 남는다.
 /// </summary>
 public static class GameObjectPool
 {
@@ -12,6 +13,7 @@ public static class GameObjectPool
 	private static Dictionary<Object, Stack<GameObject>> m_PoolByPrefab = new Dictionary<Object, Stack<GameObject>>();
 	private static Dictionary<GameObject, Object> m_PrefabByInstance = new Dictionary<GameObject, Object>();
 	private static List<GameObject> m_AutoDisableInstances = new List<GameObject>();
+	private static Dictionary<GameObject, int> m_PopFrameByInstance = new Dictionary<GameObject, int>();	// autoDisable 로 꺼낸 프레임
 
 	/// <summary>
 	/// isGameObject 가 false 면 꺼내 쓰지 않는 에셋(머티리얼 등)을 이름으로 보관만 한다
@@ -126,7 +128,7 @@ public static class GameObjectPool
 			instance.transform.SetParent(parent, false);
 		}
 
-		if (autoDisable) { m_AutoDisableInstances.Add(instance); }
+		if (autoDisable) { m_AutoDisableInstances.Add(instance); m_PopFrameByInstance[instance] = Time.frameCount; }
 		return instance;
 	}
 
@@ -141,9 +143,10 @@ public static class GameObjectPool
 			if (instance == null)
 			{
 				m_PrefabByInstance.Remove(instance);
+				m_PopFrameByInstance.Remove(instance);
 				m_AutoDisableInstances.RemoveAt(i);
 			}
-			else if (instance.activeSelf == false)
+			else if (instance.activeSelf == false && m_PopFrameByInstance[instance] < Time.frameCount)
 			{
 				Push(instance);
 			}

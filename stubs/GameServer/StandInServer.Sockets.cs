@@ -1,6 +1,6 @@
 // Stands in for the game's socket servers, as WebSocket channels on the stand-in's listener:
 // <server address>/arena (real-time arena: arenaJoin -> arenaJoined + arenaUserInfo, arenaReady -> arenaStart,
-// arenaBattleInfo is sent back as the battle's event, arenaFinish -> arenaResult) and
+// arenaBattleInfo is sent back as the player's own, with its uidUser, arenaFinish -> arenaResult) and
 // <server address>/chat (the document's chatNotices as the notice list on connect; join/leave/message, sent
 // back to every connected chat client; a join carries its channel as desId; the guild's join requests and
 // their answers come as REQ_JOIN and SYSTEM_MSG).
@@ -136,7 +136,7 @@ namespace GameServer
 					{
 						JsonObject info = param["info"] as JsonObject ?? new JsonObject();
 						info["type"] = param["type"]?.DeepClone();
-						info["isMyCharacter"] = true;
+						info["uidUser"] = m_Document["uidUser"].DeepClone();
 						await channel.Send("arenaBattleInfo", new JsonObject { ["time"] = Now, ["info"] = info.DeepClone() });
 						return false;
 					}

@@ -31,13 +31,15 @@ namespace GameTests
 
 		// The player's grade (the server's, 1), rank and the grade's daily reward caps;
 		// the start matches on the socket and, once the server says "arenaJoined", shows the matching popup,
-		// whose opponent's info leads to the battle.
+		// whose opponent's info leads to the battle: the opponent's heroes on the map as the enemy side's own
+		// characters, and the player's supporter sent to the free elite slot, placed on the player's side by the
+		// server's answer.
 		[Fact]
 		public void ThePortalsArenaShowsTheGradeAndMatchesOnTheSocket()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
+				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 0, 0, 0, 0, 2);
 				ArenaSubPageMain page = OpenArena(world);
 				ArenaMyRankingItem myRanking = Get<ArenaMyRankingItem>(Panel<ArenaPanel>(), "m_ArenaMyRankingItem");
 				Assert.Equal(Datatable.Inst.dtArenaGrade[1].Name, Text(myRanking, "m_GradeText"));
@@ -54,6 +56,18 @@ namespace GameTests
 					Assert.Equal(2, arena.uidUser);
 					Assert.Equal("Rival", arena.epData.pvp.GetNickname());
 					Assert.True(AccountDataStore.instance.clientData.arenaPlayedOnce);
+
+					PreGameHandler game = PreGameHandler.Inst;
+					List<CharacterBase> enemies = game.GetCharacterList(GameCharacterType.EnemyCharacter);
+					List<CharacterBase> mine = game.GetCharacterList(GameCharacterType.MyCharacter);
+					Assert.Equal(new[] { 1, 2 }, enemies.Select(c => c.idData));
+					Assert.All(enemies, c => Assert.True(c.gameObject.activeSelf && c.gameCharType == GameCharacterType.EnemyCharacter));
+					Assert.Empty(enemies.Intersect(mine));
+
+					Get<List<GameCharListItem>>(Get<PreGameUIHandler>(game, "uiHandler"), "arenaSupportSlots")[0].OnClickBtn_Touch();
+					world.RunUntil(() => mine[1].gameObject.activeSelf);
+					Assert.Equal(new[] { GameCharacterType.MyCharacter, GameCharacterType.EnemyCharacter, GameCharacterType.EnemyCharacter },
+						new[] { mine[1], enemies[0], enemies[1] }.Select(c => c.gameCharType));
 
 					// The server clock moved past the battle's end instead of waiting: the result goes over the socket.
 					GiantHandler.Inst.evtTime(new Hashtable { { "time", PreGameHandler.Inst.serverEndTime + 4000 } });
