@@ -29,6 +29,7 @@ namespace GameTests
 			world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
 		}
 
+		// The hall's upgrade starts: its working icon shows over the hall until another panel covers the base.
 		[Fact]
 		public void HallUpgradeStartsFromTheBaseReachedByTheLobbyButton()
 		{
@@ -42,6 +43,11 @@ namespace GameTests
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);
 
 				Assert.False(AccountDataStore.instance.hall.IsComplete());
+				Assert.NotNull(world.Find<BaseWorkingIconItem>());
+
+				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.Defense);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DetailPlant) && !PanelManager.inst.isShowingPanel);
+				Assert.Null(world.Find<BaseWorkingIconItem>());
 			}
 		}
 
