@@ -202,6 +202,10 @@ namespace UnityEngine
 			// A prefab field typed Object that the host's art names a script for holds the prefab's GameObject.
 			if (prefab != null && t == typeof(Object))
 				t = typeof(GameObject);
+			// A field of an abstract type holds some concrete one, which blank art can't tell: the first that the type's
+			// library declares (a LayoutGroup a HorizontalLayoutGroup), as any of them does what the field's type offers.
+			if (t.IsAbstract)
+				t = Array.Find(t.Assembly.GetTypes(), c => !c.IsAbstract && c.IsSubclassOf(t)) ?? t;
 			if (t.IsAbstract || t.IsInterface || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
 				return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))

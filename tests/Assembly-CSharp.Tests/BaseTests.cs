@@ -67,12 +67,13 @@ namespace GameTests
 			System.Array.Find(world.Find<BaseNavigatior>().GetComponentsInChildren<BaseNavigationButtonItem>(), button => PrefabWiring.Get<BaseNavigationButtonType>(button, "m_Type") == type).OnClickThisButton();
 		}
 
-		// The refinery's button leads to its upgrade popup (its production slot at level 1), its defence (the tower
-		// slots, the second one waiting for hall level 2) and the guild donation of dark ether.
+		// At hall level 2, the refinery's button leads to its upgrade popup (its production slot at level 1, upgraded from
+		// the slot's popup: its working icon shows), its defence (the tower slots, the third one waiting for hall level 3)
+		// and the guild donation of dark ether.
 		[Fact]
 		public void APlantsButtonLeadsToItsUpgradeDefenceAndGuildDonation()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account => account["hall"]["level"] = 2))
 			{
 				GoToBase(world);
 
@@ -82,11 +83,19 @@ namespace GameTests
 				PlantSlotItem slot = PrefabWiring.Get<System.Collections.Generic.List<PlantSlotItem>>(upgrade, "m_ProductList")[0];
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL, 1), PrefabWiring.Get<UnityEngine.UI.Text>(slot, "m_Text_Level").text);
 
+				// The server's answer to the slot's upgrade: upgrading from now.
+				slot.OnClickBtn_Touch();
+				world.Server.Account["plants"]["3"]["productSlot"]["0"]["upgradeTime"] = Account.Now;
+				world.Find<BaseSubPlantSlotPopup>().OnClickBtn_Ok();
+				world.RunUntil(() => AccountDataStore.instance.GetPlantData(3).productSlot[0].upgradeTime != 0);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "upgradeProduction" && (int)p["param"]["idPlant"] == 3 && (int)p["param"]["slotIndex"] == 0);
+				Assert.NotNull(world.Find<BaseWorkingIconItem>());
+
 				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.Defense);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DetailPlant) && !PanelManager.inst.isShowingPanel);
 				UnityEngine.UI.Text[] hallLevels = PrefabWiring.Get<UnityEngine.UI.Text[]>(world.Find<BasePlantPanel>(), "m_Texts_TowerEnableHallLv");
-				Assert.False(hallLevels[0].gameObject.activeSelf);
-				Assert.True(hallLevels[1].gameObject.activeSelf);
+				Assert.False(hallLevels[1].gameObject.activeSelf);
+				Assert.True(hallLevels[2].gameObject.activeSelf);
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 
