@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 연출 프리팹을 자기 아래에 만들어 재생하고, 끝나면 완료 콜백을 부른다
+/// 연출 프리팹을 자기 아래에 만들어 켜지면(또는 Play) 재생하고, 끝나면 완료 콜백을 부른다
 /// </summary>
 public class STEffectGenerator : MonoBehaviour
 {
@@ -28,6 +28,11 @@ public class STEffectGenerator : MonoBehaviour
 		}
 		m_EffectItem.SetOnCompleteAction(null).SetOnCompleteAction(OnCompleteEffectItem);
 		m_EffectItem.Play(normalizedTime);
+	}
+
+	private void OnEnable()
+	{
+		Play();
 	}
 
 	public void Stop()

@@ -128,6 +128,35 @@ namespace GameTests
 			}
 		}
 
+		// Core 1 evolved on the evolution page with core 3 (the same character and evo, both at the enchant cap) as the
+		// material: the result popup shows once its effect ends.
+		[Fact]
+		public void ACoreEvolutionShowsItsResultPopup()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["core"]["inventory"]["1"]["enchant"] = 10;
+				account["core"]["inventory"]["3"]["enchant"] = 10;
+			}))
+			{
+				UICoreDetailPageHandler page = CorePage();
+				PanelManager.inst.PushPanel(PanelType.Core);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.NormalEvolution);
+				world.RunUntil(() => ListItem(1) != null);
+				ListItem(1).OnClickItem();
+				ListItem(3).OnClickItem();
+
+				// The server's answer: core 1 at evo 2, the material gone.
+				world.Server.Account["core"]["inventory"]["1"]["evo"] = 2;
+				world.Server.Account["core"]["inventory"]["3"] = null;
+				world.Find<UICoreEvolutionSubPage>().OnClickEvolutionButton();
+				world.RunUntil(() => world.Find<EvolutionResultPopup>() != null && Get<GameObject>(world.Find<EvolutionResultPopup>(), "m_PopupObject").activeSelf);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "normalEvoCore" && (int)p["param"]["idCore"] == 1 && (int)p["param"]["idMaterialCore"] == 3);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.CORE_NORMAL_EVOLUTION_COMPLETE_TITLE), Text(world.Find<EvolutionResultPopup>(), "m_TitleText"));
+			}
+		}
+
 		// ---- the rules the core lists rest on ----
 
 		const int Equipped = 1 << 13, Locked = 1 << 14;

@@ -27,10 +27,15 @@ namespace GameTests
 			return Array.Find(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), item => item.GetID() == idHero);
 		}
 
+		// Hero 1 (20 pieces, two evolution stones) one level up on the level page, one evolution on the evolution page.
 		[Fact]
-		public void LevelUpOnTheLevelPage()
+		public void LevelUpAndEvolutionOnTheirPages()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["items"]["3001"] = 20;
+				account["items"]["4001"] = 2;
+			}))
 			{
 				UIHeroDetailPageHandler page = HeroInfo(world);
 				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Level);
@@ -50,7 +55,17 @@ namespace GameTests
 
 				// The evolution page: hero 1's pieces against what its next evolution costs.
 				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Evo);
-				Assert.Equal("<color=#ff0054>0</color> / 20", Text(world.Find<UIHeroEvoSubPageHandler>(), "m_HeroPieceCountText"));
+				UIHeroEvoSubPageHandler evo = world.Find<UIHeroEvoSubPageHandler>();
+				Assert.Equal("20 / 20", Text(evo, "m_HeroPieceCountText"));
+
+				// The server's answer: evo 2, the pieces and stones spent; the result popup shows once its effect ends.
+				world.Server.Account["heroes"]["1"]["evo"] = 2;
+				world.Server.Account["items"]["3001"] = 0;
+				world.Server.Account["items"]["4001"] = 0;
+				evo.OnClickEvoBtn();
+				world.RunUntil(() => world.Find<EvolutionResultPopup>() != null && Get<GameObject>(world.Find<EvolutionResultPopup>(), "m_PopupObject").activeSelf);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "evoHero" && (int)p["param"]["idHero"] == 1);
+				Assert.Equal(2, AccountDataStore.instance.heroes[1].evo);
 			}
 		}
 
