@@ -68,7 +68,7 @@ namespace GameTests
 			}
 		}
 
-		// The reward tab lists the grades of the season's grade group, the player's grade (the server's, 1) marked.
+		// The reward tab lists the grades of the season's grade group, the player's grade (the server's, 1) marked, with their rewards.
 		[Fact]
 		public void TheRewardTabListsTheGradeGroupsGradesWithThePlayersMarked()
 		{
@@ -80,6 +80,8 @@ namespace GameTests
 
 				Assert.Equal(AccountDataStore.instance.arenaSeasonInfo.GetArenaGradeByGradeGroup().Select(g => g.Name), Enumerable.Range(0, rows.count).Select(i => Text(rows[i], "m_NameText")));
 				Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, rows.count).Select(i => Get<GameObject>(rows[i], "m_MyGradeObject").activeSelf));
+				// Each grade's two season rewards (arena medals, and gems or gold).
+				Assert.Equal(new[] { "93 12", "93 12", "93 11" }, Enumerable.Range(0, rows.count).Select(i => string.Join(" ", Get<RewardItemSlotItem[]>(rows[i], "m_RewardItems").Select(slot => slot.gameObject.activeSelf ? slot.idItem : 0))));
 			}
 		}
 

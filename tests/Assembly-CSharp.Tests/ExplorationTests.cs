@@ -155,7 +155,7 @@ namespace GameTests
 		}
 
 		// The stop settings (saved on the device as the setting popup saves them): an item of a rank to stop on (after
-		// the other item card is taken), then a card kind to stop on (the gold card, not played, left), then a
+		// the other item card is taken), then a card kind to stop on (the gold card, named), then a
 		// search the energy cannot pay (the stage card not played).
 		[Fact]
 		public void AutoExplorationStopsOnTheItemTheCardAndTheCostSet()
@@ -164,7 +164,7 @@ namespace GameTests
 			{
 				AutoExplorationSettingData setting = DeviceSaveManager.Inst.LoadAutoExplorationSetting();
 				setting.stopItemType = 1 << 1;
-				setting.stopCardType = 1 << ((int)EP_CATEGORY.STAGE_MONSTER - 1);
+				setting.stopCardType = 1 << ((int)EP_CATEGORY.GOLD - 1);
 				setting.playRewardType = 1 << 0;
 				DeviceSaveManager.Inst.SaveAutoExplorationSetting(setting);
 				ExplorationMainPanel panel = OpenArea(world, "{'0':{'category':28,'value':201,'quantity':1},'1':{'category':28,'value':1001,'quantity':1}}");
@@ -183,7 +183,7 @@ namespace GameTests
 				world.RunUntil(() => panel.explorationCardItems[0].epData.category == (int)EP_CATEGORY.GOLD && !panel.isPlayingShowExplorationCardAnimation);
 				StartAutoExploration(world, panel, 1);
 				result = AutoExplorationResult(world);
-				Assert.Equal("Auto exploration result reason card Monster card", Text(result, "m_ReasonText"));
+				Assert.Equal("Auto exploration result reason card Gold card", Text(result, "m_ReasonText"));
 
 				// The player takes the gold (the answer brings the energy the server keeps: none) and plays no stage card.
 				result.Hide();

@@ -54,14 +54,21 @@ namespace GameTests
 			}
 		}
 
-		// Hero 1's skill goes from level 1 to 2 on the skill page (500 gold and an emblem).
+		// The icon of a skill (its SkillSet row) on the hero's page.
+		static SkillIconItem SkillIcon(int key)
+		{
+			return Array.Find(UnityEngine.Object.FindObjectsOfType<SkillIconItem>(), icon => Get<int>(icon, "m_Key") == key);
+		}
+
+		// Hero 1's skill goes from level 1 to 2 on the skill page (500 gold and an emblem); its fatal skill's page
+		// names it, with its level and description.
 		[Fact]
 		public void ASkillLevelsUpOnTheSkillPage()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				HeroInfo(world);
-				world.Find<SkillIconItem>().OnClickBtn();
+				SkillIcon(1).OnClickBtn();
 				UIHeroSkillSubPageHandler skill = world.Find<UIHeroSkillSubPageHandler>();
 				Assert.True(Get<UICostButtonLinker>(skill, "m_CostButton").IsEnoughCost);
 
@@ -74,6 +81,11 @@ namespace GameTests
 				world.RunUntil(() => AccountDataStore.instance.heroes[1].skill[1] == 2);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "skillUpHero" && (int)p["param"]["idHero"] == 1 && (int)p["param"]["idSkill"] == 1);
 				Assert.False(Get<UICostButtonLinker>(skill, "m_CostButton").gameObject.activeSelf);   // no level 3
+
+				SkillIcon(102).OnClickBtn();
+				Assert.Equal("Fatal Blow", Text(skill, "m_NameText"));
+				Assert.Equal("Lv.1", Text(skill, "m_LevelText"));
+				Assert.EndsWith("A mighty blow on up to three enemies.", Text(skill, "m_DescText"));
 			}
 		}
 

@@ -42,11 +42,12 @@ namespace GameTests
 				panel.OnClickCraftButton(0);
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_FULL_SLOT), SlideMessage());
 
-				// Back in the lobby, its assign button lists the working hero.
+				// Back in the lobby, its assign button lists the working hero, at the NPC named by its title.
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
 				world.Find<AssignButtonLinker>().OnClickAssignButton();
 				world.RunUntil(() => world.Find<GatherListItem>() != null);
+				Assert.Equal("Wandering Alchemist", Text(world.Find<GatherListItem>(), "m_GatherNameText"));
 			}
 		}
 

@@ -25,6 +25,10 @@ namespace GameTests
 				// My heroes 1 and 2, then stage 101's monsters in their placement order (characters 32 and 31).
 				Assert.Equal(new[] { "0:1", "1:2", "-1:32", "-2:31" }, rows.Select(row => row.statData.characterIndex + ":" + row.statData.idCharData));
 				Assert.All(rows, row => Assert.Equal("0", Get<List<STText>>(row, "m_ValueTextList")[0].text));
+				// The first tab's columns, titled by their GameStatType.
+				List<GameStatisticsTableColumnItem> titles = Get<List<GameStatisticsTableColumnItem>>(Object.FindObjectOfType<GameStatisticsTableColumn>(), "m_TitleItemList");
+				Assert.Equal(new[] { "Damage", "Damage Taken", "Healing", "Healing Taken", "Normal Skills", "Fatal Skills", "Touch Skills", "Auto Skills", "Kills" },
+					titles.Where(title => title.gameObject.activeSelf).Select(title => Text(title, "m_TitleText")));
 			}
 		}
 	}
