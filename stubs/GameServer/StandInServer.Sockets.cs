@@ -136,7 +136,8 @@ namespace GameServer
 					{
 						JsonObject info = param["info"] as JsonObject ?? new JsonObject();
 						info["type"] = param["type"]?.DeepClone();
-						info["isMyCharacter"] = true;
+						lock (m_Lock)
+							info["uidUser"] = m_Document["uidUser"].DeepClone();
 						await channel.Send("arenaBattleInfo", new JsonObject { ["time"] = Now, ["info"] = info.DeepClone() });
 						return false;
 					}

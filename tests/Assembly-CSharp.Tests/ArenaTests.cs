@@ -31,14 +31,19 @@ namespace GameTests
 
 		// The player's grade (the server's, 1), rank and the grade's daily reward caps;
 		// the start matches on the socket and, once the server says "arenaJoined", shows the matching popup,
-		// whose opponent's info leads to the battle.
+		// whose opponent's info leads to the battle. The form picked on the page: five heroes fill the elite
+		// slots and the sixth is the supporter; one elite taken out leaves its place, where the supporter's
+		// slot in the battle places it through the socket's arenaBattleInfo.
 		[Fact]
 		public void ThePortalsArenaShowsTheGradeAndMatchesOnTheSocket()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 2);
 				ArenaSubPageMain page = OpenArena(world);
+				Get<List<GameFormEditCharListItem>>(page, "m_Slots")[0].OnClickButton();
+				FormationTests.PickHeroesAndGoBack(world, 1, 2, 3, 4, 5, 6, 5);
+				world.RunUntil(() => page.isActiveAndEnabled && !PanelManager.inst.isShowingPanel && !PanelManager.inst.isHidingPanel);
+				Assert.Equal(new[] { 4, 3, 2, 1, 0, 6 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Arena).idHeroes.Take(6));
 				ArenaMyRankingItem myRanking = Get<ArenaMyRankingItem>(Panel<ArenaPanel>(), "m_ArenaMyRankingItem");
 				Assert.Equal(Datatable.Inst.dtArenaGrade[1].Name, Text(myRanking, "m_GradeText"));
 				Assert.Equal(Giant.Util.GetRankFormat(3), Text(myRanking, "m_RankingText"));
@@ -55,10 +60,13 @@ namespace GameTests
 					Assert.Equal("Rival", arena.epData.pvp.GetNickname());
 					Assert.True(AccountDataStore.instance.clientData.arenaPlayedOnce);
 
+					Get<List<GameCharListItem>>(Object.FindObjectOfType<PreGameUIHandler>(), "arenaSupportSlots")[0].OnClickBtn_Touch();
+					world.RunUntil(() => Object.FindObjectsOfType<CharacterBase>().Any(c => c.gameCharType == GameCharacterType.MyCharacter && c.idData == 6));
+
 					// The server clock moved past the battle's end instead of waiting: the result goes over the socket.
 					GiantHandler.Inst.evtTime(new Hashtable { { "time", PreGameHandler.Inst.serverEndTime + 4000 } });
 					StageBattle.PlayToTheResult(world);
-					Assert.Equal("draw", GiantHandler.Inst.recvArenaResult);   // no one fell: CheckArenaFinish
+					Assert.Equal("win", GiantHandler.Inst.recvArenaResult);   // no one fell, five heroes against two: CheckArenaFinish
 				}
 				finally
 				{
