@@ -31,16 +31,20 @@ namespace GameTests
 
 		// The player's grade (the server's, 1), rank and the grade's daily reward caps;
 		// the start matches on the socket and, once the server says "arenaJoined", shows the matching popup,
-		// whose opponent's info leads to the battle: the opponent's heroes on the map as the enemy side's own
-		// characters, and the player's supporter sent to the free elite slot, placed on the player's side by the
-		// server's answer.
+		// whose opponent's info leads to the battle. The form picked on the page: five heroes fill the elite
+		// slots and the sixth is the supporter; one elite taken out leaves its place. In the battle the opponent's
+		// heroes stand on the map as the enemy side's own characters, and the supporter's slot places it on the
+		// player's side through the socket's arenaBattleInfo.
 		[Fact]
 		public void ThePortalsArenaShowsTheGradeAndMatchesOnTheSocket()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(OpenedArena))
 			{
-				StageBattle.SaveForm(GameFormBattleType.Arena, 1, 0, 0, 0, 0, 2);
 				ArenaSubPageMain page = OpenArena(world);
+				Get<List<GameFormEditCharListItem>>(page, "m_Slots")[0].OnClickButton();
+				FormationTests.PickHeroesAndGoBack(world, 1, 2, 3, 4, 5, 6, 5);
+				world.RunUntil(() => page.isActiveAndEnabled && !PanelManager.inst.isShowingPanel && !PanelManager.inst.isHidingPanel);
+				Assert.Equal(new[] { 4, 3, 2, 1, 0, 6 }, DeviceSaveManager.Inst.LoadGameFormData(GameFormBattleType.Arena).idHeroes.Take(6));
 				ArenaMyRankingItem myRanking = Get<ArenaMyRankingItem>(Panel<ArenaPanel>(), "m_ArenaMyRankingItem");
 				Assert.Equal(Datatable.Inst.dtArenaGrade[1].Name, Text(myRanking, "m_GradeText"));
 				Assert.Equal(Giant.Util.GetRankFormat(3), Text(myRanking, "m_RankingText"));
@@ -65,14 +69,13 @@ namespace GameTests
 					Assert.Empty(enemies.Intersect(mine));
 
 					Get<List<GameCharListItem>>(Get<PreGameUIHandler>(game, "uiHandler"), "arenaSupportSlots")[0].OnClickBtn_Touch();
-					world.RunUntil(() => mine[1].gameObject.activeSelf);
-					Assert.Equal(new[] { GameCharacterType.MyCharacter, GameCharacterType.EnemyCharacter, GameCharacterType.EnemyCharacter },
-						new[] { mine[1], enemies[0], enemies[1] }.Select(c => c.gameCharType));
+					world.RunUntil(() => mine.Exists(c => c.idData == 6 && c.gameObject.activeSelf));
+					Assert.All(enemies, c => Assert.Equal(GameCharacterType.EnemyCharacter, c.gameCharType));
 
 					// The server clock moved past the battle's end instead of waiting: the result goes over the socket.
 					GiantHandler.Inst.evtTime(new Hashtable { { "time", PreGameHandler.Inst.serverEndTime + 4000 } });
 					StageBattle.PlayToTheResult(world);
-					Assert.Equal("draw", GiantHandler.Inst.recvArenaResult);   // no one fell: CheckArenaFinish
+					Assert.Equal("win", GiantHandler.Inst.recvArenaResult);   // no one fell, five heroes against two: CheckArenaFinish
 				}
 				finally
 				{
@@ -82,7 +85,7 @@ namespace GameTests
 			}
 		}
 
-		// The reward tab lists the grades of the season's grade group, the player's grade (the server's, 1) marked.
+		// The reward tab lists the grades of the season's grade group, the player's grade (the server's, 1) marked, with their rewards.
 		[Fact]
 		public void TheRewardTabListsTheGradeGroupsGradesWithThePlayersMarked()
 		{
@@ -94,6 +97,8 @@ namespace GameTests
 
 				Assert.Equal(AccountDataStore.instance.arenaSeasonInfo.GetArenaGradeByGradeGroup().Select(g => g.Name), Enumerable.Range(0, rows.count).Select(i => Text(rows[i], "m_NameText")));
 				Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, rows.count).Select(i => Get<GameObject>(rows[i], "m_MyGradeObject").activeSelf));
+				// Each grade's two season rewards (arena medals, and gems or gold).
+				Assert.Equal(new[] { "93 12", "93 12", "93 11" }, Enumerable.Range(0, rows.count).Select(i => string.Join(" ", Get<RewardItemSlotItem[]>(rows[i], "m_RewardItems").Select(slot => slot.gameObject.activeSelf ? slot.idItem : 0))));
 			}
 		}
 
