@@ -173,8 +173,8 @@ namespace GameTests
 			}))
 			{
 				UICoreDetailPageHandler page = CorePage();
-				PanelManager.inst.PushPanel(PanelType.Core);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				PlayerHost.Tap(GameWorld.MenuButton("Core"));
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.NormalEvolution);
 				world.RunUntil(() => ListItem(1) != null);
 				ListItem(1).OnClickItem();
