@@ -14,6 +14,16 @@ namespace GameTests
 			return Get<UICoreDetailPageHandler>(Panel<CoreDetailPanel>(), "m_CorePageHandler");
 		}
 
+		// The lobby menu's core button opens the panel; then the page's tab.
+		static UICoreDetailPageHandler OpenCoreTab(GameWorld world, CoreDetailPageSubTabType tab)
+		{
+			UICoreDetailPageHandler page = CorePage();
+			PlayerHost.Tap(GameWorld.MenuButton("Core"));
+			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
+			page.OnClickBtn_Tab((int)tab);
+			return page;
+		}
+
 		static CoreListItem ListItem(int idCore)
 		{
 			return Array.Find(UnityEngine.Object.FindObjectsOfType<CoreListItem>(), item => item.coreData != null && item.coreData.idCore == idCore);
@@ -89,10 +99,7 @@ namespace GameTests
 				account["core"]["inventory"]["3"]["evo"] = 2;
 			}))
 			{
-				UICoreDetailPageHandler page = CorePage();
-				PlayerHost.Tap(GameWorld.MenuButton("Core"));
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
-				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Synthesis);
+				OpenCoreTab(world, CoreDetailPageSubTabType.Synthesis);
 				world.RunUntil(() => ListItem(2) != null);
 				ListItem(2).OnClickItem();
 				ListItem(3).OnClickItem();
@@ -118,10 +125,7 @@ namespace GameTests
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				UICoreDetailPageHandler page = CorePage();
-				PlayerHost.Tap(GameWorld.MenuButton("Core"));
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
-				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Sale);
+				UICoreDetailPageHandler page = OpenCoreTab(world, CoreDetailPageSubTabType.Sale);
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.Info);
 				world.RunUntil(() => ListItem(3) != null);
 
@@ -172,10 +176,7 @@ namespace GameTests
 				account["core"]["inventory"]["3"]["enchant"] = 10;
 			}))
 			{
-				UICoreDetailPageHandler page = CorePage();
-				PlayerHost.Tap(GameWorld.MenuButton("Core"));
-				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Core) && !PanelManager.inst.isShowingPanel);
-				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.NormalEvolution);
+				OpenCoreTab(world, CoreDetailPageSubTabType.NormalEvolution);
 				world.RunUntil(() => ListItem(1) != null);
 				ListItem(1).OnClickItem();
 				ListItem(3).OnClickItem();
