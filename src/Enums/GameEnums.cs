@@ -405,14 +405,14 @@ public enum CostumeStatus
 	EmptyHeroUnEquiped,
 }
 
-// GiantWorkRoomSlot.status
+// GiantWorkRoomSlot.status: 2 runs until endTime, 3 is done (GiantWorkRoomSlot.isComplete)
 public enum WorkRoomSlotState
 {
 	Lock = 0,
 	Empty = 1,
-	Waiting = 2,
-	Making = 3,
-	Complete = 4,
+	Making = 2,
+	Complete = 3,
+	Waiting = 4,
 }
 
 public enum InscriptionType

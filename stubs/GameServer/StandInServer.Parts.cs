@@ -125,7 +125,7 @@ namespace GameServer
 			{ "changeAuthority", s_Guild },
 			{ "exileMember", s_Guild },
 			{ "changeGuildSetting", s_Guild },
-			{ "donateGuild", s_Guild },
+			{ "donateGuild", new[] { "user", "guildData", "baseData", "items" } },
 			{ "buyItemGuildShop", s_Guild },
 			{ "upgradeGuildBuilding", s_Guild },
 			{ "upgradeGBResearchSkill", s_Guild },

@@ -147,8 +147,24 @@ namespace GameServer
 					case "succEp":
 						Card(param)["clear"] = true;	// the card is taken
 						break;
+					case "extraBossCountReset":
+						foreach (var area in Account["areas"].AsObject())
+							area.Value["exboss"] = new JsonObject { ["point"] = 0, ["clear"] = 0 };
+						break;
 				}
+				if (cmd.Contains("WorkRoom"))
+					FinishWorkRoomSlots();
 				return Update(cmd, Parts(cmd));
+			}
+		}
+
+		// A running work room slot (status 2) whose end time has passed is done (3), as the game's server answers.
+		private void FinishWorkRoomSlots()
+		{
+			foreach (var slot in Account["baseData"]["workRoom"].AsObject())
+			{
+				if ((int?)slot.Value["status"] == 2 && (long?)slot.Value["endTime"] <= Now)
+					slot.Value["status"] = 3;
 			}
 		}
 
@@ -325,7 +341,8 @@ namespace GameServer
 						break;
 					}
 				case "extraBossCountReset":
-					evts.Add(Evt("extraBossResetTime", new JsonObject { ["time"] = Now }));
+					// the counts are reset daily: the next reset is the next day's start (server time, UTC)
+					evts.Add(Evt("extraBossResetTime", new JsonObject { ["time"] = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds() }));
 					break;
 				case "enchantCore":
 					evts.Add(Evt("coreEnchantResult", new JsonObject { ["list"] = new JsonArray() }));

@@ -100,16 +100,20 @@ namespace GameTests
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 
 				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.GuildDonation);
-				// The first donation (the dark ether the player has); once the server takes it, the refinery's effect plays.
+				// The first donation (the dark ether the player has); once the server takes it, the refinery's effect plays
+				// and the base's HUD counts down to the dark ether left.
 				GuildDonationListItem donation = world.Find<GuildDonationListItem>();
+				world.Server.Account["baseData"]["darkether"] = 0;
 				donation.OnClickBtnItem();
 				world.RunUntil(() => PrefabWiring.Get<STEffectGenerator[]>(donation, "m_EffectGenerator")[0].gameObject.activeSelf);
+				world.RunUntil(() => UnityPlayer.Scenes.HudText(PlayerDataFieldType.DarkEther) == "0");
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "donateGuild" && (int)p["param"]["idItem"] == 21 && (int)p["param"]["index"] == 0 && (int)p["param"]["isCash"] == 0);
 			}
 		}
 
 		// The workshop's craft opens the work room with one slot a TransSlot row (the account's first one empty) and the
-		// shipped recipe (dark ether and lumber to an Emblem Shard), which the player picks and starts in the empty slot.
+		// shipped recipe (dark ether and lumber to an Emblem Shard), which the player picks and starts in the empty slot:
+		// it runs with its time, is done after its end time (one list update) and is taken by touching the slot.
 		[Fact]
 		public void TheWorkshopsCraftOpensTheWorkRoomAndStartsItsRecipe()
 		{
@@ -127,8 +131,19 @@ namespace GameTests
 				Assert.Equal("Emblem Shard", Datatable.Inst.dtItemBase[recipe.transmuteData.TargetItemID].Name);
 
 				recipe.OnClickRecipe();
+				// The server's answer: the craft runs in slot 1 for three seconds.
+				world.Server.Account["baseData"]["workRoom"]["1"] = JsonNode.Parse("{\"status\":2,\"idTransmute\":1,\"startTime\":" + Account.Now + ",\"endTime\":" + (Account.Now + 2900) + "}");
 				world.Find<WorkRoomPanel>().OnClickStartButton();
 				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "createWorkRoomSlotItem" && (int)p["param"]["idTransmute"] == 1) && !GiantHandler.Inst.isRequesting);
+				Assert.True(PrefabWiring.Get<GameObject>(slots[0], "m_ProgressObject").activeSelf);
+				Assert.StartsWith("2", PrefabWiring.Text(PrefabWiring.Get<TimeTextLinker>(slots[0], "m_RemainTimeTextLinker"), "m_TimeText"));
+				Assert.True(PrefabWiring.Get<UICostLinker>(world.Find<WorkRoomPanel>(), "m_InstantlyCostLinker").gameObject.activeSelf);
+
+				world.RunUntil(() => PrefabWiring.Get<GameObject>(slots[0], "m_CompleteObject").activeSelf, 300);
+				world.RunFrames(30);
+				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "updateWorkRoomSlotList"));
+				slots[0].OnClickThisItem();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "completeWorkRoomSlotItem" && (int)p["param"]["idSlot"] == 1));
 			}
 		}
 

@@ -30,15 +30,17 @@ namespace GameTests
 		}
 
 		// An open area clicked in the list is searched once and shown; the panel's button searches again.
+		// The area's cleared extra boss is reset as the panel first shows it (until the next reset time), not again.
 		[Fact]
 		public void SearchingAnAreaDealsTheServersCards()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account => account["areas"]["1"]["exboss"] = JsonNode.Parse("{\"point\":0,\"clear\":1}")))
 			{
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
 				OpenAreaList(world).OnClickArea();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
 				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1));
+				world.RunUntil(() => AccountDataStore.instance.areas[1].exboss.clear == 0 && AccountDataStore.instance.remainExtraBossResetTime > 0, 300);
 
 				StageBattle.Card(world, 101);
 				Get<ExplorationButtonItem>(panel, "m_ExplorationButtonItem").OnClickButton();
@@ -48,6 +50,16 @@ namespace GameTests
 				Assert.Equal(1, AccountDataStore.instance.areas[1].count);
 				Assert.IsType<ExplorationStageCardItem>(panel.explorationCardItems[0]);
 				Assert.Equal(101, panel.explorationCardItems[0].epData.value);
+
+				// Shown again from the area list: the boss was reset until the next day, nothing more is sent.
+				int resets = world.Server.Received.Count(p => (string)p["cmd"] == "extraBossCountReset");
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.AreaList) && !PanelManager.inst.isShowingPanel);
+				world.Find<AreaListItem>().OnClickArea();
+				world.Find<SystemCheckPopup>().OnClickOKButton();	// the area's search goes on
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				world.RunFrames(10);
+				Assert.Equal(resets, world.Server.Received.Count(p => (string)p["cmd"] == "extraBossCountReset"));
 			}
 		}
 

@@ -38,6 +38,9 @@ namespace GameTests
 			}))
 			{
 				UIHeroDetailPageHandler page = HeroInfo(world);
+				// The info page names the hero's stats.
+				Assert.StartsWith("STR : ", Text(world.Find<UIHeroInfoSubPageHandler>(), "m_ParentStatText"));
+				Assert.Contains("Max HP : ", Text(world.Find<UIHeroInfoSubPageHandler>(), "m_MainStatText"));
 				Get<UIHeroMainHandler>(page, "m_HeroMainHandler").OnClickBtn_OpenPage((int)UIHeroDetailPageHandler.SubPageType.Level);
 				UIHeroLevelSubPageHandler level = world.Find<UIHeroLevelSubPageHandler>();
 				Assert.EndsWith(" 5 / 20", Text(level, "m_LevelText"));
@@ -76,7 +79,7 @@ namespace GameTests
 		}
 
 		// Hero 1's skill goes from level 1 to 2 on the skill page (500 gold and an emblem); its fatal skill's page
-		// names it, with its level and description.
+		// names it, with its level and description, and levels it up too.
 		[Fact]
 		public void ASkillLevelsUpOnTheSkillPage()
 		{
@@ -101,6 +104,11 @@ namespace GameTests
 				Assert.Equal("Fatal Blow", Text(skill, "m_NameText"));
 				Assert.Equal("Lv.1", Text(skill, "m_LevelText"));
 				Assert.EndsWith("A mighty blow on up to three enemies.", Text(skill, "m_DescText"));
+				// The server's answer to its level up (the same cost): level 2.
+				world.Server.Account["heroes"]["1"]["skill"]["2"] = 2;
+				skill.OnClickSkillUpBtn();
+				world.RunUntil(() => AccountDataStore.instance.heroes[1].skill[2] == 2);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "skillUpHero" && (int)p["param"]["idSkill"] == 2);
 			}
 		}
 
