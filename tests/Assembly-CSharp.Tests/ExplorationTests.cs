@@ -233,10 +233,21 @@ namespace GameTests
 				account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{},\"2\":{}}");
 				account["areas"]["3"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["stageLogs"]["3"] = JsonNode.Parse("{\"stage\":{\"303\":{\"stageStar\":1}}}");
+				account["mainQuests"]["1"] = 3;	// main quest 3: stage 303, the stage cleared last
+				account["clientData"]["idLastClearStage"] = 303;
 			}))
 			{
+				// The main quest's answer carries its reward (MainQuest 3: 50 gems): the clear popup shows it, then the panel goes on.
+				world.Server.SetReply("completeMainQuest", Replies.Reply("completeMainQuest", "null", "{'cmd':'update','param':{'mainQuests':{'1':null},'mainQuestLogs':[3]}},"
+					+ "{'cmd':'reward','param':{'list':[{'type':'cash','id':12,'value':50}]}}"));
 				OpenAreaList(world);
 				System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 3).OnClickArea();
+				world.RunUntil(() => world.Find<NewTargetPopup>() != null);	// the first search of the quest's area names its target
+				world.Find<NewTargetPopup>().Hide();
+				world.RunUntil(() => world.Find<TargetClearPopup>() != null);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "completeMainQuest" && (int)p["param"]["idQuest"] == 3);
+				Assert.Equal(12, world.Find<TargetClearPopup>().GetComponentsInChildren<RewardItemSlotItem>().Single().idItem);
+				world.Find<TargetClearPopup>().Hide();
 				world.RunUntil(() => world.Find<ClearAreaPopup>() != null);
 				ClearAreaPopup clear = world.Find<ClearAreaPopup>();
 				Assert.Equal(Datatable.Inst.GetAreaName(3), Text(clear, "m_AreaNameText"));

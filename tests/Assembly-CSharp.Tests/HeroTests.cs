@@ -66,6 +66,13 @@ namespace GameTests
 				world.RunUntil(() => world.Find<EvolutionResultPopup>() != null && Get<GameObject>(world.Find<EvolutionResultPopup>(), "m_PopupObject").activeSelf);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "evoHero" && (int)p["param"]["idHero"] == 1);
 				Assert.Equal(2, AccountDataStore.instance.heroes[1].evo);
+
+				// It shows the four parent stats (STR, DEX, INT, VIT) before and after, one star before and two after.
+				EvolutionResultPopup result = world.Find<EvolutionResultPopup>();
+				StatChangeInfoRawItem[] rows = Get<StatChangeInfoRawItem[]>(Get<StatChangeInfoItem>(result, "m_HeroStatInfoItem"), "m_StatInfoRowItems");
+				Assert.Equal(new[] { "34 -> 48", "29 -> 43", "24 -> 38", "39 -> 53" }, Array.ConvertAll(Array.FindAll(rows, row => row.gameObject.activeSelf), row => Text(row, "m_BeforeText") + " -> " + Text(row, "m_AfterText")));
+				Assert.Equal(new[] { true, false, false }, Array.ConvertAll(Get<GameObject[]>(Get<EvoStarItem>(result, "m_BeforeEvoStarItem"), "m_StarImages"), star => star.activeSelf));
+				Assert.Equal(new[] { true, true, false }, Array.ConvertAll(Get<GameObject[]>(Get<EvoStarItem>(result, "m_AfterEvoStarItem"), "m_StarImages"), star => star.activeSelf));
 			}
 		}
 
@@ -115,6 +122,7 @@ namespace GameTests
 				main.OnClickBtn_ItemSlot(1);
 				UIHeroItemSubPageHandler itemPage = world.Find<UIHeroItemSubPageHandler>();
 				Assert.True(Get<GameObject>(Get<EquipItemLinker[]>(main, "m_EquipItemLinkers")[1], "m_SelectObj").activeSelf);
+				Assert.Equal(new[] { false, true, false }, Array.ConvertAll(Get<GameObject[]>(Get<EquipItemLinker[]>(main, "m_EquipItemLinkers")[1], "m_ItemStateObjs"), mark => mark.activeSelf));	// CanProduce
 				Assert.True(Get<UICostButtonLinker>(itemPage, "m_CraftCostButton").gameObject.activeSelf);
 
 				// The server's answer: the shield made, the irons and the gold spent.

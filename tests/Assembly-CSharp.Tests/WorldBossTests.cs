@@ -55,6 +55,9 @@ namespace GameTests
 			{
 				StageBattle.SaveForm(GameFormBattleType.WorldBoss, 1, 3);
 				GameFormEditPanel form = FormationTests.ShowCard(world, 2, EP_CATEGORY.STAGE_WORLDBOSS);
+				// Hero 3's slot shows the icon of the option that bans its role (WorldBossOption 2), hero 1's none.
+				Assert.Equal(new[] { "False False", "True False" }, PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems").Take(2)
+					.Select(slot => string.Join(" ", PrefabWiring.Get<STImage[]>(PrefabWiring.Get<GameCharListItem>(slot, "m_GameCharListItem"), "m_StatIcons").Select(icon => icon.gameObject.activeSelf))));
 
 				form.OnClickStartButton();
 
