@@ -145,7 +145,8 @@ namespace GameTests
 			}
 		}
 
-		// The list's sort button opens the sort popup: by evolution core 2 (evo 2) comes last, by core id second.
+		// The list's sort button opens the sort popup: by evolution core 2 (evo 2) comes last, by core id second; the filter
+		// popup shows only the cores of the evolution picked.
 		[Fact]
 		public void TheSortPopupSortsTheListByCoreID()
 		{
@@ -162,6 +163,13 @@ namespace GameTests
 
 				Assert.Equal(new[] { 1, 2, 3 }, list.coreLists.ConvertAll(core => core.idCore).ToArray());
 				world.RunUntil(() => world.Find<CoreSortTypePopup>() == null);
+
+				// Its filter button opens the filter popup, whose evo 2 button, confirmed, leaves core 2 in the list.
+				list.OnClickFilterButton();
+				CoreFilterPopup filter = world.Find<CoreFilterPopup>();
+				Get<CoreListFilterButtonItem[]>(filter, "m_EvoFilterButtons")[1].OnClickItem();
+				filter.OnClickConfirmButton();
+				Assert.Equal(new[] { 2 }, list.coreLists.ConvertAll(core => core.idCore).ToArray());
 			}
 		}
 

@@ -108,6 +108,16 @@ namespace GameTests
 			start.OnClickStartBtn();
 		}
 
+		// The panel's auto exploration button, then the start popup's count (one search) and its settings popup.
+		static AutoExplorationSettingPopup AutoExplorationSettings(GameWorld world, ExplorationMainPanel panel)
+		{
+			panel.OnClickAutoExplorationButton();
+			AutoExplorationStartPopup start = world.Find<AutoExplorationStartPopup>();
+			start.OnValueChangedSearchCountSlider(1);
+			start.OnClickSettingBtn();
+			return world.Find<AutoExplorationSettingPopup>();
+		}
+
 		static AutoExplorationResultPopup AutoExplorationResult(GameWorld world, int maxFrames = 3000)
 		{
 			world.RunUntil(() => !AutoExplorationManager.Inst.isPlaying, maxFrames);
@@ -154,22 +164,19 @@ namespace GameTests
 			}
 		}
 
-		// The stop settings (saved on the device as the setting popup saves them): an item of a rank to stop on (after
-		// the other item card is taken), then a card kind to stop on (the gold card, named), then a
-		// search the energy cannot pay (the stage card not played).
+		// The stop settings, picked on the settings popup's stop tab, which starts: an item of a rank to stop on (after
+		// the other item card is taken), then (kept for the next start) a card kind to stop on (the gold card, named), then
+		// a search the energy cannot pay (the stage card not played, as the play tab says).
 		[Fact]
 		public void AutoExplorationStopsOnTheItemTheCardAndTheCostSet()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				AutoExplorationSettingData setting = DeviceSaveManager.Inst.LoadAutoExplorationSetting();
-				setting.stopItemType = 1 << 1;
-				setting.stopCardType = 1 << ((int)EP_CATEGORY.GOLD - 1);
-				setting.playRewardType = 1 << 0;
-				DeviceSaveManager.Inst.SaveAutoExplorationSetting(setting);
 				ExplorationMainPanel panel = OpenArea(world, "{'0':{'category':28,'value':201,'quantity':1},'1':{'category':28,'value':1001,'quantity':1}}");
-
-				StartAutoExploration(world, panel, 1);
+				AutoExplorationSettingPopup settings = AutoExplorationSettings(world, panel);
+				Get<CoreListFilterButtonItem[]>(settings, "m_StopItemButtons")[1].OnClickItem();
+				Get<CoreListFilterButtonItem[]>(settings, "m_StopCardButtons")[(int)EP_CATEGORY.GOLD - 1].OnClickItem();
+				settings.OnClickStartBtn();
 				AutoExplorationResultPopup result = AutoExplorationResult(world);
 				Assert.Equal(new[] { 1, 0 }, new[] { Sent(world, "succEp", 0), Sent(world, "succEp", 1) });
 				Assert.Equal("Auto exploration result reason item Sword", Text(result, "m_ReasonText"));
@@ -185,15 +192,17 @@ namespace GameTests
 				result = AutoExplorationResult(world);
 				Assert.Equal("Auto exploration result reason card Gold card", Text(result, "m_ReasonText"));
 
-				// The player takes the gold (the answer brings the energy the server keeps: none) and plays no stage card.
+				// The player takes the gold (the answer brings the energy the server keeps: none) and, on the settings popup's
+				// play tab, plays no monster stage card.
 				result.Hide();
 				world.Server.Account["user"]["energyCount"] = 0;
 				panel.explorationCardItems[0].OnClickItem();
 				world.RunUntil(() => panel.explorationCardItems[0].isClear);
-				setting.stopCardType = 0;
-				setting.playMonsterStageType = 1 << 0;
-				DeviceSaveManager.Inst.SaveAutoExplorationSetting(setting);
-				StartAutoExploration(world, panel, 1);
+				settings = AutoExplorationSettings(world, panel);
+				Get<TabButtonGroup>(settings, "m_TabButtonGroup").OnTouchTabButton(1);
+				Assert.Equal(new[] { false, true }, Get<STScrollRect[]>(settings, "m_ScrollRects").Select(tab => tab.gameObject.activeSelf));
+				Get<CoreListFilterButtonItem[]>(settings, "m_PlayMonsterStageButtons")[0].OnClickItem();
+				settings.OnClickStartBtn();
 				result = AutoExplorationResult(world);
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_COST), Text(result, "m_ReasonText"));
 

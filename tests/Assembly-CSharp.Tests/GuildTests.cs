@@ -82,12 +82,17 @@ namespace GameTests
 			}
 		}
 
-		// A guild's member opens the community popup from the lobby's menu: the guild's name opens its info, whose settings
-		// popup sends the guild's new introduction and join method; then the member secedes, and the popups close.
+		// The guild's master opens the community popup from the lobby's menu: the guild's name opens its info, whose settings
+		// popup sends the guild's new introduction and join method; the master exiles the other member from the tool box
+		// of the member's row, then secedes, and the popups close.
 		[Fact]
-		public void AGuildMemberChangesTheGuildsSettingsAndSecedesFromTheLobbysCommunity()
+		public void AGuildMasterChangesTheGuildsSettingsExilesAMemberAndSecedesFromTheLobbysCommunity()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["guildData"]["member"]["1"]["authority"] = 0;
+				account["guildData"]["member"]["2"] = System.Text.Json.Nodes.JsonNode.Parse("{\"uidUser\":2,\"nickname\":\"Rookie\",\"authority\":3,\"level\":2}");
+			}))
 			{
 				PlayerHost.Tap(GameWorld.MenuButton("Community"));
 				world.RunUntil(() => world.Find<CommunityPopup>() != null);
@@ -105,6 +110,17 @@ namespace GameTests
 				world.RunUntil(() => !setting.isShow);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "changeGuildSetting" && (string)p["param"]["gid"] == "g1"
 					&& (string)p["param"]["introduction"] == "Giants welcome" && (int)p["param"]["joinMethod"] == 1);
+
+				// The member's row: the tool box offers the master to promote or exile the member.
+				Array.Find(info.GetComponentsInChildren<GuildMemberItem>(), item => item.IDMember == 2).OnClickBtn_Item();
+				GameObject[] tools = PrefabWiring.Get<GameObject[]>(info, "m_BtnToolBox");
+				Assert.Equal(new[] { false, true, false, true }, tools.Select(tool => tool.activeSelf));
+				Assert.Equal("Guild authority promotion Guild authority elder", PrefabWiring.Get<UnityEngine.UI.Text[]>(info, "m_TextToolBox")[1].text);
+				world.Server.Account["guildData"]["member"]["2"] = null;
+				info.OnClickBtn_ExileMember();
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
+				world.RunUntil(() => AccountDataStore.instance.guildData.memberCount == 1);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "exileMember" && (long)p["param"]["uidUser"] == 2);
 
 				// The server's answer to the secession: no guild.
 				world.Server.Account["guildData"] = new System.Text.Json.Nodes.JsonObject { ["_id"] = "" };
