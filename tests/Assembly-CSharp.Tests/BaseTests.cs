@@ -145,15 +145,24 @@ namespace GameTests
 
 				List<LaboratoryListItem> listed = PrefabWiring.Get<List<LaboratoryListItem>>(PrefabWiring.Panel<LaboratoryPanel>(), "m_SlotList");
 				Assert.Equal(new[] { 1 }, listed.Select(item => item.researchSkillData.ID));
+				// Its row shows an icon a role that the research targets (ResearchSkill.TargetRole: all five).
+				Assert.Equal(5, PrefabWiring.Get<UnityEngine.UI.Image[]>(listed[0], "m_TargetGroupObject").Count(icon => icon.gameObject.activeSelf));
 			}
 		}
 
+		// The base raided while the player was away (a looting log of the refinery): the base shows the raid alert with
+		// the raider and the dark ether lost. A request refused while the base is raided shows the raid popup.
 		[Fact]
 		public void ARequestRefusedWhileTheBaseIsRaidedShowsTheRaidPopup()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
+				world.Server.Account["lootingLogs"] = JsonNode.Parse("{\"1\":{\"enemyNickname\":\"Rival\",\"enemyLevel\":7,\"idPlant\":3,\"reward\":50}}");
 				GoToBase(world);
+				BaseBattleAlertPopup alert = world.Find<BaseBattleAlertPopup>();
+				Assert.Equal("Rival", PrefabWiring.Get<UnityEngine.UI.Text[]>(alert, "m_TextEnemyName")[0].text);
+				Assert.True(PrefabWiring.Get<UICostLinker[]>(alert, "m_CostLinker")[(int)RESOURCE.DARKETHER - 1].gameObject.activeSelf);
+				alert.OnClickBtn_OK();
 
 				world.Server.SetReply("upgradeHall", Replies.Reply("upgradeHall", "'" + ServerError.BASE_RAID_BATTLE_ING + "'", ""));
 				UpgradeHall(world);
@@ -163,18 +172,20 @@ namespace GameTests
 			}
 		}
 
-		// A raid card of area 1 (another player's refinery, its giant in the plant's socket), checked with the
-		// server when clicked and started from the formation panel: the raid runs out its time on the server's
-		// clock, and the damage dealt goes to the server.
+		// A raid card of area 1 (another player's refinery, its giant and tower 1 in the plant's sockets), checked with
+		// the server when clicked and started from the formation panel, whose raid info shows the tower: the raid runs
+		// out its time on the server's clock, and the damage dealt goes to the server.
 		[Fact]
 		public void ABaseRaidCardPlaysToItsResult()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
 				string raid = ",'baseRaid':{'uidBaseRaid':5,'nickname':'Rival','level':5,'hallLevel':1,'raidStartTime':" + Account.Now
-					+ ",'check':0,'giant':{'1':{'idGiant':1,'level':1}},'plant':{'3':{'idPlant':3,'giantSocket':1}}}";
+					+ ",'check':0,'giant':{'1':{'idGiant':1,'level':1}},'tower':{'1':{'idTower':1,'level':1}},'plant':{'3':{'idPlant':3,'giantSocket':1,'towerSocket':{'0':1}}}}";
+				GameFormEditBaseRaidInfoItem raidInfo = PrefabWiring.Get<GameFormEditBaseRaidInfoItem>(PrefabWiring.Get<GameFormEditTabInfoItem>(PrefabWiring.Panel<GameFormEditPanel>(), "m_TabInfoItem"), "m_BaseRaidInfoItem");
 				StageBattle.Start(world, 0, EP_CATEGORY.PVP_BASE_BATTLE, raid.Replace('\'', '"'));
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "requestBaseRaid");
+				Assert.Equal(1, PrefabWiring.Get<TowerListItem[]>(raidInfo, "m_TowerListItems")[0].GetID());
 				GiantHandler.Inst.evtTime(Account.J("{'time':" + PreGameHandler.Inst.serverEndTime + "}"));
 				StageBattle.PlayToTheResult(world);
 

@@ -72,14 +72,15 @@ namespace GameTests
 			}
 		}
 
-		// The attack on the living slot: its hero form, whose start loads the guild battle; the battle runs to
-		// its time limit and the damage on the slot's giant goes to the server.
+		// The attack on the living slot (its giant with tower 1 at level 2): its hero form shows the slot's tower, and its
+		// start loads the guild battle; the battle runs to its time limit and the damage on the slot's giant goes to the server.
 		[Fact]
 		public void TheAttackOnASlotStartsTheGuildBattle()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			using (GameWorld world = GameWorld.StartToLobby(account => account["targetGuildBattleData"]["giantSlot"]["1"]["tower"] = JsonNode.Parse("{\"1\":{\"idTower\":1,\"level\":2}}")))
 			{
 				GameFormEditPanel form = AttackForm(world);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL_NOSIZE, 2), PrefabWiring.Text(world.Find<GameTowerListItem>(), "m_TextLevel"));
 				form.OnClickStartButton();
 				PvpBattle.Plays(world);
 				StageBattle.PlayToTheResult(world);
