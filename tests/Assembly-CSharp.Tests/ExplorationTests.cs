@@ -111,22 +111,25 @@ namespace GameTests
 			return panel;
 		}
 
-		// The panel's auto exploration button, then the start popup's count and start.
-		static void StartAutoExploration(GameWorld world, ExplorationMainPanel panel, int count)
+		// The panel's auto exploration button, then the start popup's count.
+		static AutoExplorationStartPopup AutoExplorationStart(GameWorld world, ExplorationMainPanel panel, int count)
 		{
 			panel.OnClickAutoExplorationButton();
 			AutoExplorationStartPopup start = world.Find<AutoExplorationStartPopup>();
 			start.OnValueChangedSearchCountSlider(count);
-			start.OnClickStartBtn();
+			return start;
 		}
 
-		// The panel's auto exploration button, then the start popup's count (one search) and its settings popup.
+		// The start popup's count, then its start.
+		static void StartAutoExploration(GameWorld world, ExplorationMainPanel panel, int count)
+		{
+			AutoExplorationStart(world, panel, count).OnClickStartBtn();
+		}
+
+		// The start popup's count (one search), then its settings popup.
 		static AutoExplorationSettingPopup AutoExplorationSettings(GameWorld world, ExplorationMainPanel panel)
 		{
-			panel.OnClickAutoExplorationButton();
-			AutoExplorationStartPopup start = world.Find<AutoExplorationStartPopup>();
-			start.OnValueChangedSearchCountSlider(1);
-			start.OnClickSettingBtn();
+			AutoExplorationStart(world, panel, 1).OnClickSettingBtn();
 			return world.Find<AutoExplorationSettingPopup>();
 		}
 
