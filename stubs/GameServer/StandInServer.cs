@@ -3,7 +3,7 @@
 // shipped beside it) and answers the game's packets {"type":"req","cmd":..,"param":{..}} with
 // {"type":"res","cmd":..,"err":null|"<code>","evt":[{"cmd":..,"param":{..}}, ..]}:
 // the platform login (with the account's notices) and the game login with the account (and its hot times pushed after it), every other request with success and
-// the account parts it concerns (no game rules are computed). Purchase verification (iapPurchase)
+// the account parts it concerns (no game rules are computed, but a core enchant's draw). Purchase verification (iapPurchase)
 // is always refused. A test may set the reply to a request with SetReply.
 // The arena socket (/arena) and chat (/chat) are WebSocket channels on the same listener.
 using System;
@@ -151,6 +151,8 @@ namespace GameServer
 						foreach (var area in Account["areas"].AsObject())
 							area.Value["exboss"] = new JsonObject { ["point"] = 0, ["clear"] = 0 };
 						break;
+					case "enchantCore":
+						return Update(cmd, Parts(cmd), Evt("coreEnchantResult", new JsonObject { ["list"] = EnchantCore(param) }));
 				}
 				if (cmd.Contains("WorkRoom"))
 					FinishWorkRoomSlots();
@@ -166,6 +168,48 @@ namespace GameServer
 				if ((int?)slot.Value["status"] == 2 && (long?)slot.Value["endTime"] <= Now)
 					slot.Value["status"] = 3;
 			}
+		}
+
+		// One result a material core, in the request's order: a success drawn at the data set's CoreEnchantRate of the grade
+		// difference (the base's evo less the material's, the chance the client shows) raises the base core's enchant and its
+		// stats' levels, a failure adds the rate's bonus; each costs the CoreCost row of the enchant it tries. The material cores are gone.
+		private JsonArray EnchantCore(JsonObject param)
+		{
+			JsonObject inventory = Account["core"]["inventory"].AsObject();
+			JsonNode core = inventory[param["idCore"].ToString()];
+			int enchant = (int)core["enchant"];
+			var results = new JsonArray();
+			foreach (JsonNode idMaterial in param["idMaterialCores"].AsArray())
+			{
+				JsonNode rate = Data("CoreEnchantRate", (int)core["evo"] - (int)inventory[idMaterial.ToString()]["evo"]);
+				JsonNode cost = Data("CoreCost", ++enchant);
+				bool success = Random.Shared.NextDouble() < Number(rate?["SuccessRate"]);
+				if (success)
+				{
+					core["enchant"] = (int)core["enchant"] + 1;
+					foreach (var stat in core["option"].AsObject())
+						stat.Value["lv"] = (int)stat.Value["lv"] + 1;
+				}
+				else
+					core["enchantBonusRate"] = (double)core["enchantBonusRate"] + Number(rate?["BonusRate"]);
+				results.Add(new JsonObject { ["flag"] = success ? 1 : 0, ["costItemID"] = (int)Number(cost?["CoreEnchantCostItemID"]), ["costItemVal"] = (int)Number(cost?["CoreEnchantCostItemVal"]) });
+				inventory[idMaterial.ToString()] = null;
+			}
+			return results;
+		}
+
+		// The game's data set, shipped beside the program (StreamingAssets/dt): a row of a table by its key.
+		private static readonly Lazy<JsonObject> s_Data = new Lazy<JsonObject>(() =>
+			JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "dt", "dtdatas.json"))).AsObject());
+
+		private static JsonNode Data(string table, int key)
+		{
+			return s_Data.Value[table]?[key.ToString()];
+		}
+
+		private static double Number(JsonNode value)
+		{
+			return value == null ? 0 : double.Parse((string)value);
 		}
 
 		// The area's card that a request names.
@@ -310,7 +354,7 @@ namespace GameServer
 		}
 
 		// Success with the account parts the request concerns, and the pushes some requests answer with.
-		private string Update(string cmd, string[] parts)
+		private string Update(string cmd, string[] parts, params JsonObject[] pushes)
 		{
 			var update = new JsonObject();
 			foreach (string part in parts)
@@ -322,6 +366,8 @@ namespace GameServer
 			var evts = new JsonArray(Evt("time", new JsonObject { ["time"] = Now }));
 			if (update.Count > 0)
 				evts.Add(Evt("update", update));
+			foreach (JsonObject push in pushes)
+				evts.Add(push);
 
 			switch (cmd)
 			{
@@ -343,9 +389,6 @@ namespace GameServer
 				case "extraBossCountReset":
 					// the counts are reset daily: the next reset is the next day's start (server time, UTC)
 					evts.Add(Evt("extraBossResetTime", new JsonObject { ["time"] = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds() }));
-					break;
-				case "enchantCore":
-					evts.Add(Evt("coreEnchantResult", new JsonObject { ["list"] = new JsonArray() }));
 					break;
 				case "inscriptionEnchant":
 					evts.Add(Evt("inscriptionEnchantResult", new JsonObject { ["success"] = true }));

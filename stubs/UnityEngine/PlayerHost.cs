@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, int> s_ArtLengths = new Dictionary<string, int>();
 		static readonly Dictionary<string, Type[]> s_ArtPrefabs = new Dictionary<string, Type[]>();
+		static readonly Dictionary<string, object> s_ArtValues = new Dictionary<string, object>();
 		static readonly Dictionary<Type, Action<Component>> s_ArtChildren = new Dictionary<Type, Action<Component>>();
 		static readonly List<GameObject> s_Taps = new List<GameObject>();
 		static readonly Stopwatch s_Clock = new Stopwatch();
@@ -48,6 +49,11 @@ namespace UnityEngine
 		// of a prefab array (null: an empty slot).
 		public static void SetArtPrefab(Type script, string field, params Type[] scripts) { s_ArtPrefabs[script.FullName + "." + field] = scripts; }
 
+		// A value that a prefab file sets in a field of the script (a count, a flag), where blank art leaves the type's default.
+		public static void SetArtValue(Type script, string field, object value) { s_ArtValues[script.FullName + "." + field] = value; }
+
+		internal static bool ArtValue(string key, out object value) { return s_ArtValues.TryGetValue(key, out value); }
+
 		// What a prefab file holds that no field names (children that its script finds with GetComponentsInChildren):
 		// the host makes them in each blank prefab with the script on its root, once blank art has filled it.
 		public static void SetArtChildren(Type script, Action<Component> children) { s_ArtChildren[script] = children; }
@@ -59,7 +65,7 @@ namespace UnityEngine
 				children(root);
 		}
 
-		internal static bool HasArt(string key) { return s_ArtLengths.ContainsKey(key) || s_ArtPrefabs.ContainsKey(key); }
+		internal static bool HasArt(string key) { return s_ArtLengths.ContainsKey(key) || s_ArtPrefabs.ContainsKey(key) || s_ArtValues.ContainsKey(key); }
 
 		internal static bool HasArtPrefab(string key) { return s_ArtPrefabs.ContainsKey(key); }
 
@@ -150,6 +156,7 @@ namespace UnityEngine
 			s_Scenes.Clear();
 			s_ArtLengths.Clear();
 			s_ArtPrefabs.Clear();
+			s_ArtValues.Clear();
 			s_ArtChildren.Clear();
 			Serialization.Reset();
 			s_Taps.Clear();

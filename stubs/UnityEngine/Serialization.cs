@@ -114,6 +114,8 @@ namespace UnityEngine
 				GameObject go = new GameObject(name ?? componentType.Name, true, asPrefab ? PlayerLoop.s_Assets : PlayerLoop.s_CreationScene);
 				Component c = go.AddComponentQuiet(componentType);
 				FillObject(go, 0, null);
+				if (asPrefab)
+					PlayerHost.ArtChildren(c);
 				return c;
 			}
 			finally
@@ -144,9 +146,11 @@ namespace UnityEngine
 				if (path != null && PlayerHost.HasArt(path + "." + f.Name))
 					key = path + "." + f.Name;
 				object current = f.GetValue(target);
-				object value = (f.FieldType.IsArray || IsList(f.FieldType)) && (current == null || ((ICollection)current).Count == 0) && PlayerHost.ArtLength(key) > 0
-					? ArtArray(f, key, owner, nesting)
-					: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name, key, PlayerHost.ArtPrefab(key, 0));
+				object value;
+				if (!PlayerHost.ArtValue(key, out value))
+					value = (f.FieldType.IsArray || IsList(f.FieldType)) && (current == null || ((ICollection)current).Count == 0) && PlayerHost.ArtLength(key) > 0
+						? ArtArray(f, key, owner, nesting)
+						: BlankValue(f.FieldType, current, owner, depth, nesting, f.Name, key, PlayerHost.ArtPrefab(key, 0));
 				if (!ReferenceEquals(value, current) || f.FieldType.IsValueType)
 					f.SetValue(target, value);
 			}

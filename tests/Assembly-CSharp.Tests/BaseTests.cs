@@ -160,8 +160,15 @@ namespace GameTests
 
 				List<LaboratoryListItem> listed = PrefabWiring.Get<List<LaboratoryListItem>>(PrefabWiring.Panel<LaboratoryPanel>(), "m_SlotList");
 				Assert.Equal(new[] { 1 }, listed.Select(item => item.researchSkillData.ID));
-				// Its row shows an icon a role that the research targets (ResearchSkill.TargetRole: all five).
+				// Its row shows an icon a role that the research targets (ResearchSkill.TargetRole: all five), so does its popup,
+				// whose owned hero list shows the heroes of those roles (all but hero 6, a tank too: all six), a row a hero.
 				Assert.Equal(5, PrefabWiring.Get<UnityEngine.UI.Image[]>(listed[0], "m_TargetGroupObject").Count(icon => icon.gameObject.activeSelf));
+				listed[0].OnClickButton();
+				world.RunUntil(() => world.Find<LaboratoryUpgradePopup>() != null);
+				Assert.Equal(5, PrefabWiring.Get<UnityEngine.UI.Image[]>(world.Find<LaboratoryUpgradePopup>(), "m_TargetGroupImage").Count(icon => icon.gameObject.activeSelf));
+				world.Find<LaboratoryUpgradePopup>().OnClickBtn_ShowOwnedHeroList();
+				world.RunUntil(() => world.Find<OwnedHeroListPopup>() != null);
+				Assert.Equal(6, UnityEngine.Object.FindObjectsOfType<OwnedHeroListItem>().Count(row => row.GetComponentInChildren<HeroListItem>(false) != null));
 			}
 		}
 

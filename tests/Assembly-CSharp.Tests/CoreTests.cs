@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -35,7 +36,8 @@ namespace GameTests
 		[Fact]
 		public void MoveFromACoresInfoToEnchantAndSellOnTheSalePage()
 		{
-			using (GameWorld world = GameWorld.StartToLobby())
+			// core 1 with a stat (CoreStat 1, at level 1) that its enchant raises
+			using (GameWorld world = GameWorld.StartToLobby(account => account["core"]["inventory"]["1"]["option"] = JsonNode.Parse("{\"0\":{\"id\":1,\"lv\":1}}")))
 			{
 				UICoreDetailPageHandler page = CorePage();
 				PlayerHost.Tap(GameWorld.MenuButton("Core"));
@@ -50,16 +52,23 @@ namespace GameTests
 				UICoreEnchantSubPage enchant = world.Find<UICoreEnchantSubPage>();
 				Assert.Equal(idCore, Get<int>(enchant, "m_IDBaseCore"));
 
-				// Core 3 as the material; the server's answer: the base core one enchant up, the material gone.
+				// Core 3 as the material, of the same evolution (CoreEnchantRate 0: sure to succeed); the server's answer: one
+				// success, the base core one enchant up, the material gone.
 				ListItem(3).OnClickItem();
-				world.Server.Account["core"]["inventory"]["1"]["enchant"] = 1;
-				world.Server.Account["core"]["inventory"]["3"] = null;
 				enchant.OnClickEnchantButton();
 				world.RunUntil(() => world.Find<CoreEnchantResultPopup>() != null);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "enchantCore" && (int)p["param"]["idCore"] == 1 && p["param"]["idMaterialCores"].ToJsonString() == "[3]");
 				CoreEnchantResultPopup result = world.Find<CoreEnchantResultPopup>();
 				Assert.Equal(AccountDataStore.instance.GetCoreData(1).name, Text(result, "m_CoreNameText"));
 				Assert.Equal(1, AccountDataStore.instance.GetCoreData(1).enchant);
+				// The popup's row of the material plays its success, then the popup ends: the stat changes and the result info show.
+				world.RunUntil(() => Get<GameObject>(result, "m_ResultInfoObject").activeSelf);
+				CoreEnchantResultListItem row = Assert.Single(UnityEngine.Object.FindObjectsOfType<CoreEnchantResultListItem>());
+				Assert.Equal(3, row.GetComponentInChildren<CoreListItem>(false).coreData.idCore);
+				Assert.Equal("100% " + Datatable.Inst.GetUIText(UITextEnum.CORE_ENCHANT_RESULT_SUCCESS), Text(row, "m_RateText") + " " + Text(row, "m_ResutText"));
+				StatChangeInfoRawItem[] stats = Get<StatChangeInfoRawItem[]>(Get<StatChangeInfoItem>(result, "m_StatInfoItem"), "m_StatInfoRowItems");
+				Assert.Equal(new[] { "111 -> 124" }, Array.ConvertAll(Array.FindAll(stats, stat => stat.gameObject.activeSelf), stat => Text(stat, "m_BeforeText") + " -> " + Text(stat, "m_AfterText")));
+				Assert.False(Get<STButton>(result, "m_SkipButton").gameObject.activeSelf);
 				result.OnClickHideButton();
 				world.RunUntil(() => ListItem(3) == null);
 

@@ -71,6 +71,13 @@ namespace GameTests
 				Get<List<GameFormEditCharListItem>>(page, "m_Slots")[0].OnClickButton();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DeckSetting) && !PanelManager.inst.isShowingPanel);
 				Assert.Contains(Panel<DeckSettingPanel>().GetComponentsInChildren<HeroBanListItem>(), ban => Get<int>(ban, "m_idHero") == 3);
+
+				// The reward tab: a ranking a row, with its reward (DuelRankReward: gems).
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Duel) && !PanelManager.inst.isShowingPanel);
+				Get<TabButtonGroup>(Panel<DuelPanel>(), "m_TabButtonGroup").OnTouchTabButton(2);
+				STScrollRect rows = Get<STScrollRect>(world.Find<DuelSubPageReward>(), "m_ScrollRect");
+				Assert.Equal(new[] { "12 0 0", "12 0 0", "12 0 0" }, Enumerable.Range(0, rows.count).Select(i => string.Join(" ", Get<RewardItemSlotItem[]>(rows[i], "m_RewardItemSlots").Select(slot => slot.gameObject.activeSelf ? slot.idItem : 0))));
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameTests.PrefabWiring;
@@ -142,6 +143,42 @@ namespace GameTests
 				world.RunUntil(() => AccountDataStore.instance.GetItemCount(1002) == 1);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "craftItem" && p["param"]["craftItems"].ToJsonString() == "[{\"idItem\":1002,\"count\":1}]");
 				Assert.Equal("Shield x1", SlideMessage());
+
+				// Equipped (the server's answer: the shield in slot 1, gone from the items): its stat floats up as a label.
+				world.Server.Account["heroes"]["1"]["item"]["1"] = 1002;
+				world.Server.Account["items"]["1002"] = 0;
+				itemPage.OnClickEquipBtn();
+				world.RunUntil(() => world.Find<ShowLabelLinker>() != null);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "equipItem" && (int)p["param"]["idHero"] == 1);
+				Assert.Equal("VIT <color=cyan>+5</color>", Text(world.Find<ShowLabelLinker>(), "m_Text"));
+			}
+		}
+
+		// The hero list's filter popup: the tank role picked and applied leaves the tanks in the list (heroes 1 and 6);
+		// its sort buttons sort what is left.
+		[Fact]
+		public void TheHeroListFiltersByRole()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				PlayerHost.Tap(GameWorld.MenuButton("Hero"));
+				world.RunUntil(() => ListItem(1) != null);
+				HeroFilterHandler filter = world.Find<HeroFilterHandler>();
+				filter.OnClickBtn_Filter();
+				world.RunUntil(() => world.Find<HeroFilterPopup>() != null);
+				HeroFilterPopup popup = world.Find<HeroFilterPopup>();
+				Get<CoreListFilterButtonItem[]>(popup, "m_RoleButtons")[(int)ROLE.TANK].OnClickItem();
+				popup.OnClickApplyButton();
+
+				Assert.Equal(new[] { 1, 6 }, Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<HeroListItem>(), item => item.GetID()).OrderBy(id => id));
+				Assert.False(Get<GameObject>(filter, "m_EmptyObj").activeSelf);
+
+				// Sorted by level, which its sort button shows, downwards; the filter stays.
+				HeroList list = world.Find<HeroList>();
+				list.OnClickBtn_SortByLevel();
+				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(Get<SortButtonGroup>(list, "m_SortButtonGroup"), "m_SelectObjects").Select(mark => mark.activeSelf));
+				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(Get<SortButtonGroup>(list, "m_SortButtonGroup"), "m_DescendingObjects").Select(mark => mark.activeSelf));
+				Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<HeroListItem>().Length);
 			}
 		}
 

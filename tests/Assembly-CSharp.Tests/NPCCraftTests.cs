@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -20,6 +21,9 @@ namespace GameTests
 				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 1 };
 				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				// Its craft button marks the mix; its work slots: one, the others locked.
+				Assert.Equal(new[] { false, true, false, false, false }, Get<GameObject[]>(Get<NPCCraftButton>(panel, "m_Craft0Button"), "m_CraftTypeObjects").Select(mark => mark.activeSelf));
+				Assert.Equal(new[] { false, true, true }, Get<NPCAssignHeroInfoLinker[]>(Get<NPCSlotItem>(panel, "m_NPCSlotItem"), "m_NPCAssignHeroInfoLinker").Select(slot => Get<GameObject>(slot, "m_LockObj").activeSelf));
 
 				panel.OnClickCraftButton(0);
 				world.RunUntil(() => world.Find<NPCCraftMixListItem>() != null);

@@ -48,6 +48,13 @@ namespace GameTests
 				Assert.Equal(10, AccountDataStore.instance.GetItemCount(3001));
 				Assert.Equal(200, AccountDataStore.instance.user.tCash);
 				Assert.Null(GlobalPopupManager.Inst.GetPopup(Get<SummonShopDetailPopup>(panel, "m_DetailPopupPrefab")));   // closed
+
+				// The goods' summon list: the rates by evolution grade, highest first (its hero piece, of a hero of grade 1), its piece a main item.
+				Object.FindObjectOfType<SummonShopListItem>().OnClickSummonListButton();
+				world.RunUntil(() => Object.FindObjectOfType<SummonShopSummonListPopup>() != null);
+				SummonShopSummonListPopup list = Object.FindObjectOfType<SummonShopSummonListPopup>();
+				Assert.Equal(new[] { "(0.0%)", "(0.0%)", "(100.0%)" }, Get<SummonShopSummonCharacterRateItem[]>(list, "m_CharacterRateItems").Select(rate => Get<STText>(rate, "m_RateText").text));
+				Assert.Equal(3001, Get<RewardItemSlotItem>(Object.FindObjectOfType<SummonShopNotHeroListItem>(), "m_RewardItemSlotItem").idItem);
 			}
 		}
 

@@ -55,8 +55,10 @@ namespace GameTests
 			{
 				StageBattle.SaveForm(GameFormBattleType.WorldBoss, 1, 3);
 				GameFormEditPanel form = FormationTests.ShowCard(world, 2, EP_CATEGORY.STAGE_WORLDBOSS);
-				// Hero 3's slot shows the icon of the option that bans its role (WorldBossOption 2), hero 1's none.
-				Assert.Equal(new[] { "False False", "True False" }, PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems").Take(2)
+				// The boss's two options named; hero 1's slot shows the icon of option 1 (its role and group), hero 3's also
+				// that of option 2, which bans its role.
+				Assert.Equal(new[] { "Physical attack +<color=#FFFFFFFF>10%</color>", "Healers can't join" }, PrefabWiring.Get<WorldBossOptionItem[]>(world.Find<WorldBossInfoItem>(), "m_OptionItems").Select(option => PrefabWiring.Text(option, "m_Desc")));
+				Assert.Equal(new[] { "True False", "True True" }, PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems").Take(2)
 					.Select(slot => string.Join(" ", PrefabWiring.Get<STImage[]>(PrefabWiring.Get<GameCharListItem>(slot, "m_GameCharListItem"), "m_StatIcons").Select(icon => icon.gameObject.activeSelf))));
 
 				form.OnClickStartButton();
@@ -64,6 +66,12 @@ namespace GameTests
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_INCLUDE_DISABLE_HERO), PrefabWiring.SlideMessage());
 				Assert.Equal(PlaySceneType.Lobby, BaseOperatorUnit.instance.sceneType);
 				Assert.False(DeviceSaveManager.Inst.IsSavedInStageInfoData());
+
+				// The slot's hero list marks its rows the same way.
+				PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems")[0].OnClickButton();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DeckSetting) && HeroTests.ListItem(3) != null);
+				Assert.Equal(new[] { "True False", "True True" }, new[] { 1, 3 }.Select(idHero =>
+					string.Join(" ", PrefabWiring.Get<STImage[]>(HeroTests.ListItem(idHero), "m_StatIcons").Select(icon => icon.gameObject.activeSelf))));
 			}
 		}
 	}
