@@ -181,7 +181,7 @@ namespace GameTests
 
 		// The stop settings, picked on the settings popup's stop tab, which starts: an item of a rank to stop on (after
 		// the other item card is taken), then (kept for the next start) a card kind to stop on (the gold card, named), then
-		// a search the energy cannot pay (the stage card not played, as the play tab says).
+		// a search the energy cannot pay (the stage card not played: no form marked for auto exploration, then the play tab).
 		[Fact]
 		public void AutoExplorationStopsOnTheItemTheCardAndTheCostSet()
 		{
@@ -207,12 +207,18 @@ namespace GameTests
 				result = AutoExplorationResult(world);
 				Assert.Equal("Auto exploration result reason card Gold card", Text(result, "m_ReasonText"));
 
-				// The player takes the gold (the answer brings the energy the server keeps: none) and, on the settings popup's
-				// play tab, plays no monster stage card.
+				// The player takes the gold (the answer brings the energy the server keeps: none). With the player's form in
+				// slot 2 and none marked for auto exploration, the stage card is left as a card not played is; then, on the
+				// settings popup's play tab, the player plays no monster stage card.
 				result.Hide();
 				world.Server.Account["user"]["energyCount"] = 0;
 				panel.explorationCardItems[0].OnClickItem();
 				world.RunUntil(() => panel.explorationCardItems[0].isClear);
+				DeviceSaveManager.Inst.SaveGameFormData(GameFormBattleType.Stage5, 0, GameFormType.Deck5.GetNewGameFormData(), 1);
+				StartAutoExploration(world, panel, 1);
+				result = AutoExplorationResult(world);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_COST), Text(result, "m_ReasonText"));
+				result.Hide();
 				settings = AutoExplorationSettings(world, panel);
 				Get<TabButtonGroup>(settings, "m_TabButtonGroup").OnTouchTabButton(1);
 				Assert.Equal(new[] { false, true }, Get<STScrollRect[]>(settings, "m_ScrollRects").Select(tab => tab.gameObject.activeSelf));

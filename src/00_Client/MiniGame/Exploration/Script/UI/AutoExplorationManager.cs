@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using EnumExtensions;
 using UnityEngine;
 
 /// <summary>
@@ -172,6 +173,10 @@ public class AutoExplorationManager : MonoBehaviour
 				item.DoOpen();
 				return true;
 			}
+
+			// 자동 탐색 편성이 없으면 (힘의 시험은 제 편성으로 싸운다) 전투는 버튼이 꺼진 카드처럼 넘긴다.
+			if ((EP_CATEGORY)epData.category != EP_CATEGORY.GROUP_BATTLE && DeviceSaveManager.Inst.LoadGameFormAutoData(epData.gameFormBattleType.GetGameFormType()) == null)
+				continue;
 
 			// 전투는 한 번만 : 이미 싸운 카드는 남겨 둔다.
 			if (epData.isFirstBattle)
