@@ -254,13 +254,15 @@ namespace GameTests
 
 		// Area 3, the last of region 1 (areas 1 and 2 cleared), whose boss stage has its star and no clear flag yet:
 		// opened from the list, the panel shows the area's clear popup with its star table (grade 1's stages, the boss
-		// apart); once it is closed (the flag saved), the whole region is cleared and the review popup follows.
+		// apart); once it is closed (the flag saved), the whole region is cleared and the review popup follows, and the
+		// lobby's hard mode opens the region's hard area.
 		[Fact]
 		public void TheLastAreaOfARegionClearedShowsItsClearPopupThenTheReviewPopup()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(account =>
 			{
 				account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{},\"2\":{}}");
+				account["areas"]["2"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["areas"]["3"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["stageLogs"]["3"] = JsonNode.Parse("{\"stage\":{\"303\":{\"stageStar\":1}}}");
 				account["mainQuests"]["1"] = 3;	// main quest 3: stage 303, the stage cleared last
@@ -287,6 +289,26 @@ namespace GameTests
 				clear.Hide();
 				world.RunUntil(() => world.Find<ReviewPopup>() != null);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "clientData" && p["param"]["clientData"]["areaClearFlags"]["3"] != null);
+
+				// Back in the lobby, the hard mode shows: its button opens the hard region's area, which the region on the
+				// world map lists and searches.
+				world.Find<ReviewPopup>().Hide();
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.AreaList) && !PanelManager.inst.isShowingPanel);
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+				LobbyMainPanel lobby = Panel<LobbyMainPanel>();
+				Assert.True(Get<LobbyMainPanel.DifficultyButton[]>(lobby, "m_DifficultyButtons")[1].m_ButtonObject.activeSelf);
+				world.Server.Account["areas"]["4"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");	// the open area that the server's answer brings
+				lobby.OnClickHardMode();
+				ExplorationEnterItem region = Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[1];
+				world.RunUntil(() => !Get<GameObject>(region, "m_LockObject").activeSelf);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "openArea" && (int)p["param"]["idSearch"] == 4);
+				AreaListItem hard = OpenAreaList(world);
+				Assert.Equal("Kingdom Border (Hard)", Text(Panel<AreaListPanel>(), "m_RegionNameText"));
+				hard.OnClickArea();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 4);
 			}
 		}
 
