@@ -52,6 +52,16 @@ namespace GameTests
 				world.RunUntil(() => world.Find<GuildBattleLogListItem>() != null);
 				Assert.Equal("600", PrefabWiring.Text(world.Find<GuildBattleLogListItem>(), "m_DamageText"));
 				Assert.True(PrefabWiring.Get<GameObject>(world.Find<GuildBattleLogListItem>(), "m_AttackObj").activeSelf);
+
+				// The target guild's defence log: a row a guild that attacked it.
+				world.Find<GuildBattleLogPopup>().OnClickClose();
+				world.Server.Account["guildBattleDefenseLogs"] = JsonNode.Parse("[{\"_id\":\"d1\",\"nickname\":\"Raider\",\"gid\":\"g3\",\"guildName\":\"Raiders\",\"guildLevel\":3,\"idGiant\":1,\"damage\":200},"
+					+ "{\"_id\":\"d2\",\"nickname\":\"Player\",\"gid\":\"g1\",\"guildName\":\"Giants\",\"guildLevel\":1,\"idGiant\":1,\"damage\":100}]");
+				world.Find<GuildEnemyInfoSubPage>().OnClickBtnHistory();
+				world.RunUntil(() => world.Find<GuildDefenseLogListItem>() != null);
+				GuildDefenseLogPopup defenceLog = world.Find<GuildDefenseLogListItem>().GetComponentInParent<GuildDefenseLogPopup>();
+				Assert.Equal(new[] { "3 Raiders", "1 Giants" }, defenceLog.GetComponentsInChildren<NameLevelInfoItem>(false).Select(item => PrefabWiring.Text(item, "m_LevelText") + " " + PrefabWiring.Text(item, "m_NameText")));
+				Assert.False(PrefabWiring.Get<GameObject>(defenceLog, "m_EmptyObject").activeSelf);
 			}
 		}
 
@@ -130,7 +140,8 @@ namespace GameTests
 			}
 		}
 
-		// Before the guild is placed in the battle, a click on an empty defence slot opens the defence setting for it.
+		// Before the guild is placed in the battle, a click on an empty defence slot opens the defence setting for it: a
+		// giant's row shows the giant's info, whose select button picks it for the slot, sent as the setting closes.
 		[Fact]
 		public void AnEmptyDefenceSlotOpensTheDefenceSetting()
 		{
@@ -142,6 +153,15 @@ namespace GameTests
 
 				Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBattleGiantSlotListItem>(), slot => PrefabWiring.Text(slot, "m_IndexText") == "3").OnClickSlot();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBattleDefenseSetting) && !PanelManager.inst.isShowingPanel);
+
+				world.Find<GuildBattleDefenseSettingPanel>().GetComponentInChildren<GiantListItem>(false).OnClickBtn_Touch();
+				GiantAndTowerInfoItem info = world.Find<GiantAndTowerInfoItem>();
+				Assert.True(PrefabWiring.Get<GameObject>(info, "m_ButtonObject").activeSelf);
+				info.OnClickSelectButton();
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "setGiantInSlot"));
+				JsonObject sent = world.Server.Received.Single(p => (string)p["cmd"] == "setGiantInSlot");
+				Assert.Equal(new[] { 3, 1 }, new[] { (int)sent["param"]["slotIndex"], (int)sent["param"]["idGiant"] });
 			}
 		}
 
