@@ -181,7 +181,7 @@ namespace GameTests
 
 		// The stop settings, picked on the settings popup's stop tab, which starts: an item of a rank to stop on (after
 		// the other item card is taken), then (kept for the next start) a card kind to stop on (the gold card, named), then
-		// a search the energy cannot pay (the stage card not played, as the play tab says).
+		// a search the energy cannot pay (the stage card not played: no form marked for auto exploration, then the play tab).
 		[Fact]
 		public void AutoExplorationStopsOnTheItemTheCardAndTheCostSet()
 		{
@@ -207,12 +207,20 @@ namespace GameTests
 				result = AutoExplorationResult(world);
 				Assert.Equal("Auto exploration result reason card Gold card", Text(result, "m_ReasonText"));
 
-				// The player takes the gold (the answer brings the energy the server keeps: none) and, on the settings popup's
-				// play tab, plays no monster stage card.
+				// The player takes the gold (the answer brings the energy the server keeps: none). With the player's form in
+				// slot 2 and none marked for auto exploration, the stage card is left as a card not played is; then, that form
+				// marked, on the settings popup's play tab, the player plays no monster stage card.
 				result.Hide();
 				world.Server.Account["user"]["energyCount"] = 0;
 				panel.explorationCardItems[0].OnClickItem();
 				world.RunUntil(() => panel.explorationCardItems[0].isClear);
+				GameFormData form = GameFormType.Deck5.GetNewGameFormData();
+				DeviceSaveManager.Inst.SaveGameFormData(GameFormBattleType.Stage5, 0, form, 1);
+				StartAutoExploration(world, panel, 1);
+				result = AutoExplorationResult(world);
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.AUTO_EXPLORATION_RESULT_REASON_COST), Text(result, "m_ReasonText"));
+				result.Hide();
+				DeviceSaveManager.Inst.SaveGameFormData(GameFormType.Deck5, form, 1, true);
 				settings = AutoExplorationSettings(world, panel);
 				Get<TabButtonGroup>(settings, "m_TabButtonGroup").OnTouchTabButton(1);
 				Assert.Equal(new[] { false, true }, Get<STScrollRect[]>(settings, "m_ScrollRects").Select(tab => tab.gameObject.activeSelf));
@@ -248,13 +256,15 @@ namespace GameTests
 
 		// Area 3, the last of region 1 (areas 1 and 2 cleared), whose boss stage has its star and no clear flag yet:
 		// opened from the list, the panel shows the area's clear popup with its star table (grade 1's stages, the boss
-		// apart); once it is closed (the flag saved), the whole region is cleared and the review popup follows.
+		// apart); once it is closed (the flag saved), the whole region is cleared and the review popup follows, and the
+		// lobby's hard mode opens the region's hard area.
 		[Fact]
 		public void TheLastAreaOfARegionClearedShowsItsClearPopupThenTheReviewPopup()
 		{
 			using (GameWorld world = GameWorld.StartToLobby(account =>
 			{
 				account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{},\"2\":{}}");
+				account["areas"]["2"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["areas"]["3"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["stageLogs"]["3"] = JsonNode.Parse("{\"stage\":{\"303\":{\"stageStar\":1}}}");
 				account["mainQuests"]["1"] = 3;	// main quest 3: stage 303, the stage cleared last
@@ -281,6 +291,26 @@ namespace GameTests
 				clear.Hide();
 				world.RunUntil(() => world.Find<ReviewPopup>() != null);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "clientData" && p["param"]["clientData"]["areaClearFlags"]["3"] != null);
+
+				// Back in the lobby, the hard mode shows: its button opens the hard region's area, which the region on the
+				// world map lists and searches.
+				world.Find<ReviewPopup>().Hide();
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.AreaList) && !PanelManager.inst.isShowingPanel);
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+				LobbyMainPanel lobby = Panel<LobbyMainPanel>();
+				Assert.True(Get<LobbyMainPanel.DifficultyButton[]>(lobby, "m_DifficultyButtons")[1].m_ButtonObject.activeSelf);
+				world.Server.Account["areas"]["4"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");	// the open area that the server's answer brings
+				lobby.OnClickHardMode();
+				ExplorationEnterItem region = Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[1];
+				world.RunUntil(() => !Get<GameObject>(region, "m_LockObject").activeSelf);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "openArea" && (int)p["param"]["idSearch"] == 4);
+				AreaListItem hard = OpenAreaList(world);
+				Assert.Equal("Kingdom Border (Hard)", Text(Panel<AreaListPanel>(), "m_RegionNameText"));
+				hard.OnClickArea();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 4);
 			}
 		}
 
