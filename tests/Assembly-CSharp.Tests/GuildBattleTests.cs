@@ -52,6 +52,15 @@ namespace GameTests
 				world.RunUntil(() => world.Find<GuildBattleLogListItem>() != null);
 				Assert.Equal("600", PrefabWiring.Text(world.Find<GuildBattleLogListItem>(), "m_DamageText"));
 				Assert.True(PrefabWiring.Get<GameObject>(world.Find<GuildBattleLogListItem>(), "m_AttackObj").activeSelf);
+				// Its perfect wins' tab: the guild beaten, a giant each.
+				world.Server.Account["guildBattleFullyLogs"] = JsonNode.Parse("[{\"level\":2,\"name\":\"Rivals\",\"actionTime\":1,\"giant\":[{\"idGiant\":1,\"level\":3},{\"idGiant\":1,\"level\":2}]}]");
+				world.Find<GuildBattleLogPopup>().OnClickClose();
+				panel.OnClickBtnHistory();
+				world.RunUntil(() => world.Find<GuildBattleLogPopup>() != null && !GiantHandler.Inst.isRequesting);
+				PrefabWiring.Get<TabButtonGroup>(world.Find<GuildBattleLogPopup>(), "m_TabButtonGroup").OnTouchTabButton(2);
+				GuildPerfectWinLogListItem perfectWin = world.Find<GuildPerfectWinLogListItem>();
+				Assert.Equal("Rivals", PrefabWiring.Text(perfectWin.GetComponentInChildren<NameLevelInfoItem>(false), "m_NameText"));
+				Assert.Equal(2, perfectWin.GetComponentsInChildren<GameGiantListItem>(false).Length);
 
 				// The target guild's defence log: a row a guild that attacked it.
 				world.Find<GuildBattleLogPopup>().OnClickClose();
