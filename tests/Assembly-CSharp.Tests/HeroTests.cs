@@ -176,8 +176,9 @@ namespace GameTests
 				// Sorted by level, which its sort button shows, downwards; the filter stays.
 				HeroList list = world.Find<HeroList>();
 				list.OnClickBtn_SortByLevel();
-				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(Get<SortButtonGroup>(list, "m_SortButtonGroup"), "m_SelectObjects").Select(mark => mark.activeSelf));
-				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(Get<SortButtonGroup>(list, "m_SortButtonGroup"), "m_DescendingObjects").Select(mark => mark.activeSelf));
+				SortButtonGroup sort = Get<SortButtonGroup>(list, "m_SortButtonGroup");
+				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(sort, "m_SelectObjects").Select(mark => mark.activeSelf));
+				Assert.Equal(new[] { false, true, false }, Get<GameObject[]>(sort, "m_DescendingObjects").Select(mark => mark.activeSelf));
 				Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<HeroListItem>().Length);
 			}
 		}

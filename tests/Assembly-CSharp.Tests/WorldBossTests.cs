@@ -47,6 +47,12 @@ namespace GameTests
 			}
 		}
 
+		// Which of a hero slot's or hero row's option icons show.
+		static string Marks(Component item)
+		{
+			return string.Join(" ", PrefabWiring.Get<STImage[]>(item, "m_StatIcons").Select(icon => icon.gameObject.activeSelf));
+		}
+
 		// The season 2 boss bans hero 3's role: the formation panel's start refuses a form holding hero 3 and loads nothing.
 		[Fact]
 		public void AWorldBossFormWithABannedHeroDoesNotStart()
@@ -59,7 +65,7 @@ namespace GameTests
 				// that of option 2, which bans its role.
 				Assert.Equal(new[] { "Physical attack +<color=#FFFFFFFF>10%</color>", "Healers can't join" }, PrefabWiring.Get<WorldBossOptionItem[]>(world.Find<WorldBossInfoItem>(), "m_OptionItems").Select(option => PrefabWiring.Text(option, "m_Desc")));
 				Assert.Equal(new[] { "True False", "True True" }, PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems").Take(2)
-					.Select(slot => string.Join(" ", PrefabWiring.Get<STImage[]>(PrefabWiring.Get<GameCharListItem>(slot, "m_GameCharListItem"), "m_StatIcons").Select(icon => icon.gameObject.activeSelf))));
+					.Select(slot => Marks(PrefabWiring.Get<GameCharListItem>(slot, "m_GameCharListItem"))));
 
 				form.OnClickStartButton();
 
@@ -70,8 +76,7 @@ namespace GameTests
 				// The slot's hero list marks its rows the same way.
 				PrefabWiring.Get<System.Collections.Generic.List<GameFormEditCharListItem>>(form, "m_SlotItems")[0].OnClickButton();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.DeckSetting) && HeroTests.ListItem(3) != null);
-				Assert.Equal(new[] { "True False", "True True" }, new[] { 1, 3 }.Select(idHero =>
-					string.Join(" ", PrefabWiring.Get<STImage[]>(HeroTests.ListItem(idHero), "m_StatIcons").Select(icon => icon.gameObject.activeSelf))));
+				Assert.Equal(new[] { "True False", "True True" }, new[] { 1, 3 }.Select(idHero => Marks(HeroTests.ListItem(idHero))));
 			}
 		}
 	}
