@@ -37,9 +37,9 @@ namespace GameServer
 			{ "craftAssign", new[] { "user", "heroes", "npc", "items" } },
 			{ "gatherAssign", new[] { "heroes", "gather", "areas" } },
 			{ "inscriptionAssign", new[] { "user", "heroes", "npc", "items" } },
-			{ "completeAssign", new[] { "user", "heroes", "gather", "items" } },
-			{ "instantlyCompleteAssign", new[] { "user", "heroes", "gather", "items" } },
-			{ "cancelAssign", new[] { "heroes" } },
+			{ "completeAssign", new[] { "user", "heroes", "gather", "npc", "items" } },
+			{ "instantlyCompleteAssign", new[] { "user", "heroes", "gather", "npc", "items" } },
+			{ "cancelAssign", new[] { "heroes", "npc" } },
 
 			// battle
 			{ "startBattle", new[] { "user", "areas" } },

@@ -172,17 +172,25 @@ namespace GameServer
 
 		// One result a material core, in the request's order: a success drawn at the data set's CoreEnchantRate of the grade
 		// difference (the base's evo less the material's, the chance the client shows) raises the base core's enchant and its
-		// stats' levels, a failure adds the rate's bonus; each costs the CoreCost row of the enchant it tries. The material cores are gone.
+		// stats' levels, a failure adds the rate's bonus; each costs the CoreCost row of the enchant it tries, at the base core's
+		// evo and rank as the client prices it (SettingWorld's CoreEnchantCostEvoFactor, CoreEnchantCostRankFactor), taken from
+		// the account's gold (the rows' cost item). The material cores are gone.
 		private JsonArray EnchantCore(JsonObject param)
 		{
 			JsonObject inventory = Account["core"]["inventory"].AsObject();
 			JsonNode core = inventory[param["idCore"].ToString()];
+			JsonNode user = Account["user"];
 			int enchant = (int)core["enchant"];
+			double price = Math.Pow((int)core["evo"], Number(Data("SettingWorld", "CoreEnchantCostEvoFactor")["Value"]))
+				* (1 + Number(Data("SettingWorld", "CoreEnchantCostRankFactor")["Value"]) * ((int)core["rank"] - 1));
 			var results = new JsonArray();
 			foreach (JsonNode idMaterial in param["idMaterialCores"].AsArray())
 			{
 				JsonNode rate = Data("CoreEnchantRate", (int)core["evo"] - (int)inventory[idMaterial.ToString()]["evo"]);
 				JsonNode cost = Data("CoreCost", ++enchant);
+				int costValue = (int)(Number(cost?["CoreEnchantCostItemVal"]) * price);
+				user["gold"] = (int)user["gold"] - costValue;
+				user["tGold"] = (int)user["tGold"] - costValue;
 				bool success = Random.Shared.NextDouble() < Number(rate?["SuccessRate"]);
 				if (success)
 				{
@@ -192,7 +200,7 @@ namespace GameServer
 				}
 				else
 					core["enchantBonusRate"] = (double)core["enchantBonusRate"] + Number(rate?["BonusRate"]);
-				results.Add(new JsonObject { ["flag"] = success ? 1 : 0, ["costItemID"] = (int)Number(cost?["CoreEnchantCostItemID"]), ["costItemVal"] = (int)Number(cost?["CoreEnchantCostItemVal"]) });
+				results.Add(new JsonObject { ["flag"] = success ? 1 : 0, ["costItemID"] = (int)Number(cost?["CoreEnchantCostItemID"]), ["costItemVal"] = costValue });
 				inventory[idMaterial.ToString()] = null;
 			}
 			return results;
@@ -202,7 +210,7 @@ namespace GameServer
 		private static readonly Lazy<JsonObject> s_Data = new Lazy<JsonObject>(() =>
 			JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "dt", "dtdatas.json"))).AsObject());
 
-		private static JsonNode Data(string table, int key)
+		private static JsonNode Data(string table, object key)
 		{
 			return s_Data.Value[table]?[key.ToString()];
 		}

@@ -29,12 +29,12 @@ namespace GameTests
 			world.Find<HallUpgradePopup>().OnClickBtnUpgrade();
 		}
 
-		// The hall's upgrade starts, its dark ether short (Hall 2: 100) paid in gems as the "resources needed" popup prices
-		// it: its working icon shows over the hall until another panel covers the base.
+		// The hall's upgrade starts, its dark ether short (Hall 2: 100, the player has 80) paid in gems as the "resources
+		// needed" popup prices it (BaseResourceCost: from 1 gem): its working icon shows over the hall until another panel covers the base.
 		[Fact]
 		public void HallUpgradeStartsFromTheBaseReachedByTheLobbyButton()
 		{
-			using (GameWorld world = GameWorld.StartToLobby(account => account["baseData"]["darkether"] = 0))
+			using (GameWorld world = GameWorld.StartToLobby(account => account["baseData"]["darkether"] = 80))
 			{
 				GoToBase(world);
 
@@ -42,7 +42,7 @@ namespace GameTests
 				world.Server.SetReply("upgradeHall", Replies.Update("upgradeHall", "{'hall':{'level':1,'upgradeTime':" + end + "}}"));
 				UpgradeHall(world);
 				SystemTwoButtonCostRewardPopup needed = world.Find<SystemTwoButtonCostRewardPopup>();
-				Assert.Equal(new[] { "100" }, PrefabWiring.Get<UICostLinker[]>(needed, "m_ResourceCostLinker").Where(cost => cost.gameObject.activeSelf).Select(cost => PrefabWiring.Text(cost, "m_Text_Cost")));
+				Assert.Equal(new[] { "20" }, PrefabWiring.Get<UICostLinker[]>(needed, "m_ResourceCostLinker").Where(cost => cost.gameObject.activeSelf).Select(cost => PrefabWiring.Text(cost, "m_Text_Cost")));
 				Assert.Equal(1, PrefabWiring.Get<UICostButtonLinker>(needed, "m_CostButtonItem").GetCostValue);
 				needed.OnClickButton(0);
 				world.RunUntil(() => AccountDataStore.instance.hall.upgradeTime == end, 300);

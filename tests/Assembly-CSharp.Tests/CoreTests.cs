@@ -31,13 +31,22 @@ namespace GameTests
 		}
 
 		// The lobby menu's core button opens the panel on its info page with the list's first core; the core's enchant button opens
-		// the enchant page with that core as the base, which a material enchants (the result popup shows);
+		// the enchant page with that core as the base, which a material enchants for gold (the result popup shows);
 		// the evolution and synthesis tabs show their pages; the sale tab sells a core.
 		[Fact]
 		public void MoveFromACoresInfoToEnchantAndSellOnTheSalePage()
 		{
-			// core 1 with a stat (CoreStat 1, at level 1) that its enchant raises
-			using (GameWorld world = GameWorld.StartToLobby(account => account["core"]["inventory"]["1"]["option"] = JsonNode.Parse("{\"0\":{\"id\":1,\"lv\":1}}")))
+			// core 1 of evo 2 (the list's first, by evo), enchanted three times, with a stat (CoreStat 1, at level 1) that its
+			// enchant raises; core 2 of evo 2, core 3 of evo 3
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				JsonNode inventory = account["core"]["inventory"];
+				inventory["1"]["option"] = JsonNode.Parse("{\"0\":{\"id\":1,\"lv\":1}}");
+				inventory["1"]["evo"] = 2;
+				inventory["1"]["enchant"] = 3;
+				inventory["2"]["evo"] = 2;
+				inventory["3"]["evo"] = 3;
+			}))
 			{
 				UICoreDetailPageHandler page = CorePage();
 				PlayerHost.Tap(GameWorld.MenuButton("Core"));
@@ -52,15 +61,19 @@ namespace GameTests
 				UICoreEnchantSubPage enchant = world.Find<UICoreEnchantSubPage>();
 				Assert.Equal(idCore, Get<int>(enchant, "m_IDBaseCore"));
 
-				// Core 3 as the material, of the same evolution (CoreEnchantRate 0: sure to succeed); the server's answer: one
-				// success, the base core one enchant up, the material gone.
+				// Core 3 as the material, one evolution up (CoreEnchantRate -1: sure to succeed), priced at the fourth enchant's
+				// CoreCost (400 gold) times the base's evo, and a rare core (the page asks first); the server's answer: one success,
+				// the base core one enchant up, the material gone, the gold taken.
 				ListItem(3).OnClickItem();
+				Assert.Equal(800, Get<UICostButtonLinker>(enchant, "m_CostButton").GetCostValue);
 				enchant.OnClickEnchantButton();
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
 				world.RunUntil(() => world.Find<CoreEnchantResultPopup>() != null);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "enchantCore" && (int)p["param"]["idCore"] == 1 && p["param"]["idMaterialCores"].ToJsonString() == "[3]");
 				CoreEnchantResultPopup result = world.Find<CoreEnchantResultPopup>();
 				Assert.Equal(AccountDataStore.instance.GetCoreData(1).name, Text(result, "m_CoreNameText"));
-				Assert.Equal(1, AccountDataStore.instance.GetCoreData(1).enchant);
+				Assert.Equal(4, AccountDataStore.instance.GetCoreData(1).enchant);
+				Assert.Equal(4200, AccountDataStore.instance.user.tGold);
 				// The popup's row of the material plays its success, then the popup ends: the stat changes and the result info show.
 				world.RunUntil(() => Get<GameObject>(result, "m_ResultInfoObject").activeSelf);
 				CoreEnchantResultListItem row = Assert.Single(UnityEngine.Object.FindObjectsOfType<CoreEnchantResultListItem>());

@@ -56,7 +56,7 @@ namespace GameTests
 		}
 
 		// The scribe (NPC 2, two slots): hero 2 is assigned to extract a sword, then hero 1's first
-		// inscription is assigned from its inscription slots.
+		// inscription is assigned from its inscription slots; the extract, done, is taken from its slot.
 		[Fact]
 		public void AssignAnExtractAndAnInscription()
 		{
@@ -96,6 +96,18 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "inscriptionAssign" && (int)p["param"]["idHero"] == 1
 					&& (int)p["param"]["slotIndex"] == 0 && (int)p["param"]["craftType"] == (int)CRAFT_TYPE.INSCRIPTION);
 				Assert.Equal(600, AccountDataStore.instance.heroes[1].assign.gatherCostTime);
+
+				// Hero 2's extract is done: its slot, touched, takes it (the server's answer: the hero and the slot free).
+				world.RunFrames(1);
+				NPCAssignHeroInfoLinker extract = Get<NPCAssignHeroInfoLinker[]>(Get<NPCSlotItem>(panel, "m_NPCSlotItem"), "m_NPCAssignHeroInfoLinker")[0];
+				Assert.True(Get<GameObject>(extract, "m_CompleteObj").activeSelf);
+				world.Server.Account["npc"]["2"]["slot"]["0"]["idHero"] = 0;
+				world.Server.Account["heroes"]["2"]["assign"] = JsonNode.Parse("{\"time\":0}");
+				extract.OnClickAssignSlot();
+				world.RunUntil(() => !AccountDataStore.instance.heroes[2].assign.isDispatch);
+				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "completeAssign" && p["param"]["idHeroes"].ToJsonString() == "[2]");
+				Assert.False(Get<GameObject>(extract, "m_AssignObj").activeSelf);
+				Assert.True(Get<GameObject>(extract, "m_EmptyObj").activeSelf);
 			}
 		}
 
