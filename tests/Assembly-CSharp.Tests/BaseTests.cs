@@ -17,7 +17,7 @@ namespace GameTests
 		// The lobby's base button: the base scene with its main panel.
 		internal static void GoToBase(GameWorld world)
 		{
-			world.Find<BaseButtonItem>().OnClickBaseButton();
+			PlayerHost.Tap(world.Find<BaseButtonItem>().GetComponent<STButton>());
 			world.RunUntil(() => PlayerHost.loadedScenes.Contains(SceneName.Base)
 				&& PanelManager.IsShowCurrentPanel(PanelType.BaseMain) && !PanelManager.inst.isShowingPanel);
 		}

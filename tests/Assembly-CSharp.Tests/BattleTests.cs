@@ -73,7 +73,8 @@ namespace GameTests
 	public class BattleTests
 	{
 		// Blank art has no animation state machine, so no character strikes: the stage runs to its time limit.
-		// The result popup's return goes back to the card's exploration panel, which says the battle was lost.
+		// The result popup shows the rewards the server's answer brings (gems a high reward, an item a reward slot);
+		// its return goes back to the card's exploration panel, which says the battle was lost.
 		[Fact]
 		public void AStageBattleLostOnTimeReportsTheDefeatWithTheFormAndGoesBackToTheCard()
 		{
@@ -88,6 +89,7 @@ namespace GameTests
 				Animator[] heroes = characters.Where(c => c.gameCharType == GameCharacterType.MyCharacter).Select(c => c.GetComponent<Animator>()).ToArray();
 				world.RunUntil(() => heroes.All(a => a.GetBool(AnimParam.IsInputSkill)));
 				Assert.All(heroes, a => Assert.Equal((int)Defines.SKILL_INDEX.BASIC, a.GetInteger(AnimParam.SkillIndex)));
+				world.Server.SetReply("failBattleEp", Replies.Reply("failBattleEp", "null", "{'cmd':'reward','param':{'list':[{'type':'cash','id':12,'value':5},{'type':'item','id':4101,'value':1}]}}"));
 				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "failBattleEp");
@@ -97,6 +99,8 @@ namespace GameTests
 				Assert.True(AccountDataStore.instance.isShowBattleLoseMsg);
 				Assert.True(Get<Animator>(popup, "m_DefeatAnimator").gameObject.activeSelf);
 				Assert.False(Get<Animator>(popup, "m_VictoryAnimator").gameObject.activeSelf);
+				Assert.Equal(12, popup.GetComponentInChildren<HighRewardItem>(false).GetComponentInChildren<RewardItemSlotItem>(false).idItem);
+				Assert.Equal(new[] { 12, 4101 }, popup.GetComponentsInChildren<RewardItemSlotItem>().Select(slot => slot.idItem));
 
 				popup.OnClickReturnButton();
 				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.Lobby && BaseOperatorUnit.instance.IsLoaded()

@@ -17,7 +17,8 @@ namespace GameTests
 		// A click on the world map's entry point of idArea: a region, or -1 the arena/duel portal.
 		internal static void ClickWorldMap(GameWorld world, int idArea)
 		{
-			Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[idArea].OnClickArea();
+			PlayerHost.Tap(Get<STButton>(Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[idArea], "m_EnterButton"));
+			world.RunFrames(1);
 			world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 		}
 
@@ -37,7 +38,7 @@ namespace GameTests
 			using (GameWorld world = GameWorld.StartToLobby(account => account["areas"]["1"]["exboss"] = JsonNode.Parse("{\"point\":0,\"clear\":1}")))
 			{
 				ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-				OpenAreaList(world).OnClickArea();
+				PlayerHost.Tap(OpenAreaList(world));
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
 				Assert.Equal(1, world.Server.Received.Count(p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 1));
 				world.RunUntil(() => AccountDataStore.instance.areas[1].exboss.clear == 0 && AccountDataStore.instance.remainExtraBossResetTime > 0, 300);
@@ -55,7 +56,8 @@ namespace GameTests
 				int resets = world.Server.Received.Count(p => (string)p["cmd"] == "extraBossCountReset");
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.AreaList) && !PanelManager.inst.isShowingPanel);
-				world.Find<AreaListItem>().OnClickArea();
+				PlayerHost.Tap(world.Find<AreaListItem>());
+				world.RunUntil(() => world.Find<SystemCheckPopup>() != null);
 				world.Find<SystemCheckPopup>().OnClickOKButton();	// the area's search goes on
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
 				world.RunFrames(10);
@@ -106,7 +108,7 @@ namespace GameTests
 		{
 			world.Server.Account["areas"]["1"] = JsonNode.Parse(("{'count':10,'eps':" + eps + "}").Replace('\'', '"'));
 			ExplorationMainPanel panel = Panel<ExplorationMainPanel>();
-			OpenAreaList(world).OnClickArea();
+			PlayerHost.Tap(OpenAreaList(world));
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel && !panel.isPlayingShowExplorationCardAnimation);
 			return panel;
 		}
@@ -275,7 +277,7 @@ namespace GameTests
 				world.Server.SetReply("completeMainQuest", Replies.Reply("completeMainQuest", "null", "{'cmd':'update','param':{'mainQuests':{'1':null},'mainQuestLogs':[3]}},"
 					+ "{'cmd':'reward','param':{'list':[{'type':'cash','id':12,'value':50}]}}"));
 				OpenAreaList(world);
-				System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 3).OnClickArea();
+				PlayerHost.Tap(System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 3));
 				world.RunUntil(() => world.Find<NewTargetPopup>() != null);	// the first search of the quest's area names its target
 				world.Find<NewTargetPopup>().Hide();
 				world.RunUntil(() => world.Find<TargetClearPopup>() != null);
@@ -300,15 +302,17 @@ namespace GameTests
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
 				LobbyMainPanel lobby = Panel<LobbyMainPanel>();
-				Assert.True(Get<LobbyMainPanel.DifficultyButton[]>(lobby, "m_DifficultyButtons")[1].m_ButtonObject.activeSelf);
+				GameObject hardButton = Get<LobbyMainPanel.DifficultyButton[]>(lobby, "m_DifficultyButtons")[1].m_ButtonObject;
+				Assert.True(hardButton.activeSelf);
 				world.Server.Account["areas"]["4"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");	// the open area that the server's answer brings
-				lobby.OnClickHardMode();
+				PlayerHost.Tap(hardButton.GetComponent<STButton>());
+				world.RunFrames(1);
 				ExplorationEnterItem region = Get<Dictionary<int, ExplorationEnterItem>>(WorldMapHandler.inst, "m_EnterAreaItems")[1];
 				world.RunUntil(() => !Get<GameObject>(region, "m_LockObject").activeSelf);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "openArea" && (int)p["param"]["idSearch"] == 4);
 				AreaListItem hard = OpenAreaList(world);
 				Assert.Equal("Kingdom Border (Hard)", Text(Panel<AreaListPanel>(), "m_RegionNameText"));
-				hard.OnClickArea();
+				PlayerHost.Tap(hard);
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.ExplorationMain) && !PanelManager.inst.isShowingPanel);
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "searchArea" && (int)p["param"]["idSearch"] == 4);
 			}

@@ -12,7 +12,7 @@ namespace GameTests
 		// The lobby's guild button: the guild base with its panel.
 		internal static void GoToGuildBase(GameWorld world)
 		{
-			world.Find<GuildButtonItem>().OnClickBtn();
+			PlayerHost.Tap(world.Find<GuildButtonItem>().GetComponent<STButton>());
 			world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel, 300);
 		}
 

@@ -49,7 +49,7 @@ namespace GameTests
 				// Back in the lobby, its assign button lists the working hero, at the NPC named by its title.
 				PanelManager.inst.PopPanel();
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
-				world.Find<AssignButtonLinker>().OnClickAssignButton();
+				PlayerHost.Tap(Get<STButton>(world.Find<AssignButtonLinker>(), "m_AssignInfoButton"));
 				world.RunUntil(() => world.Find<GatherListItem>() != null);
 				Assert.Equal("Wandering Alchemist", Text(world.Find<GatherListItem>(), "m_GatherNameText"));
 			}
@@ -187,7 +187,7 @@ namespace GameTests
 				Assert.True(card.clear);
 				Assert.Equal(2, card.idHero);
 
-				world.Find<AssignButtonLinker>().OnClickAssignButton();
+				PlayerHost.Tap(Get<STButton>(world.Find<AssignButtonLinker>(), "m_AssignInfoButton"));
 				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.Gather) && !PanelManager.inst.isShowingPanel);
 				Assert.Equal(new[] { 2 }, System.Array.ConvertAll(Panel<GatherInfoPanel>().GetComponentsInChildren<GatherListItem>(), spot => spot.idHero));
 			}

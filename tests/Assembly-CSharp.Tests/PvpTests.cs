@@ -16,7 +16,7 @@ namespace GameTests
 		}
 	}
 
-	// J15 hero PvP: the PvP panel's ranking and its battle log, and the season windows that PvP, duel and world boss rest on.
+	// J15 hero PvP: the PvP panel's ranking, its battle log and its rewards, and the season windows that PvP, duel and world boss rest on.
 	[Collection("Player")]
 	public class PvpTests
 	{
@@ -66,7 +66,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void RankingAndDefenceLogTabsShowTheServersRankingAndTheLoggedBattle()
+		public void RankingDefenceLogAndRewardTabsShowTheServersRankingTheLoggedBattleAndTheRewards()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
@@ -93,7 +93,20 @@ namespace GameTests
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.BATTLE_RESULT_DEFEAT), Text(shown, "m_TextResult"));
 				Assert.Equal("- 15", Text(shown, "m_TextPoint"));
 				Assert.Equal("Rival", Text(Get<PvpHeroList>(shown, "m_HeroListAtk"), "m_TextNickname"));
+
+				// the reward tab: a row a season rank with its gems (PvpWeeklyReward: 100 for the first), then a grade
+				// with its gems and gold (PvpGrade, the highest first: 30 and 300)
+				Get<TabButtonGroup>(panel, "m_TabButtonGroup").OnTouchTabButton((int)PvpMainTabType.PvpReward);
+				Assert.Equal(new[] { "12 100" }, Rewards(panel.GetComponentsInChildren<PvpRewardItem>()[0]));
+				Get<TabButtonGroup>(Get<UIPvpRewardPageHandler>(panel, "m_PvpRewardHandler"), "m_TabButtonGroup").OnTouchTabButton((int)PvpRewardTabType.RewardGrade);
+				Assert.Equal(new[] { "12 30", "11 300" }, Rewards(panel.GetComponentsInChildren<PvpRewardItem>()[0]));
 			}
+		}
+
+		// The reward slots a row shows: the item and its count.
+		static string[] Rewards(PvpRewardItem row)
+		{
+			return row.GetComponentsInChildren<RewardItemSlotItem>().Select(slot => slot.idItem + " " + Text(slot.GetComponentInChildren<RewardDefaultItem>(false), "m_ItemCountText")).ToArray();
 		}
 	}
 
