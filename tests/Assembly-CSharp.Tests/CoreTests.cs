@@ -32,12 +32,13 @@ namespace GameTests
 
 		// The lobby menu's core button opens the panel on its info page with the list's first core; the core's enchant button opens
 		// the enchant page with that core as the base, which a material enchants for gold (the result popup shows);
-		// the evolution and synthesis tabs show their pages; the sale tab sells a core.
+		// with too little gold left for the next, a rare material's warning opens the gold message; the evolution and synthesis
+		// tabs show their pages; the sale tab sells a core.
 		[Fact]
 		public void MoveFromACoresInfoToEnchantAndSellOnTheSalePage()
 		{
 			// core 1 of evo 2 (the list's first, by evo), enchanted three times, with a stat (CoreStat 1, at level 1) that its
-			// enchant raises; core 2 of evo 2, core 3 of evo 3
+			// enchant raises; core 2 of evo 2, cores 3 and 4 of evo 3; 1000 gold
 			using (GameWorld world = GameWorld.StartToLobby(account =>
 			{
 				JsonNode inventory = account["core"]["inventory"];
@@ -46,6 +47,9 @@ namespace GameTests
 				inventory["1"]["enchant"] = 3;
 				inventory["2"]["evo"] = 2;
 				inventory["3"]["evo"] = 3;
+				inventory["4"] = inventory["3"].DeepClone();
+				account["user"]["gold"] = 1000;
+				account["user"]["tGold"] = 1000;
 			}))
 			{
 				UICoreDetailPageHandler page = CorePage();
@@ -73,7 +77,7 @@ namespace GameTests
 				CoreEnchantResultPopup result = world.Find<CoreEnchantResultPopup>();
 				Assert.Equal(AccountDataStore.instance.GetCoreData(1).name, Text(result, "m_CoreNameText"));
 				Assert.Equal(4, AccountDataStore.instance.GetCoreData(1).enchant);
-				Assert.Equal(4200, AccountDataStore.instance.user.tGold);
+				Assert.Equal(200, AccountDataStore.instance.user.tGold);
 				// The popup's row of the material plays its success, then the popup ends: the stat changes and the result info show.
 				world.RunUntil(() => Get<GameObject>(result, "m_ResultInfoObject").activeSelf);
 				CoreEnchantResultListItem row = Assert.Single(UnityEngine.Object.FindObjectsOfType<CoreEnchantResultListItem>());
@@ -84,6 +88,15 @@ namespace GameTests
 				Assert.False(Get<STButton>(result, "m_SkipButton").gameObject.activeSelf);
 				result.OnClickHideButton();
 				world.RunUntil(() => ListItem(3) == null);
+
+				// Core 4 as the next material, priced over the 200 gold left: the warning's OK opens the gold message (a popup of
+				// the warning's prefab) and sends nothing.
+				ListItem(4).OnClickItem();
+				enchant.OnClickEnchantButton();
+				world.Find<SystemTwoButtonPopup>().OnClickButton(0);
+				PopupUI lack = SystemPopupManager.Inst.GetPopup("notenoughgold");
+				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_RESOURCE_LACK, Datatable.Inst.GetItemName(11)), Get<UnityEngine.UI.Text>(lack, "m_BodyTexts").text);
+				Assert.Single(world.Server.Received, p => (string)p["cmd"] == "enchantCore");
 
 				// The evolution and synthesis tabs: their pages ask for a base core.
 				page.OnClickBtn_Tab((int)CoreDetailPageSubTabType.NormalEvolution);

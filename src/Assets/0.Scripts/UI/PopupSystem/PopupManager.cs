@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// 팝업 매니저 베이스 클래스 (UI 레이어마다 하나씩)
-/// 프리팹마다 인스턴스를 하나 만들어 재사용하고, 보여준 순서대로 백버튼으로 닫는다.
+/// 프리팹마다 숨겨진 인스턴스를 재사용하고, 보여준 순서대로 백버튼으로 닫는다.
 /// </summary>
 public class PopupManager : MonoBehaviour
 {
@@ -54,7 +54,8 @@ public class PopupManager : MonoBehaviour
 	public T ShowPopup<T>(T prefab, params object[] values) where T : PopupUI
 	{
 		PopupUI popup;
-		if (m_Popups.TryGetValue(prefab, out popup) == false || popup == null)
+		// 보여지고 있으면 (같은 프리팹의 팝업이 연 팝업) 새 인스턴스를 만든다.
+		if (m_Popups.TryGetValue(prefab, out popup) == false || popup == null || popup.isShow)
 		{
 			popup = Instantiate(prefab, transform, false);
 			m_Popups[prefab] = popup;
