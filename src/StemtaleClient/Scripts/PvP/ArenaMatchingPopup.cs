@@ -128,6 +128,7 @@ public class ArenaMatchingPopup : PopupUI
 			case "arenaUserInfo":
 				m_TaskList.Add(() =>
 				{
+					m_TaskList.Clear();
 					m_IsMatchingComplete = true;
 					AccountDataStore.instance.arena.isBot = false;
 					StopCoroutine("ShowMatchingTime");
