@@ -680,8 +680,9 @@ public partial class CharacterBase : MonoBehaviour
                 buffElementData.coroutine = startKnockbackCoroutine;
                 break;
             case ABNORMAL_STATE.PULLED:
+                var prevKnockbackCoroutine = startKnockbackCoroutine;
                 StartCoroutine (StartPulled (buffElementData.from, buffParam1, buffParam2));
-                buffElementData.coroutine = startKnockbackCoroutine;
+                buffElementData.coroutine = startKnockbackCoroutine != prevKnockbackCoroutine ? startKnockbackCoroutine : null;
                 break;
             case ABNORMAL_STATE.DEADLYHIT:
                 //데미지 면역 상태가 아니고 애니메이션이 데미지 진행중이지 않을 때, 데미지 에니메이션 시작
@@ -703,6 +704,7 @@ public partial class CharacterBase : MonoBehaviour
             case ABNORMAL_STATE.KNOCKBACK:
             case ABNORMAL_STATE.PULLED:
                 if (coroutine != null && coroutine.Equals (startKnockbackCoroutine)) {
+                    StopCoroutine (coroutine);
                     StopKnockback ();
                 }
                 break;
@@ -736,7 +738,6 @@ public partial class CharacterBase : MonoBehaviour
     {
         var distance = GetDistanceExcludeRadius (from);
         if (distance <= radius) {
-            startKnockbackCoroutine = null;
             yield break;
         }
         startKnockbackCoroutine = StartCoroutine (StartKnockback (from, time, radius - distance));
