@@ -269,12 +269,12 @@ namespace GameTests
 				account["areas"]["2"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["areas"]["3"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
 				account["stageLogs"]["3"] = JsonNode.Parse("{\"stage\":{\"303\":{\"stageStar\":1}}}");
-				account["mainQuests"]["1"] = 3;	// main quest 3: stage 303, the stage cleared last
+				account["mainQuests"]["3"] = 0;	// main quest 3, not complete: stage 303, the stage cleared last
 				account["clientData"]["idLastClearStage"] = 303;
 			}))
 			{
 				// The main quest's answer carries its reward (MainQuest 3: 50 gems): the clear popup shows it, then the panel goes on.
-				world.Server.SetReply("completeMainQuest", Replies.Reply("completeMainQuest", "null", "{'cmd':'update','param':{'mainQuests':{'1':null},'mainQuestLogs':[3]}},"
+				world.Server.SetReply("completeMainQuest", Replies.Reply("completeMainQuest", "null", "{'cmd':'update','param':{'mainQuests':{'3':null},'mainQuestLogs':[3]}},"
 					+ "{'cmd':'reward','param':{'list':[{'type':'cash','id':12,'value':50}]}}"));
 				OpenAreaList(world);
 				PlayerHost.Tap(System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 3));
@@ -330,6 +330,28 @@ namespace GameTests
 				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
 				Assert.Equal(Datatable.Inst.GetAreaName(1), Text(info, "m_AreaNameText"));
 				Assert.Equal(3, info.GetComponentsInChildren<AreaMonsterCardItem>().Length);
+			}
+		}
+
+		// Area 2, open (area 1 cleared) but never played, has no stage log yet: its info button shows its monsters
+		// with none of its main quest's target stages cleared (area 2: one, stage 203).
+		[Fact]
+		public void TheInfoOfAnAreaNeverPlayedShowsNoTargetCleared()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{}}");
+				account["areas"]["2"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
+			}))
+			{
+				ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
+				OpenAreaList(world);
+				System.Array.Find(Object.FindObjectsOfType<AreaListItem>(), item => item.Search_Area == 2).OnClickInfo();
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+
+				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
+				Assert.Equal(Datatable.Inst.GetAreaName(2), Text(info, "m_AreaNameText"));
+				Assert.EndsWith(" 0 / 1", Text(info, "m_TargetClearCount"));
 			}
 		}
 	}

@@ -990,6 +990,10 @@ public class AccountDataStore : MonoBehaviour
 
 		int clearCount = 0;
 		List<MainQuestStageData> stageDataGroup = Datatable.Inst.mainQuestStageIDGroup[idSearch];
+		if (!stageLogs.ContainsKey(idSearch))
+		{
+			return 0;
+		}
 		GiantDictionary<int, GiantStageClearData> stageClearInfos = stageLogs[idSearch].stage;
 
 		for (int i = 0; i < stageDataGroup.Count; i++)
@@ -2199,7 +2203,7 @@ public class AccountDataStore : MonoBehaviour
 		Dictionary<int, int>.Enumerator questEnumerator = mainQuests.GetEnumerator();
 		while (questEnumerator.MoveNext())
 		{
-			int idQuest = questEnumerator.Current.Value;
+			int idQuest = questEnumerator.Current.Key;
 			if (Datatable.Inst.GetMainQuestSearchID(idQuest) == currentQuestSearchID)
 			{
 				return idQuest;
