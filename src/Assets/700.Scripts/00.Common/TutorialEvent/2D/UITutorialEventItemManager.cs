@@ -330,6 +330,9 @@ public class UITutorialEventItemManager : MonoBehaviour
 			return;
 		}
 		m_FocusedButton = null;
+		STGraphicManager.inst.clickButtonDelegate -= OnClickSTButton;
+		STGraphicManager.inst.willClickButtonDelegate -= OnWillClickSTButton;
+		STGraphicManager.inst.willDragScrollRectDelegate -= OnWillDragSTScrollRect;
 		STGraphicManager.inst.clickButtonDelegate += OnClickSTButton;
 		STGraphicManager.inst.willClickButtonDelegate += OnWillClickSTButton;
 		STGraphicManager.inst.willDragScrollRectDelegate += OnWillDragSTScrollRect;
@@ -351,6 +354,9 @@ public class UITutorialEventItemManager : MonoBehaviour
 		{
 			MakeItem(m_FocusItemPrefab).Show(button);
 		}
+		STGraphicManager.inst.clickButtonDelegate -= OnClickSTButton;
+		STGraphicManager.inst.willClickButtonDelegate -= OnWillClickSTButton;
+		STGraphicManager.inst.willDragScrollRectDelegate -= OnWillDragSTScrollRect;
 		STGraphicManager.inst.clickButtonDelegate += OnClickSTButton;
 		STGraphicManager.inst.willClickButtonDelegate += OnWillClickSTButton;
 		STGraphicManager.inst.willDragScrollRectDelegate += OnWillDragSTScrollRect;
@@ -505,7 +511,7 @@ public class UITutorialEventItemManager : MonoBehaviour
 	private bool OnWillClickSTButton(STButton button)
 	{
 		UITutorialEventFocusItem item = GetItem(m_FocusItemPrefab);
-		if (SuperOverlayPopupManager.Inst.IsShowPopupByAliasName("superoverlaypopup") || SuperOverlayPopupManager.Inst.IsShowPopupByAliasName("superoverlaynetworkpopup") || (item.isShow && button.IsEqualsMarker(item.marker)))
+		if (item == null || SuperOverlayPopupManager.Inst.IsShowPopupByAliasName("superoverlaypopup") || SuperOverlayPopupManager.Inst.IsShowPopupByAliasName("superoverlaynetworkpopup") || (item.isShow && button.IsEqualsMarker(item.marker)))
 		{
 			return true;
 		}
@@ -519,11 +525,11 @@ public class UITutorialEventItemManager : MonoBehaviour
 	private void OnClickSTButton(STButton button)
 	{
 		UITutorialEventFocusItem item = GetItem(m_FocusItemPrefab);
-		if (item.isShow && button.IsEqualsMarker(item.marker))
+		if (item != null && item.isShow && button.IsEqualsMarker(item.marker))
 		{
 			HideFocusItem();
 		}
-		if (item.isShow && button == m_FocusedButton)
+		if (item != null && item.isShow && button == m_FocusedButton)
 		{
 			HideFocusItem();
 		}
@@ -531,6 +537,6 @@ public class UITutorialEventItemManager : MonoBehaviour
 
 	private bool OnWillDragSTScrollRect()
 	{
-		return !GetItem(m_FocusItemPrefab).isShow;
+		return GetItem(m_FocusItemPrefab) == null;
 	}
 }
