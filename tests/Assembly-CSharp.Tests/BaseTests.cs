@@ -117,6 +117,34 @@ namespace GameTests
 			}
 		}
 
+		// At hall level 3, the refinery's slot popup, shown for its production slot at its last level (no upgrade button)
+		// and closed, then for its storage slot upgrading, shows the upgrade's instant complete button again.
+		[Fact]
+		public void ThePlantSlotPopupShowsAnUpgradesInstantCompleteAfterAMaxLevelSlot()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["hall"]["level"] = 3;
+				account["plants"]["3"]["productSlot"]["0"]["level"] = 3;
+				account["plants"]["3"]["storageSlot"]["0"]["upgradeTime"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			}))
+			{
+				GoToBase(world);
+				TapBuilding(world, BUILDING.REFINERY, BaseNavigationButtonType.Upgrade);
+				BaseSubPlantPopup upgrade = world.Find<BaseSubPlantPopup>();
+
+				PrefabWiring.Get<List<PlantSlotItem>>(upgrade, "m_ProductList")[0].OnClickBtn_Touch();
+				BaseSubPlantSlotPopup popup = world.Find<BaseSubPlantSlotPopup>();
+				Assert.False(PrefabWiring.Get<GameObject>(popup, "m_Obj_Upgrade").activeSelf);
+				popup.OnClickBtn_Close();
+				world.RunUntil(() => !popup.isShow);
+
+				PrefabWiring.Get<List<PlantSlotItem>>(upgrade, "m_StorageList")[0].OnClickBtn_Touch();
+				world.RunUntil(() => popup.isShow);
+				Assert.True(PrefabWiring.Get<GameObject>(popup, "m_Obj_Upgrade").activeSelf);
+			}
+		}
+
 		// The workshop's craft opens the work room with one slot a TransSlot row (the account's first one empty) and the
 		// shipped recipe (dark ether and lumber to an Emblem Shard), which the player picks and starts in the empty slot:
 		// it runs with its time, is done after its end time (one list update) and is taken by touching the slot.

@@ -617,6 +617,7 @@ public class BaseSubPlantSlotPopup : PopupUI
         if (m_isProcessing)
         {
             // 진행 중이면
+            m_Obj_Upgrade.SetActive(true);
             m_UpgradeTimeText.SetServerEndTime(curUpgradeTime, m_UpgradeEndTime);
         }
         else
