@@ -66,6 +66,12 @@ public class UIHeroDetailPageHandler : UICharacterPageHandler<HeroListItem>
         m_HeroMainHandler.SetOnChangePageAction(ChangeSubPage);
     }
 
+    void OnEnable()
+    {
+        if (m_UpdateDataBit != 0)
+            StartCoroutine("UpdateData");
+    }
+
     private void OnDestroy()
     {
         if (AccountDataStore.instance != null)
