@@ -154,13 +154,14 @@ public class GameFormEditPanel : Panel
 		m_SlotItems.Clear();
 	}
 
-	// Slot i shows the form's hero i (the supporters follow the elite heroes in both).
+	// Elite slot i shows the form's hero i; the supporters start at the form's hero 5 (as set in Init).
 	private void UpdateFormationUI()
 	{
+		int eliteCount = m_EpData.maximumEliteHeroCount;
 		for (int i = 0; i < m_SlotItems.Count; i++)
 		{
 			GameFormEditCharListItem item = m_SlotItems[i];
-			int idHero = m_GameFormData.idHeroes[i];
+			int idHero = m_GameFormData.idHeroes[i < eliteCount ? i : (i - eliteCount + 5)];
 			if (idHero != 0)
 			{
 				GiantHeroData heroData = AccountDataStore.instance.GetHeroData(idHero);
