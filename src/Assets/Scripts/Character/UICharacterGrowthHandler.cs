@@ -418,6 +418,7 @@ public class UICharacterGrowthHandler : UICharacterViewHandler
 		m_StatPopupInfoYIndex = 0;
 		m_StatBtnTransform.localEulerAngles = Vector3.zero;
 		DOTween.Kill(m_StatPopupInfoRectTransform);
+		InputBlocker.inst.ResetBlock(this);
 		m_StatPopupInfoImage.color = m_StatPopupInfoColors[0];
 		var sizeDelta = m_StatPopupInfoRectTransform.sizeDelta;
 		sizeDelta.y = m_StatPopupInfoSizeY;
