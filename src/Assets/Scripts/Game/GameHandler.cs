@@ -80,6 +80,7 @@ public class GameHandler : MonoBehaviour
 	public void Initialize(int[] gameFormationIds, bool[] isAutoSkillEnables, List<CharacterBase> myCharacterObjs, int enemyEliteCount, List<CharacterBase> enemyCharacterObjs, int bossIndex, int leaderIndex, bool isRaidBattle, string userNickname, GiantDictionary<int, GiantHeroData> pvpHeroes)
 	{
 		isInited = false;
+		m_EnemyFirstSlotIndexForFatalSkill = -1;
 		m_IsFatalSkillBlocked = false;
 		m_IsFatalTimeScale = false;
 		m_IsPlayingFatalSkill = false;
@@ -974,7 +975,7 @@ public class GameHandler : MonoBehaviour
 			return;
 		}
 
-		var slotIndex = FindSlotIndexByFatalSkill(0, m_MyEliteCount);
+		var slotIndex = FindSlotIndexByFatalSkill(m_MyEliteIndices);
 		if (slotIndex < 0)
 		{
 			Global.Inst.PushTask(NotifyMyFatalSkillFull);
@@ -1052,6 +1053,44 @@ public class GameHandler : MonoBehaviour
 		return indices[Random.Range(0, indices.Count)];
 	}
 
+	int FindSlotIndexByFatalSkill(List<int> slotIndices)
+	{
+		var maxFatalSkillLv = 0;
+		var indices = new List<int>();
+		for (var n = 0; n < slotIndices.Count; ++n)
+		{
+			var i = slotIndices[n];
+			var character = m_GameCharInfos[i].character;
+
+			if ((m_GameCharInfos[i].fatalSkillData == null) || (character.isPlayingGame == false))
+			{
+				continue;
+			}
+
+			var fatalSkillLv = m_GameCharInfos[i].fatalSkillLv;
+			if (fatalSkillLv < maxFatalSkillLv || !character.IsCanUseSkill((int)SKILL_TYPE.FATAL_SKILL, false))
+			{
+				continue;
+			}
+
+			if (fatalSkillLv > maxFatalSkillLv)
+			{
+				maxFatalSkillLv = fatalSkillLv;
+
+				indices.Clear();
+			}
+
+			indices.Add(i);
+		}
+
+		if (indices.Count <= 0)
+		{
+			return -1;
+		}
+
+		return indices[Random.Range(0, indices.Count)];
+	}
+
 	IEnumerator CheckAndUseFatalSkill(int slotIndex)
 	{
 		var gameCharInfo = GetGameCharInfo(slotIndex);
@@ -1060,7 +1099,7 @@ public class GameHandler : MonoBehaviour
 			yield break;
 		}
 
-		var isMyElite = (slotIndex < m_MyEliteCount);
+		var isMyElite = (slotIndex < m_MyFormCount);
 
 		var character = gameCharInfo.character;
 
