@@ -121,6 +121,7 @@ public class UICoreEvolutionSubPage : UICharacterSubPageHandler
 	public override void Close()
 	{
 		HideCoreInfoPopup();
+		AccountDataStore.instance.core.inventory.newDelegate -= OnNewMakeCore;
 		base.Close();
 	}
 
@@ -237,6 +238,7 @@ public class UICoreEvolutionSubPage : UICharacterSubPageHandler
 		else
         {
             m_RandaomEvolutionEndIndex = 0;
+			AccountDataStore.instance.core.inventory.newDelegate -= OnNewMakeCore;
 			AccountDataStore.instance.core.inventory.newDelegate += OnNewMakeCore;
 			GiantHandler.Inst.doRandomEvoCore(m_IdBaseCore, m_IdMaterialCore).
                 SetSuccessAction(() =>
