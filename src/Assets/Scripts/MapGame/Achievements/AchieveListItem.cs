@@ -127,6 +127,7 @@ public class AchieveListItem : STScrollRectItem, INeedCheckItems
 		else if (saveData.isClear(m_dtAchieve))//보상 받기 가능한 상태
 		{
 			m_BtnReward.interactable = true;
+			m_RewardAvailable = true;
 			m_TextBtnReward.text = Datatable.Inst.GetUIText(UITextEnum.ACHIEVE_REWARD_GET);
 		}
 		else//완료 못한 상태
