@@ -71,7 +71,7 @@ public class UITutorialEventFocusItem : UITutorialEventItem
 
 		DisableTextGroups();
 
-		if (values.Length > 1)
+		if (values.Length > 2)
 		{
 			string text = (string)values[1];
 			TextAnchor anchor = (TextAnchor)values[2];
