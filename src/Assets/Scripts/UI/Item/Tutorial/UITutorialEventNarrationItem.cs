@@ -43,7 +43,7 @@ public class UITutorialEventNarrationItem : UITutorialEventItem
         if (values.Length >= 2)
         {
             //텍스트   
-            ShowBGImage((string)values[0], (bool)values[1], (TextAnchor)values[2]);
+            ShowBGImage((string)values[0], (bool)values[1], values.Length > 2 ? (TextAnchor)values[2] : m_ContentText.alignment);
         }
         else
         {
