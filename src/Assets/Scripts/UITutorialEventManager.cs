@@ -885,8 +885,8 @@ public class UITutorialEventManager : MonoBehaviour
         if (Datatable.Inst.dtEventActionGroups.ContainsKey(textid))
         {
             int textCount = Datatable.Inst.dtEventActionGroups[textid].Count;
+            text = Datatable.Inst.dtEventActionGroups[textid][0].DialogText;
         }
-        text = Datatable.Inst.dtEventActionGroups[textid][0].DialogText;
         m_TutorialEventItemManager.ShowFocusItem(idFocus, text, textAnchor);
     }
 
