@@ -24,7 +24,7 @@ public partial class Datatable
 		row.NumberColor = Int32.Parse((string)table["NumberColor"]);
 		row.Stat1 = Int32.Parse((string)table["Stat1"]);
         row.Stat2 = Int32.Parse((string)table["Stat2"]);
-        row.StatAdd = float.Parse((string)table["StatAdd"]);
+        row.StatAdd = float.Parse((string)table["StatAdd"], System.Globalization.CultureInfo.InvariantCulture);
         row.StatCal = Int32.Parse((string)table["StatCal"]);
         row.StatDisplay = Int32.Parse((string)table["StatDisplay"]);
         row.StatType = Int32.Parse((string)table["StatType"]);
