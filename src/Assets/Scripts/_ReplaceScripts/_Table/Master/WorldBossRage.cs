@@ -19,7 +19,7 @@ public partial class Datatable
 		Datatable.WorldBossRage row = new Datatable.WorldBossRage();		
 
 		row.Key = Int32.Parse((string)table["Key"]);
-        row.Multiplier = float.Parse((string)table["Multiplier"]);
+        row.Multiplier = float.Parse((string)table["Multiplier"], System.Globalization.CultureInfo.InvariantCulture);
         row.Second = Int32.Parse((string)table["Second"]);
 
         dtWorldBossRage[tableKey] = row;
