@@ -91,7 +91,7 @@ public class ExplorationEnterAreaItem : ExplorationEnterItem
         RegionImageGrayScale(0f);
         m_DisableObject.SetActive(false);
         m_LockObject.SetActive(false);
-        m_NormalObject.SetActive(false);
+        m_NormalObject.SetActive(true);
         m_AllClearObject.SetActive(AccountDataStore.instance.IsAllClearRegion(m_IdSearch));
         InitExploringObject(AccountDataStore.instance.IsCurrentIDSearchRegieon(m_IdSearch));
 
