@@ -113,6 +113,8 @@ public class BaseLevelUpPopup : PopupUI
 		bool isChangeMaxEther = afterLevelUpLevelData.MaxEther > beforeLevelUpLevelData.MaxEther;
 		bool isChangeMaxDungeonToken = afterLevelUpLevelData.MaxDungeonToken > beforeLevelUpLevelData.MaxDungeonToken;
 		
+		m_IncreaseItemList.Clear();
+		
 		if (isChangeMaxEnergyCharge == true)
 		{
 			m_IncreaseItemList.Add(BaseLevelUpLicenseType.Energy);
