@@ -455,6 +455,8 @@ public class BaseSubPlantPopup : PopupUI
 			// NOTE: 생산량이 가득찬 경우
 			if (curProduction >= productCapacity)
 			{
+				if (!isStorageFull)
+					SetSaveBtnState(curProduction > 0 ? SaveBtnState.Enable : SaveBtnState.Empty);
 				yield break;
 			}
 			
