@@ -346,7 +346,8 @@ public class StatCalculator
         Datatable.HeroData heroDatatable = Datatable.Inst.dtHeroData[idHero];
         SetData(groupBattle.Level, groupBattle.Evo, groupBattle.Rank,
             idHero, heroDatatable.CharID, heroDatatable.StatDataID, heroDatatable.BonusStatGroupID, skillLv: groupBattle.Rank,
-            prevEquipTree: Datatable.Inst.GetEquipTree(heroDatatable.ItemTreeID, groupBattle.Rank - 1)
+            prevEquipTree: Datatable.Inst.GetEquipTree(heroDatatable.ItemTreeID, groupBattle.Rank - 1),
+            buffElementDatas: buffElementDatas
             );
     }
     public void SetItemData(int idItem)
