@@ -76,6 +76,10 @@ public class CameraController : MonoBehaviour
 	private int mapObjectLayer;
 	private Vector3 savedCameraPos;
 	private Func<float> onGetBattleSpeedFunc;
+	private bool isFatalSkillFocus = false;
+	private CameraClearFlags fatalBackupClearFlags;
+	private Color fatalBackupBackgroundColor;
+	private CharacterBase fatalSkillCharacter;
 
 	private void Start()
 	{
@@ -296,6 +300,7 @@ public class CameraController : MonoBehaviour
 		{
 			SetSkillInfo(skillCharacter, skillObjective);
 			StopCoroutine("FatalSkillProcess");
+			RestoreFatalSkillFocus();
 			StartCoroutine("FatalSkillProcess");
 		}
 		else
@@ -802,6 +807,10 @@ public class CameraController : MonoBehaviour
 
 		CameraClearFlags backupCC = mainCamera.clearFlags;
 		Color backupCBC = mainCamera.backgroundColor;
+		fatalBackupClearFlags = backupCC;
+		fatalBackupBackgroundColor = backupCBC;
+		fatalSkillCharacter = skillCharacter;
+		isFatalSkillFocus = true;
 		mainCamera.clearFlags = CameraClearFlags.SolidColor;
 		mainCamera.backgroundColor = Color.black;
 		mainCamera.cullingMask = LayerMask.GetMask("FocusCharacter");
@@ -873,9 +882,24 @@ public class CameraController : MonoBehaviour
 		uiCamera.cullingMask = -1;
 		skillCharacter.ResetLayer();
 		InputBlocker.inst.ResetBlock(gameObject);
+		isFatalSkillFocus = false;
 
 		yield return new WaitForSecondsRealtime(setting.stayTime);
 		isFatalSkillProcess = false;
+	}
+	private void RestoreFatalSkillFocus()
+	{
+		if (!isFatalSkillFocus)
+		{
+			return;
+		}
+		mainCamera.clearFlags = fatalBackupClearFlags;
+		mainCamera.backgroundColor = fatalBackupBackgroundColor;
+		mainCamera.cullingMask = -1;
+		uiCamera.cullingMask = -1;
+		fatalSkillCharacter.ResetLayer();
+		InputBlocker.inst.ResetBlock(gameObject);
+		isFatalSkillFocus = false;
 	}
 	private void CheckMinMax(float value, Vector3 world, ref float min, ref float max, ref Vector3 minWorld, ref Vector3 maxWorld)
 	{
