@@ -142,6 +142,7 @@ public class GuildBattleDefenseSettingPanel : Panel
         GiantSlot giantSlot;
         if (!AccountDataStore.instance.guildBattleData.giantSlot.TryGetValue(slotIndex, out giantSlot))
         {
+            this.m_IDSelectGiant = 0;
             return;
         }
         this.m_IDSelectGiant = giantSlot.idGiant;
