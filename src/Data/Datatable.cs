@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Collections;
 using UnityEngine;
 
@@ -37,17 +38,17 @@ public partial class Datatable
 		IDictionary data = (IDictionary)value;
 
         CoreStat rData = new CoreStat();
-		rData.BeginVal = (float)float.Parse((string)data["BeginVal"]);
+		rData.BeginVal = (float)float.Parse((string)data["BeginVal"], CultureInfo.InvariantCulture);
 		rData.ConditionContent = (int)int.Parse((string)data["ConditionContent"]);
 		rData.ConditionGroup = (int)int.Parse((string)data["ConditionGroup"]);
 		rData.ConditionRole = (int)int.Parse((string)data["ConditionRole"]);
 		rData.ID = (int)int.Parse((string)data["ID"]);
-		rData.RankAddVal = (float)float.Parse((string)data["RankAddVal"]);
-		rData.RankVal = (float)float.Parse((string)data["RankVal"]);
+		rData.RankAddVal = (float)float.Parse((string)data["RankAddVal"], CultureInfo.InvariantCulture);
+		rData.RankVal = (float)float.Parse((string)data["RankVal"], CultureInfo.InvariantCulture);
 		rData.Stat = (int)int.Parse((string)data["Stat"]);
 		rData.StatCal = (int)int.Parse((string)data["StatCal"]);
-		rData.StatLvAddVal = (float)float.Parse((string)data["StatLvAddVal"]);
-		rData.StatLvVal = (float)float.Parse((string)data["StatLvVal"]);
+		rData.StatLvAddVal = (float)float.Parse((string)data["StatLvAddVal"], CultureInfo.InvariantCulture);
+		rData.StatLvVal = (float)float.Parse((string)data["StatLvVal"], CultureInfo.InvariantCulture);
 		rData.StatType = (int)int.Parse((string)data["StatType"]);
 
 		// 2. 자료 저장
@@ -113,11 +114,11 @@ public partial class Datatable
 
         CoreSynthesis rData = new CoreSynthesis();
 		rData.Cost = (int)int.Parse((string)data["Cost"]);
-		rData.EnchantBonus = (float)float.Parse((string)data["EnchantBonus"]);
-		rData.EvoBonus = (float)float.Parse((string)data["EvoBonus"]);
+		rData.EnchantBonus = (float)float.Parse((string)data["EnchantBonus"], CultureInfo.InvariantCulture);
+		rData.EvoBonus = (float)float.Parse((string)data["EvoBonus"], CultureInfo.InvariantCulture);
 		rData.ID = (int)int.Parse((string)data["ID"]);
-		rData.RankBonus = (float)float.Parse((string)data["RankBonus"]);
-		rData.UniqueBonus = (float)float.Parse((string)data["UniqueBonus"]);
+		rData.RankBonus = (float)float.Parse((string)data["RankBonus"], CultureInfo.InvariantCulture);
+		rData.UniqueBonus = (float)float.Parse((string)data["UniqueBonus"], CultureInfo.InvariantCulture);
 
 		// 2. 자료 저장
 		dtCoreSynthesis[rKey] = rData;
@@ -217,7 +218,7 @@ public partial class Datatable
 		rData.Role = (int)int.Parse((string)data["Role"]);
 		rData.Stat = (int)int.Parse((string)data["Stat"]);
 		rData.StatType = (int)int.Parse((string)data["StatType"]);
-		rData.WeightRate = (float)float.Parse((string)data["WeightRate"]);
+		rData.WeightRate = (float)float.Parse((string)data["WeightRate"], CultureInfo.InvariantCulture);
 
 		// 2. 자료 저장
 		dtCPWeightRate[rKey] = rData;
@@ -426,7 +427,7 @@ public partial class Datatable
         DuelRankReward rData = new DuelRankReward();
 		rData.ID = (int)int.Parse((string)data["ID"]);
 		rData.RankingNum = (int)int.Parse((string)data["RankingNum"]);
-		rData.RankingRate = (float)float.Parse((string)data["RankingRate"]);
+		rData.RankingRate = (float)float.Parse((string)data["RankingRate"], CultureInfo.InvariantCulture);
 		rData.RewardGroup = (int)int.Parse((string)data["RewardGroup"]);
 		rData.RewardItemID_0 = (int)int.Parse((string)data["RewardItemID_0"]);
 		rData.RewardItemID_1 = (int)int.Parse((string)data["RewardItemID_1"]);
@@ -641,7 +642,7 @@ public partial class Datatable
 		rData.HeroID = (int)int.Parse((string)data["HeroID"]);
 		rData.StatID = (int)int.Parse((string)data["StatID"]);
 		rData.StatType = (int)int.Parse((string)data["StatType"]);
-		rData.StatVal = (float)float.Parse((string)data["StatVal"]);
+		rData.StatVal = (float)float.Parse((string)data["StatVal"], CultureInfo.InvariantCulture);
 
 		// 2. 자료 저장
 		dtEvoStat[rKey] = rData;
