@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial class Datatable
 {
@@ -110,7 +111,7 @@ public partial class Datatable
 		info.ID = (int)int.Parse((string)json["ID"]);
 		info.ResearchCostType = (int)int.Parse((string)json["ResearchCostType"]);
 		info.Stat = (int)int.Parse((string)json["Stat"]);
-		info.StatAdd = (float)float.Parse((string)json["StatAdd"]);
+		info.StatAdd = (float)float.Parse((string)json["StatAdd"], CultureInfo.InvariantCulture);
 		info.StatCal = (int)int.Parse((string)json["StatCal"]);
 		info.StatDisplay = (int)int.Parse((string)json["StatDisplay"]);
 		info.StatType = (int)int.Parse((string)json["StatType"]);
@@ -251,7 +252,7 @@ public partial class Datatable
 		info.ItemID = (int)int.Parse((string)json["ItemID"]);
 		info.ItemVal = (int)int.Parse((string)json["ItemVal"]);
 		info.ProvideType = (int)int.Parse((string)json["ProvideType"]);
-		info.SummonRate = (float)float.Parse((string)json["SummonRate"]);
+		info.SummonRate = (float)float.Parse((string)json["SummonRate"], CultureInfo.InvariantCulture);
 		dtGoodsDesc[nKey] = info;
 	}
 
@@ -369,7 +370,7 @@ public partial class Datatable
 		info.ItemID = (int)int.Parse((string)json["ItemID"]);
 		info.Key = (int)int.Parse((string)json["Key"]);
 		info.Num = (int)int.Parse((string)json["Num"]);
-		info.NumAddPerGuildLv = (float)float.Parse((string)json["NumAddPerGuildLv"]);
+		info.NumAddPerGuildLv = (float)float.Parse((string)json["NumAddPerGuildLv"], CultureInfo.InvariantCulture);
 		info.Season = (int)int.Parse((string)json["Season"]);
 		dtGuildShop[nKey] = info;
 	}
@@ -421,7 +422,7 @@ public partial class Datatable
 		info.EnableMasterLevel = (int)int.Parse((string)json["EnableMasterLevel"]);
 		info.IsFreeComplete = (int)int.Parse((string)json["IsFreeComplete"]);
 		info.Level = (int)int.Parse((string)json["Level"]);
-		info.StorageRaidRate = (float)float.Parse((string)json["StorageRaidRate"]);
+		info.StorageRaidRate = (float)float.Parse((string)json["StorageRaidRate"], CultureInfo.InvariantCulture);
 		dtHall[nKey] = info;
 	}
 
