@@ -175,6 +175,7 @@ public class GotchaBoxDetailPopup : PopupUI
 			m_TextInappPrice.text = string.Empty;
 			m_Btn_Cost.SetEnableAndEnoughCostType(m_GoodsData.CostItemID, !flag && flag2, m_iCostVal, (BUFF_EVENT)m_GoodsData.BuffEventID);
 		}
+		m_ScrollRect.Clear();
 		List<KeyValuePair<int, Datatable.GoodsDesc>> list = Datatable.Inst.dtGoodsDesc.Where((KeyValuePair<int, Datatable.GoodsDesc> i) => i.Value.GoodsID == m_GoodsData.ID).ToList();
 		list.Sort(CompareGoodsItemKeyValue);
 		bool flag3 = m_GoodsData.Type == 4;
