@@ -215,6 +215,8 @@ public static class DatatableExtensions
 	public static long CombatPoint (this Datatable.StageData stageData, int idSearch)
 	{
 		Datatable.StageEnemiesInfo stageEnemiesInfo = stageData.EnemyLeaderInfo();
+		if (stageEnemiesInfo == null)
+			return 0;
 		Datatable.MonsterData monsterData = Datatable.Inst.dtMonsterData[stageEnemiesInfo.EnemyID];
 
 		int monsterStatBonusID = (stageData.Type == (int)STAGE_TYPE.WORLDBOSS) ? 0 : stageEnemiesInfo.MonsterStatBonusID(idSearch, stageData.Grade);
