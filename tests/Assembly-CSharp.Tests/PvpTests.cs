@@ -103,6 +103,41 @@ namespace GameTests
 			}
 		}
 
+		// Before area 2 (PvpDefenseEnableArea) opens, the panel's PvP button is grayed and refuses; once the area list
+		// has opened it (area 1 cleared), the panel shown again, in the same lobby, lets the tap through.
+		[Fact]
+		public void ThePvpButtonWorksOnceItsAreaIsOpen()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account => account["clientData"]["areaClearFlags"] = JsonNode.Parse("{\"1\":{}}")))
+			{
+				PvpDetailPanel panel = Panel<PvpDetailPanel>();
+				UIPvpDeckPageHandler deck = Get<UIPvpDeckPageHandler>(panel, "m_PvpDeckHandler");
+				STButton button = Get<STButton[]>(panel, "m_pvpButtons")[0];
+				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpRanking);
+				world.RunUntil(() => Object.FindObjectOfType<PvpRankingHeroListItem>() != null);
+				Assert.True(Get<STGrayScaleGroup[]>(panel, "m_pvpGrayGroup")[0].active);
+				PlayerHost.Tap(button);
+				world.RunFrames(1);
+				Assert.False(deck.gameObject.activeSelf);
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+
+				// region 1's area list opens area 2 (the server's answer brings it)
+				world.Server.Account["areas"]["2"] = JsonNode.Parse("{\"count\":0,\"eps\":{}}");
+				ExplorationTests.ClickWorldMap(world, 1);
+				world.RunUntil(() => AccountDataStore.instance.IsExistArea(2) && !PanelManager.inst.isRunAnimation);
+				PanelManager.inst.PopPanel();
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.LobbyMain) && !PanelManager.inst.isShowingPanel);
+
+				PanelManager.inst.PushPanel(PanelType.PvpInfo, false, PvpMainTabType.PvpRanking);
+				world.RunUntil(() => world.Server.Received.Count(p => (string)p["cmd"] == "pvpHeroRanking") == 2 && Get<UIPvpRankingListPageHandler>(panel, "m_RankingListHandler").gameObject.activeSelf);
+				Assert.False(Get<STGrayScaleGroup[]>(panel, "m_pvpGrayGroup")[0].active);
+				PlayerHost.Tap(button);
+				world.RunFrames(1);
+				Assert.True(deck.gameObject.activeSelf);
+			}
+		}
+
 		// The reward slots a row shows: the item and its count.
 		static string[] Rewards(PvpRewardItem row)
 		{

@@ -163,7 +163,7 @@ public class PvpDetailPanel : Panel
         {
             GlobalSystemRewardMsgHandler.instance.ShowMessage(UITextEnum.LOBBY_MAIN_AREA_DISABLE_MODE, Datatable.Inst.GetAreaName(areaID));   
         }
-        return false;
+        return AccountDataStore.instance.IsExistArea(areaID);
     }
 
 	private void OnSelectTab(int tabIdx)
