@@ -319,7 +319,8 @@ public class ArenaBattleHandler
                         int idBuffElement = pair.Key;
                         List<GiantSkillSplit> resultsByBuff = pair.Value;
 
-                        battleData.buffResults = new List<ArenaBattleSplit>();
+                        if (battleData.buffResults == null)
+                            battleData.buffResults = new List<ArenaBattleSplit>();
 
                         for (int j = 0; j < resultsByBuff.Count; ++j)
                         {
