@@ -104,7 +104,8 @@ public class UICostLinker : MonoBehaviour {
     {
         // 비용정보의 넓이를 구한다.
         float width = m_Text_Cost.preferredWidth * m_Text_Cost.rectTransform.localScale.x; // 비용 문자열의 풀 넓이
-        float imageSize = m_Image_Cost.rectTransform.sizeDelta.x * m_Image_Cost.rectTransform.localScale.x; // 비용 이미지의 사이즈
+        RectTransform rectImage = (m_Image_Cost != null && (m_Image_Cost.gameObject.activeSelf || m_RawImage_Cost == null)) ? m_Image_Cost.rectTransform : (m_RawImage_Cost != null ? m_RawImage_Cost.rectTransform : null);
+        float imageSize = rectImage != null ? rectImage.sizeDelta.x * rectImage.localScale.x : 0f; // 비용 이미지의 사이즈
         return width + imageSize;
     }
 
