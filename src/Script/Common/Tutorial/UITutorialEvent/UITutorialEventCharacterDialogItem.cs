@@ -241,6 +241,11 @@ public class UITutorialEventCharacterDialogItem : UITutorialEventItem
             }
         }
 
+        if (item == null && isIncludeCenter && m_EventCharacterItems.TryGetValue(standType, out item))
+        {
+            item.PlayHide();
+        }
+
         if (item != null)
         {
             m_EventCharacterItems.Remove(standType);
@@ -282,6 +287,11 @@ public class UITutorialEventCharacterDialogItem : UITutorialEventItem
             {
                 item.PlayMoveTo(goal);
             }
+        }
+
+        if (item == null && isIncludeCenter && m_EventCharacterItems.TryGetValue(standType, out item))
+        {
+            item.PlayMoveTo(goal);
         }
 
         if (item != null && standType != goal)
