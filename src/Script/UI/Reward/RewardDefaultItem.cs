@@ -203,6 +203,7 @@ public class RewardDefaultItem : RewardItem
 
         var giantPostData = AccountDataStore.instance.posts[idPost];
         var idItem = giantPostData.idItem;
+        this.idItem = idItem;
         SetItemIcon(idItem);
         SetItemFrame(idItem);
         SetCount(giantPostData.value, null);
