@@ -40,7 +40,7 @@ public partial class Datatable
 		WorldBossTotalReward worldBossTotalReward = new WorldBossTotalReward();
 		worldBossTotalReward.ID = int.Parse((string)dictionary["ID"]);
 		worldBossTotalReward.RankingNum = int.Parse((string)dictionary["RankingNum"]);
-		worldBossTotalReward.RankingRate = float.Parse((string)dictionary["RankingRate"]);
+		worldBossTotalReward.RankingRate = float.Parse((string)dictionary["RankingRate"], System.Globalization.CultureInfo.InvariantCulture);
 		worldBossTotalReward.RewardBundleID = int.Parse((string)dictionary["RewardBundleID"]);
 		worldBossTotalReward.RewardGroup = int.Parse((string)dictionary["RewardGroup"]);
 		worldBossTotalReward.RewardItemID_0 = int.Parse((string)dictionary["RewardItemID_0"]);
