@@ -58,10 +58,10 @@ public class GameFormEditBaseRaidInfoItem : MonoBehaviour
         }
 
         int towerCount = Mathf.Min(plantData.towerSocket.Count, m_EmptyTowerTransforms.Length);
-        for (int i = 0; i < towerCount; ++i)
+        for (int i = 0; i < m_TowerListItems.Length; ++i)
         {
-            int towerPos = plantData.towerSocket[i];
-            if (data.baseRaid.tower.ContainsKey(towerPos))
+            int towerPos = i < towerCount ? plantData.towerSocket[i] : -1;
+            if (i < towerCount && data.baseRaid.tower.ContainsKey(towerPos))
             {
                 if (m_TowerListItems[i] == null)
                 {
