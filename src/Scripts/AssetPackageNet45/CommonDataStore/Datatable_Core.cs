@@ -108,7 +108,7 @@ public partial class Datatable
 	{
 		if (dtCoreCost.ContainsKey(enchant) == false) return ErrorObject(0, "GetEnchantCostValue", enchant);
 
-		return dtCoreCost[enchant].CoreEvoCostItemID;
+		return dtCoreCost[enchant].CoreEnchantCostItemID;
 	}
 
 	public int GetCoreEvolutionCostValue(int evo)
