@@ -154,7 +154,7 @@ public class GameFormEliteList : GameFormSupportList
         }
         else
         {
-            SetSelectAnimation(isAnimation);
+            SetSelectAnimation(false);
             selectImageObj.SetActive(false);
         }
         selectNotiObj.SetActive(isSelectable);
