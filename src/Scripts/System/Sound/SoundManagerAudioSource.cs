@@ -8,6 +8,7 @@ public class SoundManagerAudioSource : MonoBehaviour
     private static Dictionary<string, AudioClip> AudioClipCache = new Dictionary<string, AudioClip>();
 
     private AudioSource _audioSource;
+    private bool _isPaused;
     public bool isPlaying { get; private set; }
 
     //ClearAudioClipCache
@@ -79,11 +80,13 @@ public class SoundManagerAudioSource : MonoBehaviour
 
     public void Continue()
     {
+        _isPaused = false;
         this._audioSource.Play();
     }
 
     public void Pause()
     {
+        _isPaused = true;
         this._audioSource.Pause();
     }
 
@@ -96,6 +99,7 @@ public class SoundManagerAudioSource : MonoBehaviour
         StopAllCoroutines();
         _audioSource.Stop();
         _audioSource.clip = null;
+        _isPaused = false;
 
         isPlaying = false;
     }
@@ -130,7 +134,7 @@ public class SoundManagerAudioSource : MonoBehaviour
 
         if (isLoop_ == false)
         {
-            while (_audioSource.isPlaying)
+            while (_audioSource.isPlaying || _isPaused)
             {
                 yield return null;
             }
