@@ -115,7 +115,7 @@ public class InfoTooltipItem : DefaultToolTipItem
         else
             SkillLv = 1;
 
-        m_InfoText.text = AL.Util.StringFormat("<size=40>{0}</size>\n{1}\n\n<color=#ff0054ff>{2}</color>\n{3}", heroData.Name, Datatable.Inst.GetCombatPointString((long)Giant.Util.GetMyHeroCombatPoint(myHeroData)), GetSkillNameLevel(idSkill, SkillLv), Giant.Util.GetActiveSkillDesc(Datatable.Inst.dtActiveSkill[idSkill], SkillLv));
+        m_InfoText.text = AL.Util.StringFormat("<size=40>{0}</size>\n{1}\n\n<color=#ff0054ff>{2}</color>\n{3}", heroData.Name, Datatable.Inst.GetCombatPointString((long)Giant.Util.GetMyHeroCombatPoint(myHeroData)), GetSkillNameLevel(idSkill, SkillLv), Datatable.Inst.dtActiveSkill.ContainsKey(idSkill) ? Giant.Util.GetActiveSkillDesc(Datatable.Inst.dtActiveSkill[idSkill], SkillLv) : string.Empty);
 
         InitUI(width, height, InfoTooltipWidthType.Small);
     }
