@@ -1,4 +1,4 @@
-// Stands in for uGUI: Canvas, CanvasGroup and CanvasScaler (nothing is drawn).
+// Stands in for uGUI: Canvas, CanvasGroup, CanvasRenderer and CanvasScaler (nothing is drawn).
 namespace UnityEngine
 {
 	[RequireComponent(typeof(RectTransform))]
@@ -19,6 +19,14 @@ namespace UnityEngine
 		float m_Alpha = 1f;
 
 		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+	}
+
+	// The alpha that a graphic's fade sets; nothing is drawn with it headless.
+	public sealed class CanvasRenderer : Component
+	{
+		float m_Alpha = 1f;
+
+		public void SetAlpha(float alpha) { m_Alpha = alpha; }
 	}
 }
 

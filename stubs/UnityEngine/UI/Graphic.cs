@@ -35,6 +35,15 @@ namespace UnityEngine.UI
 
 		public RectTransform rectTransform { get { return gameObject.EnsureRectTransform(); } }
 
+		public CanvasRenderer canvasRenderer
+		{
+			get
+			{
+				CanvasRenderer r = GetComponent<CanvasRenderer>();
+				return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
+			}
+		}
+
 		// Nothing is drawn headless, so there is no mesh to rebuild.
 		public virtual void SetVerticesDirty() { }
 

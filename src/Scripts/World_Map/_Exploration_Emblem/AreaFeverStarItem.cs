@@ -17,6 +17,7 @@ public class AreaFeverStarItem : MonoBehaviour {
 		DOTween.Kill (m_MyTransform);
 
 		m_Img_Star.color = new Color (1f, 1f, 1f, 1f);
+		m_Img_Star.canvasRenderer.SetAlpha (1f);
 		m_MyTransform.position = _worldPos;
 		gameObject.SetActive (true);
 		m_Img_Star.CrossFadeAlpha (0f, 1f, false);
