@@ -111,6 +111,34 @@ namespace GameTests
 			}
 		}
 
+		// The scribe's inscription, left by the back key, then its extract: the hero touched is picked for the
+		// extract (its craft info shows), not taken to an inscription.
+		[Fact]
+		public void AnExtractAfterTheInscriptionWasLeftPicksTheHero()
+		{
+			using (GameWorld world = GameWorld.StartToLobby())
+			{
+				NPCPanel panel = Panel<NPCPanel>();
+				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 2 };
+				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
+				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				NPCCraftInfoLinker info = Get<NPCCraftInfoLinker>(panel, "m_NPCCraftInfoLinker");
+
+				panel.OnClickCraftButton(0);
+				world.RunUntil(() => HeroTests.ListItem(1) != null && !InputBlocker.inst.isBlock);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => Get<GameObject>(panel, "m_ButtonObject").activeSelf && !InputBlocker.inst.isBlock);
+
+				panel.OnClickCraftButton(1);
+				world.RunUntil(() => world.Find<NPCCraftExtractListItem>() != null);
+				world.Find<NPCCraftExtractListItem>().OnClickThis();
+				world.RunUntil(() => HeroTests.ListItem(2) != null && !InputBlocker.inst.isBlock);
+				HeroTests.ListItem(2).OnClickBtn_Touch();
+				Assert.True(Get<GameObject>(info, "m_CraftInfoObject").activeSelf);
+				Assert.False(Get<NPCCraftInscriptionLevelUpInfoItem>(info, "m_InscriptionLevelUpInfoItem").gameObject.activeSelf);
+			}
+		}
+
 		// The alchemist's shop on area 1's NPC card: one emblem (3,000 gold) is within the player's 5,000
 		// gold, both are not, and the game says so without a request.
 		[Fact]

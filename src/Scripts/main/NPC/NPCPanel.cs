@@ -333,6 +333,9 @@ public class NPCPanel : Panel
         }
         else
         {            
+            m_HeroList.onClickHeroListItem -= OnClickHeroItemInscription;
+            m_HeroList.onClickHeroID -= OnClickHeroListItem;
+            m_HeroList.onClickHeroID += OnClickHeroListItem;
             m_NPCCraftListLinker.Init(m_CraftType, AccountDataStore.instance.GetNPCLike(m_NPCData.ID), m_EPData);
             m_NPCCharacterInfoLinker.ShowSide(NPCCharacterSideType.Right).OnCompleteAppend(()=>{
                 m_NPCCraftListLinker.Show();                    
