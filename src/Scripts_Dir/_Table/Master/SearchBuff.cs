@@ -24,9 +24,9 @@ public partial class Datatable
 		row.StatIDType 	= Int32.Parse((string)table["StatIDType"]);
 		row.StatOperator= Int32.Parse((string)table["StatOperator"]);
 		row.StatType 	= Int32.Parse((string)table["StatType"]);
-		row.StatVal_0 	= float.Parse((string)table["StatVal_0"]);
-		row.StatVal_1 	= float.Parse((string)table["StatVal_1"]);
-		row.StatVal_2 	= float.Parse((string)table["StatVal_2"]);
+		row.StatVal_0 	= float.Parse((string)table["StatVal_0"], System.Globalization.CultureInfo.InvariantCulture);
+		row.StatVal_1 	= float.Parse((string)table["StatVal_1"], System.Globalization.CultureInfo.InvariantCulture);
+		row.StatVal_2 	= float.Parse((string)table["StatVal_2"], System.Globalization.CultureInfo.InvariantCulture);
 		row.Type 		= Int32.Parse((string)table["Type"]);
 
         dtSearchBuff[tableKey] = row;
