@@ -20,7 +20,7 @@ public partial class Datatable
 
 		row.ID = Int32.Parse((string)table["ID"]);
 		row.RankingNum = Int32.Parse((string)table["RankingNum"]);
-		row.RankingRate = float.Parse((string)table["RankingRate"]);
+		row.RankingRate = float.Parse((string)table["RankingRate"], System.Globalization.CultureInfo.InvariantCulture);
         row.RewardBundleID = Int32.Parse((string)table["RewardBundleID"]);
 		row.RewardGroup = Int32.Parse((string)table["RewardGroup"]);
 		row.RewardItemID_0 = Int32.Parse((string)table["RewardItemID_0"]);
