@@ -93,6 +93,7 @@ namespace GameTests
 
 		// The attack on the living slot (its giant with tower 1 at level 2): its hero form shows the slot's tower, and its
 		// start loads the guild battle; the battle runs to its time limit and the damage on the slot's giant goes to the server.
+		// Its result shows the guild battle item, which the same result popup hides for a later stage battle.
 		[Fact]
 		public void TheAttackOnASlotStartsTheGuildBattle()
 		{
@@ -102,12 +103,25 @@ namespace GameTests
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL_NOSIZE, 2), PrefabWiring.Text(world.Find<GameTowerListItem>(), "m_TextLevel"));
 				form.OnClickStartButton();
 				PvpBattle.Plays(world);
-				StageBattle.PlayToTheResult(world);
+				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultGuildBattle");
 				Assert.Equal(1, (int)sent["param"]["value"]);
 				Assert.Equal(new[] { 1, 2, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Take(3).Select(n => (int)n));
+				Assert.True(PrefabWiring.Get<GuildBattleResultItem>(popup, "m_GuildBattleResultItem").gameObject.activeSelf);
+
+				// Back in the guild base and, by its back button, in the lobby: a stage battle's result, in the same popup, shows no guild battle item.
+				popup.OnClickReturnButton();
+				world.RunUntil(() => BaseOperatorUnit.instance.sceneType == PlaySceneType.GuildBase && BaseOperatorUnit.instance.IsLoaded()
+					&& PanelManager.IsShowCurrentPanel(PanelType.GuildBattle) && !PanelManager.inst.isShowingPanel);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.Lobby && BaseOperatorUnit.instance.IsLoaded());
+				StageBattle.Start(world);
+				Assert.Same(popup, StageBattle.PlayToTheResult(world));
+				Assert.False(PrefabWiring.Get<GuildBattleResultItem>(popup, "m_GuildBattleResultItem").gameObject.activeSelf);
 			}
 		}
 

@@ -94,6 +94,9 @@ public class GameResultPopup : PopupUI
         if (m_WorldBossResultItem != null)
             m_WorldBossResultItem.gameObject.SetActive(false);
 
+        if (m_GuildBattleResultItem != null)
+            m_GuildBattleResultItem.gameObject.SetActive(false);
+
         if (m_ResultCharVoice != null)
         {
             m_ResultCharVoice.Stop();
