@@ -188,6 +188,37 @@ namespace GameTests
 			}
 		}
 
+		// The admin's edit of the defence order, two giants placed: a slot selected and the order saved, the next edit's
+		// first tap selects its slot, and swaps nothing with the slot selected before the save.
+		[Fact]
+		public void SavingTheDefenceOrderLeavesNoSlotSelected()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["guildBattleData"]["placement"] = 0;
+				account["guildBattleData"]["giantSlot"]["1"] = JsonNode.Parse("{\"idGiant\":1,\"level\":1,\"hp\":1000,\"maxHp\":1000,\"uidUser\":1,\"nickname\":\"Player\"}");
+				account["guildBattleData"]["giantSlot"]["2"] = JsonNode.Parse("{\"idGiant\":1,\"level\":1,\"hp\":1000,\"maxHp\":1000,\"uidUser\":5,\"nickname\":\"Ally\"}");
+			}))
+			{
+				Tab(GoToGuildBattle(world), (int)GuildBattleTabType.GuildBattle);
+				world.RunUntil(() => world.Find<GuildBattleGiantSlotListItem>() != null);
+				GuildBattleSubPageFormation page = world.Find<GuildBattleSubPageFormation>();
+				Func<string, GuildBattleGiantSlotListItem> slot = index => Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBattleGiantSlotListItem>(), item => PrefabWiring.Text(item, "m_IndexText") == index);
+
+				page.OnClickBtnModify();
+				slot("1").OnClickSlot();
+				Assert.True(PrefabWiring.Get<GameObject>(slot("1"), "m_SelectObj").activeSelf);
+				page.OnClickBtnModify();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "modifyGiantOrderInSlot") && !GiantHandler.Inst.isRequesting);
+
+				page.OnClickBtnModify();
+				slot("2").OnClickSlot();
+				Assert.Equal(new long[] { 1, 5 }, new[] { 1, 2 }.Select(index => AccountDataStore.instance.guildBattleData.saveGiantSlotDic[index]));
+				Assert.Equal(new[] { "Player", "Ally" }, new[] { "1", "2" }.Select(index => PrefabWiring.Text(slot(index), "m_NicknameText")));
+				Assert.Equal(new[] { false, true }, new[] { "1", "2" }.Select(index => PrefabWiring.Get<GameObject>(slot(index), "m_SelectObj").activeSelf));
+			}
+		}
+
 		// An enemy guild's card dealt by a search opens its target panel with the guild's defender.
 		[Fact]
 		public void AnEnemyGuildCardOpensItsTargetPanel()

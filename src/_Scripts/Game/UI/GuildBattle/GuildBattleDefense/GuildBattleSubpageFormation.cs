@@ -379,6 +379,11 @@ public class GuildBattleSubPageFormation : MonoBehaviour
                 .SetSuccessAction(() =>
                 {
                     AccountDataStore.instance.guildBattleData.LoadGiantList();
+                    if (m_SelectedSlotIndex != -1)
+                    {
+                        m_GiantSlotDic[m_SelectedSlotIndex].SetSelect(false);
+                        m_SelectedSlotIndex = -1;
+                    }
                     m_IsModifyMode = !m_IsModifyMode;
                     UpdateUI();
                 })
