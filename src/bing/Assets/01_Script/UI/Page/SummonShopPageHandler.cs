@@ -69,7 +69,7 @@ using AL;
                     return i;
             }
 
-            for (int i = 0; i < m_CurrentIndex; ++i)
+            for (int i = 0; i <= m_CurrentIndex; ++i)
             {
                 m_CurrentHeroID = GetHeroID(m_List[i]);
                 if (m_CurrentHeroID > 0)
