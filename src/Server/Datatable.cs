@@ -170,8 +170,8 @@ public partial class Datatable
 		data.CharID = int.Parse((string)table["CharID"]);
 		data.ItemTreeID = int.Parse((string)table["ItemTreeID"]);
 		data.MonsterID = int.Parse((string)table["MonsterID"]);
-		data.ScaleMultiplier = float.Parse((string)table["ScaleMultiplier"]);
-		data.SkillRankRate = float.Parse((string)table["SkillRankRate"]);
+		data.ScaleMultiplier = float.Parse((string)table["ScaleMultiplier"], System.Globalization.CultureInfo.InvariantCulture);
+		data.SkillRankRate = float.Parse((string)table["SkillRankRate"], System.Globalization.CultureInfo.InvariantCulture);
 		data.StatDataID = int.Parse((string)table["StatDataID"]);
 
 		dtMonsterData[EK] = data;
@@ -188,12 +188,12 @@ public partial class Datatable
 		System.Collections.IDictionary table = (System.Collections.IDictionary)value;
 
 		MonsterStatBonus data = new MonsterStatBonus();
-		data.Damage = float.Parse((string)table["Damage"]);
-		data.Def = float.Parse((string)table["Def"]);
+		data.Damage = float.Parse((string)table["Damage"], System.Globalization.CultureInfo.InvariantCulture);
+		data.Def = float.Parse((string)table["Def"], System.Globalization.CultureInfo.InvariantCulture);
 		data.Grade = int.Parse((string)table["Grade"]);
 		data.IsBoss = int.Parse((string)table["IsBoss"]);
 		data.Key = int.Parse((string)table["Key"]);
-		data.MaxHP = float.Parse((string)table["MaxHP"]);
+		data.MaxHP = float.Parse((string)table["MaxHP"], System.Globalization.CultureInfo.InvariantCulture);
 		data.SearchID = int.Parse((string)table["SearchID"]);
 
 		dtMonsterStatBonus[EK] = data;
@@ -264,7 +264,7 @@ public partial class Datatable
 		data.Child = int.Parse((string)table["Child"]);
 		data.FakeKey = int.Parse((string)table["FakeKey"]);
 		data.Parent = int.Parse((string)table["Parent"]);
-		data.Value = float.Parse((string)table["Value"]);
+		data.Value = float.Parse((string)table["Value"], System.Globalization.CultureInfo.InvariantCulture);
 
 		dtParentDist[EK] = data;
 	}
@@ -282,14 +282,14 @@ public partial class Datatable
 		PassiveSkill data = new PassiveSkill();
 		data.Icon = (string)table["Icon"];
 		data.ID = int.Parse((string)table["ID"]);
-		data.Stat_0_Base = float.Parse((string)table["Stat_0_Base"]);
+		data.Stat_0_Base = float.Parse((string)table["Stat_0_Base"], System.Globalization.CultureInfo.InvariantCulture);
 		data.Stat_0_ID = int.Parse((string)table["Stat_0_ID"]);
 		data.Stat_0_Type = int.Parse((string)table["Stat_0_Type"]);
-		data.Stat_0_Up = float.Parse((string)table["Stat_0_Up"]);
-		data.Stat_1_Base = float.Parse((string)table["Stat_1_Base"]);
+		data.Stat_0_Up = float.Parse((string)table["Stat_0_Up"], System.Globalization.CultureInfo.InvariantCulture);
+		data.Stat_1_Base = float.Parse((string)table["Stat_1_Base"], System.Globalization.CultureInfo.InvariantCulture);
 		data.Stat_1_ID = int.Parse((string)table["Stat_1_ID"]);
 		data.Stat_1_Type = int.Parse((string)table["Stat_1_Type"]);
-		data.Stat_1_Up = float.Parse((string)table["Stat_1_Up"]);
+		data.Stat_1_Up = float.Parse((string)table["Stat_1_Up"], System.Globalization.CultureInfo.InvariantCulture);
 
 		dtPassiveSkill[EK] = data;
 	}
@@ -572,7 +572,7 @@ public partial class Datatable
 		data.ResearchCostType = int.Parse((string)table["ResearchCostType"]);
 		data.Stat1 = int.Parse((string)table["Stat1"]);
 		data.Stat2 = int.Parse((string)table["Stat2"]);
-		data.StatAdd = float.Parse((string)table["StatAdd"]);
+		data.StatAdd = float.Parse((string)table["StatAdd"], System.Globalization.CultureInfo.InvariantCulture);
 		data.StatCal = int.Parse((string)table["StatCal"]);
 		data.StatDisplay = int.Parse((string)table["StatDisplay"]);
 		data.StatType = int.Parse((string)table["StatType"]);
