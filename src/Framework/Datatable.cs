@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public partial class Datatable
 {
@@ -185,11 +186,11 @@ public partial class Datatable
 		var data = new ActiveSkill();
 		data.ActiveStart = int.Parse((string)dicValue["ActiveStart"]);
 		data.AggroAdd = int.Parse((string)dicValue["AggroAdd"]);
-		data.AggroRate = float.Parse((string)dicValue["AggroRate"]);
+		data.AggroRate = float.Parse((string)dicValue["AggroRate"], CultureInfo.InvariantCulture);
 		data.Auto = int.Parse((string)dicValue["Auto"]);
 		data.Condition = int.Parse((string)dicValue["Condition"]);
 		data.ConVal = int.Parse((string)dicValue["ConVal"]);
-		data.CoolTime = float.Parse((string)dicValue["CoolTime"]);
+		data.CoolTime = float.Parse((string)dicValue["CoolTime"], CultureInfo.InvariantCulture);
 		data.Count = int.Parse((string)dicValue["Count"]);
 		data.DamageType = int.Parse((string)dicValue["DamageType"]);
 		data.DescAfterSkillLv = int.Parse((string)dicValue["DescAfterSkillLv"]);
@@ -201,8 +202,8 @@ public partial class Datatable
 		data.Objective = int.Parse((string)dicValue["Objective"]);
 		data.Priority = int.Parse((string)dicValue["Priority"]);
 		data.Projectile = int.Parse((string)dicValue["Projectile"]);
-		data.Range = float.Parse((string)dicValue["Range"]);
-		data.ReuseTime = float.Parse((string)dicValue["ReuseTime"]);
+		data.Range = float.Parse((string)dicValue["Range"], CultureInfo.InvariantCulture);
+		data.ReuseTime = float.Parse((string)dicValue["ReuseTime"], CultureInfo.InvariantCulture);
 		data.Time_0 = (string)dicValue["Time_0"];
 		data.Time_1 = (string)dicValue["Time_1"];
 		data.UseType = int.Parse((string)dicValue["UseType"]);
@@ -239,12 +240,12 @@ public partial class Datatable
 		data.FuncMinLv = int.Parse((string)dicValue["FuncMinLv"]);
 		data.Function = int.Parse((string)dicValue["Function"]);
 		data.Key = int.Parse((string)dicValue["Key"]);
-		data.Param1 = float.Parse((string)dicValue["Param1"]);
-		data.Param2 = float.Parse((string)dicValue["Param2"]);
-		data.Param3 = float.Parse((string)dicValue["Param3"]);
-		data.Param4 = float.Parse((string)dicValue["Param4"]);
+		data.Param1 = float.Parse((string)dicValue["Param1"], CultureInfo.InvariantCulture);
+		data.Param2 = float.Parse((string)dicValue["Param2"], CultureInfo.InvariantCulture);
+		data.Param3 = float.Parse((string)dicValue["Param3"], CultureInfo.InvariantCulture);
+		data.Param4 = float.Parse((string)dicValue["Param4"], CultureInfo.InvariantCulture);
 		data.SummonID = int.Parse((string)dicValue["SummonID"]);
-		data.TargetArea = float.Parse((string)dicValue["TargetArea"]);
+		data.TargetArea = float.Parse((string)dicValue["TargetArea"], CultureInfo.InvariantCulture);
 		data.TargetNum = int.Parse((string)dicValue["TargetNum"]);
 		data.TargetType = int.Parse((string)dicValue["TargetType"]);
 		
@@ -428,7 +429,7 @@ public partial class Datatable
 
 		var data = new BattleSpeed();
 		data.ID = int.Parse((string)dicValue["ID"]);
-		data.Speed = float.Parse((string)dicValue["Speed"]);
+		data.Speed = float.Parse((string)dicValue["Speed"], CultureInfo.InvariantCulture);
 		
 		dtBattleSpeed[intKey] = data;
 	}
@@ -454,7 +455,7 @@ public partial class Datatable
 
 		var data = new BonusAggro();
 		data.Aggro = int.Parse((string)dicValue["Aggro"]);
-		data.Param = float.Parse((string)dicValue["Param"]);
+		data.Param = float.Parse((string)dicValue["Param"], CultureInfo.InvariantCulture);
 		
 		dtBonusAggro[intKey] = data;
 	}
@@ -483,7 +484,7 @@ public partial class Datatable
 		data.GroupID = int.Parse((string)dicValue["GroupID"]);
 		data.Stat = int.Parse((string)dicValue["Stat"]);
 		data.StatType = int.Parse((string)dicValue["StatType"]);
-		data.Value = float.Parse((string)dicValue["Value"]);
+		data.Value = float.Parse((string)dicValue["Value"], CultureInfo.InvariantCulture);
 		
 		dtBonusStatValue[intKey] = data;
 	}
@@ -508,7 +509,7 @@ public partial class Datatable
 		var dicValue = (IDictionary)value;
 
 		var data = new Buff();
-		data.Duration = float.Parse((string)dicValue["Duration"]);
+		data.Duration = float.Parse((string)dicValue["Duration"], CultureInfo.InvariantCulture);
 		data.ElementID1 = int.Parse((string)dicValue["ElementID1"]);
 		data.ElementID2 = int.Parse((string)dicValue["ElementID2"]);
 		data.EndEffect1 = (string)dicValue["EndEffect1"];
@@ -610,22 +611,22 @@ public partial class Datatable
 
 		var data = new CharData();
 		data.Attack_RangeType = bool.Parse((string)dicValue["Attack_RangeType"]);
-		data.DialogOffsetX = float.Parse((string)dicValue["DialogOffsetX"]);
-		data.DialogOffsetY = float.Parse((string)dicValue["DialogOffsetY"]);
-		data.DialogScale = float.Parse((string)dicValue["DialogScale"]);
-		data.EffectScale = float.Parse((string)dicValue["EffectScale"]);
+		data.DialogOffsetX = float.Parse((string)dicValue["DialogOffsetX"], CultureInfo.InvariantCulture);
+		data.DialogOffsetY = float.Parse((string)dicValue["DialogOffsetY"], CultureInfo.InvariantCulture);
+		data.DialogScale = float.Parse((string)dicValue["DialogScale"], CultureInfo.InvariantCulture);
+		data.EffectScale = float.Parse((string)dicValue["EffectScale"], CultureInfo.InvariantCulture);
 		data.FaceImage = (string)dicValue["FaceImage"];
 		data.Group = int.Parse((string)dicValue["Group"]);
 		data.ID = int.Parse((string)dicValue["ID"]);
 		data.IllustImage = (string)dicValue["IllustImage"];
 		data.ImmuneAbnormalID = int.Parse((string)dicValue["ImmuneAbnormalID"]);
-		data.MoveSpeed = float.Parse((string)dicValue["MoveSpeed"]);
+		data.MoveSpeed = float.Parse((string)dicValue["MoveSpeed"], CultureInfo.InvariantCulture);
 		data.PrefabName = (string)dicValue["PrefabName"];
 		data.Protect = int.Parse((string)dicValue["Protect"]);
 		data.ReservedPos = int.Parse((string)dicValue["ReservedPos"]);
 		data.Role = int.Parse((string)dicValue["Role"]);
-		data.Scale = float.Parse((string)dicValue["Scale"]);
-		data.UIScale = float.Parse((string)dicValue["UIScale"]);
+		data.Scale = float.Parse((string)dicValue["Scale"], CultureInfo.InvariantCulture);
+		data.UIScale = float.Parse((string)dicValue["UIScale"], CultureInfo.InvariantCulture);
 		data.Voice_Get = (string)dicValue["Voice_Get"];
 		data.Voice_Lose = (string)dicValue["Voice_Lose"];
 		data.Voice_Win = (string)dicValue["Voice_Win"];
@@ -681,7 +682,7 @@ public partial class Datatable
 
 		var data = new CombatPoint();
 		data.FakeKey = int.Parse((string)dicValue["FakeKey"]);
-		data.Multiplier = float.Parse((string)dicValue["Multiplier"]);
+		data.Multiplier = float.Parse((string)dicValue["Multiplier"], CultureInfo.InvariantCulture);
 		data.Stat = int.Parse((string)dicValue["Stat"]);
 		data.StatType = int.Parse((string)dicValue["StatType"]);
 		
@@ -837,9 +838,9 @@ public partial class Datatable
 		var dicValue = (IDictionary)value;
 
 		var data = new CoreEnchantRate();
-		data.BonusRate = float.Parse((string)dicValue["BonusRate"]);
+		data.BonusRate = float.Parse((string)dicValue["BonusRate"], CultureInfo.InvariantCulture);
 		data.GradeDiff = int.Parse((string)dicValue["GradeDiff"]);
-		data.SuccessRate = float.Parse((string)dicValue["SuccessRate"]);
+		data.SuccessRate = float.Parse((string)dicValue["SuccessRate"], CultureInfo.InvariantCulture);
 		
 		dtCoreEnchantRate[intKey] = data;
 	}
