@@ -23,7 +23,7 @@ public partial class Datatable
 		row.ItemValMax 		= Int32.Parse((string)table["ItemValMax"]);
 		row.ItemValMin 		= Int32.Parse((string)table["ItemValMin"]);
 		row.Key 			= Int32.Parse((string)table["Key"]);
-		row.Rate 			= float.Parse((string)table["Rate"]);
+		row.Rate 			= float.Parse((string)table["Rate"], System.Globalization.CultureInfo.InvariantCulture);
 		row.StageID 		= Int32.Parse((string)table["StageID"]);
 
         dtStageReward[tableKey] = row;
