@@ -18,7 +18,7 @@ public partial class Datatable
 		IDictionary table = (IDictionary)value;
 		Datatable.StageData row = new Datatable.StageData();		
 
-		row.FatalGaugeRate 	= float.Parse((string)table["FatalGaugeRate"]);
+		row.FatalGaugeRate 	= float.Parse((string)table["FatalGaugeRate"], System.Globalization.CultureInfo.InvariantCulture);
 		row.Grade 			= Int32.Parse((string)table["Grade"]);
 		row.Scene 			= Int32.Parse((string)table["Scene"]);
         row.StageHelperIndex = Int32.Parse((string)table["StageHelperIndex"]);
