@@ -70,8 +70,8 @@ public class UITutorialEventAnswerPopupItem : UITutorialEventItem
         float xValue = 0f;
         float yValue = 0f;
 
-        float.TryParse(xDirection, out xValue);
-        float.TryParse(yDirection, out yValue);
+        float.TryParse(xDirection, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out xValue);
+        float.TryParse(yDirection, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out yValue);
 
         m_AnswerItemParentRectTransform.anchorMin = new Vector2(xValue, yValue);
         m_AnswerItemParentRectTransform.anchorMax = new Vector2(xValue, yValue);
