@@ -254,6 +254,7 @@ public class UIHeroCostumeHandler : UICharacterSubPageHandler
         m_StatBtnTransform.localEulerAngles = Vector3.zero;
 
         m_StatPopupInfoRectTransform.DOKill(false);
+        InputBlocker.inst.ResetBlock(this);
         m_StatPopupInfoImage.color = m_StatPopupInfoColors[0];
         var sizeDelta = m_StatPopupInfoRectTransform.sizeDelta;
         sizeDelta.y = m_StatPopupInfoSizeY;
