@@ -93,6 +93,7 @@ namespace GameTests
 
 		// The attack on the living slot (its giant with tower 1 at level 2): its hero form shows the slot's tower, and its
 		// start loads the guild battle; the battle runs to its time limit and the damage on the slot's giant goes to the server.
+		// Its result shows the guild battle item, which the same result popup hides for a later stage battle.
 		[Fact]
 		public void TheAttackOnASlotStartsTheGuildBattle()
 		{
@@ -102,12 +103,25 @@ namespace GameTests
 				Assert.Equal(Datatable.Inst.GetUIText(UITextEnum.COMMON_LEVEL_NOSIZE, 2), PrefabWiring.Text(world.Find<GameTowerListItem>(), "m_TextLevel"));
 				form.OnClickStartButton();
 				PvpBattle.Plays(world);
-				StageBattle.PlayToTheResult(world);
+				GameResultPopup popup = StageBattle.PlayToTheResult(world);
 
 				Assert.Equal((int)InStageInfoType.GuildBattle, DeviceSaveManager.Inst.LoadInStageInfoData().Type);
 				JsonObject sent = world.Server.Received.Last(p => (string)p["cmd"] == "resultGuildBattle");
 				Assert.Equal(1, (int)sent["param"]["value"]);
 				Assert.Equal(new[] { 1, 2, 0 }, sent["param"]["formation"]["saveDeck"].AsArray().Take(3).Select(n => (int)n));
+				Assert.True(PrefabWiring.Get<GuildBattleResultItem>(popup, "m_GuildBattleResultItem").gameObject.activeSelf);
+
+				// Back in the guild base and, by its back button, in the lobby: a stage battle's result, in the same popup, shows no guild battle item.
+				popup.OnClickReturnButton();
+				world.RunUntil(() => BaseOperatorUnit.instance.sceneType == PlaySceneType.GuildBase && BaseOperatorUnit.instance.IsLoaded()
+					&& PanelManager.IsShowCurrentPanel(PanelType.GuildBattle) && !PanelManager.inst.isShowingPanel);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => PanelManager.IsShowCurrentPanel(PanelType.GuildBase) && !PanelManager.inst.isShowingPanel);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => PlayerHost.loadedScenes.Last() == SceneName.Lobby && BaseOperatorUnit.instance.IsLoaded());
+				StageBattle.Start(world);
+				Assert.Same(popup, StageBattle.PlayToTheResult(world));
+				Assert.False(PrefabWiring.Get<GuildBattleResultItem>(popup, "m_GuildBattleResultItem").gameObject.activeSelf);
 			}
 		}
 
@@ -171,6 +185,37 @@ namespace GameTests
 				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "setGiantInSlot"));
 				JsonObject sent = world.Server.Received.Single(p => (string)p["cmd"] == "setGiantInSlot");
 				Assert.Equal(new[] { 3, 1 }, new[] { (int)sent["param"]["slotIndex"], (int)sent["param"]["idGiant"] });
+			}
+		}
+
+		// The admin's edit of the defence order, two giants placed: a slot selected and the order saved, the next edit's
+		// first tap selects its slot, and swaps nothing with the slot selected before the save.
+		[Fact]
+		public void SavingTheDefenceOrderLeavesNoSlotSelected()
+		{
+			using (GameWorld world = GameWorld.StartToLobby(account =>
+			{
+				account["guildBattleData"]["placement"] = 0;
+				account["guildBattleData"]["giantSlot"]["1"] = JsonNode.Parse("{\"idGiant\":1,\"level\":1,\"hp\":1000,\"maxHp\":1000,\"uidUser\":1,\"nickname\":\"Player\"}");
+				account["guildBattleData"]["giantSlot"]["2"] = JsonNode.Parse("{\"idGiant\":1,\"level\":1,\"hp\":1000,\"maxHp\":1000,\"uidUser\":5,\"nickname\":\"Ally\"}");
+			}))
+			{
+				Tab(GoToGuildBattle(world), (int)GuildBattleTabType.GuildBattle);
+				world.RunUntil(() => world.Find<GuildBattleGiantSlotListItem>() != null);
+				GuildBattleSubPageFormation page = world.Find<GuildBattleSubPageFormation>();
+				Func<string, GuildBattleGiantSlotListItem> slot = index => Array.Find(UnityEngine.Object.FindObjectsOfType<GuildBattleGiantSlotListItem>(), item => PrefabWiring.Text(item, "m_IndexText") == index);
+
+				page.OnClickBtnModify();
+				slot("1").OnClickSlot();
+				Assert.True(PrefabWiring.Get<GameObject>(slot("1"), "m_SelectObj").activeSelf);
+				page.OnClickBtnModify();
+				world.RunUntil(() => world.Server.Received.Any(p => (string)p["cmd"] == "modifyGiantOrderInSlot") && !GiantHandler.Inst.isRequesting);
+
+				page.OnClickBtnModify();
+				slot("2").OnClickSlot();
+				Assert.Equal(new long[] { 1, 5 }, new[] { 1, 2 }.Select(index => AccountDataStore.instance.guildBattleData.saveGiantSlotDic[index]));
+				Assert.Equal(new[] { "Player", "Ally" }, new[] { "1", "2" }.Select(index => PrefabWiring.Text(slot(index), "m_NicknameText")));
+				Assert.Equal(new[] { false, true }, new[] { "1", "2" }.Select(index => PrefabWiring.Get<GameObject>(slot(index), "m_SelectObj").activeSelf));
 			}
 		}
 
