@@ -5,11 +5,11 @@ public class DefaultToolTipItem : MonoBehaviour
 {
 	private const float MARGIN = 30.0f;
 
-	private RectTransform m_TargetRectTransform;
+	private RectTransform m_TooltipRectTransform;
 
-	protected void DoAdjustPosition(RectTransform targetRectTransform, float itemBoxWidth,float itemBoxHeight)
+	protected void DoAdjustPosition(RectTransform tooltipRectTransform, float itemBoxWidth,float itemBoxHeight)
 	{
-		m_TargetRectTransform = targetRectTransform;
+		m_TooltipRectTransform = tooltipRectTransform;
 		bool isToptCalcSuccess = CalcToTop(itemBoxHeight);
 		bool isLeftSuccess = CalcToLeft(itemBoxWidth);
 		bool isRightSuccess = CalcToRight(itemBoxWidth);
@@ -31,13 +31,13 @@ public class DefaultToolTipItem : MonoBehaviour
 			if (isToptCalcSuccess)
 			{
 				transform.position = new Vector3(transform.position.x + overAdjust,
-					transform.position.y + m_TargetRectTransform.GetLossyScaledHeight() / 2 + itemBoxHeight / 2 + MARGIN,
+					transform.position.y + m_TooltipRectTransform.GetLossyScaledHeight() / 2 + itemBoxHeight / 2 + MARGIN,
 					transform.position.z);
 			}
 			else
 			{
 				transform.position = new Vector3(transform.position.x + overAdjust,
-					transform.position.y - m_TargetRectTransform.GetLossyScaledHeight() / 2 - itemBoxHeight / 2 - MARGIN,
+					transform.position.y - m_TooltipRectTransform.GetLossyScaledHeight() / 2 - itemBoxHeight / 2 - MARGIN,
 					transform.position.z);
 			}
 		}
@@ -56,11 +56,11 @@ public class DefaultToolTipItem : MonoBehaviour
 
 			if (isLeftSuccess)
 			{
-				moveX = -m_TargetRectTransform.GetLossyScaledWidth() / 2 - itemBoxWidth / 2 - MARGIN;
+				moveX = -m_TooltipRectTransform.GetLossyScaledWidth() / 2 - itemBoxWidth / 2 - MARGIN;
 			}
 			else
 			{
-				moveX = m_TargetRectTransform.GetLossyScaledWidth() / 2 + itemBoxWidth / 2 + MARGIN;
+				moveX = m_TooltipRectTransform.GetLossyScaledWidth() / 2 + itemBoxWidth / 2 + MARGIN;
 			}
 
 			transform.position = new Vector3(transform.position.x + moveX,
@@ -71,29 +71,29 @@ public class DefaultToolTipItem : MonoBehaviour
 
 	private bool CalcToTop(float itemBoxHeight)
 	{
-		return SceneRoot.inst.canvasRectTransformRef.GetLossyScaledHeight() / 2 > transform.position.y + m_TargetRectTransform.GetLossyScaledHeight() + itemBoxHeight / 2 + MARGIN + MARGIN;
+		return SceneRoot.inst.canvasRectTransformRef.GetLossyScaledHeight() / 2 > transform.position.y + m_TooltipRectTransform.GetLossyScaledHeight() + itemBoxHeight / 2 + MARGIN + MARGIN;
 	}
 
 	private bool CalcToLeft(float itemBoxWidth)
 	{
-		return transform.position.x - m_TargetRectTransform.GetLossyScaledWidth() - itemBoxWidth / 2 - MARGIN > -SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2;
+		return transform.position.x - m_TooltipRectTransform.GetLossyScaledWidth() - itemBoxWidth / 2 - MARGIN > -SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2;
 	}
 
 	private bool CalcToRight(float itemBoxWidth)
 	{
-		return transform.position.x + m_TargetRectTransform.GetLossyScaledWidth() + itemBoxWidth / 2 + MARGIN < SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2;
+		return transform.position.x + m_TooltipRectTransform.GetLossyScaledWidth() + itemBoxWidth / 2 + MARGIN < SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2;
 	}
 
 	private float CalcOverTop(float itemBoxHeight, float movePositionY = 0f)
 	{
 		return (SceneRoot.inst.canvasRectTransformRef.GetLossyScaledHeight() / 2) - (
-				transform.position.y + movePositionY + m_TargetRectTransform.GetLossyScaledHeight() / 2 +
+				transform.position.y + movePositionY + m_TooltipRectTransform.GetLossyScaledHeight() / 2 +
 				MARGIN);
 	}
 
 	private float CalcOverBottom(float itemBoxHeight)
 	{
-		float adjustY = transform.position.y - m_TargetRectTransform.GetLossyScaledHeight() / 2 - MARGIN + SceneRoot.inst.canvasRectTransformRef.GetLossyScaledHeight() / 2f;
+		float adjustY = transform.position.y - m_TooltipRectTransform.GetLossyScaledHeight() / 2 - MARGIN + SceneRoot.inst.canvasRectTransformRef.GetLossyScaledHeight() / 2f;
 
 		if (adjustY >= 0)
 			return 0f;
@@ -108,11 +108,11 @@ public class DefaultToolTipItem : MonoBehaviour
 
 	private float CalcOverLeft(float itemBoxWidth)
 	{
-		return transform.position.x - m_TargetRectTransform.GetLossyScaledWidth() / 2 - MARGIN - (-SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2);
+		return transform.position.x - m_TooltipRectTransform.GetLossyScaledWidth() / 2 - MARGIN - (-SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2);
 	}
 
 	private float CalcOverRight(float itemBoxWidth)
 	{
-		return (SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2) - (transform.position.x + m_TargetRectTransform.GetLossyScaledWidth() / 2);
+		return (SceneRoot.inst.canvasRectTransformRef.GetLossyScaledWidth() / 2) - (transform.position.x + m_TooltipRectTransform.GetLossyScaledWidth() / 2);
 	}
 }
