@@ -78,14 +78,14 @@ public class MerchantPopup : PopupUI
 			m_OnPressSlot(item);
 	}
 
-	private GiantDictionary<int, GiantMerchantItemData> GetMerchantStoreList(int _idArea, int _uid)
+	private GiantDictionary<int, GiantMerchantItemData> GetMerchantStoreList(int _idSearch, int _epNum)
 	{
-		GiantAreaData areaData = AccountDataStore.instance.GetAreaData(_idArea);
+		GiantAreaData areaData = AccountDataStore.instance.GetAreaData(_idSearch);
 		if (areaData.eps != null)
 		{
 			foreach (var ep in areaData.eps)
 			{
-				if (ep.Value.epNum.Equals(_uid))
+				if (ep.Value.epNum.Equals(_epNum))
 				{
 					return ep.Value.merchant;
 				}
