@@ -8,17 +8,17 @@ public partial class Datatable
 
 	public void LoadGather_Tree(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new Gather_Tree();
-		info.Grade = (int)int.Parse((string)json["Grade"]);
-		info.HeroXP = (int)int.Parse((string)json["HeroXP"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.Grade = int.Parse((string)json["Grade"]);
+		info.HeroXP = int.Parse((string)json["HeroXP"]);
+		info.ID = int.Parse((string)json["ID"]);
 		info.ImageRes = (string)json["ImageRes"];
-		info.LumberMax = (int)int.Parse((string)json["LumberMax"]);
-		info.LumberMin = (int)int.Parse((string)json["LumberMin"]);
-		info.SearchID = (int)int.Parse((string)json["SearchID"]);
-		info.Time = (int)int.Parse((string)json["Time"]);
+		info.LumberMax = int.Parse((string)json["LumberMax"]);
+		info.LumberMin = int.Parse((string)json["LumberMin"]);
+		info.SearchID = int.Parse((string)json["SearchID"]);
+		info.Time = int.Parse((string)json["Time"]);
 		dtGather_Tree[nKey] = info;
 	}
 
@@ -32,20 +32,20 @@ public partial class Datatable
 	}
 	public void LoadGather_Vein(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new Gather_Vein();
-		info.CubicMax = (int)int.Parse((string)json["CubicMax"]);
-		info.CubicMin = (int)int.Parse((string)json["CubicMin"]);
-		info.Grade = (int)int.Parse((string)json["Grade"]);
-		info.HeroXP = (int)int.Parse((string)json["HeroXP"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.CubicMax = int.Parse((string)json["CubicMax"]);
+		info.CubicMin = int.Parse((string)json["CubicMin"]);
+		info.Grade = int.Parse((string)json["Grade"]);
+		info.HeroXP = int.Parse((string)json["HeroXP"]);
+		info.ID = int.Parse((string)json["ID"]);
 		info.ImageRes = (string)json["ImageRes"];
-		info.RewardItemID = (int)int.Parse((string)json["RewardItemID"]);
-		info.RewardItemValMax = (int)int.Parse((string)json["RewardItemValMax"]);
-		info.RewardItemValMin = (int)int.Parse((string)json["RewardItemValMin"]);
-		info.SearchID = (int)int.Parse((string)json["SearchID"]);
-		info.Time = (int)int.Parse((string)json["Time"]);
+		info.RewardItemID = int.Parse((string)json["RewardItemID"]);
+		info.RewardItemValMax = int.Parse((string)json["RewardItemValMax"]);
+		info.RewardItemValMin = int.Parse((string)json["RewardItemValMin"]);
+		info.SearchID = int.Parse((string)json["SearchID"]);
+		info.Time = int.Parse((string)json["Time"]);
 		dtGather_Vein[nKey] = info;
 	}
 
@@ -59,14 +59,14 @@ public partial class Datatable
 	}
 	public void LoadGBRanking(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GBRanking();
-		info.Ranking = (int)int.Parse((string)json["Ranking"]);
-		info.RewardItemID_0 = (int)int.Parse((string)json["RewardItemID_0"]);
-		info.RewardItemID_1 = (int)int.Parse((string)json["RewardItemID_1"]);
-		info.RewardItemVal_0 = (int)int.Parse((string)json["RewardItemVal_0"]);
-		info.RewardItemVal_1 = (int)int.Parse((string)json["RewardItemVal_1"]);
+		info.Ranking = int.Parse((string)json["Ranking"]);
+		info.RewardItemID_0 = int.Parse((string)json["RewardItemID_0"]);
+		info.RewardItemID_1 = int.Parse((string)json["RewardItemID_1"]);
+		info.RewardItemVal_0 = int.Parse((string)json["RewardItemVal_0"]);
+		info.RewardItemVal_1 = int.Parse((string)json["RewardItemVal_1"]);
 		dtGBRanking[nKey] = info;
 	}
 
@@ -80,18 +80,18 @@ public partial class Datatable
 	}
 	public void LoadGBResearchCost(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GBResearchCost();
-		info.CostGuildCoinVal = (int)int.Parse((string)json["CostGuildCoinVal"]);
-		info.CostRes_Cubic = (int)int.Parse((string)json["CostRes_Cubic"]);
-		info.CostRes_Dark = (int)int.Parse((string)json["CostRes_Dark"]);
-		info.CostRes_Lumber = (int)int.Parse((string)json["CostRes_Lumber"]);
-		info.CostResVal = (int)int.Parse((string)json["CostResVal"]);
-		info.CostType = (int)int.Parse((string)json["CostType"]);
-		info.EnableGuildLevel = (int)int.Parse((string)json["EnableGuildLevel"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
+		info.CostGuildCoinVal = int.Parse((string)json["CostGuildCoinVal"]);
+		info.CostRes_Cubic = int.Parse((string)json["CostRes_Cubic"]);
+		info.CostRes_Dark = int.Parse((string)json["CostRes_Dark"]);
+		info.CostRes_Lumber = int.Parse((string)json["CostRes_Lumber"]);
+		info.CostResVal = int.Parse((string)json["CostResVal"]);
+		info.CostType = int.Parse((string)json["CostType"]);
+		info.EnableGuildLevel = int.Parse((string)json["EnableGuildLevel"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.Level = int.Parse((string)json["Level"]);
 		dtGBResearchCost[nKey] = info;
 	}
 
@@ -105,16 +105,16 @@ public partial class Datatable
 	}
 	public void LoadGBResearchSkill(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GBResearchSkill();
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.ResearchCostType = (int)int.Parse((string)json["ResearchCostType"]);
-		info.Stat = (int)int.Parse((string)json["Stat"]);
-		info.StatAdd = (float)float.Parse((string)json["StatAdd"], CultureInfo.InvariantCulture);
-		info.StatCal = (int)int.Parse((string)json["StatCal"]);
-		info.StatDisplay = (int)int.Parse((string)json["StatDisplay"]);
-		info.StatType = (int)int.Parse((string)json["StatType"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.ResearchCostType = int.Parse((string)json["ResearchCostType"]);
+		info.Stat = int.Parse((string)json["Stat"]);
+		info.StatAdd = float.Parse((string)json["StatAdd"], CultureInfo.InvariantCulture);
+		info.StatCal = int.Parse((string)json["StatCal"]);
+		info.StatDisplay = int.Parse((string)json["StatDisplay"]);
+		info.StatType = int.Parse((string)json["StatType"]);
 		info.TargetRole = (string)json["TargetRole"];
 		dtGBResearchSkill[nKey] = info;
 	}
@@ -129,11 +129,11 @@ public partial class Datatable
 	}
 	public void LoadGBSeason(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GBSeason();
 		info.End = (string)json["End"];
-		info.Season = (int)int.Parse((string)json["Season"]);
+		info.Season = int.Parse((string)json["Season"]);
 		info.Start = (string)json["Start"];
 		dtGBSeason[nKey] = info;
 	}
@@ -148,14 +148,14 @@ public partial class Datatable
 	}
 	public void LoadGiantData(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GiantData();
-		info.BonusStatGroupID = (int)int.Parse((string)json["BonusStatGroupID"]);
-		info.CharID = (int)int.Parse((string)json["CharID"]);
-		info.GiantID = (int)int.Parse((string)json["GiantID"]);
-		info.ItemTreeID = (int)int.Parse((string)json["ItemTreeID"]);
-		info.StatDataID = (int)int.Parse((string)json["StatDataID"]);
+		info.BonusStatGroupID = int.Parse((string)json["BonusStatGroupID"]);
+		info.CharID = int.Parse((string)json["CharID"]);
+		info.GiantID = int.Parse((string)json["GiantID"]);
+		info.ItemTreeID = int.Parse((string)json["ItemTreeID"]);
+		info.StatDataID = int.Parse((string)json["StatDataID"]);
 		dtGiantData[nKey] = info;
 	}
 
@@ -169,14 +169,14 @@ public partial class Datatable
 	}
 	public void LoadGiantExp(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GiantExp();
-		info.AccumExp = (int)int.Parse((string)json["AccumExp"]);
-		info.BattleEvo = (int)int.Parse((string)json["BattleEvo"]);
-		info.BattleLevel = (int)int.Parse((string)json["BattleLevel"]);
-		info.BattleRank = (int)int.Parse((string)json["BattleRank"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
+		info.AccumExp = int.Parse((string)json["AccumExp"]);
+		info.BattleEvo = int.Parse((string)json["BattleEvo"]);
+		info.BattleLevel = int.Parse((string)json["BattleLevel"]);
+		info.BattleRank = int.Parse((string)json["BattleRank"]);
+		info.Level = int.Parse((string)json["Level"]);
 		dtGiantExp[nKey] = info;
 	}
 
@@ -190,43 +190,43 @@ public partial class Datatable
 	}
 	public void LoadGoods(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new Goods();
-		info.AmountDisplay = (int)int.Parse((string)json["AmountDisplay"]);
-		info.BuffEventID = (int)int.Parse((string)json["BuffEventID"]);
-		info.BuyCountInitType = (int)int.Parse((string)json["BuyCountInitType"]);
-		info.ByMail = (int)int.Parse((string)json["ByMail"]);
-		info.ByMailUnit = (int)int.Parse((string)json["ByMailUnit"]);
-		info.Category = (int)int.Parse((string)json["Category"]);
-		info.CostItemID = (int)int.Parse((string)json["CostItemID"]);
-		info.CostItemVal = (int)int.Parse((string)json["CostItemVal"]);
-		info.CostTicketID = (int)int.Parse((string)json["CostTicketID"]);
-		info.CostTicketVal = (int)int.Parse((string)json["CostTicketVal"]);
-		info.DailyDuration = (int)int.Parse((string)json["DailyDuration"]);
-		info.EffectCoreEvo = (int)int.Parse((string)json["EffectCoreEvo"]);
-		info.EffectCoreRank = (int)int.Parse((string)json["EffectCoreRank"]);
-		info.EffectIndex = (int)int.Parse((string)json["EffectIndex"]);
-		info.EffectItemTier = (int)int.Parse((string)json["EffectItemTier"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.AmountDisplay = int.Parse((string)json["AmountDisplay"]);
+		info.BuffEventID = int.Parse((string)json["BuffEventID"]);
+		info.BuyCountInitType = int.Parse((string)json["BuyCountInitType"]);
+		info.ByMail = int.Parse((string)json["ByMail"]);
+		info.ByMailUnit = int.Parse((string)json["ByMailUnit"]);
+		info.Category = int.Parse((string)json["Category"]);
+		info.CostItemID = int.Parse((string)json["CostItemID"]);
+		info.CostItemVal = int.Parse((string)json["CostItemVal"]);
+		info.CostTicketID = int.Parse((string)json["CostTicketID"]);
+		info.CostTicketVal = int.Parse((string)json["CostTicketVal"]);
+		info.DailyDuration = int.Parse((string)json["DailyDuration"]);
+		info.EffectCoreEvo = int.Parse((string)json["EffectCoreEvo"]);
+		info.EffectCoreRank = int.Parse((string)json["EffectCoreRank"]);
+		info.EffectIndex = int.Parse((string)json["EffectIndex"]);
+		info.EffectItemTier = int.Parse((string)json["EffectItemTier"]);
+		info.ID = int.Parse((string)json["ID"]);
 		info.ImageRes = (string)json["ImageRes"];
-		info.InappID = (int)int.Parse((string)json["InappID"]);
-		info.IsEquipSummon = (int)int.Parse((string)json["IsEquipSummon"]);
-		info.IsExtinction = (int)int.Parse((string)json["IsExtinction"]);
-		info.IsVisible = (int)int.Parse((string)json["IsVisible"]);
-		info.KeepAfterMaxBuy = (int)int.Parse((string)json["KeepAfterMaxBuy"]);
-		info.MainQuestID = (int)int.Parse((string)json["MainQuestID"]);
-		info.MaxBuyCoolTime = (int)int.Parse((string)json["MaxBuyCoolTime"]);
-		info.MaxBuyCount = (int)int.Parse((string)json["MaxBuyCount"]);
-		info.Order = (int)int.Parse((string)json["Order"]);
-		info.ResultColCount = (int)int.Parse((string)json["ResultColCount"]);
-		info.ResultNoMerge = (int)int.Parse((string)json["ResultNoMerge"]);
+		info.InappID = int.Parse((string)json["InappID"]);
+		info.IsEquipSummon = int.Parse((string)json["IsEquipSummon"]);
+		info.IsExtinction = int.Parse((string)json["IsExtinction"]);
+		info.IsVisible = int.Parse((string)json["IsVisible"]);
+		info.KeepAfterMaxBuy = int.Parse((string)json["KeepAfterMaxBuy"]);
+		info.MainQuestID = int.Parse((string)json["MainQuestID"]);
+		info.MaxBuyCoolTime = int.Parse((string)json["MaxBuyCoolTime"]);
+		info.MaxBuyCount = int.Parse((string)json["MaxBuyCount"]);
+		info.Order = int.Parse((string)json["Order"]);
+		info.ResultColCount = int.Parse((string)json["ResultColCount"]);
+		info.ResultNoMerge = int.Parse((string)json["ResultNoMerge"]);
 		info.SaleEndDate = (string)json["SaleEndDate"];
 		info.SaleStartDate = (string)json["SaleStartDate"];
-		info.SubCategory = (int)int.Parse((string)json["SubCategory"]);
-		info.TagType = (int)int.Parse((string)json["TagType"]);
-		info.TriggerID = (int)int.Parse((string)json["TriggerID"]);
-		info.Type = (int)int.Parse((string)json["Type"]);
+		info.SubCategory = int.Parse((string)json["SubCategory"]);
+		info.TagType = int.Parse((string)json["TagType"]);
+		info.TriggerID = int.Parse((string)json["TriggerID"]);
+		info.Type = int.Parse((string)json["Type"]);
 		dtGoods[nKey] = info;
 	}
 
@@ -240,19 +240,19 @@ public partial class Datatable
 	}
 	public void LoadGoodsDesc(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GoodsDesc();
-		info.GoodsID = (int)int.Parse((string)json["GoodsID"]);
-		info.GoodsRefID = (int)int.Parse((string)json["GoodsRefID"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.IsFirstBonus = (int)int.Parse((string)json["IsFirstBonus"]);
-		info.IsMainItem = (int)int.Parse((string)json["IsMainItem"]);
-		info.IsPaid = (int)int.Parse((string)json["IsPaid"]);
-		info.ItemID = (int)int.Parse((string)json["ItemID"]);
-		info.ItemVal = (int)int.Parse((string)json["ItemVal"]);
-		info.ProvideType = (int)int.Parse((string)json["ProvideType"]);
-		info.SummonRate = (float)float.Parse((string)json["SummonRate"], CultureInfo.InvariantCulture);
+		info.GoodsID = int.Parse((string)json["GoodsID"]);
+		info.GoodsRefID = int.Parse((string)json["GoodsRefID"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.IsFirstBonus = int.Parse((string)json["IsFirstBonus"]);
+		info.IsMainItem = int.Parse((string)json["IsMainItem"]);
+		info.IsPaid = int.Parse((string)json["IsPaid"]);
+		info.ItemID = int.Parse((string)json["ItemID"]);
+		info.ItemVal = int.Parse((string)json["ItemVal"]);
+		info.ProvideType = int.Parse((string)json["ProvideType"]);
+		info.SummonRate = float.Parse((string)json["SummonRate"], CultureInfo.InvariantCulture);
 		dtGoodsDesc[nKey] = info;
 	}
 
@@ -266,19 +266,19 @@ public partial class Datatable
 	}
 	public void LoadGoodsGoal(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GoodsGoal();
-		info.Condition = (int)int.Parse((string)json["Condition"]);
-		info.ConditionParam = (int)int.Parse((string)json["ConditionParam"]);
-		info.GoodsID = (int)int.Parse((string)json["GoodsID"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.ItemID_0 = (int)int.Parse((string)json["ItemID_0"]);
-		info.ItemID_1 = (int)int.Parse((string)json["ItemID_1"]);
-		info.ItemID_2 = (int)int.Parse((string)json["ItemID_2"]);
-		info.ItemVal_0 = (int)int.Parse((string)json["ItemVal_0"]);
-		info.ItemVal_1 = (int)int.Parse((string)json["ItemVal_1"]);
-		info.ItemVal_2 = (int)int.Parse((string)json["ItemVal_2"]);
+		info.Condition = int.Parse((string)json["Condition"]);
+		info.ConditionParam = int.Parse((string)json["ConditionParam"]);
+		info.GoodsID = int.Parse((string)json["GoodsID"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.ItemID_0 = int.Parse((string)json["ItemID_0"]);
+		info.ItemID_1 = int.Parse((string)json["ItemID_1"]);
+		info.ItemID_2 = int.Parse((string)json["ItemID_2"]);
+		info.ItemVal_0 = int.Parse((string)json["ItemVal_0"]);
+		info.ItemVal_1 = int.Parse((string)json["ItemVal_1"]);
+		info.ItemVal_2 = int.Parse((string)json["ItemVal_2"]);
 		dtGoodsGoal[nKey] = info;
 	}
 
@@ -292,19 +292,19 @@ public partial class Datatable
 	}
 	public void LoadGroupBattle(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GroupBattle();
-		info.EnemyType = (int)int.Parse((string)json["EnemyType"]);
-		info.Evo = (int)int.Parse((string)json["Evo"]);
-		info.FakeKey = (int)int.Parse((string)json["FakeKey"]);
-		info.Group = (int)int.Parse((string)json["Group"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
-		info.LimitBreak = (int)int.Parse((string)json["LimitBreak"]);
-		info.Point = (int)int.Parse((string)json["Point"]);
-		info.Rank = (int)int.Parse((string)json["Rank"]);
-		info.StartPos = (int)int.Parse((string)json["StartPos"]);
-		info.Time = (int)int.Parse((string)json["Time"]);
+		info.EnemyType = int.Parse((string)json["EnemyType"]);
+		info.Evo = int.Parse((string)json["Evo"]);
+		info.FakeKey = int.Parse((string)json["FakeKey"]);
+		info.Group = int.Parse((string)json["Group"]);
+		info.Level = int.Parse((string)json["Level"]);
+		info.LimitBreak = int.Parse((string)json["LimitBreak"]);
+		info.Point = int.Parse((string)json["Point"]);
+		info.Rank = int.Parse((string)json["Rank"]);
+		info.StartPos = int.Parse((string)json["StartPos"]);
+		info.Time = int.Parse((string)json["Time"]);
 		dtGroupBattle[nKey] = info;
 	}
 
@@ -318,14 +318,14 @@ public partial class Datatable
 	}
 	public void LoadGroupBattleReward(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GroupBattleReward();
-		info.Gold = (int)int.Parse((string)json["Gold"]);
-		info.Grade = (int)int.Parse((string)json["Grade"]);
-		info.Max = (int)int.Parse((string)json["Max"]);
-		info.Min = (int)int.Parse((string)json["Min"]);
-		info.OpenTime = (int)int.Parse((string)json["OpenTime"]);
+		info.Gold = int.Parse((string)json["Gold"]);
+		info.Grade = int.Parse((string)json["Grade"]);
+		info.Max = int.Parse((string)json["Max"]);
+		info.Min = int.Parse((string)json["Min"]);
+		info.OpenTime = int.Parse((string)json["OpenTime"]);
 		dtGroupBattleReward[nKey] = info;
 	}
 
@@ -339,15 +339,15 @@ public partial class Datatable
 	}
 	public void LoadGuildBuilding(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GuildBuilding();
-		info.EnableHallLv = (int)int.Parse((string)json["EnableHallLv"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.MaxUpgradeLevel = (int)int.Parse((string)json["MaxUpgradeLevel"]);
-		info.UpgradeRes_Cubic = (int)int.Parse((string)json["UpgradeRes_Cubic"]);
-		info.UpgradeRes_Dark = (int)int.Parse((string)json["UpgradeRes_Dark"]);
-		info.UpgradeRes_Lumber = (int)int.Parse((string)json["UpgradeRes_Lumber"]);
+		info.EnableHallLv = int.Parse((string)json["EnableHallLv"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.MaxUpgradeLevel = int.Parse((string)json["MaxUpgradeLevel"]);
+		info.UpgradeRes_Cubic = int.Parse((string)json["UpgradeRes_Cubic"]);
+		info.UpgradeRes_Dark = int.Parse((string)json["UpgradeRes_Dark"]);
+		info.UpgradeRes_Lumber = int.Parse((string)json["UpgradeRes_Lumber"]);
 		dtGuildBuilding[nKey] = info;
 	}
 
@@ -361,17 +361,17 @@ public partial class Datatable
 	}
 	public void LoadGuildShop(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GuildShop();
-		info.CostItemID = (int)int.Parse((string)json["CostItemID"]);
-		info.CostItemVal = (int)int.Parse((string)json["CostItemVal"]);
-		info.GuildLv = (int)int.Parse((string)json["GuildLv"]);
-		info.ItemID = (int)int.Parse((string)json["ItemID"]);
-		info.Key = (int)int.Parse((string)json["Key"]);
-		info.Num = (int)int.Parse((string)json["Num"]);
-		info.NumAddPerGuildLv = (float)float.Parse((string)json["NumAddPerGuildLv"], CultureInfo.InvariantCulture);
-		info.Season = (int)int.Parse((string)json["Season"]);
+		info.CostItemID = int.Parse((string)json["CostItemID"]);
+		info.CostItemVal = int.Parse((string)json["CostItemVal"]);
+		info.GuildLv = int.Parse((string)json["GuildLv"]);
+		info.ItemID = int.Parse((string)json["ItemID"]);
+		info.Key = int.Parse((string)json["Key"]);
+		info.Num = int.Parse((string)json["Num"]);
+		info.NumAddPerGuildLv = float.Parse((string)json["NumAddPerGuildLv"], CultureInfo.InvariantCulture);
+		info.Season = int.Parse((string)json["Season"]);
 		dtGuildShop[nKey] = info;
 	}
 
@@ -385,17 +385,17 @@ public partial class Datatable
 	}
 	public void LoadGuildUpgrade(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new GuildUpgrade();
-		info.BattleTowerSlot = (int)int.Parse((string)json["BattleTowerSlot"]);
-		info.BattleTowerUpCost = (int)int.Parse((string)json["BattleTowerUpCost"]);
-		info.HallUpCost = (int)int.Parse((string)json["HallUpCost"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
-		info.MaxMember = (int)int.Parse((string)json["MaxMember"]);
-		info.StorageCapacity = (int)int.Parse((string)json["StorageCapacity"]);
-		info.StorageEnableHallLevel = (int)int.Parse((string)json["StorageEnableHallLevel"]);
-		info.StorageUpCost = (int)int.Parse((string)json["StorageUpCost"]);
+		info.BattleTowerSlot = int.Parse((string)json["BattleTowerSlot"]);
+		info.BattleTowerUpCost = int.Parse((string)json["BattleTowerUpCost"]);
+		info.HallUpCost = int.Parse((string)json["HallUpCost"]);
+		info.Level = int.Parse((string)json["Level"]);
+		info.MaxMember = int.Parse((string)json["MaxMember"]);
+		info.StorageCapacity = int.Parse((string)json["StorageCapacity"]);
+		info.StorageEnableHallLevel = int.Parse((string)json["StorageEnableHallLevel"]);
+		info.StorageUpCost = int.Parse((string)json["StorageUpCost"]);
 		dtGuildUpgrade[nKey] = info;
 	}
 
@@ -409,20 +409,20 @@ public partial class Datatable
 	}
 	public void LoadHall(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new Hall();
-		info.BuildTime = (int)int.Parse((string)json["BuildTime"]);
-		info.CostItemID_0 = (int)int.Parse((string)json["CostItemID_0"]);
-		info.CostItemID_1 = (int)int.Parse((string)json["CostItemID_1"]);
-		info.CostItemID_2 = (int)int.Parse((string)json["CostItemID_2"]);
-		info.CostItemVal_0 = (int)int.Parse((string)json["CostItemVal_0"]);
-		info.CostItemVal_1 = (int)int.Parse((string)json["CostItemVal_1"]);
-		info.CostItemVal_2 = (int)int.Parse((string)json["CostItemVal_2"]);
-		info.EnableMasterLevel = (int)int.Parse((string)json["EnableMasterLevel"]);
-		info.IsFreeComplete = (int)int.Parse((string)json["IsFreeComplete"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
-		info.StorageRaidRate = (float)float.Parse((string)json["StorageRaidRate"], CultureInfo.InvariantCulture);
+		info.BuildTime = int.Parse((string)json["BuildTime"]);
+		info.CostItemID_0 = int.Parse((string)json["CostItemID_0"]);
+		info.CostItemID_1 = int.Parse((string)json["CostItemID_1"]);
+		info.CostItemID_2 = int.Parse((string)json["CostItemID_2"]);
+		info.CostItemVal_0 = int.Parse((string)json["CostItemVal_0"]);
+		info.CostItemVal_1 = int.Parse((string)json["CostItemVal_1"]);
+		info.CostItemVal_2 = int.Parse((string)json["CostItemVal_2"]);
+		info.EnableMasterLevel = int.Parse((string)json["EnableMasterLevel"]);
+		info.IsFreeComplete = int.Parse((string)json["IsFreeComplete"]);
+		info.Level = int.Parse((string)json["Level"]);
+		info.StorageRaidRate = float.Parse((string)json["StorageRaidRate"], CultureInfo.InvariantCulture);
 		dtHall[nKey] = info;
 	}
 
@@ -436,10 +436,10 @@ public partial class Datatable
 	}
 	public void LoadHelpGroup(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HelpGroup();
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.ID = int.Parse((string)json["ID"]);
 		dtHelpGroup[nKey] = info;
 	}
 
@@ -453,11 +453,11 @@ public partial class Datatable
 	}
 	public void LoadHelpText(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HelpText();
-		info.GroupID = (int)int.Parse((string)json["GroupID"]);
-		info.Key = (int)int.Parse((string)json["Key"]);
+		info.GroupID = int.Parse((string)json["GroupID"]);
+		info.Key = int.Parse((string)json["Key"]);
 		dtHelpText[nKey] = info;
 	}
 
@@ -471,21 +471,21 @@ public partial class Datatable
 	}
 	public void LoadHeroData(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HeroData();
-		info.BonusStatGroupID = (int)int.Parse((string)json["BonusStatGroupID"]);
-		info.CharID = (int)int.Parse((string)json["CharID"]);
-		info.HeroID = (int)int.Parse((string)json["HeroID"]);
-		info.HeroPieceItemID = (int)int.Parse((string)json["HeroPieceItemID"]);
-		info.InitEvoGrade = (int)int.Parse((string)json["InitEvoGrade"]);
-		info.InscriptionID_0 = (int)int.Parse((string)json["InscriptionID_0"]);
-		info.InscriptionID_1 = (int)int.Parse((string)json["InscriptionID_1"]);
-		info.InscriptionID_2 = (int)int.Parse((string)json["InscriptionID_2"]);
-		info.ItemTreeID = (int)int.Parse((string)json["ItemTreeID"]);
-		info.ListState = (int)int.Parse((string)json["ListState"]);
-		info.MaxEvoGrade = (int)int.Parse((string)json["MaxEvoGrade"]);
-		info.StatDataID = (int)int.Parse((string)json["StatDataID"]);
+		info.BonusStatGroupID = int.Parse((string)json["BonusStatGroupID"]);
+		info.CharID = int.Parse((string)json["CharID"]);
+		info.HeroID = int.Parse((string)json["HeroID"]);
+		info.HeroPieceItemID = int.Parse((string)json["HeroPieceItemID"]);
+		info.InitEvoGrade = int.Parse((string)json["InitEvoGrade"]);
+		info.InscriptionID_0 = int.Parse((string)json["InscriptionID_0"]);
+		info.InscriptionID_1 = int.Parse((string)json["InscriptionID_1"]);
+		info.InscriptionID_2 = int.Parse((string)json["InscriptionID_2"]);
+		info.ItemTreeID = int.Parse((string)json["ItemTreeID"]);
+		info.ListState = int.Parse((string)json["ListState"]);
+		info.MaxEvoGrade = int.Parse((string)json["MaxEvoGrade"]);
+		info.StatDataID = int.Parse((string)json["StatDataID"]);
 		dtHeroData[nKey] = info;
 	}
 
@@ -499,16 +499,16 @@ public partial class Datatable
 	}
 	public void LoadHeroEvoUp(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HeroEvoUp();
-		info.EvoCostHeroPiece = (int)int.Parse((string)json["EvoCostHeroPiece"]);
-		info.EvoCostItemID = (int)int.Parse((string)json["EvoCostItemID"]);
-		info.EvoCostItemVal = (int)int.Parse((string)json["EvoCostItemVal"]);
-		info.HeroCoreSlot = (int)int.Parse((string)json["HeroCoreSlot"]);
-		info.HeroEvoNext = (int)int.Parse((string)json["HeroEvoNext"]);
-		info.SummonAgainHeroPiece = (int)int.Parse((string)json["SummonAgainHeroPiece"]);
-		info.SummonCostHeroPiece = (int)int.Parse((string)json["SummonCostHeroPiece"]);
+		info.EvoCostHeroPiece = int.Parse((string)json["EvoCostHeroPiece"]);
+		info.EvoCostItemID = int.Parse((string)json["EvoCostItemID"]);
+		info.EvoCostItemVal = int.Parse((string)json["EvoCostItemVal"]);
+		info.HeroCoreSlot = int.Parse((string)json["HeroCoreSlot"]);
+		info.HeroEvoNext = int.Parse((string)json["HeroEvoNext"]);
+		info.SummonAgainHeroPiece = int.Parse((string)json["SummonAgainHeroPiece"]);
+		info.SummonCostHeroPiece = int.Parse((string)json["SummonCostHeroPiece"]);
 		dtHeroEvoUp[nKey] = info;
 	}
 
@@ -522,12 +522,12 @@ public partial class Datatable
 	}
 	public void LoadHeroExp(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HeroExp();
-		info.AccumExp = (int)int.Parse((string)json["AccumExp"]);
-		info.FitRank = (int)int.Parse((string)json["FitRank"]);
-		info.Level = (int)int.Parse((string)json["Level"]);
+		info.AccumExp = int.Parse((string)json["AccumExp"]);
+		info.FitRank = int.Parse((string)json["FitRank"]);
+		info.Level = int.Parse((string)json["Level"]);
 		dtHeroExp[nKey] = info;
 	}
 
@@ -541,13 +541,13 @@ public partial class Datatable
 	}
 	public void LoadHeroSelect(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new HeroSelect();
-		info.Evo = (int)int.Parse((string)json["Evo"]);
-		info.HeroID = (int)int.Parse((string)json["HeroID"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
-		info.SelectID = (int)int.Parse((string)json["SelectID"]);
+		info.Evo = int.Parse((string)json["Evo"]);
+		info.HeroID = int.Parse((string)json["HeroID"]);
+		info.ID = int.Parse((string)json["ID"]);
+		info.SelectID = int.Parse((string)json["SelectID"]);
 		dtHeroSelect[nKey] = info;
 	}
 
@@ -561,12 +561,12 @@ public partial class Datatable
 	}
 	public void LoadImmuneAbnormal(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new ImmuneAbnormal();
-		info.AbnormalState = (int)int.Parse((string)json["AbnormalState"]);
-		info.FakeKey = (int)int.Parse((string)json["FakeKey"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.AbnormalState = int.Parse((string)json["AbnormalState"]);
+		info.FakeKey = int.Parse((string)json["FakeKey"]);
+		info.ID = int.Parse((string)json["ID"]);
 		dtImmuneAbnormal[nKey] = info;
 	}
 
@@ -580,10 +580,10 @@ public partial class Datatable
 	}
 	public void LoadInapp(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new Inapp();
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.ID = int.Parse((string)json["ID"]);
 		info.ItemIDApple = (string)json["ItemIDApple"];
 		info.ItemIDGoogle = (string)json["ItemIDGoogle"];
 		info.Price = (string)json["Price"];
@@ -600,32 +600,32 @@ public partial class Datatable
 	}
 	public void LoadInscriptionData(object key, object value)
 	{
-		var nKey = (int)int.Parse((string)key);
+		var nKey = int.Parse((string)key);
 		var json = (IDictionary)value;
 		var info = new InscriptionData();
-		info.CostItemID_0 = (int)int.Parse((string)json["CostItemID_0"]);
-		info.CostItemID_1 = (int)int.Parse((string)json["CostItemID_1"]);
-		info.CostItemID_2 = (int)int.Parse((string)json["CostItemID_2"]);
-		info.CostItemVal_0_0 = (int)int.Parse((string)json["CostItemVal_0_0"]);
-		info.CostItemVal_0_1 = (int)int.Parse((string)json["CostItemVal_0_1"]);
-		info.CostItemVal_0_2 = (int)int.Parse((string)json["CostItemVal_0_2"]);
-		info.CostItemVal_0_3 = (int)int.Parse((string)json["CostItemVal_0_3"]);
-		info.CostItemVal_0_4 = (int)int.Parse((string)json["CostItemVal_0_4"]);
-		info.CostItemVal_1_0 = (int)int.Parse((string)json["CostItemVal_1_0"]);
-		info.CostItemVal_1_1 = (int)int.Parse((string)json["CostItemVal_1_1"]);
-		info.CostItemVal_1_2 = (int)int.Parse((string)json["CostItemVal_1_2"]);
-		info.CostItemVal_1_3 = (int)int.Parse((string)json["CostItemVal_1_3"]);
-		info.CostItemVal_1_4 = (int)int.Parse((string)json["CostItemVal_1_4"]);
-		info.CostItemVal_2_0 = (int)int.Parse((string)json["CostItemVal_2_0"]);
-		info.CostItemVal_2_1 = (int)int.Parse((string)json["CostItemVal_2_1"]);
-		info.CostItemVal_2_2 = (int)int.Parse((string)json["CostItemVal_2_2"]);
-		info.CostItemVal_2_3 = (int)int.Parse((string)json["CostItemVal_2_3"]);
-		info.CostItemVal_2_4 = (int)int.Parse((string)json["CostItemVal_2_4"]);
-		info.ID = (int)int.Parse((string)json["ID"]);
+		info.CostItemID_0 = int.Parse((string)json["CostItemID_0"]);
+		info.CostItemID_1 = int.Parse((string)json["CostItemID_1"]);
+		info.CostItemID_2 = int.Parse((string)json["CostItemID_2"]);
+		info.CostItemVal_0_0 = int.Parse((string)json["CostItemVal_0_0"]);
+		info.CostItemVal_0_1 = int.Parse((string)json["CostItemVal_0_1"]);
+		info.CostItemVal_0_2 = int.Parse((string)json["CostItemVal_0_2"]);
+		info.CostItemVal_0_3 = int.Parse((string)json["CostItemVal_0_3"]);
+		info.CostItemVal_0_4 = int.Parse((string)json["CostItemVal_0_4"]);
+		info.CostItemVal_1_0 = int.Parse((string)json["CostItemVal_1_0"]);
+		info.CostItemVal_1_1 = int.Parse((string)json["CostItemVal_1_1"]);
+		info.CostItemVal_1_2 = int.Parse((string)json["CostItemVal_1_2"]);
+		info.CostItemVal_1_3 = int.Parse((string)json["CostItemVal_1_3"]);
+		info.CostItemVal_1_4 = int.Parse((string)json["CostItemVal_1_4"]);
+		info.CostItemVal_2_0 = int.Parse((string)json["CostItemVal_2_0"]);
+		info.CostItemVal_2_1 = int.Parse((string)json["CostItemVal_2_1"]);
+		info.CostItemVal_2_2 = int.Parse((string)json["CostItemVal_2_2"]);
+		info.CostItemVal_2_3 = int.Parse((string)json["CostItemVal_2_3"]);
+		info.CostItemVal_2_4 = int.Parse((string)json["CostItemVal_2_4"]);
+		info.ID = int.Parse((string)json["ID"]);
 		info.ImageRes = (string)json["ImageRes"];
-		info.StatID = (int)int.Parse((string)json["StatID"]);
-		info.StatType = (int)int.Parse((string)json["StatType"]);
-		info.StatVal = (int)int.Parse((string)json["StatVal"]);
+		info.StatID = int.Parse((string)json["StatID"]);
+		info.StatType = int.Parse((string)json["StatType"]);
+		info.StatVal = int.Parse((string)json["StatVal"]);
 		dtInscriptionData[nKey] = info;
 	}
 
