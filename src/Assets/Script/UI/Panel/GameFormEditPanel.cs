@@ -139,7 +139,7 @@ public class GameFormEditPanel : Panel
 		{
 			bool isElite = i < eliteCount;
 			GameFormEditCharListItem item = GameObjectPool.Pop(m_GameFormEditCharListItemPrefab, false, isElite ? m_EliteParent : m_SupportParent).GetComponent<GameFormEditCharListItem>();
-			item.Init(isElite, isElite ? i : (i - eliteCount + 5), OnClickSlot);
+			item.Init(isElite, isElite ? i : (i - eliteCount + Datatable.Inst.settingData.MaxEliteHeroNum), OnClickSlot);
 			m_SlotItems.Add(item);
 		}
 	}
@@ -154,14 +154,14 @@ public class GameFormEditPanel : Panel
 		m_SlotItems.Clear();
 	}
 
-	// Elite slot i shows the form's hero i; the supporters start at the form's hero 5 (as set in Init).
+	// Elite slot i shows the form's hero i; the supporters follow at the form's MaxEliteHeroNum, as the deck setting saves them.
 	private void UpdateFormationUI()
 	{
 		int eliteCount = m_EpData.maximumEliteHeroCount;
 		for (int i = 0; i < m_SlotItems.Count; i++)
 		{
 			GameFormEditCharListItem item = m_SlotItems[i];
-			int idHero = m_GameFormData.idHeroes[i < eliteCount ? i : (i - eliteCount + 5)];
+			int idHero = m_GameFormData.idHeroes[i < eliteCount ? i : (i - eliteCount + Datatable.Inst.settingData.MaxEliteHeroNum)];
 			if (idHero != 0)
 			{
 				GiantHeroData heroData = AccountDataStore.instance.GetHeroData(idHero);
