@@ -10,7 +10,7 @@ public partial class Datatable
 	public void LoadCoreSelect(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreSelect rData = new CoreSelect();
@@ -34,7 +34,7 @@ public partial class Datatable
 	public void LoadCoreStat(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreStat rData = new CoreStat();
@@ -65,7 +65,7 @@ public partial class Datatable
 	public void LoadCoreStatChange(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreStatChange rData = new CoreStatChange();
@@ -87,7 +87,7 @@ public partial class Datatable
 	public void LoadCoreSummon(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreSummon rData = new CoreSummon();
@@ -109,7 +109,7 @@ public partial class Datatable
 	public void LoadCoreSynthesis(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreSynthesis rData = new CoreSynthesis();
@@ -134,7 +134,7 @@ public partial class Datatable
 	public void LoadCoreUnique(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreUnique rData = new CoreUnique();
@@ -159,7 +159,7 @@ public partial class Datatable
 	public void LoadCoreUniqueStat(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CoreUniqueStat rData = new CoreUniqueStat();
@@ -183,7 +183,7 @@ public partial class Datatable
 	public void LoadCostumeData(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CostumeData rData = new CostumeData();
@@ -209,7 +209,7 @@ public partial class Datatable
 	public void LoadCPWeightRate(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CPWeightRate rData = new CPWeightRate();
@@ -234,7 +234,7 @@ public partial class Datatable
 	public void LoadCraftExtract(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CraftExtract rData = new CraftExtract();
@@ -265,7 +265,7 @@ public partial class Datatable
 	public void LoadCraftItemGroup(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CraftItemGroup rData = new CraftItemGroup();
@@ -287,7 +287,7 @@ public partial class Datatable
 	public void LoadCraftMix(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CraftMix rData = new CraftMix();
@@ -327,7 +327,7 @@ public partial class Datatable
 	public void LoadCRMPopup(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CRMPopup rData = new CRMPopup();
@@ -349,7 +349,7 @@ public partial class Datatable
 	public void LoadCRMPopupDetail(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         CRMPopupDetail rData = new CRMPopupDetail();
@@ -375,7 +375,7 @@ public partial class Datatable
 	public void LoadDeckSlot(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DeckSlot rData = new DeckSlot();
@@ -398,7 +398,7 @@ public partial class Datatable
 	public void LoadDuelHeroBan(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DuelHeroBan rData = new DuelHeroBan();
@@ -421,7 +421,7 @@ public partial class Datatable
 	public void LoadDuelRankReward(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DuelRankReward rData = new DuelRankReward();
@@ -450,7 +450,7 @@ public partial class Datatable
 	public void LoadDuelSeason(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DuelSeason rData = new DuelSeason();
@@ -476,7 +476,7 @@ public partial class Datatable
 	public void LoadDummyArena(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DummyArena rData = new DummyArena();
@@ -497,7 +497,7 @@ public partial class Datatable
 	public void LoadDummyDuel(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         DummyDuel rData = new DummyDuel();
@@ -519,7 +519,7 @@ public partial class Datatable
 	public void LoadEquipTree(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         EquipTree rData = new EquipTree();
@@ -578,7 +578,7 @@ public partial class Datatable
 	public void LoadEventAction(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         EventAction rData = new EventAction();
@@ -604,7 +604,7 @@ public partial class Datatable
 	public void LoadEventTrigger(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         EventTrigger rData = new EventTrigger();
@@ -633,7 +633,7 @@ public partial class Datatable
 	public void LoadEvoStat(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         EvoStat rData = new EvoStat();
@@ -658,7 +658,7 @@ public partial class Datatable
 	public void LoadExtraBoss(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         ExtraBoss rData = new ExtraBoss();
@@ -679,7 +679,7 @@ public partial class Datatable
 	public void LoadGather_Herb(object key, object value)
     {
 		// 1. 자료 생성과 형변환 후 셋팅
-		int 	rKey = int.Parse((string)key);;
+		int 	rKey = int.Parse((string)key);
 		IDictionary data = (IDictionary)value;
 
         Gather_Herb rData = new Gather_Herb();
