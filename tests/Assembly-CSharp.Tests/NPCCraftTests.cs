@@ -55,8 +55,8 @@ namespace GameTests
 			}
 		}
 
-		// The scribe (NPC 2, two slots): hero 2 is assigned to extract a sword, then hero 1's first
-		// inscription is assigned from its inscription slots; the extract, done, is taken from its slot.
+		// The scribe (NPC 2, two slots): its inscription picked and left by the back key, hero 2 is assigned to extract a
+		// sword, then hero 1's first inscription is assigned from its inscription slots; the extract, done, is taken from its slot.
 		[Fact]
 		public void AssignAnExtractAndAnInscription()
 		{
@@ -67,12 +67,16 @@ namespace GameTests
 				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
 				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 				NPCCraftInfoLinker info = Get<NPCCraftInfoLinker>(panel, "m_NPCCraftInfoLinker");
+				panel.OnClickCraftButton(0);
+				world.RunUntil(() => HeroTests.ListItem(1) != null && !InputBlocker.inst.isBlock);
+				PlayerHost.PressKey(KeyCode.Escape);
+				world.RunUntil(() => Get<GameObject>(panel, "m_ButtonObject").activeSelf && !InputBlocker.inst.isBlock);
 
 				panel.OnClickCraftButton(1);
 				world.RunUntil(() => world.Find<NPCCraftExtractListItem>() != null);
 				Assert.Equal(1001, world.Find<NPCCraftExtractListItem>().extractId);
 				world.Find<NPCCraftExtractListItem>().OnClickThis();
-				world.RunUntil(() => HeroTests.ListItem(2) != null);
+				world.RunUntil(() => HeroTests.ListItem(2) != null && !InputBlocker.inst.isBlock);
 				HeroTests.ListItem(2).OnClickBtn_Touch();
 				Assert.Equal(100, info.craftCost);
 				world.Server.Account["npc"]["2"]["slot"]["0"]["idHero"] = 2;
@@ -108,34 +112,6 @@ namespace GameTests
 				Assert.Contains(world.Server.Received, p => (string)p["cmd"] == "completeAssign" && p["param"]["idHeroes"].ToJsonString() == "[2]");
 				Assert.False(Get<GameObject>(extract, "m_AssignObj").activeSelf);
 				Assert.True(Get<GameObject>(extract, "m_EmptyObj").activeSelf);
-			}
-		}
-
-		// The scribe's inscription, left by the back key, then its extract: the hero touched is picked for the
-		// extract (its craft info shows), not taken to an inscription.
-		[Fact]
-		public void AnExtractAfterTheInscriptionWasLeftPicksTheHero()
-		{
-			using (GameWorld world = GameWorld.StartToLobby())
-			{
-				NPCPanel panel = Panel<NPCPanel>();
-				GiantEPData npcCard = new GiantEPData { idSearch = 1, epNum = 1, category = (int)EP_CATEGORY.NPC, value = 2 };
-				PanelManager.inst.PushPanel(PanelType.NPC, false, npcCard);
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
-				NPCCraftInfoLinker info = Get<NPCCraftInfoLinker>(panel, "m_NPCCraftInfoLinker");
-
-				panel.OnClickCraftButton(0);
-				world.RunUntil(() => HeroTests.ListItem(1) != null && !InputBlocker.inst.isBlock);
-				PlayerHost.PressKey(KeyCode.Escape);
-				world.RunUntil(() => Get<GameObject>(panel, "m_ButtonObject").activeSelf && !InputBlocker.inst.isBlock);
-
-				panel.OnClickCraftButton(1);
-				world.RunUntil(() => world.Find<NPCCraftExtractListItem>() != null);
-				world.Find<NPCCraftExtractListItem>().OnClickThis();
-				world.RunUntil(() => HeroTests.ListItem(2) != null && !InputBlocker.inst.isBlock);
-				HeroTests.ListItem(2).OnClickBtn_Touch();
-				Assert.True(Get<GameObject>(info, "m_CraftInfoObject").activeSelf);
-				Assert.False(Get<NPCCraftInscriptionLevelUpInfoItem>(info, "m_InscriptionLevelUpInfoItem").gameObject.activeSelf);
 			}
 		}
 
