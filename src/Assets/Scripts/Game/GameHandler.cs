@@ -1015,44 +1015,6 @@ public class GameHandler : MonoBehaviour
 	/// 즉시 발동 스킬이 준비된 영웅 중 레벨이 제일 높은 한 명을 선택한다. 같은 레벨이 있으면 무작위로 선택한다.
 	/// 단, 초월/승급에 의해 스킬 레벨이 강제된 경우는 스킬 레벨이 아니라 바로 즉시 발동 스킬이 준비된 상태 중 무작위로 선택 되어야 한다.
 	/// </summary>
-	int FindSlotIndexByFatalSkill(int startSlotIndex, int endSlotIndex)
-	{
-		var maxFatalSkillLv = 0;
-		var fatalSkillLv = 0;
-		var indices = new List<int>();
-		for (var i = startSlotIndex; i < endSlotIndex; ++i)
-		{
-			var character = m_GameCharInfos[i].character;
-
-			if ((m_GameCharInfos[i].fatalSkillData == null) || (character.isPlayingGame == false))
-			{
-				continue;
-			}
-
-			fatalSkillLv = m_GameCharInfos[i].fatalSkillLv;
-			if (fatalSkillLv < maxFatalSkillLv || !character.IsCanUseSkill((int)SKILL_TYPE.FATAL_SKILL, false))
-			{
-				continue;
-			}
-
-			if (fatalSkillLv > maxFatalSkillLv)
-			{
-				maxFatalSkillLv = fatalSkillLv;
-
-				indices.Clear();
-			}
-
-			indices.Add(i);
-		}
-
-		if (indices.Count <= 0)
-		{
-			return -1;
-		}
-
-		return indices[Random.Range(0, indices.Count)];
-	}
-
 	int FindSlotIndexByFatalSkill(List<int> slotIndices)
 	{
 		var maxFatalSkillLv = 0;
@@ -1089,6 +1051,17 @@ public class GameHandler : MonoBehaviour
 		}
 
 		return indices[Random.Range(0, indices.Count)];
+	}
+
+	int FindSlotIndexByFatalSkill(int startSlotIndex, int endSlotIndex)
+	{
+		var slotIndices = new List<int>();
+		for (var i = startSlotIndex; i < endSlotIndex; ++i)
+		{
+			slotIndices.Add(i);
+		}
+
+		return FindSlotIndexByFatalSkill(slotIndices);
 	}
 
 	IEnumerator CheckAndUseFatalSkill(int slotIndex)
