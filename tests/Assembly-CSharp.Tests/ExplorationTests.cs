@@ -318,18 +318,31 @@ namespace GameTests
 			}
 		}
 
+		// Area 1's stages made a Hard one (101) and a Normal one (102): the star table lists the grades easiest first.
 		[Fact]
 		public void TheAreaListsInfoButtonShowsTheAreasMonsters()
 		{
 			using (GameWorld world = GameWorld.StartToLobby())
 			{
-				ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
-				OpenAreaList(world).OnClickInfo();
-				world.RunUntil(() => !PanelManager.inst.isShowingPanel);
+				List<Datatable.StageData> stages = Datatable.Inst.dtStageDataGroups[1];
+				try
+				{
+					stages[0].Grade = (int)StageGrade.Hard;
+					stages[1].Grade = (int)StageGrade.Normal;
+					ExplorationAreaMonsterInfoPanel info = Panel<ExplorationAreaMonsterInfoPanel>();
+					OpenAreaList(world).OnClickInfo();
+					world.RunUntil(() => !PanelManager.inst.isShowingPanel);
 
-				Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
-				Assert.Equal(Datatable.Inst.GetAreaName(1), Text(info, "m_AreaNameText"));
-				Assert.Equal(3, info.GetComponentsInChildren<AreaMonsterCardItem>().Length);
+					Assert.True(PanelManager.IsShowCurrentPanel(PanelType.ExplorationMonsterInfo));
+					Assert.Equal(Datatable.Inst.GetAreaName(1), Text(info, "m_AreaNameText"));
+					Assert.Equal(3, info.GetComponentsInChildren<AreaMonsterCardItem>().Length);
+					Assert.Equal(new[] { StageGrade.Normal, StageGrade.Hard }.Select(g => Datatable.Inst.GetUIText(UITextEnum.COMMON_STAGE_GRADE_E + (int)g)),
+						info.GetComponentsInChildren<AreaStageStarTableItem>().Select(item => Get<Text>(item, "m_TitleText").text));
+				}
+				finally
+				{
+					stages[0].Grade = stages[1].Grade = (int)StageGrade.Easy;
+				}
 			}
 		}
 

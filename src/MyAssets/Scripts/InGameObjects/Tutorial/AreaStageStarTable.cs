@@ -23,10 +23,10 @@ public class AreaStageStarTable : MonoBehaviour
 		var stageStars = AccountDataStore.instance.GetStageStarByGrade(idSearch);
 
 		AddItem((int)StageGrade.Easy, stageStars, maxStageStars);
-		AddItem((int)StageGrade.Mythology, stageStars, maxStageStars);
-		AddItem((int)StageGrade.Hell, stageStars, maxStageStars);
-		AddItem((int)StageGrade.Hard, stageStars, maxStageStars);
 		AddItem((int)StageGrade.Normal, stageStars, maxStageStars);
+		AddItem((int)StageGrade.Hard, stageStars, maxStageStars);
+		AddItem((int)StageGrade.Hell, stageStars, maxStageStars);
+		AddItem((int)StageGrade.Mythology, stageStars, maxStageStars);
 	}
 
 	private void ReleaseItem()
