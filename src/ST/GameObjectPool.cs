@@ -128,8 +128,28 @@ public static class GameObjectPool
 			instance.transform.SetParent(parent, false);
 		}
 
-		if (autoDisable) { m_AutoDisableInstances.Add(instance); m_PopFrameByInstance[instance] = Time.frameCount; }
+		if (autoDisable)
+		{
+			m_AutoDisableInstances.Add(instance);
+			m_PopFrameByInstance[instance] = Time.frameCount;
+			if (instance.GetComponent<PopFrameWatcher>() == null) { instance.AddComponent<PopFrameWatcher>(); }
+		}
 		return instance;
+	}
+
+	/// <summary>
+	/// 꺼낸 프레임에 꺼지면 autoDisable 목록에서 빼서 꺼낸 쪽의 것으로 남긴다
+	/// </summary>
+	private class PopFrameWatcher : MonoBehaviour
+	{
+		private void OnDisable()
+		{
+			int popFrame;
+			if (gameObject.activeSelf == false && m_PopFrameByInstance.TryGetValue(gameObject, out popFrame) && popFrame == Time.frameCount)
+			{
+				m_AutoDisableInstances.Remove(gameObject);
+			}
+		}
 	}
 
 	/// <summary>

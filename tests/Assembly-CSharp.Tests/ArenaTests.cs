@@ -68,6 +68,13 @@ namespace GameTests
 					Assert.All(enemies, c => Assert.True(c.gameObject.activeSelf && c.gameCharType == GameCharacterType.EnemyCharacter));
 					Assert.Empty(enemies.Intersect(mine));
 
+					// The supporter, set up hidden until its slot places it, stays the game's: a later Pop of its model is another object.
+					CharacterBase supporter = mine.Find(c => c.idData == 6);
+					world.RunFrames(1);
+					GameObject other = GameObjectPool.Pop(GameObjectPool.GetPrefab(supporter.charData.PrefabName));
+					Assert.NotSame(supporter.gameObject, other);
+					GameObjectPool.Push(other);
+
 					Get<List<GameCharListItem>>(Get<PreGameUIHandler>(game, "uiHandler"), "arenaSupportSlots")[0].OnClickBtn_Touch();
 					world.RunUntil(() => mine.Exists(c => c.idData == 6 && c.gameObject.activeSelf));
 					Assert.All(enemies, c => Assert.Equal(GameCharacterType.EnemyCharacter, c.gameCharType));
